@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; adding it to a GameObject adds no behaviour.
+/// </summary>
+public class CheckClickEffect : MonoBehaviour {
+}

@@ -1,0 +1,142 @@
+using System.IO;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using HRBall.Common;
+using HRBall.DataModel;
+using Valvador;
+using Valvador.Data;
+using Valvador.Http;
+using Valvador.UI;
+using UnityEngine;
+
+[RestBind(typeof(BuildPhaseSetting), "ApiHttpHostAndPort", "ApiHttpsHostAndPort", Path = "/api", PostContentType = PostContentTypes.Json)]
+public class CommonData
+{
+  [RestBind(Path = "/user")]
+  public static User user;
+
+  [RestBind(Path = "/team")]
+  public static Team team;
+
+  [RestBind(Path = "/players")]
+  public static List<Player> players;
+
+  [RestBind(Path = "/playerOrigins")]
+  public static Dictionary<long, PlayerOrigin> playerOrigins;
+
+  public static bool isInterrupt = true;
+  public static bool isEnterToy;
+  public static GameData gameData;
+  public static PropertyData propertyData;
+
+  public static int TeamPower
+  {
+    get
+    {
+      if (CommonData.players == null)
+        return 0;
+      List<Player> players = CommonData.FindPlayers(LineupType.MAIN);
+      return PlayerAbility.Sum(players.ConvertAll<PlayerAbility>((Converter<Player, PlayerAbility>) (e => e.GetLineupAbility(LineupType.MAIN)))).Total;
+    }
+  }
+
+  public static Player FindPlayer(long playerId)
+  {
+    if (playerId == 0L)
+      return (Player) null;
+    return CommonData.players.Find((Predicate<Player>) (p => p.id == playerId));
+  }
+
+  public static List<Player> FindPlayers(LineupType lineupType)
+  {
+    return CommonData.players.FindAll((Predicate<Player>) (p => p.IsInLineup(lineupType)));
+  }
+
+  public static List<Player> FindPlayers(List<long> playerIds)
+  {
+    return playerIds.ConvertAll<Player>(new Converter<long, Player>(CommonData.FindPlayer));
+  }
+
+  public static List<Player> FindPlayers(long[] playerIds)
+  {
+    return new List<Player>((IEnumerable<Player>) Array.ConvertAll<long, Player>(playerIds, new Converter<long, Player>(CommonData.FindPlayer)));
+  }
+
+  public static List<Player> FindPlayerByPlayerOriginId(long playerOriginId)
+  {
+    return CommonData.players.FindAll((Predicate<Player>) (p => p.playerOriginId == playerOriginId));
+  }
+
+  public static List<Player> FindPlayersByPlayerOriginId(List<long> playerOriginIds)
+  {
+    return CommonData.players.FindAll((Predicate<Player>) (p => playerOriginIds.Contains(p.playerOriginId)));
+  }
+
+  public static List<Player> FindPlayersByPlayerOriginId(long[] playerOriginIds)
+  {
+    return CommonData.players.FindAll((Predicate<Player>) (p => Array.IndexOf<long>(playerOriginIds, p.playerOriginId) >= 0));
+  }
+
+  public static List<Player> RefreshPlayerList(List<Player> src)
+  {
+    List<Player> playerList = new List<Player>();
+    using (List<Player>.Enumerator enumerator = src.GetEnumerator())
+    {
+      while (enumerator.MoveNext())
+      {
+        Player current = enumerator.Current;
+        Player player = CommonData.FindPlayer(current.id);
+        if (player != null)
+          playerList.Add(player);
+      }
+    }
+    return playerList;
+  }
+
+  public static List<Player> GetAllLimitBreakablePlayers()
+  {
+    Dictionary<long, Player> dictionary = new Dictionary<long, Player>();
+    HashSet<Player> playerSet = new HashSet<Player>();
+    using (List<Player>.Enumerator enumerator = CommonData.players.GetEnumerator())
+    {
+      while (enumerator.MoveNext())
+      {
+        Player current = enumerator.Current;
+        if (current.status != PlayerStatus.BEFORE_CREATED && !current.PlayerOrigin.IsAnonymous)
+        {
+          long personCode = current.PlayerOrigin.personCode;
+          if (dictionary.ContainsKey(personCode))
+          {
+            playerSet.Add(dictionary[personCode]);
+            playerSet.Add(current);
+          }
+          else
+            dictionary.Add(personCode, current);
+        }
+      }
+    }
+    return new List<Player>((IEnumerable<Player>) playerSet);
+  }
+
+  public static PlayerOrigin FindPlayerOrigin(long playerOriginId)
+  {
+    PlayerOrigin playerOrigin;
+    if (!CommonData.playerOrigins.TryGetValue(playerOriginId, out playerOrigin))
+    {
+      Debug.LogWarningFormat("PlayerOrigin not found : {0}", (object) playerOriginId);
+      return (PlayerOrigin) null;
+    }
+    return playerOrigin;
+  }
+
+  public static List<PlayerOrigin> FindPlayerOrigins(List<long> playerOriginIds)
+  {
+    return playerOriginIds.ConvertAll<PlayerOrigin>(new Converter<long, PlayerOrigin>(CommonData.FindPlayerOrigin));
+  }
+
+  public static List<PlayerOrigin> FindPlayerOrigins(long[] playerOriginIds)
+  {
+    return new List<PlayerOrigin>((IEnumerable<PlayerOrigin>) Array.ConvertAll<long, PlayerOrigin>(playerOriginIds, new Converter<long, PlayerOrigin>(CommonData.FindPlayerOrigin)));
+  }
+}

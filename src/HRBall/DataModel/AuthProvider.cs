@@ -1,0 +1,14 @@
+using UnityEngine;
+using HRBall.DataModel;
+using Valvador.Auth;
+
+namespace HRBall.DataModel {
+    /// <summary>
+    /// NONE is zero, so an unset provider reads as NONE.
+    /// </summary>
+    public enum AuthProvider {
+        NONE,
+        VALVADOR,
+        TOY
+    }
+}

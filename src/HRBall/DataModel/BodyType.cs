@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace HRBall.DataModel {
+    /// <summary>
+    /// The fat variants repeat the three plain sizes in the same order.
+    /// </summary>
+    public enum BodyType {
+		SMALL,
+		NORMAL,
+		TALL,
+		SMALLFAT,
+		NORMALFAT,
+ 		TALLFAT
+    }
+}

@@ -1,0 +1,14 @@
+using HRBall.DataModel;
+using HRBall.Debug;
+
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Sort field and order for the clan member list.
+	/// </summary>
+	public class ClanMemberSorting
+	{
+		public ClanMemberSort clanMemberSort;
+		public ClanSortOrder clanSortOrder;
+	}
+}

@@ -1,0 +1,12 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Fast is 0, the default pitch.
+	/// </summary>
+	public enum MiniGameComboPitchType
+	{
+		Fast,
+		FastCurve,
+		SlowCurve
+	}
+}

@@ -1,0 +1,15 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Values are implicit from zero, so inserting a member shifts every later value.
+	/// </summary>
+	public enum MiniGameEventType
+	{
+		COPPER,
+		BRONZE,
+		SILVER,
+		GOLD,
+		PLATINUM,
+		DIAMOND
+	}
+}

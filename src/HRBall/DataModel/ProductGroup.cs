@@ -1,0 +1,11 @@
+namespace HRBall.DataModel
+{
+    /// <summary>
+    /// Currency versus item products.
+    /// </summary>
+    public enum ProductGroup
+    {
+        MONEY,
+        ITEM
+    }
+}

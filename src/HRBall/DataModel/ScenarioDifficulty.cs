@@ -1,0 +1,12 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Scenario difficulty, from EASY as 0.
+	/// </summary>
+	public enum ScenarioDifficulty
+	{
+		EASY,
+		NORMAL,
+		HARD,
+	}
+}

@@ -1,0 +1,10 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Status values for a scenario event.
+	/// </summary>
+	public enum ScenarioEventStatus
+	{
+		OPEN, MARKET_OPEN
+	}
+}

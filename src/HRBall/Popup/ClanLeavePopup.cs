@@ -1,0 +1,19 @@
+using Valvador.Http;
+using Valvador.UI;
+using Valvador.NGUI;
+using Valvador.Util;
+
+namespace HRBall.Popup
+{
+    /// <summary>
+    /// Leave confirmation with no arguments or result payload; the caller acts on the returned
+    /// state.
+    /// </summary>
+    public class ClanLeavePopup : NGUIPopup
+    {
+        public PopupState Open()
+        {
+            return ShowPopup();
+        }
+    }
+}

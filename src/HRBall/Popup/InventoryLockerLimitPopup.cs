@@ -1,0 +1,87 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using HRBall.DataModel;
+using HRBall;
+using Valvador;
+using Valvador.NGUI;
+using Valvador.UI;
+using Valvador.Http;
+using HRBall.Scene;
+
+namespace HRBall.Popup{
+    /// <summary>
+    /// Shown when the player locker is in question. It offers opening the locker or expanding it in
+    /// the item shop.
+    /// </summary>
+    public class InventoryLockerLimitPopup : NGUIPopup {
+
+        #region Functions
+
+        public PopupState Open() {
+            return ShowPopup();
+        }
+
+        #endregion
+        #region Event Handlers
+
+        protected override void OnFirstShow() {
+            EventDelegate.Add( Find<UIButton>("LockerBtn").onClick, OnClickLockerBtn );
+            EventDelegate.Add( Find<UIButton>( "ExpandBtn" ).onClick, OnClickExpandBtn );
+        }
+
+        protected override void OnShow() {
+            // Expansion is offered only once the players count has reached maxPlayerLocker.
+            Find<UIButton>( "ExpandBtn" ).IsEnabled( CommonData.players.Count >= CommonData.user.maxPlayerLocker );
+            Find<UILabel>( "ExpandBtn/Label" ).ButtonGrayed4( CommonData.players.Count >= CommonData.user.maxPlayerLocker );
+        }
+
+        private void OnClickLockerBtn() {
+            // Started by name, so the coroutine can also be stopped by name.
+            StartCoroutine( "GetPlayerLockerList" );
+        }
+
+        private void OnClickExpandBtn() {
+            ItemShopPopup.Open();
+            Close();
+        }
+
+        IEnumerator GetPlayerLockerList() {
+            try {
+                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.GetPlayerLockerList( CommonData.user.userId ) ) ) {
+                    yield return StartCoroutine( req.Send() );
+
+                    if ( req.success && req.responseCode == 200 ) {
+
+                        ResponseGetPlayerLockerList res = new ResponseGetPlayerLockerList();
+                        res.LoadFromJson( req.downloadHandler.text );
+
+                        List<Player> players = new List<Player>();
+
+                        // An id with no match in CommonData.playerLocker adds null, and the sort
+                        // below would then fail on it.
+                        foreach ( long id in res.playerLockerIdList ) {
+                            players.Add( CommonData.playerLocker.FirstOrDefault( p => p.id == id ) );
+                        }
+
+                        // Newest first, by creation time in descending order.
+                        players.Sort( ( a, b ) => b.createDtm.CompareTo( a.createDtm ) );
+
+                        Popup<InventoryLockerPopup>().Open( players );
+                    } else {
+                        yield return StartCoroutine( UIManager.Instance.AlertError( req.responseCode, req.httpResult.description ) );
+                    }
+
+                }
+            } finally {
+                // This popup closes in every case, after opening the locker popup or after the
+                // error alert.
+                Loading = false;
+                Close();
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,134 @@
+using HRBall;
+using HRBall.DataModel;
+using HRBall.Scene;
+using Valvador;
+using Valvador.Http;
+using Valvador.NGUI;
+using Valvador.Sound;
+using Valvador.UI;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace HRBall.Popup
+{
+    /// <summary>
+    /// Login screen that takes a typed id and logs in with it.
+    /// </summary>
+    public class LoginPopup : NGUIPopup
+    {
+        protected override void OnAwakeLayer() {
+            base.OnAwakeLayer();
+            
+            EventDelegate.Add( Find<UIButton>("LoginBtn").onClick, OnClickLogin );
+        }
+
+        public PopupState Open() {
+            ResetPopup();
+
+            Find<UIInput>( "Id" ).onValidate = UnicodeUtils.ValidateInput;
+            // Prefills the field with the id saved under this prefs key. ResetPopup clears it
+            // first, so an empty value is left when nothing is saved.
+            Find<UIInput>( "Id" ).value = PlayerPrefs.GetString( "Dev-LoginId" );
+
+            ShowLayer();
+            return state;
+        }
+
+        private void OnClickLogin() {
+            string id = Find<UIInput>( "Id" ).value;
+            StartCoroutine( Login( id ) );
+        }
+
+        IEnumerator Login( string id ) {
+            // The finally block clears the loading flag even if the coroutine ends on an error
+            // path.
+            try {
+                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.Login( id ) ) ) {
+                    yield return StartCoroutine( req.Send() );
+
+                    if ( req.success && req.responseCode == 200 ) {
+                        // team is never set from the response, so the branch below always loads
+                        // the team saved locally for this id.
+                        Team team = null;
+
+                        if ( LocalNotificationData.Instance.IsAllowed( LocalNotificationData.BGMSetting ) == false ) {
+                            BGMProvider.Stop();
+                        }
+
+                        CommonData.Save();
+
+                        if ( team == null ) {
+                            // ローカルに保存されているチームを取得する
+                            team = TeamData.Instance.GetTeam( id );
+                        } else {
+                            // サーバー内のチームを取得する
+                            team.ConvertPlayerList();
+
+                            // サーバーからの情報はローカルストレージに保存する
+                            TeamData.Instance.SaveTeam( team );
+                        }
+
+                        CommonData.user.InitQaMessageList();
+
+                        // Waits for the team creation data before requesting login. That
+                        // coroutine's finally also closes this popup.
+                        yield return StartCoroutine( GetTeamCreationData() );
+
+                        NetworkManager.Instance.RequestLogin();
+                        AdjustManager.Instance.TrackEventAppOpen();
+                        
+                        UnityEngine.Analytics.Analytics.SetUserId( CommonData.user.userId.ToString() );
+                        UnityEngine.Analytics.Analytics.SetUserGender( UnityEngine.Analytics.Gender.Male );
+                        Close();
+
+                        // A null local team means this is the first login, which leads to an alert
+                        // and then the in-game tutorial instead of the lobby.
+                        if ( team == null ) {
+                            // 初ログイン
+                            yield return StartCoroutine( UIManager.Instance.Alert( 0, 0, "login_ok_title", "login_ok_text", 0, 0, null, PopupType.CapSys ) );
+                            MoveIngameTutorial();
+                        } else {
+                            NetworkManager.Instance.RequestLaunchNotifyEvent1();
+                            UIManager.Instance.MoveScene<LobbyMenuScene>();
+                        }
+                    } else {
+                        AdjustManager.Instance.TrackEventGuestAccountFailure();
+                        yield return StartCoroutine( UIManager.Instance.AlertError( req.responseCode, req.httpResult.description, false ) );
+                    }
+                }
+            } finally {
+                Loading = false;
+            }
+        }
+
+        private void MoveIngameTutorial() {
+            LeagueGameData data = new LeagueGameData();
+            data.viewName = "GameTacticsPlayView_Tutorial";
+            UIManager.Instance.LoadLevel("LoadingScene", data);
+        }
+
+        /// <summary>
+        /// Any failure is silent here. The finally block always clears loading and closes the
+        /// popup, whether or not the data arrived.
+        /// </summary>
+        IEnumerator GetTeamCreationData() {
+            try {
+                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.UserTeamCreationData( CommonData.user.userId ), false ) ) {
+                    yield return StartCoroutine( req.Send() );
+                    if ( req.success && req.responseCode == 200 ) {
+                        CommonData.user.teamCreationData.LoadFromJson( req.downloadHandler.text );
+                    }
+                }
+            } finally {
+                Loading = false;
+                Close();
+            }
+        }
+
+        private void ResetPopup() {
+            Find<UILabel>( "Id/Label" ).text = string.Empty;
+            Find<UIInput>( "Id" ).value = string.Empty;
+        }
+    }
+}

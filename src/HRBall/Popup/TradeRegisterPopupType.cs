@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace HRBall.Popup
+{
+    using TdDTO = HRBall.View.TradeData.TradeDataListDTO;
+
+    public enum TradeRegisterPopupType
+    {
+        Register = 0,
+        Withdrawal,
+        UnRegister,
+        /// <summary>
+        /// Max equals the member count (3); add new types above it.
+        /// </summary>
+        Max
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace HRBall.Popup
+{
+    using TdDTO = HRBall.View.TradeData.TradeDataListDTO;
+
+    public enum TradeSelectCardPopupType
+    {
+        Trade = 0,
+        Register,
+        /// <summary>
+        /// Max equals the member count (2); add new types above it.
+        /// </summary>
+        Max
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and carries no state or behaviour.
+/// </summary>
+public class IAPManager
+{
+}
