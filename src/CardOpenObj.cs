@@ -4,8 +4,6 @@ using HRBall.DataModel;
 using System;
 using HRBall.Components;
 using System.Collections.Generic;
-using DG.Tweening;
-using Valvador.Localization;
 using Valvador.Data;
 
 /// <summary>

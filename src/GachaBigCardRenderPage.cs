@@ -8,7 +8,6 @@ using System.Collections;
 using UnityEngine;
 using HRBall.Popup;
 using HRBall;
-using HRBall.Controller;
 
 
 /// <summary>

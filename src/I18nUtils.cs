@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Configuration;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using UnityEngine;
 using System.Collections.Generic;
 using HRBall.DataModel;
@@ -9,8 +7,6 @@ using Valvador;
 using Valvador.Data;
 using Valvador.UI;
 using Valvador.LitJson;
-using NGUIExtension;
-using Valvador.Utils;
 
 public static class I18nUtils
 {

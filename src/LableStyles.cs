@@ -1,8 +1,6 @@
 using UnityEngine;
 using Valvador.UI;
-using Valvador.NetworkModel;
 using HRBall.DataModel;
-using Valvador.NetworkHandling.Services;
 
 public static class LableStyles
 {

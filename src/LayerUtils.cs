@@ -1,7 +1,5 @@
 using System;
 using Valvador.UI;
-using Valvador.UIExtension;
-using NGUIExtension;
 using UnityEngine;
 
 public static class LayerUtils

@@ -1,7 +1,6 @@
 using UnityEngine;
 using HRBall.DataModel;
 using Valvador.NGUI;
-using Valvador.NetworkModel;
 
 public static class MeshTextureStyles
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using coreSchema;
-using com.mivanix.app;
 using Valvador;
 using Valvador.NGUI;
 using Valvador.Resource;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using Valvador;
 using Valvador.Resource;
 using Object = UnityEngine.Object;
-using Valvador.NetworkModel;
-using Valvador.Protocol.I20;
 using HRBall.Common;
 
 /// <summary>

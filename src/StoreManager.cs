@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Text;
 using Valvador;
-using Valvador.Common;
 using Valvador.UI;
 using Valvador.Http;
 using Valvador.LitJson;
 
-using HRBallEnum;
 using HRBall.DataModel;
 using HRBall.Common;
 using HRBall.Popup;

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Valvador;
 using Valvador.UI;
-using Valvador.Net;
 using Valvador.Http;
 using Valvador.Data;
 using Valvador.LitJson;
@@ -13,7 +12,6 @@ using SimpleJSON;
 
 using HRBall.Popup;
 using HRBall.DataModel;
-using HRBall.DataModel.Map;
 using HRBall.Common;
 using HRBall.View;
 

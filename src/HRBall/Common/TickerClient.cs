@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Valvador;
 using Valvador.Http;
-using Valvador.Net;
 using Valvador.UI;
 
 using HRBall.DataModel;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HRBall.Local.Data;
 using HRBall.DataModel;
 
 namespace HRBall.Components

@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using Valvador.Collections;
 
 namespace HRBall.Components
 {

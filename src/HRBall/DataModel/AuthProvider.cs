@@ -1,6 +1,5 @@
 using UnityEngine;
 using HRBall.DataModel;
-using Valvador.Auth;
 
 namespace HRBall.DataModel {
     /// <summary>

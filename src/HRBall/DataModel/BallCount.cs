@@ -2,7 +2,6 @@ using System;
 
 using Valvador.LitJson;
 
-using ObdeVia;
 
 namespace HRBall.DataModel
 {

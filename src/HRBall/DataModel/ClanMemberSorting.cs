@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.Debug;
 
 namespace HRBall.DataModel
 {

@@ -1,16 +1,10 @@
 using Valvador.LitJson;
 
-using UniRx;
 
 using UnityEngine;
 
-using ElbeLor;
-using ElbeLor.Api;
-using ElbeLor.Json;
 
 using HRBall;
-using HRBall.Debug;
-using HRBall.Network;
 using HRBall.DataModel;
 
 namespace HRBall.DataModel

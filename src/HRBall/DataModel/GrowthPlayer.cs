@@ -1,7 +1,6 @@
 using Valvador.LitJson;
 
 using HRBall;
-using HRBall.Debug;
 
 namespace HRBall.DataModel
 {

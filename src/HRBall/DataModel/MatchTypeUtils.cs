@@ -1,4 +1,3 @@
-using ObdeVia;
 
 namespace HRBall.DataModel
 {

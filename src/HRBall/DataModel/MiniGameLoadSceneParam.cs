@@ -1,6 +1,5 @@
 using Valvador.LitJson;
 using UnityEngine;
-using BestHTTP.JSON;
 
 namespace HRBall.DataModel
 {

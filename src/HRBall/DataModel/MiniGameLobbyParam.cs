@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Valvador.LitJson;
 using UnityEngine;
-using BestHTTP.JSON;
 
 namespace HRBall.DataModel 
 {

@@ -1,4 +1,3 @@
-using HRBall.Util;
 
 namespace HRBall.DataModel
 {

@@ -1,4 +1,3 @@
-using HRBall.Util;
 using UnityEngine;
 
 namespace HRBall.DataModel

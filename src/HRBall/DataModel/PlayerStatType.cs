@@ -1,5 +1,4 @@
 using System;
-using ObdeVia;
 
 namespace HRBall.DataModel
 {

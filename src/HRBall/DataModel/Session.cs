@@ -1,6 +1,5 @@
 using Valvador.LitJson;
 
-using ElbeLor.Base;
 
 using HRBall.DataModel;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Valvador.HRBall.Assets.Model;
 using Valvador.LitJson;
 
 namespace HRBall.DataModel

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Valvador.HRBall.Assets.Model;
-using Valvador.HRBall.Model;
 using Valvador.LitJson;
 
 namespace HRBall.DataModel

@@ -1,4 +1,3 @@
-using Valvador.HRBall.Assets.Model;
 using Valvador.LitJson;
 
 namespace HRBall.DataModel

@@ -1,6 +1,5 @@
 using Valvador.LitJson;
 using System.Collections.Generic;
-using Valvador.HRBall.Assets.Model;
 
 namespace HRBall.DataModel {
     /// <summary>

@@ -1,6 +1,4 @@
-using ObdeVia;
 
-using HRBall.Debug;
 
 namespace HRBall.DataModel
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using HRUI;
 using Valvador.LitJson;
 
 namespace HRBall.DataModel

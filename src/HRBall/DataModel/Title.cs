@@ -1,5 +1,4 @@
 using System;
-using Valvador.HRBall.Assets.Model;
 using Valvador.LitJson;
 
 namespace HRBall.DataModel

@@ -1,7 +1,5 @@
 using UnityEngine;
 using HRBall.DataModel;
-using Valvador.Extension;
-using Valvador.Unity.PrimitiveTween;
 
 namespace HRBall.Game
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using League.Communication.Packets;
 using HRBall.Common;
 using HRBall.DataModel;
 using HRBall.View;

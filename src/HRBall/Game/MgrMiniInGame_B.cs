@@ -3,7 +3,6 @@ using Valvador;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using League.Communication.Packets;
 using HRBall.Common;
 using HRBall.DataModel;
 using HRBall.View;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Valvador;
 using System.Collections;
 using System.Collections.Generic;
-using League.Communication.Packets;
 using HRBall.Common;
 using HRBall.DataModel;
 using HRBall.View;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HRBall.DataModel;
-using HRBall.TableData;
 using HRBall.Common;
 
 namespace HRBall.Game

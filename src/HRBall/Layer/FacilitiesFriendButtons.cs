@@ -1,7 +1,6 @@
 using Valvador.Data;
 using Valvador.UI;
 using UnityEngine;
-using HRBall.Data;
 using HRBall.Common;
 using HRBall.Popup;
 using HRBall.View;

@@ -1,11 +1,8 @@
 using System.Collections;
-using Newtonsoft.Json;
 using Valvador;
 using Valvador.UI;
 using Valvador.Http;
 using HRBall.View;
-using HRBall.Model;
-using HRBall.Http;
 using HRBall.DataModel;
 using HRBall.Popup;
 

@@ -1,7 +1,5 @@
-using Newtonsoft.Json;
 using Valvador;
 using Valvador.UI;
-using HRBall.Model;
 using HRBall.Popup;
 using HRBall.View;
 using HRBall.DataModel;

@@ -1,10 +1,7 @@
 using System.Collections;
-using Newtonsoft.Json;
 using Valvador;
 using Valvador.UI;
 using Valvador.Http;
-using HRBall.Model;
-using HRBall.Http;
 using HRBall.DataModel;
 using HRBall.Popup;
 using HRBall.View;

@@ -1,6 +1,5 @@
 using HRBall.Components;
 using HRBall.DataModel;
-using HRBall.UI;
 using Valvador;
 using Valvador.Data;
 using Valvador.Http;

@@ -2,10 +2,8 @@ using Valvador.UI;
 using Valvador.NGUI;
 using HRBall.DataModel;
 using UnityEngine;
-using HRBall.Http;
 using Valvador.Http;
 using Valvador;
-using Valvador.EventSystem.Common;
 
 namespace HRBall.Popup
 {

@@ -3,10 +3,8 @@ using Valvador.NGUI;
 using HRBall.DataModel;
 using UnityEngine;
 using System.Collections.Generic;
-using HRBall.Http;
 using Valvador.Http;
 using Valvador;
-using Valvador.EventSystem.Common;
 
 namespace HRBall.Popup
 {

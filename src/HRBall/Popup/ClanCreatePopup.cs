@@ -7,7 +7,6 @@ using System.Collections;
 using HRBall.Http;
 using Valvador.Http;
 using Valvador;
-using Valvador.EventSystem.Common;
 using Valvador.Data;
 
 namespace HRBall.Popup

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Valvador.Http;
 using Valvador.NGUI;
-using Valvador.Util;
 using Valvador.UI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Valvador.Http;
 using Valvador.UI;
 using Valvador.NGUI;
-using Valvador.Util;
 
 namespace HRBall.Popup
 {

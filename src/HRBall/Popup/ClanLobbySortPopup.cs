@@ -1,6 +1,5 @@
 using Valvador.NGUI;
 using Valvador.UI;
-using Valvador.Util;
 using UnityEngine;
 
 namespace HRBall.Popup

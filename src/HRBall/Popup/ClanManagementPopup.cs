@@ -1,7 +1,6 @@
 using HRBall.DataModel;
 using Valvador;
 using Valvador.Data;
-using Valvador.Data.Json;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;

@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.Http;
 using Valvador;
 using Valvador.Http;
 using Valvador.NGUI;

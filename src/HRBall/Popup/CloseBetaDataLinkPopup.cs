@@ -1,14 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using HRBall.Http;
 using HRBall.DataModel;
 using Valvador;
 using Valvador.UI;
-using Valvador.EventSystem.Common;
 using Valvador.Http;
 using Valvador.NGUI;
 using UnityEngine;
-using Valvador.EventSystem;
 
 namespace HRBall.Popup
 {

@@ -5,7 +5,6 @@ using Valvador.NGUI;
 using HRBall.DataModel;
 using Valvador.Data;
 using Valvador;
-using Valvador.Localization;
 
 namespace HRBall.Popup
 {

@@ -1,7 +1,6 @@
 using HRBall.Components;
 using HRBall.DataModel;
 using Valvador.Data;
-using Valvador.HttpCommunication;
 using Valvador.LitJson;
 using Valvador.NGUI;
 using Valvador.Resource;

@@ -1,9 +1,7 @@
 using HRBall.Common;
 using HRBall.DataModel;
-using Valvador.Base;
 using Valvador.Data;
 using Valvador.NGUI;
-using Valvador.Pool;
 using Valvador.UI;
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,7 @@
-using HRBall.Controller;
 using HRBall.DataModel;
 using HRBall.DataModel.Context;
-using HRBall.Http;
-using HRBall.Page;
-using HRBall.Resource;
 using HRBall.View;
 using Valvador;
-using Valvador.Data.Utils;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Resource;

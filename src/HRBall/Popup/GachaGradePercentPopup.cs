@@ -1,7 +1,5 @@
 using HRBall;
-using HRBall.Controller;
 using HRBall.DataModel;
-using HRBall.Http;
 using Valvador;
 using Valvador.NGUI;
 using Valvador.UI;

@@ -7,7 +7,6 @@ using Valvador.NGUI;
 using Valvador.Data;
 using Valvador.UI;
 using HRBall.DataModel;
-using HRBall.Http;
 
 
 namespace HRBall.Popup {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using HRBall.DataModel;
-using HRBall.Http;
-using HRBall.NGUITables;
 using Valvador;
 using Valvador.Data;
 using Valvador.NGUI;

@@ -8,7 +8,6 @@ using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;
 using Valvador.Resource;
-using Valvador.UAEParams;
 using UnityEngine;
 
 namespace HRBall.Popup

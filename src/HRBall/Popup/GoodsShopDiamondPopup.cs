@@ -6,7 +6,6 @@ using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;
 using Valvador.Resource;
-using Valvador.UAEParams;
 using UnityEngine;
 using HRBall.DataModel;
 

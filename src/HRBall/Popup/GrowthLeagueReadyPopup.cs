@@ -10,7 +10,6 @@ using Valvador.Http;
 using Valvador.Resource;
 
 using HRBall.DataModel;
-using HRBall.Config;
 using HRBall.Common;
 
 namespace HRBall.Popup {

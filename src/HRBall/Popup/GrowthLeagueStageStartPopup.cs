@@ -6,8 +6,6 @@ using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.Resource;
 using Valvador.UI;
-using HRBall.UI;
-using Valvador.UI.LinkObject;
 using UnityEngine;
 
 namespace HRBall.Popup

@@ -8,8 +8,6 @@ using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Resource;
 using Valvador.UI;
-using HRBall.UI;
-using Valvador.Util;
 using UnityEngine;
 
 namespace HRBall.Popup

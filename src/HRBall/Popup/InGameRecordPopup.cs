@@ -1,6 +1,5 @@
 using Valvador.Data;
 using Valvador.NGUI;
-using Valvador.Txt;
 using Valvador.UI;
 using System.Collections.Generic;
 using UnityEngine;

@@ -8,7 +8,6 @@ using Valvador;
 using Valvador.NGUI;
 using Valvador.UI;
 using Valvador.Http;
-using HRBall.Scene;
 
 namespace HRBall.Popup{
     /// <summary>

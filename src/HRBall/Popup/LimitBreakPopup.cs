@@ -9,8 +9,6 @@ using Valvador.Data;
 using Valvador.Http;
 using HRBall;
 using HRBall.DataModel;
-using HRBall.Http.DataModel;
-using HRBall.Http.Model;
 using HRBall.Components;
 
 namespace HRBall.Popup {

@@ -6,7 +6,6 @@ using Valvador;
 using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
-using Valvador.UI.Control;
 
 using HRBall.DataModel;
 using HRBall.Common;

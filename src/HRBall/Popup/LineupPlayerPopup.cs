@@ -3,7 +3,6 @@ using UnityEngine;
 using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
-using Valvador.UI.Control;
 using HRBall.DataModel;
 using HRBall.View;
 using HRBall.Components;

@@ -9,8 +9,6 @@ using Valvador.UI;
 using UnityEngine;
 using HRBall.Components;
 using HRBall.DataModel;
-using HRBall.Http;
-using HRBall.Http.Request;
 using HRBall.View;
 
 namespace HRBall.Popup

@@ -1,10 +1,8 @@
 using HRBall;
 using HRBall.DataModel;
-using HRBall.Scene;
 using Valvador;
 using Valvador.Http;
 using Valvador.NGUI;
-using Valvador.Sound;
 using Valvador.UI;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,8 +4,6 @@ using Valvador;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;
-using Photon;
-using RFMessage;
 using UnityEngine;
 
 namespace HRBall.Popup

@@ -1,6 +1,5 @@
 using Valvador.NGUI;
 using Valvador.UI;
-using HRBall.Login;
 namespace HRBall.Popup
 {
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace HRBall.Popup {
 	using UnityEngine;
 	using Valvador.UI;
-	using Valvador.Core;
 	
 	public class MaxPlayerLockerPopup : Valvador.NGUI.NGUIPopup {
 

@@ -6,12 +6,10 @@ namespace HRBall.Popup
     using UnityEngine;
     using HRBall.Common;
     using HRBall.DataModel;
-    using HRBall.Model;
     using HRBall.View;
     using Valvador.UI;
     using Valvador.NGUI;
     using UnityEngine.SceneManagement;
-    using Equip;
 
     /// <summary>
     /// Menu popup that shows the auto-scrolling event banners and routes each menu button to its

@@ -1,16 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using HRBall.DataModel;
-using HRBall.Http.Request;
 using Valvador;
-using Valvador.Attributes;
 using Valvador.Data;
-using Valvador.Extensions;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Resource;
-using Valvador.Scene;
-using Valvador.Sound;
 using Valvador.UI;
 using UnityEngine;
 using UI = Valvador.UI.UIUtils;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using HRBall.DataModel;
 using Valvador;
 using Valvador.NGUI;
-using Valvador.Scene;
-using Valvador.Sound;
 using Valvador.UI;
 using UnityEngine;
 using UI = Valvador.UI.UIUtils;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using HRBall.DataModel;
-using HRBall.Scene;
 using UnityEngine;
 using Valvador.UI;
 

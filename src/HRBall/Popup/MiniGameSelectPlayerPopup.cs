@@ -4,11 +4,8 @@ using UnityEngine;
 using Valvador.UI;
 using Valvador.NGUI;
 using HRBall.DataModel;
-using HRBall.Net;
-using HRBall.GameData;
 using HRBall.Components;
 using Valvador.Data;
-using HRBall.Scene;
 using HRBall.View;
 
 namespace HRBall.Popup {

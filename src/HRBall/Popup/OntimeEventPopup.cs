@@ -1,12 +1,7 @@
-using ExitGames.Client.Photon;
-using Valvador.Base;
 using Valvador.Data;
 using Valvador.NGUI;
-using Valvador.Pool;
 using Valvador.Resource;
 using Valvador.UI;
-using SimpleJSON;
-using Sans.Amb;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

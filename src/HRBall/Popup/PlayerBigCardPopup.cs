@@ -9,7 +9,6 @@ using HRBall.View;
 using System.Collections.Generic;
 using System.Linq;
 using HRBall.DataModel;
-using HRBall.Network;
 
 namespace HRBall.Popup {
 	/// <summary>

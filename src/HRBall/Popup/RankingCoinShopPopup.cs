@@ -1,11 +1,7 @@
-using Valvador.DataProviders;
 using Valvador.Http;
 using Valvador.NGUI;
-using Valvador.Packages.UI;
-using Valvador.Packages.UI.Collections;
 using Valvador.Resource;
 using Valvador.UI;
-using BestHTTP;
 using HRBall.DataModel;
 using System;
 using System.Collections.Generic;

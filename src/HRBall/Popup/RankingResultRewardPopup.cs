@@ -7,14 +7,12 @@ namespace HRBall.Popup
     using HRBall;
     using HRBall.Components;
     using HRBall.DataModel;
-    using HRBall.Scenes;
     using HRBall.View;
     using Valvador.Data;
     using Valvador.Http;
     using Valvador.NGUI;
     using Valvador.Resource;
     using Valvador.UI;
-    using Prime31;
     using UnityEngine;
 
     public partial class RankingResultRewardPopup : NGUIPopup

@@ -1,4 +1,3 @@
-using HRBall.Data;
 using HRBall.DataModel;
 using HRBall.View;
 using Valvador;

@@ -1,6 +1,5 @@
 using Valvador.NGUI;
 using System.Collections;
-using HRBall.Data;
 using Valvador.Data;
 using Valvador.UI;
 using UnityEngine;

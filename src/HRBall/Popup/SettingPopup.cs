@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Valvador.UI;
-using Valvador.Util;
 using Valvador.NGUI;
 using System.Collections.Generic;
 using HRBall;

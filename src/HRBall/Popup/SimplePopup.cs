@@ -1,6 +1,5 @@
 using System;
 using Valvador.UI;
-using Valvador.Tween;
 using Valvador.NGUI;
 using UnityEngine;
 

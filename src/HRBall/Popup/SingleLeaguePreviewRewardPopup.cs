@@ -1,6 +1,4 @@
 using HRBall.DataModel;
-using HRBall.Message.Request;
-using HRBall.Message.Response;
 using Valvador;
 using Valvador.Http;
 using Valvador.NGUI;

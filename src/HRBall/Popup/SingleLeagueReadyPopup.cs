@@ -1,4 +1,3 @@
-using Valvador.Core;
 using Valvador.Data;
 using Valvador.Http;
 using Valvador.NGUI;

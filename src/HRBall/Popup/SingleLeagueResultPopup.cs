@@ -4,10 +4,8 @@ using HRBall.Components;
 using HRBall.DataModel;
 using Valvador.Data;
 using Valvador.Http;
-using Valvador.Http.Uses.Authority;
 using Valvador.NGUI;
 using Valvador.UI;
-using UniLinq;
 using UnityEngine;
 using Player = HRBall.DataModel.Player;
 

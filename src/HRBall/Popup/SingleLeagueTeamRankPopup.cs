@@ -10,9 +10,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Valvador.NGUI;
-using Valvador.Http.Data;
-using HRBall.Model;
-using HRBall.Monad;
 
 namespace HRBall.Popup
 {

@@ -8,9 +8,6 @@ using Valvador.Http;
 using Valvador.UI;
 using HRBall.Components;
 using HRBall.DataModel;
-using Valvador.Http.Data;
-using HRBall.Model;
-using HRBall.Monad;
 using UnityEngine;
 
 namespace HRBall.Popup

@@ -1,6 +1,4 @@
 using HRBall.DataModel;
-using HRBall.Http.Instance;
-using HRBall.Util;
 using Valvador;
 using Valvador.Http;
 using Valvador.NGUI;

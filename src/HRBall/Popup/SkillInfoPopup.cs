@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.UI;
 using Valvador.NGUI;
 using System.Collections.Generic;
 using Valvador.UI;

@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Valvador.Models;
 using Valvador.NGUI;
 using Valvador.Http;
-using Valvador.Http.Commands.Models;
 using Valvador.Resource;
 using HRBall.DataModel;
-using HRBall.DataModel.Commands;
 using HRBall.View;
 using Valvador.UI;
 

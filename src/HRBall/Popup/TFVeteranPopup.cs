@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Valvador.Models;
 using Valvador.NGUI;
 using Valvador.Http;
-using Valvador.Http.Commands.Models;
 using HRBall.DataModel;
-using HRBall.DataModel.Commands;
 using Valvador.Data;
 using Valvador.UI;
 

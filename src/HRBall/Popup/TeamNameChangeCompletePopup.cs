@@ -1,5 +1,4 @@
 using Valvador.NGUI;
-using Valvador.Models;
 using Valvador.UI;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using Valvador.Models;
 using Valvador.NGUI;
 using Valvador.UI;
 using Valvador.Http;
 using UnityEngine;
-using Valvador.Http.Commands.Models;
-using HRBall.DataModel.Commands;
 
 namespace HRBall.Popup
 {

@@ -1,7 +1,5 @@
-using Valvador.Base;
 using Valvador.Data;
 using Valvador.NGUI;
-using Valvador.Pool;
 using Valvador.UI;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Valvador;
 using Valvador.NGUI;
-using HRBall.Data;
 using HRBall.DataModel;
 using HRBall.View;
 using Valvador.Data;

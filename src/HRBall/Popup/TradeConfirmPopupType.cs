@@ -1,7 +1,6 @@
 using HRBall.DataModel;
 using HRBall.View;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace HRBall.Popup
 {

@@ -5,7 +5,6 @@ using Valvador.NGUI;
 using Valvador.Http;
 using Valvador.Data;
 using Valvador.UI;
-using HRBall.Data;
 using HRBall.DataModel;
 
 namespace HRBall.Popup

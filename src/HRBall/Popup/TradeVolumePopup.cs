@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.Scenes;
 using Valvador;
 using Valvador.NGUI;
 using Valvador.UI;

@@ -3,7 +3,6 @@ using HRBall.DataModel;
 using Valvador;
 using Valvador.NGUI;
 using Valvador.UI;
-using Valvador.Utility;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

@@ -1,8 +1,6 @@
 using HRBall.Common;
-using Valvador.Base;
 using Valvador.Data;
 using Valvador.NGUI;
-using Valvador.Pool;
 using Valvador.Resource;
 using Valvador.UI;
 using System.Collections;

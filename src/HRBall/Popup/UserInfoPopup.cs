@@ -1,8 +1,6 @@
 using Valvador.NGUI;
 using Valvador.UI;
 using WELVIVIK;
-using Sans.Amb;
-using SimpleJSON;
 using System.Collections;
 using System;
 using UnityEngine;

@@ -8,7 +8,6 @@ using Valvador.Data;
 using Valvador.Http;
 using Valvador.UI;
 using HRBall.Popup;
-using HRBall.Type;
 using HRBall.DataModel;
 using HRBall.Layer;
 

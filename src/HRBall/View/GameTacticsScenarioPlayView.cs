@@ -1,6 +1,5 @@
 using Valvador;
 using Valvador.Data;
-using Valvador.Events;
 using Valvador.Http;
 using Valvador.UI;
 using System;
@@ -10,8 +9,6 @@ using UnityEngine;
 using HRBall.Common;
 using HRBall;
 using HRBall.DataModel;
-using HRBall.Event;
-using HRBall.Manager;
 using HRBall.Components;
 
 namespace HRBall.View

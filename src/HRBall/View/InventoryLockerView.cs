@@ -6,9 +6,7 @@ using Valvador.UI;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Data;
-using HRBall.Audio;
 using HRBall.Components;
-using HRBall.Http;
 using HRBall.DataModel;
 using HRBall.Popup;
 

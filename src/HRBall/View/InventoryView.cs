@@ -2,19 +2,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Valvador.Data;
-using Valvador.Extension;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Resource;
 using Valvador.UI;
 using HRBall.Components;
 using HRBall.DataModel;
-using HRBall.Http;
 using HRBall.Layer;
 using HRBall.Popup;
 using Valvador;
 using UnityEngine;
-using HRBall.Net;
 
 namespace HRBall.View
 {

@@ -2,7 +2,6 @@ using Valvador;
 using Valvador.Http;
 using HRBall.DataModel;
 using HRBall.Components;
-using HRBall.JSON;
 
 namespace HRBall.View
 {

@@ -4,10 +4,8 @@ using Valvador.NGUI;
 using Valvador.UI;
 using UnityEngine;
 using HRBall.DataModel;
-using HRBall.Http;
 using HRBall.Layer;
 using HRBall.View;
-using HRBall.UI;
 using HRBall.Popup;
 
 namespace HRBall.View {

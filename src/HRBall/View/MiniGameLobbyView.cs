@@ -4,15 +4,12 @@ using Valvador.UI;
 using Valvador.Data;
 using UnityEngine;
 using HRBall.DataModel;
-using HRBall.Protocol;
-using HRBall.Protocol.DataModel;
 using HRBall.Popup;
 using HRBall.Common;
 using HRBall.Components;
 using Valvador;
 using System.Collections;
 using System.Collections.Generic;
-using Valvador.UI.Transitions;
 using Valvador.Resource;
 
 namespace HRBall.View

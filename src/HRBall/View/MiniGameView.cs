@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 using Valvador;
 using Valvador.Http;
@@ -10,11 +9,9 @@ using Valvador.NGUI;
 using Valvador.LitJson;
 using Valvador.Resource;
 using HRBall.DataModel;
-using HRBall.Defines;
 using HRBall.Common;
 using HRBall.Components;
 using HRBall.Game;
-using Protocol;
 
 namespace HRBall.View
 {

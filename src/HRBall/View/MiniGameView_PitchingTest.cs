@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Valvador.UI;
 using HRBall.Popup;
-using HRBall.Persist;
 using HRBall.Game;
 using System;
 

@@ -2,15 +2,12 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Valvador.UI;
-using Valvador.EventSystem;
 using HRBall.DataModel;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Data;
-using HRBall.Room;
 using Valvador;
 using Valvador.Resource;
-using Valvador.Audio;
 using HRBall.Popup;
 
 namespace HRBall.View

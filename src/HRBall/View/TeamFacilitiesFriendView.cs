@@ -8,7 +8,6 @@ using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.Data;
 using Valvador.Resource;
-using Valvador.Monetization;
 using HRBall.DataModel;
 using HRBall.Common;
 using HRBall.Popup;

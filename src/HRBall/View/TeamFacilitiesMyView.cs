@@ -6,7 +6,6 @@ using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;
 using Valvador.Resource;
-using HRBall.Api;
 using HRBall.Common;
 using HRBall.DataModel;
 using HRBall.Popup;

@@ -1,21 +1,7 @@
 using UnityEngine;
 using Valvador.UI;
-using HRBall.Controller;
-using HRBall.Constants;
-using HRBall.AssetBundle;
-using HRBall.Player;
-using HRBall.Audio;
 using HRBall.Popup;
-using DG.Tweening;
-using LitJson;
 using HRBall.Game;
-using HRBall.Localize;
-using HRBall.Facilities;
-using HRBall.Equipment;
-using HRBall.Hero;
-using UnityEngine.EventSystems;
-using HRBall.Port;
-using Valvador.Excel;
 
 namespace HRBall.View
 {

@@ -11,10 +11,6 @@ namespace TelreLor.View
     using System.Linq;
     using UnityEngine;
     using TelreLor;
-    using TelreLor.Components;
-    using TelreLor.DataModel;
-    using TelreLor.Layer;
-    using TelreLor.Popup;
     using TelreLor.View;
 
     public class FriendView : UIView
