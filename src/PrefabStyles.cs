@@ -6,6 +6,7 @@ using Valvador.Resource;
 using HRBall;
 using HRBall.Common;
 using HRBall.DataModel;
+using DataModel = HRBall.DataModel;
 
 /// <summary>
 /// Extension methods that set NGUI sprite names from game data. Each returns the same sprite so

@@ -295,25 +295,25 @@ namespace HRBall.DataModel {
                     break;
                 case PitchType.SHUUTO:
                 case PitchType.H_SHUUTO:
-                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.TO_RIGHT : PitchTypeDirection.TO_LEFT;
+                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.RIGHT : PitchTypeDirection.LEFT;
                     break;
                 case PitchType.SINKER:
                 case PitchType.H_SINKER:
                 case PitchType.CIRCLE_CHANGEUP:
                 case PitchType.SCREWBALL:
                 case PitchType.H_SCREWBALL:
-                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.TO_DOWN_RIGHT : PitchTypeDirection.TO_DOWN_LEFT;
+                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.RIGHT_DOWN : PitchTypeDirection.LEFT_DOWN;
                     break;
                 case PitchType.CURVEBALL:
                 case PitchType.SLOW_CURVE:
                 case PitchType.D_CURVE:
                 case PitchType.KNUCKLE_CURVE:
-                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.TO_DOWN_LEFT : PitchTypeDirection.TO_DOWN_RIGHT;
+                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.LEFT_DOWN : PitchTypeDirection.RIGHT_DOWN;
                     break;
                 case PitchType.SLIDER:
                 case PitchType.CUTTER:
                 case PitchType.H_SLIDER:
-                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.TO_LEFT : PitchTypeDirection.TO_RIGHT;
+                    pitchTypeDirection = hand == PitchHand.RIGHT ? PitchTypeDirection.LEFT : PitchTypeDirection.RIGHT;
                     break;
                 case PitchType.CHANGEUP:
                 case PitchType.FORKBALL:
@@ -642,7 +642,7 @@ namespace HRBall.DataModel {
             get {
                 // Also checks the lineup view, since the stored lineupType can lag behind edits
                 // made in that view.
-                return this.status == PlayerStatus.AVAILABLE && !this.locked && !this.mainPlayer && !this.IsPlaying && View.LineupView.GetPlayerLineupType(this.id) == null;
+                return this.status == PlayerStatus.NORMAL && !this.locked && !this.mainPlayer && !this.IsPlaying && View.LineupView.GetPlayerLineupType(this.id) == null;
             }
         }
     }

@@ -370,6 +370,40 @@ namespace HRBall.DataModel
 		HR_After_2 = 129,
 		[LocalizationAttribute("result_normal_homerun", new object[0], Image = "result_homerun")]
 		[CutSceneAttribute(Type = CutSceneTypes.HRAfter)]
-		HR_After_3 = 130
+		HR_After_3 = 130,
+		/// <summary>
+		/// Base-running scenes that IngameCutScenesUtils chooses by base, tag-up, throw and out; like
+		/// the ones above B1_ForceSafe they carry no attributes.
+		/// </summary>
+		B1_IFHit = 131,
+		B1_InPlay = 132,
+		B1_Out = 133,
+		B1_TagUp = 134,
+		B1_TagUpOut = 135,
+		B1_Touch = 136,
+		B2_ForceOutS = 137,
+		B2_InPlay = 138,
+		B2_InPlayOut = 139,
+		B2_Out = 140,
+		B2_OutS = 141,
+		B2_TagUp = 142,
+		B2_TagUpOut = 143,
+		B2_Throw = 144,
+		B2_ThrowOut = 145,
+		B3_InPlay = 146,
+		B3_InPlayOut = 147,
+		B3_Out = 148,
+		B3_TagUp = 149,
+		B3_TagUpOut = 150,
+		B3_Throw = 151,
+		B3_ThrowOut = 152,
+		C_InPlay = 153,
+		C_InPlayOut = 154,
+		C_Out = 155,
+		HOME_TagUp = 156,
+		HOME_TagUpOut = 157,
+		HOME_Touch = 158,
+		SS_InPlay = 159,
+		SS_InPlayOut = 160
 	}
 }

@@ -138,7 +138,7 @@ namespace HRBall.DataModel
         public HitHand GetHitHand (PitchHand pitchHand) {
             if (hitHand == HitHand.SWITCH) {
                 // A switch hitter bats from the opposite side of the pitcher's throwing hand.
-                return (pitchHand == PitchHand.R ? HitHand.L : HitHand.R);
+                return (pitchHand == PitchHand.RIGHT ? HitHand.LEFT : HitHand.RIGHT);
             } else {
                 return hitHand;
             }

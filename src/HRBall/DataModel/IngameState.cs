@@ -544,7 +544,7 @@ namespace HRBall.DataModel
             }
             // Builds a result locally only after a tactic has ended with a plate-appearance code.
             // A pitch that only changes the count leaves the result empty.
-            if (currentTacticResult != null && currentTacticResult.IsEnd && currentTacticResult.resultCode != PaResultCode.NULL)
+            if (currentTacticResult != null && currentTacticResult.IsEnd && currentTacticResult.resultCode != PaResultCode.NONE)
             {
                 PaResult result = new PaResult();
                 result.code = currentTacticResult.resultCode;
@@ -552,7 +552,7 @@ namespace HRBall.DataModel
                 // 타격
                 result.batting = new Batting();
                 result.batting.playerId = Batter.playerId;
-                result.batting.swing = PitchResultUtils.IsSwing(currentTacticResult.pitchResult) ? Swing.T : Swing.F;
+                result.batting.swing = PitchResultUtils.IsSwing(currentTacticResult.pitchResult) ? Swing.NORMAL : Swing.NONE;
                 if (currentTacticResult.fielder.HasValue == true)
                 {
                     result.batting.fielder = currentTacticResult.fielder.Value;
@@ -754,7 +754,7 @@ namespace HRBall.DataModel
                 ps.SimulateBatter(result, PitchTimeDecision.GOOD);
 
                 // Loops until the plate appearance produces a result code.
-                while (result.resultCode == PaResultCode.NULL)
+                while (result.resultCode == PaResultCode.NONE)
                 {
                     NextPitch();
                     result = SetDefensiveTactic(DefensiveTactics.AUTO);
@@ -862,7 +862,7 @@ namespace HRBall.DataModel
                 }
 
                 // The count changes only on pitches that did not end the plate appearance.
-                if (prev.resultCode == PaResultCode.NULL)
+                if (prev.resultCode == PaResultCode.NONE)
                 {
                     // 볼
                     if (PitchResultUtils.IsB(prev.pitchResult))

@@ -70,7 +70,7 @@ namespace HRBall.DataModel {
 
             if (code == PaResultCode.SO) {
                 // Needs batting to be non-null; swing picks swinging versus called strikeout text.
-                return LocalizationAttribute.GetLocalizedString<PaResultText>(batting.swing ? PaResultText.T39 : PaResultText.T40);
+                return LocalizationAttribute.GetLocalizedString<PaResultText>(batting.swing != Swing.NONE ? PaResultText.SO_SWING : PaResultText.SO_LOOKING);
             }
 
             if (code == PaResultCode.HR) {

@@ -152,6 +152,12 @@ namespace HRBall.DataModel
 
         [PaResultCode(BattedBall = BattedBallType.Grounder, Out = 0, AB = false)]
         [Localization("result_normal_fieldersChoice", Image = "result_fieldersChoice")]
-        SHFC
+        SHFC,
+
+        /// <summary>
+        /// A result the game itself records (not a play): no at-bat and no counting stats.
+        /// </summary>
+        [PaResultCode(AB = false)]
+        SYSTEM
     }
 }

@@ -7,13 +7,13 @@ namespace HRBall.DataModel
     {
         public static PaResultText? FromPaResult(PaResult result)
         {
-            if (result.code == PaResultCode.NULL)
+            if (result.code == PaResultCode.NONE)
             {
                 // 도루 성공 or 실패
                 if (result.nonPa == NonPaResultCode.SB)
                 {
                     // Any putout on a steal play marks the steal as caught.
-                    return Fielding.CountPO(result.fieldings) > 0 ? PaResultText.SB_T : PaResultText.SB_F;
+                    return Fielding.CountPO(result.fieldings) > 0 ? PaResultText.CS : PaResultText.SB;
                 }
                 return null;
             }
@@ -23,7 +23,7 @@ namespace HRBall.DataModel
             if (result.code == PaResultCode.SO)
             {
                 // Assumes batting is present on a strikeout.
-                return (result.batting.swing == Swing.T) ? PaResultText.S : PaResultText.O;
+                return (result.batting.swing != Swing.NONE) ? PaResultText.SO_SWING : PaResultText.SO_LOOKING;
             }
 
             if (fielder != null)

@@ -23,7 +23,7 @@ namespace HRBall.DataModel {
         public int GetRunner(Runner runner) {
             // B0 is the batter of the offense team; B1 to B3 index runners from 0, so runners must
             // hold at least three entries.
-            return runner == Runner.B0 ? batters[(int)offense] : runners[(int)runner - 1];
+            return runner == Runner.BR ? batters[(int)offense] : runners[(int)runner - 1];
         }
         public bool IsRunnerExists(Runner runner) {
             // Player id 0 means the base is empty.

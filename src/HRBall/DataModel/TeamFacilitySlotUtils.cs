@@ -9,7 +9,7 @@ namespace HRBall.DataModel
         /// </summary>
         public static bool IsBatter(this TeamFacilitySlot code)
         {
-            if (code >= TeamFacilitySlot.TEAM_FACILITY_SLOT_B1 && code <= TeamFacilitySlot.TEAM_FACILITY_SLOT_B10)
+            if (code >= TeamFacilitySlot.BATTER1 && code <= TeamFacilitySlot.BATTER10)
                 return true;
             return false;
         }

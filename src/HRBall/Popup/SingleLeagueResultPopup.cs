@@ -137,7 +137,7 @@ namespace HRBall.Popup
 
             // Own-team cards open straight from local data; other teams' players are fetched from
             // the server by team id and player id.
-            if (topPlayer.teamId == HRBall.CommonData.team.userId)
+            if (topPlayer.teamId == CommonData.team.userId)
             {
                 if (player != null)
                 {
@@ -288,8 +288,8 @@ namespace HRBall.Popup
             // a stat without a leader.
             if (topPlayers[playerStatType] != null)
             {
-                bool isMyTeam = topPlayers[playerStatType].teamId == HRBall.CommonData.team.userId;
-                Player info = HRBall.CommonData.FindPlayer(topPlayers[playerStatType].playerId);
+                bool isMyTeam = topPlayers[playerStatType].teamId == CommonData.team.userId;
+                Player info = CommonData.FindPlayer(topPlayers[playerStatType].playerId);
 
                 if (isMyTeam && positionGroup == PositionGroup.BATTER) countBatter++;
                 if (isMyTeam && positionGroup == PositionGroup.PITCHER) countPitcher++;
@@ -303,7 +303,7 @@ namespace HRBall.Popup
                 }
                 else
                 {
-                    Find<DataHolder>("TopPlayer{0}/{1}/Slot", batterPitcher, playerStatType).Data = HRBall.CommonData.FindPlayerOrigin(topPlayers[playerStatType].playerOriginId);
+                    Find<DataHolder>("TopPlayer{0}/{1}/Slot", batterPitcher, playerStatType).Data = CommonData.FindPlayerOrigin(topPlayers[playerStatType].playerOriginId);
                 }
 
                 // Shows the team's name; the leader's team is expected to be among
@@ -388,7 +388,7 @@ namespace HRBall.Popup
 
                     if (request.isSucceeded)
                     {
-                        if (userId == HRBall.CommonData.team.userId)
+                        if (userId == CommonData.team.userId)
                         {
                             var player = request.response.SafeGet("data").SafeGet("playerDetail").Bind<HRBall.DataModel.Player>();
                             var contracts = request.response.SafeGet("data").SafeGet("playerContracts").toList<HRBall.DataModel.PlayerContract>();
