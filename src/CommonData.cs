@@ -29,6 +29,24 @@ public class CommonData
   public static bool isEnterToy;
   public static GameData gameData;
   public static PropertyData propertyData;
+  static HrballInitData hrballInitData;
+
+  /// <summary>
+  /// The reply of "initial/" that DownloadView stores under "/hrballInit": the asset list and the
+  /// master tables. Setting it sets propertyData.
+  /// </summary>
+  public static HrballInitData hrballInit
+  {
+    get
+    {
+      return CommonData.hrballInitData;
+    }
+    set
+    {
+      CommonData.hrballInitData = value;
+      CommonData.propertyData = value != null ? value.propertyData : (PropertyData) null;
+    }
+  }
 
   public static int TeamPower
   {

@@ -238,7 +238,7 @@ namespace HRBall.View
 						case InitStatusCodes.Download:
 							ShowLoading();
 							infoLabel.SetText(SP(1450, "アセットファイルの取得準備中…"));
-							var assetGroups = GlobalData.HrballInit.assets;
+							var assetGroups = CommonData.hrballInit.assets;
 							ResourceLoader.assetGroups = assetGroups;
 							var dataAssetDownloader = SingletonMonoBehaviour<AssetBundleDownloader>.Instance;
 							var downloadList = new List<string>();
