@@ -231,6 +231,17 @@ namespace Valvador.Data
             return ret;
         }
 
+        /// <summary>
+        /// Keeps the item for reuse; FlushPool deactivates it or destroys the surplus.
+        /// </summary>
+        protected void EnqueuePool(GameObject item)
+        {
+            if (!this.itemPool.Contains (item))
+            {
+                this.itemPool.Add (item);
+            }
+        }
+
         protected void FlushPool ()
         {
             // Surplus items are destroyed; the rest are deactivated.
