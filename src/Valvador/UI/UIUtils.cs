@@ -1,0 +1,81 @@
+using UnityEngine;
+
+namespace Valvador.UI
+{
+	/// <summary>
+	/// Helpers for layers and their children: find a child by path (the path may be a format
+	/// string), instantiate a prefab under a parent.
+	/// </summary>
+	public static class UIUtils
+	{
+		/// <summary>
+		/// The child of go at the path, formatted with args when any are given; null when missing.
+		/// </summary>
+		public static GameObject Find (this GameObject go, string path, params object[] args)
+		{
+			if (go == null) {
+				return null;
+			}
+			var child = go.transform.Find (args != null && args.Length > 0 ? string.Format (path, args) : path);
+			return child != null ? child.gameObject : null;
+		}
+
+		/// <summary>
+		/// The component T of the child of go at the path, or null.
+		/// </summary>
+		public static T Find<T> (this GameObject go, string path, params object[] args) where T : Component
+		{
+			var child = Find (go, path, args);
+			return child != null ? child.GetComponent<T> () : null;
+		}
+
+		/// <summary>
+		/// The first T on go or one of its parents, inactive ones included.
+		/// </summary>
+		public static T FindInParents<T> (GameObject go) where T : Component
+		{
+			for (var t = go != null ? go.transform : null; t != null; t = t.parent) {
+				var found = t.GetComponent<T> ();
+				if (found != null) {
+					return found;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Instantiates the prefab under parent, keeping its local placement, and names the copy
+		/// (the prefab's name when name is null).
+		/// </summary>
+		public static GameObject Instantiate (GameObject prefab, Transform parent, string name = null)
+		{
+			var go = (GameObject)Object.Instantiate (prefab, parent, false);
+			go.name = name ?? prefab.name;
+			return go;
+		}
+
+		/// <summary>
+		/// The game object of a component, or null.
+		/// </summary>
+		public static GameObject CachedGameObject (this Component component)
+		{
+			return component != null ? component.gameObject : null;
+		}
+
+		/// <summary>
+		/// The layer as its subclass T, or null.
+		/// </summary>
+		public static T As<T> (this Component component) where T : Component
+		{
+			return component as T;
+		}
+
+		/// <summary>
+		/// True for the None result (no button).
+		/// </summary>
+		public static bool IsNone (this PopupResults result)
+		{
+			return result == PopupResults.None;
+		}
+	}
+}
