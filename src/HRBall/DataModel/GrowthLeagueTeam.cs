@@ -1,0 +1,9 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// A team of a growth league.
+	/// </summary>
+	public class GrowthLeagueTeam : LeagueTeam
+	{
+	}
+}

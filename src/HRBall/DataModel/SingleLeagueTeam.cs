@@ -1,0 +1,9 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// A team of a single league.
+	/// </summary>
+	public class SingleLeagueTeam : LeagueTeam
+	{
+	}
+}
