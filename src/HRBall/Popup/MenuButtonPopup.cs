@@ -19,7 +19,7 @@ namespace HRBall.Popup
     {
         public GameObject prefab;
 
-        private MenuPopupData data;
+        private Lobby data;
 
         private bool isMove = false;
 
@@ -45,13 +45,13 @@ namespace HRBall.Popup
         /// </summary>
         public static void Open()
         {
-            UIManager.Instance.WaitForResponse<MenuPopupData>(HttpApi.GetMenuButtonPopupData(), delegate(MenuPopupData res)
+            UIManager.Instance.WaitForResponse<Lobby>(HttpApi.GetMenuButtonPopupData(), delegate(Lobby res)
             {
                 UIManager.Instance.Popup<MenuButtonPopup>().Open(res);
             });
         }
 
-        public PopupState Open(MenuPopupData data)
+        public PopupState Open(Lobby data)
         {
             // Centering is switched off while banners are rebuilt and switched back on in SetData,
             // so it does not snap to items that are still being repositioned.
@@ -86,7 +86,7 @@ namespace HRBall.Popup
             this.originOffsetX = 0.0f;
         }
 
-        private void SetData(MenuPopupData data)
+        private void SetData(Lobby data)
         {
             this.data = data;
 
@@ -126,13 +126,13 @@ namespace HRBall.Popup
             this.StartCoroutine("BannerSleep");
 
             // Newly opened game modes are announced in a separate popup on top of this menu.
-            if (data.newOpenedGameModes != null)
+            if (data.newOpendGameModes != null)
             {
-                UIManager.Instance.Popup<ContentOpendInfoPopup>().Open(data.newOpenedGameModes);
+                UIManager.Instance.Popup<ContentOpendInfoPopup>().Open(data.newOpendGameModes);
             }
         }
 
-        private void SetContentsLock(MenuPopupData data)
+        private void SetContentsLock(Lobby data)
         {
             for (int i = 0; i < data.userContentAuthConfigs.Count; i++)
             {

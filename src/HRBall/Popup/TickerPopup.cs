@@ -76,7 +76,7 @@ namespace HRBall.Popup
             var ticker = value as DataModel.Ticker;
 
             // 遍首背景、種類アイコン表示（ANNOUNCEMENT or CLAN_NOTICEならば表示、その他は非表示）
-            var isDraw = (ticker.type == DataModel.TickerType.ANNOUNCEMENT || ticker.type == DataModel.TickerType.CLAN_NOTICE);
+            var isDraw = (ticker.type == DataModel.TickerType.NOTICE || ticker.type == DataModel.TickerType.CLAN_NOTICE);
             // Only announcement and clan notice rows show the frame background; other types hide
             // it, so reused rows never keep a stale frame.
             UIUtils.Find(go, "Frame").SetActive(isDraw);           
