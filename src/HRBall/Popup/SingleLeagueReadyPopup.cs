@@ -811,7 +811,7 @@ namespace HRBall.Popup
                 data.needBallCost = game.ballCost;
                 data.ballChargeTicket = game.ballChargeTicket;
 
-                UserInfo user = CommonData.user;
+                User user = CommonData.user;
 
                 user.todayGamePlay = data.todayGamePlay;
                 user.stageCurrentPoint = data.stageCurrentPoint;
@@ -969,7 +969,7 @@ namespace HRBall.Popup
                 data.needBallCost = game.ballCost;
                 data.ballChargeTicket = game.ballChargeTicket;
 
-                UserInfo user = CommonData.user;
+                User user = CommonData.user;
 
                 user.todayGamePlay = data.todayGamePlay;
                 user.stageCurrentPoint = data.stageCurrentPoint;
@@ -1080,7 +1080,7 @@ namespace HRBall.Popup
                 data.needBallCost = game.ballCost;
                 data.ballChargeTicket = game.ballChargeTicket;
 
-                UserInfo user = CommonData.user;
+                User user = CommonData.user;
 
                 user.todayGamePlay = data.todayGamePlay;
                 user.stageCurrentPoint = data.stageCurrentPoint;
