@@ -157,7 +157,7 @@ namespace HRBall.Popup
             Find<UILabel>("TeamSelect/HomeBtn/Disabled").text = leagueGameData.leagueStartData.ingame.homeTeam.name;
 
             // The my-team mark goes on exactly one of the two buttons.
-            if (leagueGameData.myTeam == LeagueLocation.Away)
+            if (leagueGameData.myTeam == HomeAway.AWAY)
             {
                 Find("TeamSelect/AwayBtn/MyTeamMark").SetActive(true);
                 Find("TeamSelect/HomeBtn/MyTeamMark").SetActive(false);
@@ -252,7 +252,7 @@ namespace HRBall.Popup
 
             IngameLineup lineup = null;
 
-            if (leagueGameData.myTeam == LeagueLocation.Away)
+            if (leagueGameData.myTeam == HomeAway.AWAY)
             {
                 lineup = ingameState.HomeLineup;
             }
@@ -366,7 +366,7 @@ namespace HRBall.Popup
                 case LeagueType.Single:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = singleGameResult.myTeamBatterRecords[playerId];
                         }
@@ -377,7 +377,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = singleGameResult.otherAgainstBatterRecords[playerId];
                         }
@@ -390,7 +390,7 @@ namespace HRBall.Popup
                 case LeagueType.Growth:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = growthGameResult.myTeamBatterRecords[playerId];
                         }
@@ -401,7 +401,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = growthGameResult.otherAgainstBatterRecords[playerId];
                         }
@@ -414,7 +414,7 @@ namespace HRBall.Popup
                 case LeagueType.Ranking:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = rankingGameResult.myTeamBatterRecords[playerId];
                         }
@@ -425,7 +425,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = otherAgainstBatterRecords[playerId];
                         }
@@ -454,7 +454,7 @@ namespace HRBall.Popup
                 case LeagueType.Single:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = singleGameResult.myTeamPitcherRecords[playerId];
                         }
@@ -465,7 +465,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = singleGameResult.otherAgainstTeamPitcherRecords[playerId];
                         }
@@ -478,7 +478,7 @@ namespace HRBall.Popup
                 case LeagueType.Growth:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = growthGameResult.myTeamPitcherRecords[playerId];
                         }
@@ -489,7 +489,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = growthGameResult.otherAgainstTeamPitcherRecords[playerId];
                         }
@@ -502,7 +502,7 @@ namespace HRBall.Popup
                 case LeagueType.Ranking:
                     if (isAwaySelect)
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = rankingGameResult.myTeamPitcherRecords[playerId];
                         }
@@ -513,7 +513,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        if (leagueGameData.myTeam == LeagueLocation.Away)
+                        if (leagueGameData.myTeam == HomeAway.AWAY)
                         {
                             stats = otherAgainstTeamPitcherRecords[playerId];
                         }

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Valvador.LitJson;
+
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// Sent to start a league game: the game, the in-game items taken in (as items or as item ids
+	/// with the user item of the first one) and the side chosen.
+	/// </summary>
+	public class LeagueGameStartParam
+	{
+		[JsonProperty("gid")]
+		public long gameId;
+
+		[JsonProperty("typ")]
+		public int type;
+
+		[JsonProperty("itm")]
+		public List<Item> items;
+
+		[JsonProperty("iid")]
+		public List<int> itemIds;
+
+		[JsonProperty("uii")]
+		public long userItemId;
+
+		[JsonProperty("uit")]
+		public List<int> useIngameItems;
+
+		[JsonProperty("hma")]
+		public HomeAway homeAway;
+
+		public string ToJson()
+		{
+			return JsonMapper.ToJson(this);
+		}
+	}
+}
