@@ -147,6 +147,8 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Color color { get; set; } = Color.white;
+		public Vector2 mainTextureOffset { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public int renderQueue { get; set; }
 		public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; }
 		public Texture GetTexture(string name) { return name == "_MainTex" ? mainTexture : null; }
