@@ -1,16 +1,50 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace HRBall.Host
 {
 	/// <summary>
-	/// The start: does what Unity does when the game starts, then runs the player loop.
+	/// The start: does what Unity does when the game starts (loads the first scene, whose root objects
+	/// the scene builders make), then runs the player loop until Application.Quit or the time limit.
+	/// Usage: HRBall.Host [seconds of game time, default 5] [--realtime]
 	/// </summary>
 	public static class Program
 	{
+		/// <summary>The first scene of the build.</summary>
+		public const string FirstScene = "Intro";
+
+		/// <summary>Builds each scene's root objects by scene name; scenes without a builder come up empty.</summary>
+		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+
 		public static int Main(string[] args)
 		{
-			Console.WriteLine("HRBall host: started");
+			float seconds = 5f;
+			bool realTime = false;
+			foreach (string arg in args)
+			{
+				if (arg == "--realtime") realTime = true;
+				else if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					Console.Error.WriteLine("usage: HRBall.Host [seconds] [--realtime]");
+					return 2;
+				}
+			}
+
+			SceneManager.buildScene = BuildScene;
+			SceneManager.LoadScene(FirstScene);
+			int frames = PlayerLoop.Run(seconds, PlayerLoop.DefaultDeltaTime, realTime);
+			Console.WriteLine("HRBall host: ran " + frames + " frames, " + Time.time.ToString("F1", CultureInfo.InvariantCulture)
+				+ " s of game time, scene " + SceneManager.GetActiveScene().name + (PlayerLoop.IsQuitting ? ", quit" : ""));
 			return 0;
+		}
+
+		static void BuildScene(string name)
+		{
+			Action build;
+			if (Scenes.TryGetValue(name, out build)) build();
 		}
 	}
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
 		bool doneFlag;
 		public bool isDone { get { return doneFlag; } }
 		public float progress { get { return doneFlag ? 1f : progressValue; } }
-		internal float progressValue;
+		internal float progressValue = 0f;
 		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }
 		public event System.Action<AsyncOperation> completed;

@@ -69,10 +69,9 @@ namespace UnityEngine
 		/// With realTime each frame waits out its deltaTime on the wall clock.</summary>
 		public static int Run(float maxSeconds, float deltaTime = DefaultDeltaTime, bool realTime = false)
 		{
-			int frames = 0;
-			float end = Time.unscaledTime + maxSeconds;
+			int frames = 0, maxFrames = FramesIn(maxSeconds, deltaTime);
 			var clock = Stopwatch.StartNew();
-			while (!quitRequested && Time.unscaledTime < end)
+			while (!quitRequested && frames < maxFrames)
 			{
 				Step(deltaTime);
 				frames++;
@@ -86,18 +85,19 @@ namespace UnityEngine
 		/// Frames take their real time only while a web request is under way.</summary>
 		public static bool RunUntil(Func<bool> done, float maxSeconds = 10f, float deltaTime = DefaultDeltaTime)
 		{
-			float end = Time.unscaledTime + maxSeconds;
+			int frames = 0, maxFrames = FramesIn(maxSeconds, deltaTime);
 			var clock = Stopwatch.StartNew();
-			int frames = 0;
 			while (!done())
 			{
-				if (quitRequested || Time.unscaledTime >= end) return done();
+				if (quitRequested || frames >= maxFrames) return done();
 				Step(deltaTime);
 				frames++;
 				if (pendingRequests > 0) Pace(clock, frames, deltaTime);
 			}
 			return true;
 		}
+
+		static int FramesIn(float seconds, float deltaTime) { return (int)Math.Ceiling(seconds / deltaTime - 1e-3); }
 
 		static void Pace(Stopwatch clock, int frames, float deltaTime)
 		{
