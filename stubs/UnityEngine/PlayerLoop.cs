@@ -25,6 +25,9 @@ namespace UnityEngine
 		internal static bool quitRequested;
 		/// <summary>Web requests still under way; while any is, Run/RunUntil let each frame take its real time.</summary>
 		internal static int pendingRequests;
+		/// <summary>Marks a web request (or other wall-clock work) under way: Run/RunUntil frames take their real time until EndRequest.</summary>
+		public static void BeginRequest() { Interlocked.Increment(ref pendingRequests); }
+		public static void EndRequest() { Interlocked.Decrement(ref pendingRequests); }
 
 		class InvokeEntry { public MonoBehaviour owner; public string name; public float at, rate; }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			Interlocked.Increment(ref PlayerLoop.pendingRequests);
+			PlayerLoop.BeginRequest();
 			Task.Run(() => Send(url, postData, headers));
 		}
 
@@ -57,7 +57,7 @@ namespace UnityEngine
 			finally
 			{
 				done = true;
-				Interlocked.Decrement(ref PlayerLoop.pendingRequests);
+				PlayerLoop.EndRequest();
 			}
 		}
 
