@@ -199,6 +199,7 @@ namespace Valvador.Http
 				throw new InvalidOperationException("HttpRequest already sent : " + Url);
 			}
 			EnsureDispatcher();
+			data = TakeParameters(data, ref contentType);
 			lock (requestHeaders) {
 				if (contentType != null) {
 					requestHeaders["Content-Type"] = contentType;
