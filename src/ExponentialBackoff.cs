@@ -12,12 +12,43 @@ public class ExponentialBackoff
 	const float backoffInitialInterval		= 0.5f;
 	const float backOffMaxInterval			= 20f;
 	float retryInterval				= backoffInitialInterval;
+	/// <summary>
+	/// A polling loop gives up after this many seconds without a success.
+	/// </summary>
+	const float giveUpInterval		= 300f;
+	float prevTime					= -1f;
 
 	public void Reset()
 	{
 		retryInterval = backoffInitialInterval;
 	}
 	
+	/// <summary>
+	/// The delay before the next try, drawn and grown as in Backoff; valid turns false once no
+	/// success (UpdatePrevTime) came for giveUpInterval seconds.
+	/// </summary>
+	public float GetDelayMillSec(out bool valid)
+	{
+		if (prevTime < 0f)
+		{
+			prevTime = Time.realtimeSinceStartup;
+		}
+		valid = Time.realtimeSinceStartup - prevTime < giveUpInterval;
+		float delta = backoffRandomizationFactor * retryInterval;
+		float delay = Random.Range(retryInterval - delta, retryInterval + delta);
+		retryInterval = retryInterval >= (backOffMaxInterval / backoffMultiplier) ? backOffMaxInterval : retryInterval * backoffMultiplier;
+		return delay * 1000f;
+	}
+
+	/// <summary>
+	/// Marks a success: the give-up clock and the interval start again.
+	/// </summary>
+	public void UpdatePrevTime()
+	{
+		prevTime = Time.realtimeSinceStartup;
+		Reset();
+	}
+
 	public IEnumerator Backoff()
 	{
 		float delta = backoffRandomizationFactor * retryInterval;
