@@ -152,7 +152,7 @@ namespace HRBall.Popup
                 }
                 else
                 {
-                    UIManager.Instance.ShowErrorDialog(req);
+                    HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace HRBall.Popup
                 }
                 else
                 {
-                    UIManager.Instance.ShowErrorDialog(req);
+                    HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace HRBall.Popup
                 }
                 else
                 {
-                    UIManager.Instance.ShowErrorDialog(req);
+                    HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
         }
@@ -219,7 +219,7 @@ namespace HRBall.Popup
                 }
                 else
                 {
-                    UIManager.Instance.ShowErrorDialog(req);
+                    HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
         }

@@ -317,7 +317,7 @@ namespace HRBall.Popup {
 
 						} else {
 
-							UIManager.Instance.WaitForOk("Error", e.Message);
+							HRBall.Common.HRBallUIManager.Instance.MessagePopup.Open(e.Message);
 							Debug.LogError(e);
 						}
 					}

@@ -663,7 +663,7 @@ namespace HRBall.Popup {
 
 			// The result popup opens before the home transition, so it is shown over the home
 			// screen.
-			UIManager.Instance.GetPopup<GrowthLeaguePlayResultPopup>().Open(playResult);
+			UIManager.Instance.Popup<GrowthLeaguePlayResultPopup>().Open(playResult);
 			BootApp.instance.GoToHome(false);
 			yield break;
 		}

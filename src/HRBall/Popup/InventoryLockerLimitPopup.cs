@@ -69,7 +69,7 @@ namespace HRBall.Popup{
 
                         Popup<InventoryLockerPopup>().Open( players );
                     } else {
-                        yield return StartCoroutine( UIManager.Instance.AlertError( req.responseCode, req.httpResult.description ) );
+                        yield return HRBall.Common.HRBallUIManager.OpenHttpErrorMessage( req ).WaitForCompletion();
                     }
 
                 }

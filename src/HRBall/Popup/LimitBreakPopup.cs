@@ -447,7 +447,7 @@ namespace HRBall.Popup {
                                 this.isPlayGaugeAnimation = true;
                                 StartCoroutine("LimitAnimation");
                             } else {
-                                UIManager.Instance.OpenErrorMessage(request.exception);
+                                HRBall.Common.HRBallUIManager.OpenHttpErrorMessage(request);
                                 // A failed tutorial request rebuilds the list and preview from the
                                 // unchanged data.
                                 if (CommonData.user.tutorialTriggers != null) {
@@ -517,7 +517,7 @@ namespace HRBall.Popup {
                         // first frame runs before this line.
                         CommonData.user.OnStepResponse(request.response.Get<PostTutorialResult>());
                     } else {
-                        UIManager.Instance.OpenErrorMessage(request.exception);
+                        HRBall.Common.HRBallUIManager.OpenHttpErrorMessage(request);
                     }
                 }
             } finally {

@@ -84,15 +84,15 @@ namespace HRBall.Popup
                         // and then the in-game tutorial instead of the lobby.
                         if ( team == null ) {
                             // 初ログイン
-                            yield return StartCoroutine( UIManager.Instance.Alert( 0, 0, "login_ok_title", "login_ok_text", 0, 0, null, PopupType.CapSys ) );
+                            yield return HRBall.Common.HRBallUIManager.Instance.MessagePopup.Open( "login_ok_text" ).WaitForCompletion();
                             MoveIngameTutorial();
                         } else {
                             NetworkManager.Instance.RequestLaunchNotifyEvent1();
-                            UIManager.Instance.MoveScene<LobbyMenuScene>();
+                            HRBall.Common.HRBallUIManager.Instance.GoToHome();
                         }
                     } else {
                         AdjustManager.Instance.TrackEventGuestAccountFailure();
-                        yield return StartCoroutine( UIManager.Instance.AlertError( req.responseCode, req.httpResult.description, false ) );
+                        yield return HRBall.Common.HRBallUIManager.OpenHttpErrorMessage( req ).WaitForCompletion();
                     }
                 }
             } finally {

@@ -7,7 +7,7 @@ using Valvador.UI;
 using System.Collections;
 using UnityEngine;
 
-using Debug = Valvador.Debug;
+using Debug = UnityEngine.Debug;
 
 namespace HRBall.Popup
 {

@@ -5,7 +5,7 @@ using Valvador.UI;
 using System;
 using Valvador;
 
-using Debug = Valvador.Debug;
+using Debug = UnityEngine.Debug;
 
 namespace HRBall.Popup
 {

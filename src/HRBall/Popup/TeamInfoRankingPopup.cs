@@ -251,19 +251,19 @@ namespace HRBall.Popup
 			{
 				using (var cmd = new HttpRequest())
 				{
-					PopupState<SingleLeagueSeason> seasonState = Open<SeasonSelectPopup>().Open();
+					PopupState<SingleLeagueSeason> seasonState = UIManager.Instance.Popup<SeasonSelectPopup>().Open();
 					// The chosen season replaces the current one only when the selection popup
 					// closes. The list then reloads for that season with the tab and difficulty
 					// already shown.
-					seasonState.OnClose(p => {
+					seasonState.OnClose = p => {
 						singleLeagueSeason = seasonState.ResultParam;
 						
 						if(Find("All").activeSelf && !Find("Friends").activeSelf)
 							StartCoroutine(GetSingleLeagueRankingUserStatType(singleLeagueSeason.seasonId, nowSingleLeagueDifficultyEnum, playerStatType));
 						else
 							StartCoroutine(GetSingleLeagueRankingFriendStatType(singleLeagueSeason.seasonId, nowSingleLeagueDifficultyEnum, playerStatType));
-					});
-					yield return seasonState.RootCoroutine();
+					};
+					yield return seasonState.WaitForCompletion();
 				}
 			}
 			finally

@@ -322,7 +322,7 @@ namespace HRBall.View
 								// finally block opens no error popup over the update screen.
 								if (BuildPhaseSetting.Instance.needUpdate) {
 									// アプリの更新が必要
-									HRBallUIManager.Instance.ShowAppUpdate(true);
+									HRBallUIManager.Instance.Popup<HRBall.Popup.UpdatePopup>(true).Open();
 									status = InitStatusCodes.Done;
 									yield break;
 								}
@@ -341,7 +341,7 @@ namespace HRBall.View
 									infoLabel.SetText(SP(1454, "データ構築中…{0:F0}%"), (float)singleAssetDownloader.DownloadedSize * 100 / singleAssetDownloader.DownloadSize);
 									yield return null;
 								}
-								HRBallUIManager.Instance.OpenTopView();
+								HRBallUIManager.OnGameDataLoad(); HRBallUIManager.Instance.GoToLogin();
 								//念のため、修正祭な時のエラーがでないように現在日時を申請して、メンテの時間のチェックでメンテ状態をチェックしておく。
 								// そしてスタンバイバージョンと現在のバージョンが一致するかをチェックしてダメならアプリ更新画面だす。
 								ApiCommonParameters param = CreateParam();

@@ -145,7 +145,7 @@ namespace HRBall.View {
           // fallback.
           loadedLineup = r.Lineup;
           loadedLineupType = lineupType;
-          UIManager.Instance.GoTo<LineupView>();
+          UIManager.Instance.View<LineupView>().Show();
         }
       }
       finally {
@@ -574,7 +574,7 @@ namespace HRBall.View {
       });
       // A fielder save is refused unless every batting slot holds a player (id above 0).
       if (selectedTab == Tabs.Fielder && lineupPlayers.FindAll(lp => lp.playerId > 0).Count < Builder.MaxLineupPlayersCount) {
-        HRBallUIManager.Instance.OpenBigTextWarning("lineup_error05");
+        HRBallUIManager.Instance.MessagePopup.Open("lineup_error05");
         yield break;
       }
       Loading = true;

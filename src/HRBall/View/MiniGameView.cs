@@ -1084,7 +1084,7 @@ namespace HRBall.View
             {
                 string errorCode = respone != null ? respone.code.ToString() : "null";
                 Log.Error("[MiniGame] Error. No Result. code : " + errorCode);
-                UIManager.Instance.Toast(string.Format("ErrorCode. [mini01-{0}]", errorCode));
+                HRBallUIManager.Instance.MessagePopup.Open(string.Format("ErrorCode. [mini01-{0}]", errorCode));
                 yield break;
             }
 
@@ -1696,7 +1696,7 @@ namespace HRBall.View
             {
                 string errorCode = respone != null ? respone.code.ToString() : "null";
                 Log.Error("[MiniGame] Error. No Result. code : " + errorCode);
-                UIManager.Instance.Toast(string.Format("ErrorCode. [mini01-{0}]", errorCode));
+                HRBallUIManager.Instance.MessagePopup.Open(string.Format("ErrorCode. [mini01-{0}]", errorCode));
                 yield break;
             }
 

@@ -100,7 +100,7 @@ namespace HRBall.View
 						Player.Team.Load(Account.User);
 
 						Account user = new Account(r.Response.Data);
-						Valvador.Debug.Log(user);
+						Debug.Log(user);
 						Account.User.Update(user);
 
 						// The team origin list is emptied before CommonData.Load runs again.
@@ -121,7 +121,7 @@ namespace HRBall.View
 
 					}else if(r.State == HttpState.Fail)
 					{
-						Valvador.Debug.LogWarning(r.Error.Message);
+						Debug.LogWarning(r.Error.Message);
 						UIManager.Instance.Popup<MessagePopup>(PopupParameter.Create(r.Error.Code,r.Error.LocalizedTitle,r.Error.LocalizedMessage));
 
 						base.Loading = false;
@@ -488,7 +488,7 @@ namespace HRBall.View
 
 						}else if(request.State == HttpState.Fail){
 							
-							Valvador.Debug.LogWarning(request.Error.Message);
+							Debug.LogWarning(request.Error.Message);
 							// If the name request fails, the popup callback moves on to the next
 							// page with Next disabled.
 							UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( request.Error.Code, request.Error.LocalizedTitle, request.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
@@ -551,7 +551,7 @@ namespace HRBall.View
 
 					if(r.Exception != null)
 					{				
-						Valvador.Debug.LogWarning(r.Exception);
+						Debug.LogWarning(r.Exception);
 						yield break;
 					}
 
@@ -565,7 +565,7 @@ namespace HRBall.View
 						Valvador.UI.UIManager.Instance.LoadLevel ("TutorialBattleScene");
 						base.Loading = false;
 					}else if(r.State == HttpState.Fail){
-						Valvador.Debug.LogWarning("TutorialTeamCreate6 Fail");
+						Debug.LogWarning("TutorialTeamCreate6 Fail");
 						UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( r.Error.Code, r.Error.LocalizedTitle, r.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
 						base.Loading = false;
 					}

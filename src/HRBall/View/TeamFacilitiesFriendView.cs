@@ -109,7 +109,7 @@ namespace HRBall.View
 					try {
 						var teamFacilityLobbyComplete = RequestTeamFacilityLobbyV2Complete.Create (req.Response.body);
 						facilityFriendData = teamFacilityLobbyComplete.GetResult (friendUserId);
-						UIManager.Instance.GoToTeamFacilitiesFriendView (friendUserId);
+						UIManager.Instance.View<TeamFacilitiesFriendView> ().Show (friendUserId);
 					} catch (Exception e) {
 						if (e is HttpException) {
 							req.Message ("StatusError", delegate(HttpRequestError error) {

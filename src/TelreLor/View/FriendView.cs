@@ -856,7 +856,7 @@ namespace TelreLor.View
 
                     // The detail view is opened only after the response arrives, with the stats
                     // copied out of the response.
-                    UIManager.Instance.Open<FriendPlayerDetailView>().Set(statusData);
+                    UIManager.Instance.View<FriendPlayerDetailView>().Set(statusData);
             
                 }
             }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Valvador.Http;
 
 namespace Valvador.UI
 {
@@ -464,6 +465,31 @@ namespace Valvador.UI
 
 		protected virtual void OnEndLoading ()
 		{
+		}
+
+		//--Requests
+
+		/// <summary>
+		/// Sends the request (unless it was sent already) with the loading display up, and hands
+		/// the reply, mapped to T, to onResponse when it succeeds. A failed request goes only
+		/// where the request's own handlers send it.
+		/// </summary>
+		public void WaitForResponse<T> (HttpRequest request, Action<T> onResponse)
+		{
+			StartCoroutine (DoWaitForResponse (request, onResponse));
+		}
+
+		private IEnumerator DoWaitForResponse<T> (HttpRequest request, Action<T> onResponse)
+		{
+			SetLoading (true);
+			try {
+				yield return request.State == HttpRequestStates.Unsent ? request.Send () : request.WaitForCompletion ();
+			} finally {
+				SetLoading (false);
+			}
+			if (request.ResultState.IsOK ()) {
+				onResponse (request.ResponseJson<T> ());
+			}
 		}
 
 		//--Scenes
