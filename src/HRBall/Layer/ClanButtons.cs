@@ -137,7 +137,7 @@ namespace HRBall.Layer
                 {
                     // Only a request that never finished gets the network error popup; a finished
                     // one with another status shows nothing.
-                    PopupManager.OpenSmallPopup(Localization.Get("popup_error_network_message"));
+                    HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("popup_error_network_message"));
                 }
             }
 

@@ -265,7 +265,7 @@ namespace HRBall.Popup
 
                             case "CMN0036":         // 신규 계정 생성 결제 차단
                                 // 현재는 무기명 결제가 불가능 합니다.
-                                UIManager.Instance.Popup<Valvador.UI.CommonPopup>().Open(Localization.Get("payment_error_text03"), Localization.Get("payment_error_text02"));
+                                UIManager.Instance.Popup<GoodsMessagePopup>().Open(Localization.Get("payment_error_text03"), Localization.Get("payment_error_text02"), GoodsMessagePopup.MessagePopupSoundType.NEGATIVE, true);
                                 break;
                             // Any other code, including none, hands the product to the store
                             // payment flow.

@@ -122,7 +122,7 @@ namespace HRBall.View
 					}else if(r.State == HttpState.Fail)
 					{
 						Debug.LogWarning(r.Error.Message);
-						UIManager.Instance.Popup<MessagePopup>(PopupParameter.Create(r.Error.Code,r.Error.LocalizedTitle,r.Error.LocalizedMessage));
+						UIManager.Instance.Popup<MessagePopup>().Open(r.Error.LocalizedMessage);
 
 						base.Loading = false;
 					}
@@ -491,7 +491,7 @@ namespace HRBall.View
 							Debug.LogWarning(request.Error.Message);
 							// If the name request fails, the popup callback moves on to the next
 							// page with Next disabled.
-							UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( request.Error.Code, request.Error.LocalizedTitle, request.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
+							UIManager.Instance.Popup<MessagePopup>().Open( request.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 							
 							base.Loading = false;
 						}
@@ -566,7 +566,7 @@ namespace HRBall.View
 						base.Loading = false;
 					}else if(r.State == HttpState.Fail){
 						Debug.LogWarning("TutorialTeamCreate6 Fail");
-						UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( r.Error.Code, r.Error.LocalizedTitle, r.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
+						UIManager.Instance.Popup<MessagePopup>().Open( r.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 						base.Loading = false;
 					}
 				}

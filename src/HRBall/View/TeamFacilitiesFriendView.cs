@@ -510,13 +510,12 @@ namespace HRBall.View
 		}
 
 		/// <summary>
-		/// This returns early while other requests are pending, which prevents repeated stamps on
-		/// quick taps.
+		/// This returns early while the stamp request is pending (Loading), which prevents repeated
+		/// stamps on quick taps.
 		/// </summary>
 		IEnumerator OnClickStamp ()
 		{
-			Sender s = Valvador.Sender.Instance;
-			if (s.waitingCount > 0) {
+			if (this.Loading) {
 				yield break;
 			}
 			this.Loading = true;

@@ -43,6 +43,14 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// The popup of type T, from UIManager.
+		/// </summary>
+		public T Popup<T> () where T : UIPopup
+		{
+			return UIManager.Instance.Popup<T> ();
+		}
+
+		/// <summary>
 		/// The back key on a view goes back through UIManager.
 		/// </summary>
 		internal override void OnEscapePressed ()
