@@ -119,10 +119,12 @@ public abstract partial class UITweener : MonoBehaviour
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 
-	/// <summary>Plays on from the current factor towards the end (forward) or the start; the loop moves it.</summary>
+	/// <summary>Plays on from the current factor towards the end (forward) or the start; the loop moves it.
+	/// A stopped tween waits its delay again.</summary>
 	public void Play(bool forward)
 	{
 		mSign = forward ? 1f : -1f;
+		if (!enabled) mWaited = 0f;
 		enabled = true;
 	}
 

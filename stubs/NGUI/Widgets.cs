@@ -42,6 +42,9 @@ public partial class UIWidget : UIRect
 
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 
+	/// <summary>The draw call the widget is batched into; none, as nothing is drawn.</summary>
+	public UIDrawCall drawCall { get { return null; } }
+
 	/// <summary>Offset of the centre from the transform, by the pivot (Top puts the centre below).</summary>
 	Vector3 CenterOffset()
 	{
@@ -209,4 +212,12 @@ public partial class UIPanel : UIRect
 /// <summary>The top of the UI hierarchy ("UI Root").</summary>
 public partial class UIRoot : MonoBehaviour
 {
+	/// <summary>The UI's height in virtual pixels, whatever the screen's.</summary>
+	public int manualHeight = 720;
+}
+
+/// <summary>A batch of widgets drawn with one material.</summary>
+public partial class UIDrawCall : MonoBehaviour
+{
+	public int renderQueue = 3000;
 }
