@@ -1,13 +1,12 @@
 using UnityEngine;
 using System;
-using coreSchema;
-using com.mivanix.app;
 using Valvador;
 using Valvador.NGUI;
 using Valvador.Resource;
 using HRBall;
 using HRBall.Common;
 using HRBall.DataModel;
+using DataModel = HRBall.DataModel;
 
 /// <summary>
 /// Extension methods that set NGUI sprite names from game data. Each returns the same sprite so
