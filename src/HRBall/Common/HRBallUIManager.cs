@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using Valvador.LitJson;
 using UnityEngine.SceneManagement;
+using WELVIVIK;
 
 namespace HRBall.Common
 {

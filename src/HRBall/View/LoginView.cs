@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using HRBall.Popup;
+using WELVIVIK;
 
 namespace HRBall.View
 {
