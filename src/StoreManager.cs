@@ -202,7 +202,7 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 	{
 		try
 		{
-			using (HttpRequest request = new HttpRequest(Constants.SERVER_URL))
+			using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl))
 			{
 				request.SetHeader ("api", "purchaseIap");
 				request.SetHeader ("userId", CommonData.user.id.ToString());
@@ -293,7 +293,7 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 	{
 		try
 		{
-			using (HttpRequest request = new HttpRequest(Constants.SERVER_URL))
+			using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl))
 			{
 				request.SetHeader ("api", "repairPurchase");
 				request.SetHeader ("userId", CommonData.user.id.ToString());

@@ -243,7 +243,7 @@ namespace HRBall
                     // sale prices of the players the server returns and adds that sum to the local
                     // gold, so the gained amount comes from the server's list, not from the
                     // preview total.
-                    using (HttpRequest http = CommonData.Net.SellingPlayers(this.idList, CommonData.gameState.gold, (list) =>
+                    using (HttpRequest http = HttpApi.OnResponse<List<Player>>(HttpApi.Call("SellingPlayers", "playerIds", this.idList, "gold", CommonData.gameState.gold), (list) =>
                     {
                         int releaseGold = 0;
                         list.ForEach(p => { releaseGold += p.releaseGoldAmount; });
@@ -279,13 +279,13 @@ namespace HRBall
                 {
                     // The lock change is sent first, then the lock states are fetched again, and
                     // OnSyncPlayers rebuilds the list from the new data.
-                    using (HttpRequest http = CommonData.Net.LockPlayers(this.idList, isLock))
+                    using (HttpRequest http = HttpApi.LockPlayers(this.idList, isLock))
                     {
                         yield return http.Send();
                         http.ThrowIfError();
                     }
 
-                    using (HttpRequest http = CommonData.Net.UpdatePlayerLocks(this.OnSyncPlayers))
+                    using (HttpRequest http = HttpApi.OnResponse<object>(HttpApi.Call("UpdatePlayerLocks"), r => this.OnSyncPlayers()))
                     {
                         yield return http.Send();
                         http.ThrowIfError();

@@ -83,7 +83,7 @@ namespace HRBall.Layer
 
         IEnumerator GetManagementClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(URL.Clan.CLAN_MEMBERS)
+            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
                 .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
 				.Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
 				.Header("X-Auth-Id", PlayerPrefs.GetString("userId"))
@@ -114,7 +114,7 @@ namespace HRBall.Layer
 
         IEnumerator GetClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(URL.Clan.CLAN_MEMBERS)
+            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
                 .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
                 .Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
                 .Header("X-Auth-Id", PlayerPrefs.GetString("userId"))

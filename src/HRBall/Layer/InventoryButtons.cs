@@ -40,7 +40,7 @@ namespace HRBall.Layer
         /// </summary>
         IEnumerator GetPlayerLockerList()
         {
-            using (HttpRequest request = new HttpRequest(URL.Inventory.LOCKED_PLAYERS))
+            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/inventory/locked-players"))
             {
                 Loading = true;
 

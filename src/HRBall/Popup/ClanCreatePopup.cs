@@ -114,7 +114,7 @@ namespace HRBall.Popup
 		{
 			try
 			{
-				using (HttpRequest request = App.Get<API> ().ClanCreate)
+				using (HttpRequest request = HttpApi.ClanCreate())
 				{
 					// The creation parameters are attached as the request tag.
 					request.Tag = clanCreationParam;

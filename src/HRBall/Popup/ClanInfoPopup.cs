@@ -163,7 +163,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (HttpRequest request = new HttpRequest(new HttpRequestUrl(GameServerUrl.URL_CLAN_JOIN)))
+                using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan-join"))
                 {
                     request.AddParam("clanId", clanSummary.id);
 
@@ -196,7 +196,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (HttpRequest request = new HttpRequest(new HttpRequestUrl(GameServerUrl.URL_CLAN_JOIN_CENCEL)))
+                using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan-join-cancel"))
                 {
                     request.AddParam("clanId", clanSummary.id);
 

@@ -117,7 +117,7 @@ namespace HRBall.Popup
 			{
 				// The using block disposes the request even when the coroutine is stopped partway
 				// through.
-				using (HttpRequest request = App.Get<API> ().CbtDataLink)
+				using (HttpRequest request = HttpApi.CbtDataLink())
 				{
 					request.Tag = request;
 					request.AddParam (HRBall.Http.RequestKey.CDL_PRODUCT_CREDIT_AMOUNT, cbtRewardData.remainPaidDiamondAmount);

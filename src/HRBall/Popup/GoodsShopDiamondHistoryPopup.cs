@@ -277,7 +277,7 @@ namespace HRBall.Popup
 
         private IEnumerator GetDiamondHistory(System.DateTime historyTime, System.Action<System.DateTime, List<CurrencyHistory>> onResponse)
         {
-            using (HttpRequest request = HttpApi.GetDiamondHistory(historyTime, HttpApi.GetLoginEventArg(false)))
+            using (HttpRequest request = HttpApi.GetDiamondHistory(historyTime))
             {
                 yield return request.SendWebRequest();
 

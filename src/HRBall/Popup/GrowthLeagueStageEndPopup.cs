@@ -534,7 +534,7 @@ namespace HRBall.Popup
             Loading = true;
             try
             {
-                using (HttpRequest request = new GrowthLeagueAbandonRequest())
+                using (HttpRequest request = HttpApi.Call("GrowthLeagueAbandon"))
                 {
                     yield return StartCoroutine(request.Start());
                 }

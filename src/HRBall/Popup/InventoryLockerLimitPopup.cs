@@ -48,7 +48,7 @@ namespace HRBall.Popup{
 
         IEnumerator GetPlayerLockerList() {
             try {
-                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.GetPlayerLockerList( CommonData.user.userId ) ) ) {
+                using ( HttpRequest req = HttpApi.GetPlayerLockerList( CommonData.user.userId ) ) {
                     yield return StartCoroutine( req.Send() );
 
                     if ( req.success && req.responseCode == 200 ) {

@@ -421,7 +421,7 @@ namespace HRBall.Popup {
                     Loading = true;
 
                     try {
-                        using (HttpRequest request = PlayerApi.Wrapper.ReqLimitBreak(CommonData.user.id, 
+                        using (HttpRequest request = HttpApi.ReqLimitBreak(CommonData.user.id, 
                                                                                      this.limitBreakPlayer.id,
                                                                                      this.limitbreakMaterialList.Selections[0].id)) {
 
@@ -498,7 +498,7 @@ namespace HRBall.Popup {
             Loading = true;
 
             try {
-                using (var request = ComplexApi.Wrapper.PostTutorial(TutorialApi.TutorialStep.Step15)) {
+                using (var request = HttpApi.PostTutorial(TutorialApi.TutorialStep.Step15)) {
                     yield return request.Start();
                     if(request.exception == null) {
                         this.Find<EffectManager>("Frame/LimitBreakBtn/Effect").Set(false);

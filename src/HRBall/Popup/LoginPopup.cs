@@ -42,7 +42,7 @@ namespace HRBall.Popup
             // The finally block clears the loading flag even if the coroutine ends on an error
             // path.
             try {
-                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.Login( id ) ) ) {
+                using ( HttpRequest req = HttpApi.Login( id ) ) {
                     yield return StartCoroutine( req.Send() );
 
                     if ( req.success && req.responseCode == 200 ) {
@@ -73,7 +73,7 @@ namespace HRBall.Popup
                         // coroutine's finally also closes this popup.
                         yield return StartCoroutine( GetTeamCreationData() );
 
-                        NetworkManager.Instance.RequestLogin();
+                        StartCoroutine( HttpApi.Send<HttpRequest>( HttpApi.Call( "RequestLogin" ), null ) );
                         AdjustManager.Instance.TrackEventAppOpen();
                         
                         UnityEngine.Analytics.Analytics.SetUserId( CommonData.user.userId.ToString() );
@@ -87,7 +87,7 @@ namespace HRBall.Popup
                             yield return StartCoroutine( UIManager.Instance.Alert( 0, 0, "login_ok_title", "login_ok_text", 0, 0, null, PopupType.CapSys ) );
                             MoveIngameTutorial();
                         } else {
-                            NetworkManager.Instance.RequestLaunchNotifyEvent1();
+                            StartCoroutine( HttpApi.Send<HttpRequest>( HttpApi.Call( "RequestLaunchNotifyEvent1" ), null ) );
                             UIManager.Instance.MoveScene<LobbyMenuScene>();
                         }
                     } else {
@@ -112,7 +112,7 @@ namespace HRBall.Popup
         /// </summary>
         IEnumerator GetTeamCreationData() {
             try {
-                using ( HttpRequest req = NetworkManager.Instance.HttpRequestEx( Method.UserTeamCreationData( CommonData.user.userId ), false ) ) {
+                using ( HttpRequest req = HttpApi.UserTeamCreationData( CommonData.user.userId ) ) {
                     yield return StartCoroutine( req.Send() );
                     if ( req.success && req.responseCode == 200 ) {
                         CommonData.user.teamCreationData.LoadFromJson( req.downloadHandler.text );

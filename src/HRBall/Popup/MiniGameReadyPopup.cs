@@ -429,7 +429,7 @@ namespace HRBall.Popup
 				foreach (MiniGameStartParam sendParam in new MiniGameStartParam[2]{sendParam1, sendParam2}) {	
 					HttpRequest httpReq = null; 
 					
-					httpReq = HttpRequests.MiniGameStart(sendParam, RequestMiniGameStart);
+					httpReq = HttpApi.OnResponse<MiniGameLoadSceneParam>(HttpApi.Request("POST", "/mini-game-start", sendParam), RequestMiniGameStart);
 
 					using (httpReq)
 					{

@@ -58,7 +58,7 @@ namespace HRBall.Popup
 		{
 			try
 			{
-				using (HttpRequest req = new HttpRequest(Const.GameApiBaseUrl + "/questionnaire/submission"))
+				using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + "/questionnaire/submission"))
 				{
 					Loading = true;
 

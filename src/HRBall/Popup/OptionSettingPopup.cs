@@ -236,9 +236,7 @@ namespace HRBall.Popup
             // stopped while waiting.
             try
             {
-                using (Http.HttpRequest req = Http.Instance.Post("/api/user/setting",
-                    Http.Option.RETRY_DEFAULT,
-                    Http.Header.AUTH_DEFAULT & ~Http.Header.AUTH_PSID,
+                using (HttpRequest req = HttpApi.Post("/user/setting",
                     "type", settingData.pushType,
                     "monthly_income", settingData.monthlyIncome.ToString(),
                     "blacklist", settingData.blacklist.ToString(),
@@ -249,7 +247,7 @@ namespace HRBall.Popup
                     "push_trade", settingData.pushTrade.ToString(),
                     "push_event", settingData.pushEvent.ToString()))
                 {
-                    yield return StartCoroutine(req.Wait());
+                    yield return StartCoroutine(req.Send());
                 }
             }
             finally

@@ -840,7 +840,7 @@ namespace HRBall.Popup {
 		private IEnumerator Release() {
 			Loading = true;
 			try {
-				using (HttpRequest req = CommonData.CreateHttpRequest(NetworkConfig.HANDLER_RELEASE_PLAYER)) {
+				using (HttpRequest req = HttpApi.Call("ReleasePlayer")) {
 					req.Data.Set("id", player.id);
 					
 					yield return req.SendAndWait();
@@ -865,7 +865,7 @@ namespace HRBall.Popup {
 		private IEnumerator Lock() {
 			Loading = true;
 			try {
-				using (HttpRequest req = CommonData.CreateHttpRequest(NetworkConfig.HANDLER_LOCK_PLAYER)) {
+				using (HttpRequest req = HttpApi.Call("LockPlayer")) {
 					req.Data.Set("id", player.id);
 					// Sends the opposite of the current lock state.
 					req.Data.Set("locked", player.locked ? false : true);

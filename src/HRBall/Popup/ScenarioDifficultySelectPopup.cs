@@ -60,7 +60,7 @@ namespace HRBall.Popup {
             // The finally block runs even when the coroutine is stopped or RequestValidation
             // throws, so the loading indicator is always cleared.
             try {
-                using (HttpRequest req = CommonData.GetApi().GetScenarioOrigins(scenarioOriginId)) {
+                using (HttpRequest req = HttpApi.GetScenarioOrigins(scenarioOriginId)) {
                     yield return req;
                     HttpUtils.RequestValidation(req);
                 }
@@ -226,7 +226,7 @@ namespace HRBall.Popup {
             Loading = true;
 
             try {
-                using (HttpRequest req = CommonData.GetApi().GetScenarioGameStart(param)) {
+                using (HttpRequest req = HttpApi.GetScenarioGameStart(param)) {
                     yield return req;
                     // The response body is read before RequestValidation runs.
                     ScenarioGameData getData = req.As<ScenarioGameData>();

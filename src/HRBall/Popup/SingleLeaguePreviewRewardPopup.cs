@@ -203,7 +203,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (var req = new HttpRequest(HttpRoute.POST_GET_SINGLELEAGUE_REWARD_INFO, "SingleLeaguePreviewRewardPopup.GetSingleLeagueRewardInfo.Request Exception"))
+                using (var req = new HttpRequest(HttpApi.ApiUrl + "/get-singleleague-reward-info", "SingleLeaguePreviewRewardPopup.GetSingleLeagueRewardInfo.Request Exception"))
                 {
                     GetSingleLeagueRewardInfoRequest request = new GetSingleLeagueRewardInfoRequest();
                     var response = new GetSingleLeagueRewardInfoResponse();

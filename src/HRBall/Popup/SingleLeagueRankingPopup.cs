@@ -850,7 +850,7 @@ namespace HRBall.Popup
 		
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType, PositionGroup positionGroup)        
 		{
-			using (HttpRequest req = new HttpRequest(string.Format(HttpUrl.SINGLE_LEAGUE_STANDING, CommonData.singleLeagueInfo.userLeagueId, (int)playerStatType)))
+			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/single-league-standing?userLeagueId={0}&playerStatType={1}", CommonData.singleLeagueInfo.userLeagueId, (int)playerStatType)))
 			{
 				LayerUtils.SetLoading(this);
 				yield return WaitSendHttpRequest(CommonData.serverPath, req);
@@ -903,7 +903,7 @@ namespace HRBall.Popup
 		
 		IEnumerator GetPlayerDetailInfo(long userId, long playerId)
 		{
-			using (HttpRequest req = new HttpRequest(string.Format(HttpUrl.DETAIL_PLAYER_CARD, userId, playerId)))
+			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/detail-player-card?userId={0}&playerId={1}", userId, playerId)))
 			{
 				LayerUtils.SetLoading(this);
 				yield return WaitSendHttpRequest(CommonData.serverPath, req);
@@ -941,7 +941,7 @@ namespace HRBall.Popup
 		
 		IEnumerator GetAiPlayer(long aiTeamId, long playerId)
 		{
-			using (HttpRequest req = new HttpRequest(string.Format(HttpUrl.AI_TEAM, aiTeamId, playerId)))
+			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/ai-team?aiTeamId={0}&playerId={1}", aiTeamId, playerId)))
 			{
 				LayerUtils.SetLoading(this);
 				yield return WaitSendHttpRequest(CommonData.serverPath, req);

@@ -683,7 +683,7 @@ namespace HRBall.Popup
             // 타석 아이템 결과 전송 //
             /////////////////////////
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI("api/user/ingame-item/result")
                 .ContentType(HttpContentType.Json)
                 .Body(new GameResultSubmit
@@ -713,7 +713,7 @@ namespace HRBall.Popup
         private IEnumerator GetReadyPopupData(long gameId)
         {
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI(string.Format("api/league/single/game/{0}/ready/overview", gameId))
                 .ContentType(HttpContentType.Json);
 
@@ -778,7 +778,7 @@ namespace HRBall.Popup
             };
 
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI("api/league/game/{0}/start", readyData.gameId)
                 .Method(HttpMethod.PUT)
                 .ContentType(HttpContentType.Json)
@@ -865,7 +865,7 @@ namespace HRBall.Popup
         private IEnumerator EndGame()
         {
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI(string.Format("api/league/single/game/{0}/end", readyData.gameId))
                 .ContentType(HttpContentType.Json)
                 .OnComplete(r => HRBallUIManager.Instance.GoToHome());
@@ -938,7 +938,7 @@ namespace HRBall.Popup
             };
 
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI("api/league/game/{0}/start", readyData.gameId)
                 .Method(HttpMethod.PUT)
                 .ContentType(HttpContentType.Json)
@@ -1049,7 +1049,7 @@ namespace HRBall.Popup
             };
 
             HttpRequest request = new HttpRequest()
-                .Domain(CommonData.defaultDomain)
+                .Domain(HttpApi.ServerUrl)
                 .URI("api/league/game/{0}/start/decision/{1}", readyData.gameId, gameDecision)
                 .Method(HttpMethod.PUT)
                 .ContentType(HttpContentType.Json)

@@ -326,7 +326,7 @@ public class SkillCombinePopup : NGUIPopup
 
 	private IEnumerator SubSkillBookCombine()
 	{
-		HttpRequest r = SubSkillBookInstance.SubSkillBookCombine(subSkillBookData, subSkillBookGrade);
+		HttpRequest r = HttpApi.SubSkillBookCombine(subSkillBookData, subSkillBookGrade);
 		Find<EffectManager>("Effect/Fire").Set(true);
 		Find<UILabel>("Combine/Sprite/Grade").text = "+" + ((int)subSkillBookGrade + 1);
 
@@ -346,7 +346,7 @@ public class SkillCombinePopup : NGUIPopup
 			{
 				// The user is replaced before the animation so gold and inventory reflect the
 				// merge.
-				UserInstance.SetUser(response.user);
+				CommonData.user = response.user;
 
 				CombineAnimation();
 			}
@@ -366,7 +366,7 @@ public class SkillCombinePopup : NGUIPopup
 
 	private IEnumerator PostFinishCombineTutorial()
 	{
-		HttpRequest r = UserInstance.PostFinishCombineTutorial();
+		HttpRequest r = HttpApi.PostFinishCombineTutorial();
 		yield return r;
 
 		if (r.isSucceeded)
@@ -377,7 +377,7 @@ public class SkillCombinePopup : NGUIPopup
 			SubSkillBookGrade subSkillBookGrade = response.subSkillBookGrade;
 			if (subSkillBookData != null)
 			{
-				UserInstance.SetUser(response.user);
+				CommonData.user = response.user;
 
 				CombineAnimation();
 			}

@@ -517,7 +517,7 @@ namespace HRBall.View
                 using (var request = new HttpRequest())
                 {
                     request.method = HttpMethod.POST;
-                    request.url = HRBall.Common.ServerConst.BaseUrl + "/game/scenario/retry";
+                    request.url = HttpApi.ApiUrl + "/game/scenario/retry";
 
                     request.onSendComplete += (req, res) =>
                     {

@@ -136,7 +136,7 @@ namespace HRBall.View {
       // is current afterwards, even if the request throws.
       UIManager.Instance.CurrentView.Loading = true;
       try {
-        using (HttpRequest r = new LineupIndexRequest(lineupType)) {
+        using (HttpRequest r = HttpApi.Call("LineupIndex", "lineupType", lineupType)) {
           yield return r.Send();
           CommonData.user = r.User;
           CommonData.user.UpdateUser();
@@ -200,7 +200,7 @@ namespace HRBall.View {
     IEnumerator LoadLineup() {
       Loading = true;
       try {
-        using (HttpRequest r = new Valvador.Http.Request(LineupType == LineupType.EVENT ? ApiEntryPoint.INDX_EVENT : ApiEntryPoint.INDX)) {
+        using (HttpRequest r = HttpApi.Call(LineupType == LineupType.EVENT ? "IndxEvent" : "Indx")) {
           // A server error 500 leaves this screen and returns to home instead of staying on an
           // empty lineup.
           r.Reject(500, null, (req) => {
@@ -583,7 +583,7 @@ namespace HRBall.View {
       lineup.lineupType = LineupType;
 
       try {
-        using (HttpRequest r = new LineupRegistrationRequest(lineup)) {
+        using (HttpRequest r = HttpApi.Request("POST", "/lineup-registration", lineup)) {
           yield return r.Send();
 
           CommonData.user = r.User;

@@ -189,7 +189,7 @@ namespace HRBall.View
                     string body = "{\"type\":\"CYLETIX\", \"authBody\":\"" + authBodyStr + "\"}";
                     Debug.Log("[CommonHttpClient Login Reqeust]");
 
-                    using (HttpRequest otpAuthReq = new HttpRequest(DataModel.Game.serverUrl, HttpRequest.RequestMethod.Post, body))
+                    using (HttpRequest otpAuthReq = new HttpRequest(HttpApi.ServerUrl, HttpRequest.RequestMethod.Post, body))
                     {
                         otpAuthReq.Add("Accept", "application/json");
 
@@ -231,7 +231,7 @@ namespace HRBall.View
             }
 
             // Get Auth
-            using (HttpRequest otpTeamDataReq = new HttpRequest(DataModel.Game.serverUrl + "/auth/cyletix/team", HttpRequest.RequestMethod.Get))
+            using (HttpRequest otpTeamDataReq = new HttpRequest(HttpApi.ServerUrl + "/auth/cyletix/team", HttpRequest.RequestMethod.Get))
             {
                 yield return otpTeamDataReq.Send();
 
@@ -424,7 +424,7 @@ namespace HRBall.View
         {
             SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(false, false);
 
-            using (HttpRequest otpTeamDataReq = new HttpRequest(DataModel.Game.serverUrl + "/auth/team", HttpRequest.RequestMethod.Get))
+            using (HttpRequest otpTeamDataReq = new HttpRequest(HttpApi.ServerUrl + "/auth/team", HttpRequest.RequestMethod.Get))
             {
                 yield return otpTeamDataReq.Send();
 
@@ -624,7 +624,7 @@ namespace HRBall.View
         {
             try
             {
-                using (HttpRequest request = new HttpRequest(DataModel.Game.serverUrl + "/api/team", HttpRequest.RequestMethod.Get))
+                using (HttpRequest request = new HttpRequest(HttpApi.ServerUrl + "/api/team", HttpRequest.RequestMethod.Get))
                 {
                     yield return request.Send();
                 }

@@ -74,7 +74,7 @@ namespace HRBall.View
 
 		IEnumerator TutorialSkip(){
 			try{
-				using(HttpRequest r = new HttpRequest (GameServerConfig.Instance.TutorialSkip,GameServerConfig.RequestTimeout))
+				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-skip"))
 				{
 					r.AddData ("userToken",Account.User.AccessToken);
 					r.AddData ("userId",Account.User.Id.ToString());
@@ -471,7 +471,7 @@ namespace HRBall.View
 			// The finally block clears Loading on every exit path, including an early yield break
 			// or an exception.
 			try{
-				using(HttpRequest request = new HttpRequest (GameServerConfig.Instance.TeamCreate,GameServerConfig.RequestTimeout))
+				using(HttpRequest request = new HttpRequest (HttpApi.ApiUrl + "/team-create"))
 				{
 					request.AddData("userToken",Account.User.AccessToken);
 					request.AddData ("userId", Account.User.Id.ToString());
@@ -526,7 +526,7 @@ namespace HRBall.View
 		{
 			try
 			{
-				using(HttpRequest r = new HttpRequest (GameServerConfig.Instance.TutorialTeamCreate6, GameServerConfig.RequestTimeout))
+				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-team-create6"))
 				{
 					// Each request sends the token and id from Account.User. Both must already be
 					// loaded before this point.

@@ -499,7 +499,7 @@ namespace TelreLor.View
         {
             try
             {
-                using (HttpRequest req = HttpJson.PostJson(Urls.BreachFriend(friendUserId), "{}", false, null))
+                using (HttpRequest req = HttpApi.BreachFriend(friendUserId))
                 {
                     // Loading stays true for the whole request. The finally block clears it even
                     // if the coroutine is stopped or Send throws.
@@ -529,7 +529,7 @@ namespace TelreLor.View
         {
             try
             {
-                using (HttpRequest req = HttpJson.PostJson(Urls.FriendRevoke(friendUserId), "{}", false, null))
+                using (HttpRequest req = HttpApi.FriendRevoke(friendUserId))
                 {
                     this.Loading = true;
                     yield return req.Send(null, null);
@@ -820,7 +820,7 @@ namespace TelreLor.View
         {
             try
             {
-                using (HttpRequest req = HttpJson.PostJson(Urls.FriendPlayerDetail(userId, playerId), "{}", false, null))
+                using (HttpRequest req = HttpApi.FriendPlayerDetail(userId, playerId))
                 {
                     this.Loading = true;
                     // playerList is filled only by the Send callback. The detail view is built
