@@ -283,9 +283,9 @@ namespace HRBall.Popup
             this.Loading = true;
             try
             {
-                using (HttpRequest request = new HttpRequest("dailySpecialAttendance/nextPlayer/day/" + day))
+                using (HttpRequest request = HttpApi.Request("POST", "/dailySpecialAttendance/nextPlayer/day/" + day))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                     if (request.IsSuccess == true)
                     {
                         // Only the field is replaced; the card list is rebound by the caller.
@@ -304,9 +304,9 @@ namespace HRBall.Popup
             this.Loading = true;
             try
             {
-                using (HttpRequest request = new HttpRequest("dailySpecialAttendance/hold/day/" + day))
+                using (HttpRequest request = HttpApi.Request("POST", "/dailySpecialAttendance/hold/day/" + day))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                     if (request.IsSuccess == true)
                     {
                         // The list is not rebound here, so the screen keeps showing the old state
@@ -326,9 +326,9 @@ namespace HRBall.Popup
             this.Loading = true;
             try
             {
-                using (HttpRequest request = new HttpRequest("dailySpecialAttendance/changeChance/day/" + day + "/playerOriginId/" + playerOriginId))
+                using (HttpRequest request = HttpApi.Request("POST", "/dailySpecialAttendance/changeChance/day/" + day + "/playerOriginId/" + playerOriginId))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                     if (request.IsSuccess == true)
                     {
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();
@@ -346,9 +346,9 @@ namespace HRBall.Popup
             this.Loading = true;
             try
             {
-                using (HttpRequest request = new HttpRequest("dailySpecialAttendance/bigCard/day/" + day))
+                using (HttpRequest request = HttpApi.Request("GET", "/dailySpecialAttendance/bigCard/day/" + day))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                     if (request.IsSuccess == true)
                     {
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();

@@ -70,9 +70,9 @@ namespace HRBall.Popup
             try
             {
                 // The response is not checked; success or failure closes the popup the same way.
-                using (HttpRequest request = new HttpRequest("purchase/product/id/" + id))
+                using (HttpRequest request = HttpApi.Request("POST", "/purchase/product/id/" + id))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                 }
             }
             finally
@@ -86,9 +86,9 @@ namespace HRBall.Popup
             this.Loading = true;
             try
             {
-                using (HttpRequest request = new HttpRequest("product/filterType/BALLCHARGE"))
+                using (HttpRequest request = HttpApi.Request("GET", "/product/filterType/BALLCHARGE"))
                 {
-                    yield return HttpManager.Instance.StartCoroutine(request);
+                    yield return request.Send();
                     if (request.IsSuccess == true)
                     {
                         this.BallChargeTicketList = request.Deserialize<List<Product>>();

@@ -225,9 +225,9 @@ namespace HRBall.Popup
                 parameter.Add("userId", CommonData.user.userId);
                 parameter.Add("base64", false);
 
-                using (HttpRequest r = new HttpRequest())
+                using (HttpRequest r = HttpApi.Request("POST", "/team_facilities/upgrade", parameter))
                 {
-                    yield return StartCoroutine(r.Request(Valvador.Http.Controllers.TEAM_FACILITIES, "upgrade", parameter));
+                    yield return StartCoroutine(r.Send());
                     if (r.state == HttpRequest.State.Finished)
                     {
                         CommonData.registerTeamFacilityList(r);

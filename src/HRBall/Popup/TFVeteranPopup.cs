@@ -280,9 +280,9 @@ namespace HRBall.Popup
                 param.Add("playerId", playerId);
                 param.Add("base64", false);
 
-                using (HttpRequest r = new HttpRequest())
+                using (HttpRequest r = HttpApi.Request("POST", "/team_facilities/delete_player", param))
                 {
-                    yield return StartCoroutine(r.Request(Valvador.Http.Controllers.TEAM_FACILITIES, "delete_player", param));
+                    yield return StartCoroutine(r.Send());
                     if (r.state != HttpRequest.State.Finished)
                     {
                         Debug.LogWarning("DeleteTeamFacilitiesVeteran fail." + r.state.ToString());

@@ -93,11 +93,11 @@ namespace HRBall.Popup
                 var param = new Dictionary<string, object>();
                 param.Add("productId", productId);
 
-                using (HttpRequest r = new HttpRequest())
+                using (HttpRequest r = HttpApi.Request("POST", "/products/product_purchase", param))
                 {
                     // Parameters go in the fourth argument here with null for the third, unlike
                     // the other requests.
-                    yield return StartCoroutine(r.Request(Valvador.Http.Controllers.PRODUCTS, "product_purchase", null, param));
+                    yield return StartCoroutine(r.Send());
                     if (r.state == HttpRequest.State.Finished)
                     {
                         CommonData.user.SetKeyValues(r.GetKeyValues("user"));
@@ -139,9 +139,9 @@ namespace HRBall.Popup
                 param.Add("userInventoryId", 1);
                 param.Add("quantity", 1);
                 
-                using (HttpRequest r = new HttpRequest())
+                using (HttpRequest r = HttpApi.Request("POST", "/user/receive_common_item", param))
                 {
-                    yield return StartCoroutine(r.Request(Valvador.Http.Controllers.USER_INVENTORY /*POST USER/receive_common_item*/, Valvador.Http.Actions.RECEIVE_COMMON_ITEM, param));
+                    yield return StartCoroutine(r.Send());
                     if (r.state == HttpRequest.State.Finished)
                     {
                         CommonData.user.SetKeyValues(r.GetKeyValues("user"));
