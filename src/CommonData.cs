@@ -29,6 +29,7 @@ public class CommonData
   public static bool isEnterToy;
   public static GameData gameData;
   public static PropertyData propertyData;
+  public static Lineup lineup;
   static HrballInitData hrballInitData;
 
   /// <summary>

@@ -9,6 +9,9 @@ namespace HRBall.DataModel
         [JsonProperty("lps")]
         public List<LineupPlayer> lineupPlayers;
 
+        [JsonProperty("lut")]
+        public LineupType lineupType;
+
         [JsonProperty("osk")]
         public List<LineupSkill> orderSkills;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Valvador.Data;
 using Valvador.LitJson;
 using UnityEngine;
 
@@ -110,6 +111,46 @@ namespace HRBall.DataModel
         /// </summary>
         [JsonIgnore]
         public int loginType;
+
+        /// <summary>
+        /// How many times the locker may still be changed; the locker replies carry it.
+        /// </summary>
+        [JsonProperty("mcl")]
+        public int maxChangeLocker;
+
+        [JsonIgnore]
+        public long userId
+        {
+            get { return id; }
+        }
+
+        [JsonIgnore]
+        public bool IsCompleteTutorial
+        {
+            get { return tutorialStep == TutorialStep.FINISH; }
+        }
+
+        /// <summary>
+        /// Takes the balls a game used off the count the client shows until the next sync.
+        /// </summary>
+        public void SubBall(int count)
+        {
+            ball -= count;
+        }
+
+        public void SubBallChargeTicket(int count)
+        {
+            ballChargeTicket -= count;
+        }
+
+        /// <summary>
+        /// Stores this user as the data source's "/user", so the views bound to it redraw after the
+        /// field was replaced directly.
+        /// </summary>
+        public void UpdateUser()
+        {
+            DataSource.Instance.SetDataValue("/user", this);
+        }
 
         private DateTime? ballGenerateTime;
 
