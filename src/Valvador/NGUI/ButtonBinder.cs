@@ -15,7 +15,7 @@ namespace Valvador.NGUI {
 		protected override void BindAll() {
 			// Cached here because the Bind callback uses it.
 			button = GetComponent<UIButton>();
-			Bind (isEnabled, OnIsEnabledChange);
+			Bind<bool> (isEnabled, OnIsEnabledChange);
 		}
 
 		private void OnIsEnabledChange(bool isEnabled) {
