@@ -118,6 +118,7 @@ namespace UnityEngine
 			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = Time.levelLoadTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
+			SceneManagement.SceneManager.Reset();
 		}
 
 		// ---- lifecycle ----

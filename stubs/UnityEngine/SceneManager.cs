@@ -52,6 +52,12 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
+		internal static void Reset()
+		{
+			pending.Clear();
+			active = new Scene { name = "", buildIndex = -1 };
+		}
+
 		internal static void LoadPending()
 		{
 			while (pending.Count > 0)
