@@ -244,6 +244,7 @@ namespace UnityEngine
 		{
 			try { return m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+			catch (ArgumentException e) { Debug.LogError(m.Name + ": " + e.Message); return null; }
 		}
 
 		/// <summary>SendMessage: calls name(value) or name() on mb; an IEnumerator result runs as a coroutine. False when mb has no such method.</summary>
