@@ -15,6 +15,7 @@ namespace HRBall.Tests
 	/// <summary>
 	/// DataSource's REST calls against a listener on 127.0.0.1, through HttpRequest and JsonMapper.
 	/// </summary>
+	[Collection("PlayerLoop")]
 	public class DataSourceTests
 	{
 		public class Root
