@@ -67,7 +67,7 @@ namespace Valvador.Http
 		public string Method { get; set; }
 		public Uri Uri { get; set; }
 		public string Url {
-			get { return Uri == null ? null : Uri.ToString(); }
+			get { return Uri == null ? null : Uri.AbsoluteUri; }
 		}
 		/// <summary>
 		/// Milliseconds; 0 waits without limit.
