@@ -43,7 +43,7 @@ namespace HRBall.Tests
 		/// <summary>
 		/// Answers every request with status and body, until disposed; returns the base URL.
 		/// </summary>
-		static string Serve(int status, string body, out HttpListener listener)
+		internal static string Serve(int status, string body, out HttpListener listener)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -68,7 +68,7 @@ namespace HRBall.Tests
 			return url;
 		}
 
-		static void RunUntil(Func<bool> done)
+		internal static void RunUntil(Func<bool> done)
 		{
 			for (int i = 0; i < 500 && !done(); i++) {
 				PlayerLoop.Step();
