@@ -45,6 +45,7 @@ namespace HRBall.Host
 		{
 			Action build;
 			if (Scenes.TryGetValue(name, out build)) build();
+			UIRoots.Build(name);
 		}
 	}
 }

@@ -31,10 +31,9 @@ namespace Valvador.UI
 		private bool confirmNetError = true;
 
 		/// <summary>
-		/// The view shown at start when no LoadLevel named one.
+		/// The view the scene shows at start when no LoadLevel named one.
 		/// </summary>
-		[SerializeField]
-		private string startView;
+		public string StartView;
 
 		[SerializeField]
 		private string viewFolder = "View/";
@@ -91,7 +90,7 @@ namespace Valvador.UI
 
 		void Start ()
 		{
-			var viewName = levelView ?? startView;
+			var viewName = levelView ?? StartView;
 			var param = levelParam;
 			levelView = null;
 			levelParam = null;
