@@ -1,3 +1,4 @@
+using Valvador.UI;
 using Valvador.NGUI;
 
 namespace HRBall.Popup

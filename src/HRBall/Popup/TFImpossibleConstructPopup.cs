@@ -1,4 +1,5 @@
 using HRBall.DataModel;
+using Valvador.UI;
 using Valvador.NGUI;
 
 namespace HRBall.Popup

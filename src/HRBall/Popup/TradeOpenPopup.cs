@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Valvador;
+using Valvador.UI;
 using Valvador.NGUI;
 
 namespace HRBall.Popup

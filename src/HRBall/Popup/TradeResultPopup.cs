@@ -1,5 +1,6 @@
 using UnityEngine;
 using Valvador;
+using Valvador.UI;
 using Valvador.NGUI;
 
 namespace HRBall.Popup
