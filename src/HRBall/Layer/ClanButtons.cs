@@ -83,7 +83,7 @@ namespace HRBall.Layer
 
         IEnumerator GetManagementClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(URL.Clan.CLAN_MEMBERS)
+            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
                 .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
 				.Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
 				.Header("X-Auth-Id", PlayerPrefs.GetString("userId"))
@@ -114,7 +114,7 @@ namespace HRBall.Layer
 
         IEnumerator GetClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(URL.Clan.CLAN_MEMBERS)
+            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
                 .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
                 .Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
                 .Header("X-Auth-Id", PlayerPrefs.GetString("userId"))
@@ -137,7 +137,7 @@ namespace HRBall.Layer
                 {
                     // Only a request that never finished gets the network error popup; a finished
                     // one with another status shows nothing.
-                    PopupManager.OpenSmallPopup(Localization.Get("popup_error_network_message"));
+                    HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("popup_error_network_message"));
                 }
             }
 
