@@ -118,6 +118,7 @@ namespace UnityEngine
 			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = Time.levelLoadTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
+			SceneManagement.SceneManager.Reset();
 		}
 
 		// ---- lifecycle ----
@@ -243,6 +244,7 @@ namespace UnityEngine
 		{
 			try { return m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+			catch (ArgumentException e) { Debug.LogError(m.Name + ": " + e.Message); return null; }
 		}
 
 		/// <summary>SendMessage: calls name(value) or name() on mb; an IEnumerator result runs as a coroutine. False when mb has no such method.</summary>
