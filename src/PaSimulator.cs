@@ -25,8 +25,8 @@ public class PaSimulator
 
     public void SimulatePitching(float x, float y, DefensiveTacticResult result)
     {
-        // A missing time decision is treated as GOOD.
-        PitchTimeDecision timeDecision = result.decision.Value != PitchTimeDecision.NONE ? result.decision.Value : PitchTimeDecision.GOOD;
+        // An AUTO (missing) time decision is treated as GOOD.
+        PitchTimeDecision timeDecision = result.decision.Value != PitchTimeDecision.AUTO ? result.decision.Value : PitchTimeDecision.GOOD;
         var locationPos = data.GetDecisionPos(result.pitchType, x, y, timeDecision, hitHand);
 
         state.Pitch.pitchType = result.pitchType;
@@ -115,8 +115,8 @@ public class PaSimulator
             float sbh = simulationTable.Sbh;
             // The perfect window covers at least the extra-base share and grows toward
             // perfectThreshold when xbh/perfectMinAvg is larger.
-            float perfectPortion = Mathf.Max(xbh, Mathf.Min(xbh / state.hitTiming.perfectMinAvg, state.hitTiming.perfectThreshold));
-            float goodPortion = Mathf.Max(sbh, Mathf.Min(sbh / state.hitTiming.goodMinAvg, state.hitTiming.goodThreshold));
+            float perfectPortion = Mathf.Max(xbh, Mathf.Min(xbh / (float)state.hitTiming.perfectMinAvg, (float)state.hitTiming.perfectThreshold));
+            float goodPortion = Mathf.Max(sbh, Mathf.Min(sbh / (float)state.hitTiming.goodMinAvg, (float)state.hitTiming.goodThreshold));
 
             // Perfect contact takes its share first from the strongest results, then good contact
             // from what is left, and normal contact keeps the rest; this order decides which
@@ -127,8 +127,8 @@ public class PaSimulator
                 PaResultCode.H1, PaResultCode.IFH, PaResultCode.AO, PaResultCode.LO, PaResultCode.GO);
             normalTable = simulationTable;
 
-            perfectPortion = perfectTable.Total * state.hitTiming.perfectScale;
-            goodPortion = goodTable.Total * state.hitTiming.goodScale;
+            perfectPortion = perfectTable.Total * (float)state.hitTiming.perfectScale;
+            goodPortion = goodTable.Total * (float)state.hitTiming.goodScale;
             // Windows are symmetric around 0.5: perfect in the middle, good on each side, then
             // normal; perfect 0.2 and good 0.3 give good from 0.6 to 0.75 and from 0.25 to 0.4.
             float earlyGoodBegin = 0.5f + perfectPortion / 2;
@@ -142,7 +142,7 @@ public class PaSimulator
             }
             else
             {
-                float timingRange = state.hitTiming.hitZoneLength;
+                float timingRange = (float)state.hitTiming.hitZoneLength;
 
                 // A hit position of 0 maps to the window centre 0.5; each hitZoneLength of offset
                 // moves the position by 1.
@@ -318,11 +318,11 @@ public class PaSimulator
         }
         else if (hitDecision == HitTimeDecision.LOOKING)
         {
-            result.pitchResult = PitchLocationUtils.IsBall(pitch.location) ? PitchResult.B : PitchResult.C;
+            result.pitchResult = PitchLocationUtils.IsBall(pitch.location) ? PitchResult.B : PitchResult.LOOKING_S;
         }
         else if (hitDecision == HitTimeDecision.EARLY_MISS || hitDecision == HitTimeDecision.LATE_MISS)
         {
-            result.pitchResult = bunt ? PitchResult.BUNT_MISS : PitchResult.SWINGING;
+            result.pitchResult = bunt ? PitchResult.BUNT_MISS : PitchResult.SWINGING_S;
         }
         else
         {
