@@ -246,11 +246,11 @@ namespace HRBall.Popup
 			HttpRequest request = null;
 			// Loading is cleared in both callbacks, so the spinner stops on success and on
 			// failure.
-			yield return (request = HRApi.Gacha.BuyCampaign (info.campaignId, info.targetId, info.categoryType, type, null, new EventDelegate (() => {
+			yield return (request = HttpApi.BuyCampaign (info.campaignId, info.targetId, info.categoryType, type, null, new EventDelegate (() => {
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			}));
+			})).Send();
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
@@ -282,11 +282,11 @@ namespace HRBall.Popup
 		private IEnumerator PostTicketGachaBuy(string type) {
 			Loading = true;
 			HttpRequest request = null;
-			yield return (request = HRApi.Gacha.BuyTicketCampaign (info.campaignId, info.targetId, info.categoryType, info.ticketCount, type, null, new EventDelegate (() => {
+			yield return (request = HttpApi.BuyTicketCampaign (info.campaignId, info.targetId, info.categoryType, info.ticketCount, type, null, new EventDelegate (() => {
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			}));
+			})).Send();
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
