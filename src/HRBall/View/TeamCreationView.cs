@@ -112,7 +112,7 @@ namespace HRBall.View
 
 						// The lobby is only loaded after the player closes the completion popup.
 						// The data is refreshed again at that point.
-						UIManager.Instance.Popup<Popup.SimplePopup>().Open (LocalizationManager.Get("common_str_notice_tutorial_complete_title"),LocalizationManager.Get("common_str_notice_tutorial_complete_message"),LocalizationManager.Get("com_img_text_check"),(b)=>{
+						UIManager.Instance.Popup<Popup.SimplePopup>().Open (Localization.Get("common_str_notice_tutorial_complete_title"),Localization.Get("common_str_notice_tutorial_complete_message"),Localization.Get("com_img_text_check"),(b)=>{
 							Valvador.Data.DataModel.Instance.Refresh();
 							Player.Team.DisableAllCoach();
 							Valvador.NGUI.CommonData.Load();
