@@ -13,16 +13,12 @@ public partial class UIButtonColor : UIWidgetContainer
 	public Color defaultColor = Color.white;
 	public Color hover = new Color(0.88f, 1f, 1f, 1f);
 	public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
-	public Color disabledColor = Color.grey;
 
 	public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 public partial class UIButton : UIButtonColor
 {
-	/// <summary>The button whose onClick is executing.</summary>
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public string hoverSprite;
 	public string pressedSprite;
@@ -54,18 +50,12 @@ public partial class UIButton : UIButtonColor
 
 	void OnClick()
 	{
-		if (!mIsEnabled || !enabled) return;
-		UIButton before = current;
-		current = this;
-		EventDelegate.Execute(onClick);
-		current = before;
+		if (mIsEnabled && enabled) EventDelegate.Execute(onClick);
 	}
 }
 
 public partial class UIToggle : UIWidgetContainer
 {
-	public static UIToggle current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mValue;
@@ -78,18 +68,13 @@ public partial class UIToggle : UIWidgetContainer
 		{
 			if (mValue == value) return;
 			mValue = value;
-			UIToggle before = current;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = before;
 		}
 	}
 }
 
 public partial class UIProgressBar : UIWidgetContainer
 {
-	public static UIProgressBar current;
-
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	float mValue = 1f;
@@ -103,10 +88,7 @@ public partial class UIProgressBar : UIWidgetContainer
 			float v = Mathf.Clamp01(value);
 			if (mValue == v) return;
 			mValue = v;
-			UIProgressBar before = current;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = before;
 		}
 	}
 }

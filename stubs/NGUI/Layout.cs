@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Places children in cells of cellWidth x cellHeight, row by row, in sibling order.</summary>
+/// <summary>Places its active children in cells of cellWidth x cellHeight, row by row, in sibling order.</summary>
 public partial class UIGrid : UIWidgetContainer
 {
 	public enum Arrangement { Horizontal, Vertical }
@@ -14,7 +14,6 @@ public partial class UIGrid : UIWidgetContainer
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive;
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 	public bool repositionNow;
 
@@ -29,7 +28,7 @@ public partial class UIGrid : UIWidgetContainer
 
 	public void Reposition()
 	{
-		List<Transform> children = NGUITools.LaidOutChildren(transform, hideInactive);
+		List<Transform> children = NGUITools.LaidOutChildren(transform);
 		int x = 0, y = 0, maxX = 0, maxY = 0;
 		foreach (Transform child in children)
 		{
@@ -52,13 +51,12 @@ public partial class UIGrid : UIWidgetContainer
 	}
 }
 
-/// <summary>Places children one under another (or in columns), each by the size of its widget plus padding.</summary>
+/// <summary>Places its active children one under another (or in columns), each by the size of its widget plus padding.</summary>
 public partial class UITable : UIWidgetContainer
 {
 	/// <summary>Children per row; 0 stacks them in one column.</summary>
 	public int columns;
 	public Vector2 padding;
-	public bool hideInactive = true;
 	public bool repositionNow;
 
 	void Start() { Reposition(); }
@@ -72,7 +70,7 @@ public partial class UITable : UIWidgetContainer
 
 	public void Reposition()
 	{
-		List<Transform> children = NGUITools.LaidOutChildren(transform, hideInactive);
+		List<Transform> children = NGUITools.LaidOutChildren(transform);
 		int cols = columns > 0 ? columns : 1;
 		int rows = (children.Count + cols - 1) / cols;
 		float[] colWidth = new float[cols];

@@ -28,14 +28,14 @@ public static partial class NGUITools
 
 	public static Vector2 screenSize { get { return new Vector2(Screen.width, Screen.height); } }
 
-	/// <summary>The children UIGrid and UITable place, in sibling order.</summary>
-	internal static List<Transform> LaidOutChildren(Transform parent, bool hideInactive)
+	/// <summary>The active children UIGrid and UITable place, in sibling order.</summary>
+	internal static List<Transform> LaidOutChildren(Transform parent)
 	{
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < parent.childCount; i++)
 		{
 			Transform t = parent.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+			if (t.gameObject.activeSelf) list.Add(t);
 		}
 		return list;
 	}

@@ -27,13 +27,8 @@ public readonly partial struct TweenDirection
 
 public abstract partial class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
 
-	/// <summary>The tween whose onFinished is executing.</summary>
-	public static UITweener current;
-
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	/// <summary>Shapes the factor; none means linear.</summary>
 	public AnimationCurve animationCurve;
@@ -46,8 +41,6 @@ public abstract partial class UITweener : MonoBehaviour
 	float mFactor;
 	float mSign = 1f;
 	float mWaited;
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	public TweenDirection direction { get { return new TweenDirection(mSign < 0f ? -1 : 1); } }
 
@@ -89,26 +82,17 @@ public abstract partial class UITweener : MonoBehaviour
 
 	void Finish()
 	{
-		UITweener before = current;
-		current = this;
 		EventDelegate.Execute(onFinished);
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 		{
 			eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		}
-		current = before;
 	}
 
-	/// <summary>Shapes the factor by method and curve and hands it to OnUpdate.</summary>
+	/// <summary>Shapes the factor by the curve and hands it to OnUpdate.</summary>
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		switch (method)
-		{
-			case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val)); break;
-			case Method.EaseOut: val = Mathf.Sin(0.5f * Mathf.PI * val); break;
-			case Method.EaseInOut: val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI); break;
-		}
 		if (animationCurve != null) val = animationCurve.Evaluate(val);
 		OnUpdate(val, isFinished);
 	}
@@ -138,7 +122,6 @@ public abstract partial class UITweener : MonoBehaviour
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
 	public virtual void SetStartToCurrentValue() { }
 	public virtual void SetEndToCurrentValue() { }

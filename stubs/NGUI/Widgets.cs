@@ -14,8 +14,6 @@ public abstract partial class UIRect : MonoBehaviour
 	}
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
-	public AnchorPoint rightAnchor = new AnchorPoint();
-	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
 
 	public abstract float alpha { get; set; }
