@@ -1,3 +1,4 @@
+using Valvador;
 using UnityEngine;
 using System.Collections.Generic;
 using Valvador.UI;

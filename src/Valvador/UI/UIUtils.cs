@@ -30,6 +30,19 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// The child of the component's game object at the path, or null.
+		/// </summary>
+		public static GameObject Find (Component component, string path, params object[] args)
+		{
+			return Find (component != null ? component.gameObject : null, path, args);
+		}
+
+		public static T Find<T> (Component component, string path, params object[] args) where T : Component
+		{
+			return Find<T> (component != null ? component.gameObject : null, path, args);
+		}
+
+		/// <summary>
 		/// The first T on go or one of its parents, inactive ones included.
 		/// </summary>
 		public static T FindInParents<T> (GameObject go) where T : Component
