@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Valvador.UI
@@ -65,6 +66,28 @@ namespace Valvador.UI
 			var go = (GameObject)Object.Instantiate (prefab, parent, false);
 			go.name = name ?? prefab.name;
 			return go;
+		}
+
+		/// <summary>
+		/// The components T under the transform (inactive ones included) whose object has the name.
+		/// </summary>
+		public static List<T> FindAll<T> (this Transform transform, string name) where T : Component
+		{
+			var found = new List<T> ();
+			foreach (var component in transform.GetComponentsInChildren<T> (true)) {
+				if (component.name == name) {
+					found.Add (component);
+				}
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The component, or a plain null when it is missing or destroyed.
+		/// </summary>
+		public static T ValvadorSafe<T> (this T component) where T : Component
+		{
+			return component != null ? component : null;
 		}
 
 		/// <summary>
