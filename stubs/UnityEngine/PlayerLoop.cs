@@ -25,6 +25,9 @@ namespace UnityEngine
 		internal static bool quitRequested;
 		/// <summary>Web requests still under way; while any is, Run/RunUntil let each frame take its real time.</summary>
 		internal static int pendingRequests;
+		/// <summary>Marks a web request (or other wall-clock work) under way: Run/RunUntil frames take their real time until EndRequest.</summary>
+		public static void BeginRequest() { Interlocked.Increment(ref pendingRequests); }
+		public static void EndRequest() { Interlocked.Decrement(ref pendingRequests); }
 
 		class InvokeEntry { public MonoBehaviour owner; public string name; public float at, rate; }
 
@@ -115,6 +118,7 @@ namespace UnityEngine
 			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = Time.levelLoadTime = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
+			SceneManagement.SceneManager.Reset();
 		}
 
 		// ---- lifecycle ----
@@ -240,6 +244,7 @@ namespace UnityEngine
 		{
 			try { return m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+			catch (ArgumentException e) { Debug.LogError(m.Name + ": " + e.Message); return null; }
 		}
 
 		/// <summary>SendMessage: calls name(value) or name() on mb; an IEnumerator result runs as a coroutine. False when mb has no such method.</summary>
