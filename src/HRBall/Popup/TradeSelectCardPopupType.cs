@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace HRBall.Popup
 {
-    using TdDTO = HRBall.View.TradeData.TradeDataListDTO;
 
     public enum TradeSelectCardPopupType
     {
