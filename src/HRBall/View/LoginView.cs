@@ -244,10 +244,9 @@ namespace HRBall.View
                 // the warning shows after the scope ends.
                 if (otpTeamDataReq.Error == null)
                 {
-                    Team team = new Team(teamData["team"]);
+                    Team team = Valvador.LitJson.JsonMapper.ToObject<Team>(teamData["team"].ToString());
 
-                    Primitives.User user = new Primitives.User();
-                    user.Update(teamData["user"]);
+                    User user = Valvador.LitJson.JsonMapper.ToObject<User>(teamData["user"].ToString());
 
                     // User and team are assigned before SetData, so data parsing can rely on them.
                     CommonData.user = user;
@@ -435,11 +434,9 @@ namespace HRBall.View
 
                 if (otpTeamDataReq.Error == null)
                 {
-                    Team team = new Team(teamData["team"]);
+                    Team team = Valvador.LitJson.JsonMapper.ToObject<Team>(teamData["team"].ToString());
 
-                    Primitives.User user = new Primitives.User();
-
-                    user.Update(teamData["user"]);
+                    User user = Valvador.LitJson.JsonMapper.ToObject<User>(teamData["user"].ToString());
 
                     CommonData.user = user;
                     CommonData.team = team;
