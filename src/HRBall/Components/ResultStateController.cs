@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using HRBall.DataModel;
+using Valvador;
 using Valvador.UI;
 using Valvador.Resource;
 

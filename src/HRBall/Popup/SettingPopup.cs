@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Valvador;
 using Valvador.UI;
 using Valvador.NGUI;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Valvador;
 using Valvador.UI;
 using DataModel = HRBall.DataModel;
 using View = HRBall.View;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Valvador;
 using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Valvador;
 using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using HRBall.DataModel;
+using Valvador;
 using Valvador.UI;
 using Valvador.Data;
 using System.Collections.Generic;
