@@ -67,7 +67,7 @@ namespace HRBall.Popup{
                         // Newest first, by creation time in descending order.
                         players.Sort( ( a, b ) => b.createDtm.CompareTo( a.createDtm ) );
 
-                        Popup<InventoryLockerPopup>().Open( players );
+                        UIManager.Instance.Popup<InventoryLockerPopup>().Open( players );
                     } else {
                         yield return HRBall.Common.HRBallUIManager.OpenHttpErrorMessage( req ).WaitForCompletion();
                     }
