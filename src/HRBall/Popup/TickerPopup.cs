@@ -13,7 +13,7 @@ namespace HRBall.Popup
         {
             // The popup is opened only after the ticker request answers; the response list becomes
             // the initial contents.
-            UIManager.Instance.WaitForResponse(HttpApi.GetTickerNotice(), (res) =>
+            UIManager.Instance.WaitForResponse<List<DataModel.Ticker>>(HttpApi.GetTickerNotice(), (res) =>
             {
                 UIManager.Instance.Popup<TickerPopup>().Open(res);
             });
