@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Valvador.UI
@@ -30,6 +31,19 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// The child of the component's game object at the path, or null.
+		/// </summary>
+		public static GameObject Find (Component component, string path, params object[] args)
+		{
+			return Find (component != null ? component.gameObject : null, path, args);
+		}
+
+		public static T Find<T> (Component component, string path, params object[] args) where T : Component
+		{
+			return Find<T> (component != null ? component.gameObject : null, path, args);
+		}
+
+		/// <summary>
 		/// The first T on go or one of its parents, inactive ones included.
 		/// </summary>
 		public static T FindInParents<T> (GameObject go) where T : Component
@@ -52,6 +66,28 @@ namespace Valvador.UI
 			var go = (GameObject)Object.Instantiate (prefab, parent, false);
 			go.name = name ?? prefab.name;
 			return go;
+		}
+
+		/// <summary>
+		/// The components T under the transform (inactive ones included) whose object has the name.
+		/// </summary>
+		public static List<T> FindAll<T> (this Transform transform, string name) where T : Component
+		{
+			var found = new List<T> ();
+			foreach (var component in transform.GetComponentsInChildren<T> (true)) {
+				if (component.name == name) {
+					found.Add (component);
+				}
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The component, or a plain null when it is missing or destroyed.
+		/// </summary>
+		public static T ValvadorSafe<T> (this T component) where T : Component
+		{
+			return component != null ? component : null;
 		}
 
 		/// <summary>
