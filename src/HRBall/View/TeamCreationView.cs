@@ -74,7 +74,7 @@ namespace HRBall.View
 
 		IEnumerator TutorialSkip(){
 			try{
-				using(HttpRequest r = new HttpRequest (GameServerConfig.Instance.TutorialSkip,GameServerConfig.RequestTimeout))
+				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-skip"))
 				{
 					r.AddData ("userToken",Account.User.AccessToken);
 					r.AddData ("userId",Account.User.Id.ToString());
@@ -112,7 +112,7 @@ namespace HRBall.View
 
 						// The lobby is only loaded after the player closes the completion popup.
 						// The data is refreshed again at that point.
-						UIManager.Instance.Popup<Popup.SimplePopup>().Open (LocalizationManager.Get("common_str_notice_tutorial_complete_title"),LocalizationManager.Get("common_str_notice_tutorial_complete_message"),LocalizationManager.Get("com_img_text_check"),(b)=>{
+						UIManager.Instance.Popup<Popup.SimplePopup>().Open (Localization.Get("common_str_notice_tutorial_complete_title"),Localization.Get("common_str_notice_tutorial_complete_message"),Localization.Get("com_img_text_check"),(b)=>{
 							Valvador.Data.DataModel.Instance.Refresh();
 							Player.Team.DisableAllCoach();
 							Valvador.NGUI.CommonData.Load();
@@ -122,7 +122,7 @@ namespace HRBall.View
 					}else if(r.State == HttpState.Fail)
 					{
 						Debug.LogWarning(r.Error.Message);
-						UIManager.Instance.Popup<MessagePopup>(PopupParameter.Create(r.Error.Code,r.Error.LocalizedTitle,r.Error.LocalizedMessage));
+						UIManager.Instance.Popup<MessagePopup>().Open(r.Error.LocalizedMessage);
 
 						base.Loading = false;
 					}
@@ -471,7 +471,7 @@ namespace HRBall.View
 			// The finally block clears Loading on every exit path, including an early yield break
 			// or an exception.
 			try{
-				using(HttpRequest request = new HttpRequest (GameServerConfig.Instance.TeamCreate,GameServerConfig.RequestTimeout))
+				using(HttpRequest request = new HttpRequest (HttpApi.ApiUrl + "/team-create"))
 				{
 					request.AddData("userToken",Account.User.AccessToken);
 					request.AddData ("userId", Account.User.Id.ToString());
@@ -491,7 +491,7 @@ namespace HRBall.View
 							Debug.LogWarning(request.Error.Message);
 							// If the name request fails, the popup callback moves on to the next
 							// page with Next disabled.
-							UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( request.Error.Code, request.Error.LocalizedTitle, request.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
+							UIManager.Instance.Popup<MessagePopup>().Open( request.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 							
 							base.Loading = false;
 						}
@@ -526,7 +526,7 @@ namespace HRBall.View
 		{
 			try
 			{
-				using(HttpRequest r = new HttpRequest (GameServerConfig.Instance.TutorialTeamCreate6, GameServerConfig.RequestTimeout))
+				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-team-create6"))
 				{
 					// Each request sends the token and id from Account.User. Both must already be
 					// loaded before this point.
@@ -566,7 +566,7 @@ namespace HRBall.View
 						base.Loading = false;
 					}else if(r.State == HttpState.Fail){
 						Debug.LogWarning("TutorialTeamCreate6 Fail");
-						UIManager.Instance.Popup<MessagePopup>( PopupParameter.Create( r.Error.Code, r.Error.LocalizedTitle, r.Error.LocalizedMessage, (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); } ) );
+						UIManager.Instance.Popup<MessagePopup>().Open( r.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 						base.Loading = false;
 					}
 				}
