@@ -284,21 +284,30 @@ namespace Valvador.UI
 				}
 				layer = GetLayer (type, viewName, viewFolder, false);
 			}
+			// Show(param) when the view has one that takes it, else Show(), else Show(null) for no
+			// param, else the layer alone.
+			System.Reflection.MethodInfo show = null, showNull = null;
 			foreach (var method in layer.GetType ().GetMethods ()) {
-				if (method.Name != "Show") {
+				var ps = method.GetParameters ();
+				if (method.Name != "Show" || ps.Length > 1) {
 					continue;
 				}
-				var ps = method.GetParameters ();
-				if (ps.Length == 0 && param == null) {
-					method.Invoke (layer, null);
-					return;
-				}
-				if (ps.Length == 1 && (param == null || ps [0].ParameterType.IsInstanceOfType (param))) {
+				if (ps.Length == 0) {
+					show = method;
+				} else if (param != null && ps [0].ParameterType.IsInstanceOfType (param)) {
 					method.Invoke (layer, new object[] { param });
 					return;
+				} else if (param == null && !ps [0].ParameterType.IsValueType) {
+					showNull = method;
 				}
 			}
-			layer.ShowLayer ();
+			if (show != null) {
+				show.Invoke (layer, null);
+			} else if (showNull != null) {
+				showNull.Invoke (layer, new object[] { null });
+			} else {
+				layer.ShowLayer ();
+			}
 		}
 
 		private Type FindViewType (string viewName)
