@@ -23,7 +23,7 @@ public class CyletixSessionData{
 	}
 }
 
-public class NPListener : WELVIVIK.INPListenerType, WELVIVIK.INPListener
+public partial class NPListener : WELVIVIK.INPListenerType, WELVIVIK.INPListener
 {
 	public WELVIVIK.NPResult Result { get; private set; }
 	public bool IsDone { get { return Result != null; } }

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using Valvador.LitJson;
 using UnityEngine.SceneManagement;
 using WELVIVIK;
+using TelreLor.View;
 
 namespace HRBall.Common
 {

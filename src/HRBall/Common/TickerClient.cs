@@ -163,6 +163,14 @@ namespace HRBall.Common
 			}
 		}
 
+		/// <summary>
+		/// A failed ticker request goes to the UI's HTTP error handling.
+		/// </summary>
+		void ProcessError(HttpRequest request)
+		{
+			HRBallUIManager.Instance.OnHttpError(request);
+		}
+
 		IEnumerator NotifyTicker()
 		{
 			while (true) {

@@ -237,6 +237,16 @@ namespace HRBall.Common
 			return 0;
 		}
 		
+		/// <summary>
+		/// A failed sync: an error action the server sent is carried out; any other failure shows
+		/// the general network message.
+		/// </summary>
+		void ProcessError(UnityEngine.WWW www)
+		{
+			if (ProcessSync<ErrorResult>(www, null, true) != 2)
+				HRBallUIManager.Instance.GetMessagePopup(true).Open("warning_message_text04", false);
+		}
+		
 		IEnumerator SyncUser()
 		{
 			var backoff = new ExponentialBackoff();
@@ -323,7 +333,7 @@ namespace HRBall.Common
 						yield return www;
 						if (string.IsNullOrEmpty(www.error)) {
 							backoff.UpdatePrevTime();
-							ProcessSync<PlayerList>(www, "/api/v1/players");
+							ProcessSync<System.Collections.Generic.List<Player>>(www, "/api/v1/players");
 							break;
 						} else {
 							if(HRBallUIManager.Instance.IsConfirmNetError) {

@@ -23,5 +23,18 @@ namespace HRBall.DataModel
         public bool pushClan;
         [JsonProperty("ptr")]
         public bool pushTrade;
+        // Sent back by OptionSettingPopup under these names; UserInfoPopup hands uid to the
+        // sign-in provider change.
+        [JsonProperty("type")]
+        public int pushType;
+        [JsonProperty("monthly_income")]
+        public int monthlyIncome;
+        [JsonProperty("blacklist")]
+        public bool blacklist;
+        [JsonProperty("trade_blacklist")]
+        public bool tradeBlacklist;
+        [JsonProperty("push_event")]
+        public bool pushEvent;
+        public string uid;
     }
 }

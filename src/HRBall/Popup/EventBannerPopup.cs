@@ -17,7 +17,7 @@ namespace HRBall.Popup
         public static void Open(List<UserContentAuthConfig> userContentAuthConfigs)
         {
             // Only banners of the EVENT category are requested.
-            UIManager.Instance.WaitForResponse(HttpApi.GetEventBannerList("EVENT"), (res) =>
+            UIManager.Instance.WaitForResponse<List<EventBanner>>(HttpApi.GetEventBannerList("EVENT"), (res) =>
             {
                 UIManager.Instance.Popup<EventBannerPopup>().Open(userContentAuthConfigs, res);
             });

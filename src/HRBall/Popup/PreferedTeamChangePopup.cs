@@ -77,6 +77,41 @@ namespace HRBall.Popup
                 UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("teamChange_popup_text01"), false);
         }
 
+        /// <summary>
+        /// Buys the change item (productId) for the chosen team.
+        /// </summary>
+        private System.Collections.IEnumerator PostProductPurchase(string team)
+        {
+            return SendTeamChange(HttpApi.Call(nameof(HttpApi.PostProducts), "productId", productId, "value", team), team);
+        }
+
+        /// <summary>
+        /// Uses the present (productId is the gift's id) for the chosen team.
+        /// </summary>
+        private System.Collections.IEnumerator PostReceiveCommonItem(string team)
+        {
+            return SendTeamChange(HttpApi.PatchGift(productId, team), team);
+        }
+
+        /// <summary>
+        /// Sends the change; when the server takes it, the team's favourite is the chosen one and
+        /// the completion popup shows; closing it closes this popup. A failure stays here.
+        /// </summary>
+        private System.Collections.IEnumerator SendTeamChange(HttpRequest request, string team)
+        {
+            Loading = true;
+            using (request)
+            {
+                yield return request.Send();
+                Loading = false;
+                if (!request.IsSuccess)
+                    yield break;
+                TeamOrigin teamOrigin = (TeamOrigin)Enum.Parse(typeof(TeamOrigin), team);
+                CommonData.team.preferedTeam = teamOrigin;
+                UIManager.Instance.Popup<PreferedTeamChangeCompletePopup>().Open(teamOrigin).OnClose = p => Close();
+            }
+        }
+
         private void OnClickTeamLogo(DataEventSource source)
         {
             // The previous highlight is cleared before storing the new cell, so only one frame is

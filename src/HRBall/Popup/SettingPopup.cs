@@ -54,8 +54,7 @@ namespace HRBall.Popup
                 {
                     yield return req.Send();
 
-                    var res = req.response.Get<SettingDataResponse> ();
-                    settingData = res.settingData;
+                    settingData = req.GetObject<SettingData> ();
                 }
             }
             finally

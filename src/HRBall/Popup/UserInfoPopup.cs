@@ -100,7 +100,7 @@ namespace HRBall.Popup
             int resultCode;
             string resultInfo;
 
-            npListener = ToyManager.Instance.Logout();
+            npListener = ToyManager.Instance.ToyLogout();
             yield return StartCoroutine(npListener.WaitUntilDone());
             npListener.GetResult(out resultCode, out resultInfo);
 

@@ -53,7 +53,7 @@ namespace HRBall.View
 			
 			if (miniGameParam != null)
 			{
-				if(miniGameParam.selectData.mode == MiniGameMode.Homerun)
+				if(miniGameParam.selectData.mode == MiniGameMode.BATTER)
 				{
 					SetTip(LoadingTipType.HomerunDerby);
 				}

@@ -57,6 +57,22 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// The child of parent at the path (formatted with args), or null.
+		/// </summary>
+		public GameObject Find (GameObject parent, string path, params object[] args)
+		{
+			return UIUtils.Find (parent, path, args);
+		}
+
+		/// <summary>
+		/// The component T of the child of parent at the path (formatted with args), or null.
+		/// </summary>
+		public T Find<T> (GameObject parent, string path, params object[] args) where T : Component
+		{
+			return UIUtils.Find<T> (parent, path, args);
+		}
+
+		/// <summary>
 		/// Starts the named coroutine now if the layer is active, or else when it is next enabled.
 		/// </summary>
 		public void StartCoroutineWhenActive (string methodName)
