@@ -82,6 +82,55 @@ public class BuildPhaseSetting
     BuildPhaseSetting.Instance.Init();
   }
 
+  /// <summary>
+  /// True when the server's version (the lowest app version it takes) is newer than this app's.
+  /// </summary>
+  public bool needUpdate
+  {
+    get
+    {
+      if (BuildPhaseSetting.serverSetting == null || string.IsNullOrEmpty(BuildPhaseSetting.serverSetting.version))
+        return false;
+      System.Version server, app;
+      if (!System.Version.TryParse(BuildPhaseSetting.serverSetting.version, out server) || !System.Version.TryParse(this.appVersion, out app))
+        return false;
+      return app < server;
+    }
+  }
+
+  /// <summary>
+  /// Reads the server setting text (JSON of ServerSetting); apply puts it into Instance.
+  /// forceUpdate is true when the app must be updated first.
+  /// </summary>
+  public static void ParseJson(string json, bool apply, out bool forceUpdate)
+  {
+    ServerSetting setting = JsonMapper.ToObject<ServerSetting>(json);
+    if (apply)
+      BuildPhaseSetting.Instance.Apply(setting);
+    forceUpdate = BuildPhaseSetting.Instance.needUpdate;
+  }
+
+  /// <summary>
+  /// Fills the app version and platform into a CDN URL that holds {0} and {1} (as initUrl does);
+  /// true when it did, so the caller loads again with the new URL.
+  /// </summary>
+  public bool NeedUpdateUrlGETParam()
+  {
+    if (string.IsNullOrEmpty(this.cdnUrl) || !this.cdnUrl.Contains("{0}"))
+      return false;
+    this.cdnUrl = string.Format(this.cdnUrl, (object)this.appVersion, (object)"AOS");
+    return true;
+  }
+
+  /// <summary>
+  /// Drops the loaded setting, so the next Load reads it again (from the downloaded data too);
+  /// the server setting stays applied.
+  /// </summary>
+  public static void ClearCachedSettings()
+  {
+    BuildPhaseSetting.Instance = null;
+  }
+
   public void Apply(ServerSetting serverSetting)
   {
     BuildPhaseSetting.serverSetting = serverSetting;

@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.WWW: a real HTTP request through HttpClient (GET, or POST when there is post data),
-// with text, bytes, error, responseHeaders (upper-case keys) and isDone; a coroutine can yield it.
+// a file:// URL reads the local file; with text, bytes, error, responseHeaders (upper-case keys) and isDone; a coroutine can yield it.
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -33,6 +34,13 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (url.StartsWith("file://"))
+				{
+					// A local file, as Unity's WWW reads one.
+					data = File.ReadAllBytes(new Uri(url).LocalPath);
+					headers = new Dictionary<string, string>();
+					return;
+				}
 				var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 				if (postData != null) req.Content = new ByteArrayContent(postData);
 				if (requestHeaders != null)

@@ -6,7 +6,7 @@ using UObj = UnityEngine.Object;
 
 namespace Valvador.Resource
 {
-    public class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
+    public partial class ResourceLoader : SingletonMonoBehaviour<ResourceLoader>
     {
         public string[]     InitialAssetBundles;
 
