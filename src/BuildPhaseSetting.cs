@@ -37,6 +37,13 @@ public class BuildPhaseSetting
   public bool useLocalResource;
   public string phase = "REAL";
   public bool devLogin;
+  /// <summary>
+  /// The platform game-service id the sign-in registers.
+  /// </summary>
+  public string gmsCode;
+
+  public bool isDEV { get { return this.phase == "DEV"; } }
+  public bool isDEV2 { get { return this.phase == "DEV2"; } }
 
   public string InitUrl
   {

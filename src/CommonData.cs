@@ -49,6 +49,52 @@ public class CommonData
     }
   }
 
+  /// <summary>
+  /// The sign-in's secret and client the team reply gives; otpBypass skips writing the auth token
+  /// and start time, otpUpdate lets the re-sign-in write them.
+  /// </summary>
+  public static string secretKey;
+  public static string client;
+  public static bool otpBypass;
+  public static bool otpUpdate;
+
+  /// <summary>
+  /// The team's character, its looks by character number, and its tactics, from the sign-in
+  /// team reply's "data" (SetData).
+  /// </summary>
+  public static PlayerCharacter player;
+  public static Dictionary<int, CharacterBase> characterBaseDic = new Dictionary<int, CharacterBase>();
+  public static TacticsInfo tacticsInfo;
+
+  /// <summary>
+  /// Takes the "data" part of the sign-in team reply: "player", "characterBases" (a list) and
+  /// "tacticsInfo"; a missing part leaves its value null (empty for the looks).
+  /// </summary>
+  public static void SetData(SimpleJSON.JSONNode data)
+  {
+    CommonData.player = CommonData.FromNode<PlayerCharacter>(data["player"]);
+    CommonData.tacticsInfo = CommonData.FromNode<TacticsInfo>(data["tacticsInfo"]);
+    CommonData.characterBaseDic = new Dictionary<int, CharacterBase>();
+    List<CharacterBase> bases = CommonData.FromNode<List<CharacterBase>>(data["characterBases"]);
+    if (bases != null)
+      bases.ForEach(b => CommonData.characterBaseDic[b.characterNo] = b);
+  }
+
+  /// <summary>
+  /// The looks of a character number; empty looks when there are none.
+  /// </summary>
+  public static CharacterBase GetCharacterBase(int characterNo)
+  {
+    CharacterBase characterBase;
+    return CommonData.characterBaseDic.TryGetValue(characterNo, out characterBase) ? characterBase : new CharacterBase { characterNo = characterNo };
+  }
+
+  static T FromNode<T>(SimpleJSON.JSONNode node)
+  {
+    string json = node.ToString();
+    return string.IsNullOrEmpty(json) ? default(T) : Valvador.LitJson.JsonMapper.ToObject<T>(json);
+  }
+
   public static int TeamPower
   {
     get

@@ -125,6 +125,20 @@ namespace HRBall.DataModel
         }
 
         [JsonIgnore]
+        /// <summary>
+        /// The server time (seconds since 1970) of the user's last ranking record; a device clock
+        /// behind it is refused at sign-in.
+        /// </summary>
+        public long rankTime;
+
+        /// <summary>
+        /// True once the tutorial is past the given step.
+        /// </summary>
+        public bool IsCompleteTutorialStep(int step)
+        {
+            return IsCompleteTutorial || (int)tutorialStep >= step;
+        }
+
         public bool IsCompleteTutorial
         {
             get { return tutorialStep == TutorialStep.FINISH; }

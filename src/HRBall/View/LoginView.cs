@@ -190,7 +190,7 @@ namespace HRBall.View
                     string body = "{\"type\":\"CYLETIX\", \"authBody\":\"" + authBodyStr + "\"}";
                     Debug.Log("[CommonHttpClient Login Reqeust]");
 
-                    using (HttpRequest otpAuthReq = new HttpRequest(HttpApi.ServerUrl, HttpRequest.RequestMethod.Post, body))
+                    using (HttpRequest otpAuthReq = new HttpApiRequest("POST", new Uri(HttpApi.ServerUrl), body))
                     {
                         otpAuthReq.Add("Accept", "application/json");
 
@@ -200,7 +200,7 @@ namespace HRBall.View
                         // The response is parsed without checking Error. A failed request leaves
                         // authRes without "secret" or "endPoint", and the lines below then read
                         // empty values.
-                        JSONNode authRes = SimpleJSON.JSON.Parse(otpAuthReq.Response);
+                        JSONNode authRes = SimpleJSON.JSON.Parse(otpAuthReq.Text);
 
                         // Both time files are read before the secret is decrypted. The decryption
                         // key is the MD5 of the mod time followed by the MD5 of the start time, so
@@ -232,13 +232,13 @@ namespace HRBall.View
             }
 
             // Get Auth
-            using (HttpRequest otpTeamDataReq = new HttpRequest(HttpApi.ServerUrl + "/auth/cyletix/team", HttpRequest.RequestMethod.Get))
+            using (HttpRequest otpTeamDataReq = new HttpRequest("GET", HttpApi.ServerUrl + "/auth/cyletix/team"))
             {
                 yield return otpTeamDataReq.Send();
 
                 Debug.Log("Otp Response received");
 
-                JSONNode teamData = JSONNode.Parse(otpTeamDataReq.Response);
+                JSONNode teamData = JSONNode.Parse(otpTeamDataReq.Text);
 
                 // Only a request without an error fills CommonData. Otherwise cbtError is set and
                 // the warning shows after the scope ends.
@@ -339,11 +339,11 @@ namespace HRBall.View
                                         // OnEscapePressed, which offers to quit.
                                         if (Cheat.IsCheatAppPlay)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.isCheatUsed || Cheat.isCheatedFile)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.returnResourceBundle && Cheat.returnJsonAssetBundleTable)
                                         {
@@ -378,11 +378,11 @@ namespace HRBall.View
 
                                         if (Cheat.IsCheatAppPlay)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.isCheatUsed || Cheat.isCheatedFile)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage")).OnClose = p => OnEscapePressed();
                                         }
                                         else
                                         {
@@ -390,7 +390,7 @@ namespace HRBall.View
                                             // is closed before "Intro" loads.
                                             yield return StartCoroutine("GetTeamCreationData");
 
-                                            PopupState popup2 = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("10247"), null);
+                                            PopupState popup2 = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("10247"));
 
                                             while (popup2.IsOpen)
                                                 yield return null;
@@ -422,15 +422,15 @@ namespace HRBall.View
         /// </summary>
         IEnumerator ContinueLogin()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(false, false);
+            SingletonMonoBehaviour<SoundManager>.Instance.StopBgm();
 
-            using (HttpRequest otpTeamDataReq = new HttpRequest(HttpApi.ServerUrl + "/auth/team", HttpRequest.RequestMethod.Get))
+            using (HttpRequest otpTeamDataReq = new HttpRequest("GET", HttpApi.ServerUrl + "/auth/team"))
             {
                 yield return otpTeamDataReq.Send();
 
                 Debug.Log("Otp Response received");
 
-                JSONNode teamData = JSONNode.Parse(otpTeamDataReq.Response);
+                JSONNode teamData = JSONNode.Parse(otpTeamDataReq.Text);
 
                 if (otpTeamDataReq.Error == null)
                 {
@@ -512,11 +512,11 @@ namespace HRBall.View
 
                                         if (Cheat.IsCheatAppPlay)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.isCheatUsed || Cheat.isCheatedFile)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.returnResourceBundle && Cheat.returnJsonAssetBundleTable)
                                         {
@@ -551,17 +551,17 @@ namespace HRBall.View
 
                                         if (Cheat.IsCheatAppPlay)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatAppPlay")).OnClose = p => OnEscapePressed();
                                         }
                                         else if (Cheat.isCheatUsed || Cheat.isCheatedFile)
                                         {
-                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage"), OnEscapePressed);
+                                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("cheatMessage")).OnClose = p => OnEscapePressed();
                                         }
                                         else
                                         {
                                             yield return StartCoroutine("GetTeamCreationData");
 
-                                            PopupState popup = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("10247"), null);
+                                            PopupState popup = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("10247"));
 
                                             while (popup.IsOpen)
                                                 yield return null;
@@ -622,7 +622,7 @@ namespace HRBall.View
         {
             try
             {
-                using (HttpRequest request = new HttpRequest(HttpApi.ServerUrl + "/api/team", HttpRequest.RequestMethod.Get))
+                using (HttpRequest request = new HttpRequest("GET", HttpApi.ServerUrl + "/api/team"))
                 {
                     yield return request.Send();
                 }
