@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.DataModel.Context;
 using HRBall.View;
 using Valvador;
 using Valvador.Http;

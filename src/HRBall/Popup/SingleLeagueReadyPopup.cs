@@ -4,7 +4,6 @@ using Valvador.NGUI;
 using Valvador.Resource;
 using Valvador.UI;
 using HRBall.Common;
-using HRBall.Common.Popup;
 using HRBall.DataModel;
 using System.Collections;
 using System.Collections.Generic;

@@ -9,11 +9,6 @@ using HRBall.DataModel;
 
 namespace HRBall.View
 {
-	enum LoadingTipType
-	{
-		All, Single, Growth, Ranking, HomerunDerby, StrikeDerby
-	}
-
 	public class LoadingView : UIView
 	{
 		protected override void OnAwakeLayer()

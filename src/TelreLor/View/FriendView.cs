@@ -12,6 +12,11 @@ namespace TelreLor.View
     using UnityEngine;
     using TelreLor;
     using TelreLor.View;
+    using HRBall.Components;
+    using HRBall.DataModel;
+    using HRBall.Layer;
+    using HRBall.Popup;
+    using HRBall.View;
 
     public class FriendView : UIView
     {

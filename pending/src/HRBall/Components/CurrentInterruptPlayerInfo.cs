@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace HRBall.Components
+{
+	public class CurrentInterruptPlayerInfo : MonoBehaviour
+	{
+	}
+}

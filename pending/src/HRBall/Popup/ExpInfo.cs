@@ -1,0 +1,6 @@
+namespace HRBall.Popup
+{
+	public class ExpInfo
+	{
+	}
+}
