@@ -21,6 +21,14 @@ public partial class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public string hoverSprite;
+
+	/// <summary>A copy (Instantiate) gets its own list, as Unity's copy of the serialized list would be.</summary>
+	internal override Object CloneObject()
+	{
+		UIButton copy = (UIButton)base.CloneObject();
+		copy.onClick = new List<EventDelegate>(onClick);
+		return copy;
+	}
 	public string pressedSprite;
 	public string disabledSprite;
 
@@ -60,6 +68,13 @@ public partial class UIToggle : UIWidgetContainer
 
 	bool mValue;
 
+	internal override Object CloneObject()
+	{
+		UIToggle copy = (UIToggle)base.CloneObject();
+		copy.onChange = new List<EventDelegate>(onChange);
+		return copy;
+	}
+
 	/// <summary>Setting another value executes onChange.</summary>
 	public bool value
 	{
@@ -78,6 +93,13 @@ public partial class UIProgressBar : UIWidgetContainer
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	float mValue = 1f;
+
+	internal override Object CloneObject()
+	{
+		UIProgressBar copy = (UIProgressBar)base.CloneObject();
+		copy.onChange = new List<EventDelegate>(onChange);
+		return copy;
+	}
 
 	/// <summary>0..1; setting another value executes onChange.</summary>
 	public float value
@@ -109,6 +131,13 @@ public partial class UIInput : MonoBehaviour
 public partial class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onPress = new List<EventDelegate>();
+
+	internal override Object CloneObject()
+	{
+		UIEventTrigger copy = (UIEventTrigger)base.CloneObject();
+		copy.onPress = new List<EventDelegate>(onPress);
+		return copy;
+	}
 }
 
 public partial class UIEventListener : MonoBehaviour

@@ -42,6 +42,14 @@ public abstract partial class UITweener : MonoBehaviour
 	float mSign = 1f;
 	float mWaited;
 
+	/// <summary>A copy (Instantiate) gets its own list, as Unity's copy of the serialized list would be.</summary>
+	internal override UnityEngine.Object CloneObject()
+	{
+		UITweener copy = (UITweener)base.CloneObject();
+		copy.onFinished = new List<EventDelegate>(onFinished);
+		return copy;
+	}
+
 	public TweenDirection direction { get { return new TweenDirection(mSign < 0f ? -1 : 1); } }
 
 	protected virtual void Update()
