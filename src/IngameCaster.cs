@@ -274,7 +274,7 @@ public class IngameCaster : SingletonMonoBehaviour<IngameCaster> {
                     isFastball = true;
                     break;
             }
-            if (tacticResult.resultCode == PaResultCode.PITCH) {
+            if (tacticResult.resultCode == PaResultCode.NONE) {
                 if (tacticResult is OffensiveTacticResult) {
                     var tacticResult2 = (OffensiveTacticResult)tacticResult;
                     if (tacticResult2.tactic == OffensiveTactics.HNR || tacticResult2.tactic == OffensiveTactics.SB) {
@@ -455,7 +455,7 @@ public class IngameCaster : SingletonMonoBehaviour<IngameCaster> {
             if (!EventMode && outs + PO == 3 && lastRunning.Destination != Base.B1) {
                 contents.Add("PA_COMMENT_END_CHANCE2");
             }
-            if (runners != Runners.None && runners == nextRunners && outs + PO < 3) {
+            if (runners != Runners.NONE && runners == nextRunners && outs + PO < 3) {
                 contents.Add("PA_COMMENT_NO_RUNNER_ADVANCE");
             }
             switch (runners) {

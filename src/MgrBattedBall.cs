@@ -141,7 +141,7 @@ public class MgrBattedBall : MonoBehaviour
     {
         // Cleared first so a non-home-run hit never keeps the previous hit's spray type.
         sprayHRType = null;
-        battedBallPath = Simulator.Instance.CreateBattedBallPath(ballPos, batterAbility, pitcherAbility, z, isBatterRightPosition ? HitHand.Right : HitHand.Left);
+        battedBallPath = Simulator.Instance.CreateBattedBallPath(ballPos, batterAbility, pitcherAbility, z, isBatterRightPosition ? HitHand.RIGHT : HitHand.LEFT);
        
         if (battedBallPath != null)
         {
