@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using HRBall.Game;
 using HRBall.Simulation;
 using UnityEngine;
 
@@ -43,6 +44,27 @@ namespace HRBall.Host
 			Set(field.gameObject.AddComponent<FieldPosition>(), "defensePositions", defense);
 			Set(field.GetComponent<FieldPosition>(), "runnerPositions", runners);
 			field.gameObject.SetActive(true);
+
+			Root<CameraController>("CameraController", typeof(Camera));
+
+			// The catcher holds the ball he shows in his mitt and the IK that turns his glove to the
+			// pitch; the umpire (Judgment) only animates.
+			Catcher catcher = Root<Catcher>("Catcher", typeof(Animator));
+			GameObject mitt = new GameObject("Ball");
+			mitt.transform.parent = catcher.transform;
+			GameObject ik = new GameObject("IK");
+			ik.transform.parent = catcher.transform;
+			ik.SetActive(false);
+			IKControl ikControl = ik.AddComponent<IKControl>();
+			Transform[] rig = Points(catcher.transform, "IK", new Vector3(0.2f, 0.8f, 1.2f), new Vector3(0.2f, 0.8f, 1.2f), new Vector3(0.25f, 0.8f, 1.2f));
+			ikControl.ball = mitt.transform;
+			ikControl.ikPoint = rig[0];
+			ikControl.initIKPoint = rig[1];
+			ikControl.lhandSocket = rig[2];
+			ik.SetActive(true);
+			Set(catcher, "ball", mitt);
+			Set(catcher, "ikControl", ikControl);
+			Root<Judgment>("Judgment", typeof(Animator));
 
 			if (TutorialMatch)
 			{
