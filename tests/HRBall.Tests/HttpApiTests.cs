@@ -114,5 +114,15 @@ namespace HRBall.Tests
 			Run(request.Send(), () => bought);
 			Assert.Equal("POST /api/buy-campaign {\"campaignId\":3,\"targetId\":4,\"categoryType\":\"PLAYER\",\"type\":\"ONCE\",\"option\":null}", seen);
 		}
+
+		[Fact]
+		public void NamedRequestFormMapsItsTypedResponse()
+		{
+			reply = "{\"id\":5}";
+			var request = HttpManager.Instance.Request<ClanMessagePostRequest>(r => r.Set("hi"));
+			Run(request.Send(), () => request.State.IsFinal());
+			Assert.Equal("POST /api/clan-message-post {\"message\":\"hi\"}", seen);
+			Assert.Equal(5, request.Response.id);
+		}
 	}
 }
