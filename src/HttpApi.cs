@@ -6,7 +6,6 @@ using UnityEngine;
 using Valvador.Data;
 using Valvador.Http;
 using Valvador.LitJson;
-using HRBall.DataModel;
 
 /// <summary>
 /// The game server's API. Every call is built by Request: a Valvador.Http.HttpRequest to BuildPhaseSetting's
