@@ -374,7 +374,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/getClanMemberList"))
+                using (HttpRequest api = HttpApi.Request("GET", "/getClanMemberList"))
                 {
                     yield return api.Send();
 
@@ -420,7 +420,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/getClanMemberList"))
+                using (HttpRequest api = HttpApi.Request("GET", "/getClanMemberList"))
                 {
                     yield return api.Send();
 
@@ -461,7 +461,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/getClanMemberList"))
+                using (HttpRequest api = HttpApi.Request("GET", "/getClanMemberList"))
                 {
                     yield return api.Send();
 
@@ -504,7 +504,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/setClanAutoJoin"))
+                using (HttpRequest api = HttpApi.Request("POST", "/setClanAutoJoin"))
                 {
                     api["isAuto"] = isAuto;
 
@@ -548,7 +548,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/saveClanJoinAccept"))
+                using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAccept"))
                 {
                     api["targetUserId"] = Id;
                     api["isAccepted"] = isAccept;
@@ -588,7 +588,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/saveClanJoinAppoint"))
+                using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAppoint"))
                 {
                     api["targetUserId"] = targetUserId;
                     // The rank is sent as its enum name, so renaming ClanPosition members changes
@@ -633,7 +633,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest api = new HttpRequest("/api/deleteClanJoin"))
+                using (HttpRequest api = HttpApi.Request("DELETE", "/deleteClanJoin"))
                 {
                     api["memberId"] = memberId;
 

@@ -73,7 +73,7 @@ namespace HRBall.Popup {
 			// Loading is cleared in finally, so it resets even if the coroutine is stopped or
 			// throws.
 			try {
-				using (var req = new HttpRequest("/single_leagues/" + gameId + "/ranks")) {
+				using (var req = HttpApi.Request("GET", "/single_leagues/" + gameId + "/ranks")) {
 					SingleLeagueGameOverview singleLeagueGameOverview
 						= new SingleLeagueGameOverview();
 

@@ -260,7 +260,7 @@ namespace HRBall.View
             {
                 // The request is disposed when the block ends, including when the coroutine stops
                 // early.
-                using (HttpRequest request = new HttpRequest("api/user/achievement"))
+                using (HttpRequest request = HttpApi.Request("GET", "/user/achievement"))
                 {
                     yield return StartCoroutine(request.Send());
 
@@ -295,7 +295,7 @@ namespace HRBall.View
             {
                 // Called both on first load and on every tab click; it replaces the whole
                 // achievement list.
-                using (HttpRequest request = new HttpRequest("api/user/achievement/sub", IsJsonFile.False))
+                using (HttpRequest request = HttpApi.Request("GET", "/user/achievement/sub"))
                 {
                     request.QueryParams.Add("category", categoryName);
 
@@ -324,7 +324,7 @@ namespace HRBall.View
         {
             try
             {
-                using (HttpRequest request = new HttpRequest("api/user/achievement/reward", IsJsonFile.False))
+                using (HttpRequest request = HttpApi.Request("POST", "/user/achievement/reward"))
                 {
                     // The claimed achievement is identified only by its id.
                     request.QueryParams.Add("achievement_id", achievementId);
