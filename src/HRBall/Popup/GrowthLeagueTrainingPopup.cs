@@ -181,9 +181,9 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest request = new HttpRequest())
+                using (HttpRequest request = HttpApi.Request("POST", "/growth-league-training", growthLeagueTraining))
                 {
-                    yield return request.GrowthLeagueTraining(growthLeagueTraining);
+                    yield return request.Send();
 
                     if (request.Error != null)
                     {

@@ -342,7 +342,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var request = HttpRequest.SingleLeagueAppinfoSingleLeagueStandings(schedule.cardType, schedule.singleId))
+                using (var request = HttpApi.Call("SingleLeagueAppinfoSingleLeagueStandings", "cardType", schedule.cardType, "singleId", schedule.singleId))
                 {
                     yield return StartCoroutine(request.Send());
 
@@ -376,7 +376,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var request = HttpRequest.TeamInfoPlayerDetail(userId, playerId))
+                using (var request = HttpApi.Call("TeamInfoPlayerDetail", "userId", userId, "playerId", playerId))
                 {
                     yield return StartCoroutine(request.Send());
 
@@ -414,7 +414,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var request = HttpRequest.GameFreeleagueMatchScheduleAiPlayers(aiTeamId, playerId))
+                using (var request = HttpApi.Call("GameFreeleagueMatchScheduleAiPlayers", "aiTeamId", aiTeamId, "playerId", playerId))
                 {
                     yield return StartCoroutine(request.Send());
 

@@ -266,9 +266,9 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = new HttpRequest(string.Empty))
+                using (HttpRequest req = HttpApi.Call("PostTradeWish", "sellerReleaseId", tradeInfo.sellerReleaseId, "param", param))
                 {
-                    yield return StartCoroutine(req.RequestPostTradeWish(tradeInfo.sellerReleaseId, param));
+                    yield return StartCoroutine(req.Send());
                 }
 
                 // Only reached when the request coroutine ends without an exception; the finally
@@ -301,9 +301,9 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = new HttpRequest(string.Empty))
+                using (HttpRequest req = HttpApi.Call("PostTradeScout", "sellerReleaseId", tradeInfo.sellerReleaseId, "param", param))
                 {
-                    yield return StartCoroutine(req.RequestPostTradeScout(tradeInfo.sellerReleaseId, param));
+                    yield return StartCoroutine(req.Send());
                 }
             }
             finally
