@@ -147,16 +147,30 @@ public static partial class HttpApi
 }
 
 /// <summary>
-/// A request to the game server that carries its body until it is sent, by whichever Send form starts it (a
-/// body given to that Send goes instead). A body that is not null goes as JSON, a string as it is.
+/// A request to the game server with the headers HttpRequestFactory keeps for its host. It carries its body until it
+/// is sent, by whichever Send form starts it (a body given to that Send goes instead), or by yielding the request
+/// itself in a coroutine. A body that is not null goes as JSON, a string as it is.
 /// </summary>
-public class HttpApiRequest : HttpRequest
+public class HttpApiRequest : HttpRequest, IEnumerator
 {
     public object Body;
+    IEnumerator sending;
 
     public HttpApiRequest(string method, Uri uri, object body) : base(method, uri)
     {
         Body = body;
+        SetHostHeaders();
+    }
+
+    protected void SetHostHeaders()
+    {
+        if (Uri != null)
+        {
+            foreach (var header in HttpRequestFactory.GetHeaders(Uri))
+            {
+                SetHeader(header.Key, header.Value);
+            }
+        }
     }
 
     protected override void InternalOpen(byte[] data, string temporaryFile)
@@ -167,6 +181,27 @@ public class HttpApiRequest : HttpRequest
             data = Encoding.UTF8.GetBytes(Body as string ?? JsonMapper.ToJson(Body));
         }
         base.InternalOpen(data, temporaryFile);
+    }
+
+    object IEnumerator.Current
+    {
+        get { return sending == null ? null : sending.Current; }
+    }
+
+    /// <summary>
+    /// Yielded in a coroutine, the request is sent (unless it already was) and waited for.
+    /// </summary>
+    bool IEnumerator.MoveNext()
+    {
+        if (sending == null)
+        {
+            sending = State == HttpRequestStates.Unsent ? Send() : WaitForCompletion();
+        }
+        return sending.MoveNext();
+    }
+
+    void IEnumerator.Reset()
+    {
     }
 }
 
@@ -181,6 +216,7 @@ public class HttpApiRequest<TResponse> : HttpApiRequest
         HttpRequest call = HttpApi.Call(GetType().Name.Replace("Request", string.Empty));
         Method = call.Method;
         Uri = call.Uri;
+        SetHostHeaders();
     }
 
     public TResponse Response

@@ -28,6 +28,7 @@ namespace HRBall.Tests
 
 		readonly HttpListener listener = new HttpListener();
 		string seen;
+		string token;
 		int status = 200;
 		string reply = "{}";
 
@@ -44,6 +45,7 @@ namespace HRBall.Tests
 					var context = await listener.GetContextAsync();
 					string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 					seen = context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery + " " + body;
+					token = context.Request.Headers["X-Token"];
 					var bytes = System.Text.Encoding.UTF8.GetBytes(reply);
 					context.Response.StatusCode = status;
 					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -116,11 +118,13 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
-		public void NamedRequestFormMapsItsTypedResponse()
+		public void NamedRequestYieldedCarriesTheHostHeadersAndMapsItsTypedResponse()
 		{
 			reply = "{\"id\":5}";
+			HttpRequestFactory.SetHeader("127.0.0.1", "X-Token", "t1");
 			var request = HttpManager.Instance.Request<ClanMessagePostRequest>(r => r.Set("hi"));
-			Run(request.Send(), () => request.State.IsFinal());
+			Run(request, () => request.State.IsFinal());
+			Assert.Equal("t1", token);
 			Assert.Equal("POST /api/clan-message-post {\"message\":\"hi\"}", seen);
 			Assert.Equal(5, request.Response.id);
 		}

@@ -250,7 +250,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
@@ -286,7 +286,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
