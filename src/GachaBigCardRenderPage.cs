@@ -89,10 +89,10 @@ public class GachaBigCardRenderPage : MonoBehaviour
 	/// names must match the child objects ResetEffect and ShowAnimation look up.
 	/// </summary>
 	private string GetGradeStr() {
-		if (renderPlayer.PlayerOrigin.grade < PlayerGrade.D) {
+		if (renderPlayer.PlayerOrigin.grade < PlayerGrade.ELITE) {
 			// Low
 			return "Low";
-		} else if (renderPlayer.PlayerOrigin.grade >= PlayerGrade.D && renderPlayer.PlayerOrigin.grade < PlayerGrade.A) {
+		} else if (renderPlayer.PlayerOrigin.grade >= PlayerGrade.ELITE && renderPlayer.PlayerOrigin.grade < PlayerGrade.HERO) {
 			// Mid
 			return "Mid";
 		} else {
@@ -107,10 +107,10 @@ public class GachaBigCardRenderPage : MonoBehaviour
 	/// </summary>
 	private string GetGradeEffectPath() {
 		if (effectType > 0 && effectType < 4) {
-			if (renderPlayer.PlayerOrigin.grade < PlayerGrade.D) {
+			if (renderPlayer.PlayerOrigin.grade < PlayerGrade.ELITE) {
 				//Low
 				return string.Format("Effect{0}/{1}/fx_bigcard_open0{2}/card", effectType, GetGradeStr(), effectType);
-			} else if (renderPlayer.PlayerOrigin.grade >= PlayerGrade.D && renderPlayer.PlayerOrigin.grade < PlayerGrade.A) {
+			} else if (renderPlayer.PlayerOrigin.grade >= PlayerGrade.ELITE && renderPlayer.PlayerOrigin.grade < PlayerGrade.HERO) {
 				//Mid
 				return string.Format ("Effect{0}/{1}/fx_bigcard_open0{2}_yellow/card", effectType, GetGradeStr(), effectType);
 			} else {

@@ -70,7 +70,7 @@ namespace HRBall.Components {
                 SpriteStyles.PositionBg(on.Find<UISprite>("Position"), position.IsFit(player));
 
                 var ability = on.Find("Ability");
-                var abilityTypes = player.PlayerOrigin.mainPosition.AllAbilities();
+                var abilityTypes = PlayerAbilityTypeUtils.AllAbilities(player.PlayerOrigin.mainPosition);
 
                 // Fills ability cells 1 to 5 from the first five abilities of the player's main
                 // position, so AllAbilities must return at least five entries.

@@ -270,7 +270,7 @@ namespace HRBall.Components {
                 var emptyFilter = filter == null || filter.IsDefault;
                 var emptySort = sortOption == null || sortOption.IsDefault;
 
-                if (filterType != PlayerFilterType.None)
+                if (filterType != PlayerFilterType.All)
                     list = list.FindAll(GetFilterPredicate(filterType.GetFilter()));
 
                 if (!emptyFilter)

@@ -119,7 +119,7 @@ namespace HRBall.Popup
 			personCodes.Remove(player.PlayerOrigin.personCode);
 
 			isBatter = player.IsBatter;
-			filterType = isBatter ? PlayerFilterType.BATTER : PlayerFilterType.PITCHER;
+			filterType = isBatter ? PlayerFilterType.Batter : PlayerFilterType.Pitcher;
 			filter = null;
 			sortOption = null;
 

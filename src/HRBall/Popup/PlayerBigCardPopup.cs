@@ -792,14 +792,14 @@ namespace HRBall.Popup {
 		private void SetReleaseBtnState() {
 			if (longPressAction == Components.PlayerRenderer.LongPressActions.UnreleasableBigCard) {
 				Find<UIButton>("Frame/ReleaseBtn").isEnabled = false;
-                Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isActive: false);
+                Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isEnable: false);
 			} else {
 				if (player.IsReleasable) {
 					Find<UIButton>("Frame/ReleaseBtn").isEnabled = true;
-					Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isActive: true);
+					Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isEnable: true);
 				} else {
 					Find<UIButton>("Frame/ReleaseBtn").isEnabled = false;
-					Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isActive: false);
+					Find<UILabel>("Frame/ReleaseBtn/Label").ButtonGrayed3(isEnable: false);
 				}
 			}
 		}
@@ -841,20 +841,20 @@ namespace HRBall.Popup {
 			Loading = true;
 			try {
 				using (HttpRequest req = HttpApi.Call("ReleasePlayer")) {
-					req.Data.Set("id", player.id);
+					req.AddParam("id", player.id);
 					
-					yield return req.SendAndWait();
+					yield return req.Send();
 					
 					List<Player> playerList = new List<Player>();
 					// The player is looked up again after the request, so the result pop-up shows
 					// the updated data. SingleOrDefault throws an exception if the id appears more
 					// than once.
-					playerList.Add(CommonData.user.PlayerList.SingleOrDefault( p => p.id == player.id ));
+					playerList.Add(CommonData.players.SingleOrDefault( p => p.id == player.id ));
 
 					var indexInfoData = CommonData.user.indexInfo.Json;
 					
 					if( indexInfoData["resultCode"] != null && (int) indexInfoData["resultCode"] == 0 ){
-						UIManager.Instance.PopupAdd<InventoryPlayerResultPopup>().Open(InventoryPlayerResultPopup.MenuType.Release, playerList);
+						UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Release);
 					}
 				}
 			} finally {
@@ -866,17 +866,17 @@ namespace HRBall.Popup {
 			Loading = true;
 			try {
 				using (HttpRequest req = HttpApi.Call("LockPlayer")) {
-					req.Data.Set("id", player.id);
+					req.AddParam("id", player.id);
 					// Sends the opposite of the current lock state.
-					req.Data.Set("locked", player.locked ? false : true);
+					req.AddParam("locked", player.locked ? false : true);
 					
-					yield return req.SendAndWait();
+					yield return req.Send();
 
 					List<Player> playerList = new List<Player>();
-					playerList.Add(CommonData.user.PlayerList.SingleOrDefault( p => p.id == player.id ));
+					playerList.Add(CommonData.players.SingleOrDefault( p => p.id == player.id ));
 
 					// The result pop-up opens in LockOff mode, whichever way the lock went.
-					UIManager.Instance.PopupAdd<InventoryPlayerResultPopup>().Open(InventoryPlayerResultPopup.MenuType.LockOff, playerList);
+					UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Lock);
 					UIManager.Instance.View<InventoryView>().Refresh();
 				}
 			} finally {

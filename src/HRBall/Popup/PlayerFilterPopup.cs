@@ -46,7 +46,7 @@ namespace HRBall.Popup
             EventDelegate.Set(Find<UIButton>("Grade/Reverse").onClick, OnClickReverseGrade);
             // Only NORMAL through MYTHICAL get buttons; grades outside that range are ignored by
             // this popup.
-            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.MYTHICAL; ++grade)
+            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.ULTIMATE_LEGEND; ++grade)
             {
                 PlayerGrade curr = grade;
                 EventDelegate.Set(Find<UIButton>("Grade/{0}", curr.GetCode()).onClick, () => OnClickGrade(curr));
@@ -121,11 +121,11 @@ namespace HRBall.Popup
                 SpriteStyles.FilterButton(button.IsEnabled(active), active, selected);
                 if (hasLabel)
                 {
-                    LableStyles.ButtonGrayed2(button.transform.Find<UILabel>("Label"), !selected, active);
+                    LableStyles.ButtonGrayed2(button.gameObject.Find<UILabel>("Label"), !selected, active);
                 }
                 else
                 {
-                    button.transform.Find<UISprite>("Sprite").color = active ? UnityEngine.Color.white : UnityEngine.Color.gray;
+                    button.gameObject.Find<UISprite>("Sprite").color = active ? UnityEngine.Color.white : UnityEngine.Color.gray;
                 }
             }
         }
@@ -232,7 +232,7 @@ namespace HRBall.Popup
 
         private void UpdateAllGradeButtons()
         {
-            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.MYTHICAL; ++grade)
+            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.ULTIMATE_LEGEND; ++grade)
             {
                 UpdateGradeButton(grade);
             }
@@ -252,7 +252,7 @@ namespace HRBall.Popup
             // Inverts only within NORMAL..MYTHICAL, the range that has buttons, rather than every
             // enum value.
             List<PlayerGrade> changedList = new List<PlayerGrade>();
-            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.MYTHICAL; ++grade)
+            for (PlayerGrade grade = PlayerGrade.NORMAL; grade <= PlayerGrade.ULTIMATE_LEGEND; ++grade)
             {
                 if (!this.filter.grades.Contains(grade))
                 {

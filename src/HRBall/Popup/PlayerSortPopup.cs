@@ -67,7 +67,7 @@ namespace HRBall.Popup
             button.isEnabled = !selected;
 
             LableStyles.ButtonGrayed2(
-                button.transform.Find<UILabel>("Label"),
+                button.gameObject.Find<UILabel>("Label"),
                 !selected,
                 true
             );

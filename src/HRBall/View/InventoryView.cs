@@ -325,7 +325,7 @@ namespace HRBall.View
             else
             {
                 Find<UIButton>("PlayerList/BottomFrame/ReleaseBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/ReleaseBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/ReleaseBtn/Label").ButtonGrayed3(true);
             }
             
             if (inventoryList.Selections.Count == 0)
@@ -339,10 +339,10 @@ namespace HRBall.View
             else
             {
                 Find<UIButton>("PlayerList/BottomFrame/LockBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/LockBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/LockBtn/Label").ButtonGrayed3(true);
                 
                 Find<UIButton>("PlayerList/BottomFrame/UnSelectAllBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/UnSelectAllBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/UnSelectAllBtn/Label").ButtonGrayed3(true);
             }
 
             
@@ -361,7 +361,7 @@ namespace HRBall.View
             if (releaseLowGradePlayers != null && releaseLowGradePlayers.Count > 0)
             {
                 Find<UIButton>("PlayerList/BottomFrame/LowAllReleaseBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/LowAllReleaseBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/LowAllReleaseBtn/Label").ButtonGrayed3(true);
             }
             else
             {
@@ -449,7 +449,7 @@ namespace HRBall.View
             if (player.IsLimitBreakable)
             {
                 Find<UIButton>("LimitBreak/BottomFrame/LimitBreakBtn").isEnabled = true;
-                Find<UILabel>("LimitBreak/BottomFrame/LimitBreakBtn/Label").ButtonGrayed3();
+                Find<UILabel>("LimitBreak/BottomFrame/LimitBreakBtn/Label").ButtonGrayed3(true);
                 Find<EffectManager>("LimitBreak/BottomFrame/LimitBreakBtn/Effect").Set(true);
             }
             else
@@ -534,7 +534,7 @@ namespace HRBall.View
 
             // The tutorial uses two specific cards, found by fixed ids. Their status is set to
             // LIMITBREAK in local data before the popup opens.
-            var player = CommonData.players.Find(p => p.baseInfoId == 300628);
+            var player = CommonData.players.Find(p => p.playerOriginId == 300628);
 
             List<Player> players = new List<Player>();
             player.status = PlayerStatus.LIMITBREAK;
@@ -557,7 +557,7 @@ namespace HRBall.View
                 };
             
             // The coroutine stays alive for as long as the limit-break popup is open.
-            while (LimitBreakPopup.IsActive)
+            while (UIManager.Instance.FindPopup<LimitBreakPopup>().IsActive)
             {
                 Loading = false;
                 yield return null;
@@ -638,7 +638,7 @@ namespace HRBall.View
                 if (subSkillBookData.subSkillBooks[subSkillBookGrade].amount >= subSkillBookData.subSkillBookCombineMaterials[subSkillBookGrade].materialCount)
                 {
                     Find<UIButton>("Skill/BottomFrame/CombineBtn").isEnabled = true;
-                    Find<UILabel>("Skill/BottomFrame/CombineBtn/Label").ButtonGrayed3();
+                    Find<UILabel>("Skill/BottomFrame/CombineBtn/Label").ButtonGrayed3(true);
                     Find<EffectManager>("Skill/BottomFrame/CombineBtn/Effect").Set(true);
                 }
                 else

@@ -138,12 +138,12 @@ namespace HRBall.View {
       try {
         using (HttpRequest r = HttpApi.Call("LineupIndex", "lineupType", lineupType)) {
           yield return r.Send();
-          CommonData.user = r.User;
+          CommonData.user = r.DictPrm<User>("user");
           CommonData.user.UpdateUser();
-          CommonData.lineup = r.Lineup;
+          CommonData.lineup = r.DictPrm<Lineup>("lineup");
           // Must be stored before GoTo so that Show finds the loaded lineup and skips the MAIN
           // fallback.
-          loadedLineup = r.Lineup;
+          loadedLineup = CommonData.lineup;
           loadedLineupType = lineupType;
           UIManager.Instance.View<LineupView>().Show();
         }
@@ -203,9 +203,9 @@ namespace HRBall.View {
         using (HttpRequest r = HttpApi.Call(LineupType == LineupType.EVENT ? "IndxEvent" : "Indx")) {
           // A server error 500 leaves this screen and returns to home instead of staying on an
           // empty lineup.
-          r.Reject(500, null, (req) => {
+          r.OnStateChange += (req) => { if (req.IsDone && req.StatusCode == 500)
             HRBallUIManager.Instance.GoToHome();
-          });
+          };
           yield return r.Send();
         }
       }
@@ -573,7 +573,7 @@ namespace HRBall.View {
         }
       });
       // A fielder save is refused unless every batting slot holds a player (id above 0).
-      if (selectedTab == Tabs.Fielder && lineupPlayers.FindAll(lp => lp.playerId > 0).Count < Builder.MaxLineupPlayersCount) {
+      if (selectedTab == Tabs.Fielder && lineupPlayers.FindAll(lp => lp.playerId > 0).Count < LineupOrderUtils.Batters.Length) {
         HRBallUIManager.Instance.MessagePopup.Open("lineup_error05");
         yield break;
       }
@@ -586,9 +586,9 @@ namespace HRBall.View {
         using (HttpRequest r = HttpApi.Request("POST", "/lineup-registration", lineup)) {
           yield return r.Send();
 
-          CommonData.user = r.User;
+          CommonData.user = r.DictPrm<User>("user");
           CommonData.user.UpdateUser();
-          CommonData.lineup = r.Lineup;
+          CommonData.lineup = r.DictPrm<Lineup>("lineup");
         }
       }
       finally {
@@ -601,7 +601,7 @@ namespace HRBall.View {
         popup.Open();
         popup.AddMent("navi_03", "tutorial_scenario_order03", false);
         popup.AddMent("navi_01", "tutorial_scenario_order03", false);
-        yield return TutorialPopup.Wait();
+        yield return new WaitWhile(() => TutorialPopup.IsActive);
       } else {
         UIManager.Instance.Popup<LineupCommitDonePopup>().Open();
       }
