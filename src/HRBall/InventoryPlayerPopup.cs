@@ -243,17 +243,17 @@ namespace HRBall
                     // sale prices of the players the server returns and adds that sum to the local
                     // gold, so the gained amount comes from the server's list, not from the
                     // preview total.
-                    using (HttpRequest http = HttpApi.OnResponse<List<Player>>(HttpApi.Call("SellingPlayers", "playerIds", this.idList, "gold", CommonData.gameState.gold), (list) =>
+                    using (HttpRequest http = HttpApi.OnResponse<List<Player>>(HttpApi.Call("SellingPlayers", "playerIds", this.idList, "gold", CommonData.user.gold), (list) =>
                     {
                         int releaseGold = 0;
                         list.ForEach(p => { releaseGold += p.releaseGoldAmount; });
-                        CommonData.gameState.gold += releaseGold;
+                        CommonData.user.gold += releaseGold;
                     }))
                     {
                         yield return http.Send();
                         // On an error this throws, skipping isDirty and Close; the finally block
                         // still clears the loading state.
-                        http.ThrowIfError();
+                        if (http.IsError) throw new Exception(http.ResponseText);
                     }
 
                     this.isDirty = true;
@@ -282,13 +282,13 @@ namespace HRBall
                     using (HttpRequest http = HttpApi.LockPlayers(this.idList, isLock))
                     {
                         yield return http.Send();
-                        http.ThrowIfError();
+                        if (http.IsError) throw new Exception(http.ResponseText);
                     }
 
                     using (HttpRequest http = HttpApi.OnResponse<object>(HttpApi.Call("UpdatePlayerLocks"), r => this.OnSyncPlayers()))
                     {
                         yield return http.Send();
-                        http.ThrowIfError();
+                        if (http.IsError) throw new Exception(http.ResponseText);
                     }
 
                     this.isDirty = true;

@@ -428,6 +428,15 @@ namespace HRBall.Components
             return lineupAbilityCache.GetTeamPower(players);
         }
 
+        /// <summary>
+        /// A plain Lineup of this builder's slots and skills, as the server takes it; later edits of
+        /// the builder don't reach it.
+        /// </summary>
+        public Lineup CreateLineup()
+        {
+            return new Lineup { lineupPlayers = CopyLineupPlayers(), lineupType = lineupType, orderSkills = new List<LineupSkill>(orderSkills), comboSkills = new List<LineupSkill>(comboSkills), teamFacilityAbility = teamFacilityAbility, changable = changable, unchangableMsg = unchangableMsg, unchangableDescription = unchangableDescription };
+        }
+
         public bool EqualsLineup(List<LineupPlayer> lineupPlayers)
         {
             // Empty slots are filtered out here but not from the argument, so the list passed in

@@ -120,5 +120,13 @@ namespace HRBall.DataModel
         {
             return lineupPlayers.ConvertAll((LineupPlayer p) => p.Copy());
         }
+
+        /// <summary>
+        /// Puts the slots in batting order (LineupOrder's order).
+        /// </summary>
+        public void SortByLineupOrder()
+        {
+            lineupPlayers.Sort((a, b) => a.lineupOrder.CompareTo(b.lineupOrder));
+        }
     }
 }

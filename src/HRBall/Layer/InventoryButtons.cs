@@ -44,7 +44,7 @@ namespace HRBall.Layer
             {
                 Loading = true;
 
-                yield return request.Get();
+                yield return request.Send();
 
             }
 

@@ -116,8 +116,8 @@ namespace HRBall.Popup
 			// lineups themselves.
 			var origin = CommonData.team.preferedTeam.Value;
 
-			var currBuilder = new LineupBuilder(origin, lineupType, lineup, CommonData.FindPlayers(lineup.lineupPlayers.ConvertAll((LineupPlayer lp) => lp.playerId)));
-			var autoBuilder = new LineupBuilder(origin, lineupType, autoLineup, CommonData.FindPlayers(autoLineup.lineupPlayers.ConvertAll((LineupPlayer lp) => lp.playerId)));
+			var currBuilder = new LineupBuilder(origin, lineupType, lineup, CommonData.FindPlayers(lineup.lineupPlayers.ConvertAll((LineupPlayer lp) => lp.playerId)), null);
+			var autoBuilder = new LineupBuilder(origin, lineupType, autoLineup, CommonData.FindPlayers(autoLineup.lineupPlayers.ConvertAll((LineupPlayer lp) => lp.playerId)), null);
 
 			teamPower = autoBuilder.GetTeamPower();
 			this.Find<UILabel>("TP/Label").Text("{0:#,##0}", teamPower.teamPower);

@@ -30,7 +30,7 @@ namespace HRBall.Popup
 
         protected override void OnShow()
         {
-            this.inventoryList.Init(GetInventoryPlayers(), PlayerFilterType.All);
+            this.inventoryList.Init(GetInventoryPlayers(), PlayerFilterType.All, null, null);
             this.SetSelectedPlayer(null);
             Find<PlayerDetail>("Selection").SkillGroup = PlayerSkillGroup.Ability;
         }

@@ -51,10 +51,9 @@ namespace HRBall.Popup{
                 using ( HttpRequest req = HttpApi.GetPlayerLockerList( CommonData.user.userId ) ) {
                     yield return StartCoroutine( req.Send() );
 
-                    if ( req.success && req.responseCode == 200 ) {
+                    if ( req.IsSuccess && req.StatusCode == 200 ) {
 
-                        ResponseGetPlayerLockerList res = new ResponseGetPlayerLockerList();
-                        res.LoadFromJson( req.downloadHandler.text );
+                        var res = new { playerLockerIdList = req.DictPrm<List<long>>( "playerLockerIdList" ) };
 
                         List<Player> players = new List<Player>();
 

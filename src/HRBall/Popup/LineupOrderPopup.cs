@@ -127,7 +127,7 @@ namespace HRBall.Popup
 
 			selectedPlayer.Data = player;
 			selectedPlayer.GetComponent<PlayerDetail>().Card.LongPressAction =
-				isEmpty ? PlayerRenderer.LongPressActions.UnreleasableNone : PlayerRenderer.LongPressActions.UnreleasableBigCard;
+				isEmpty ? PlayerRenderer.LongPressActions.None : PlayerRenderer.LongPressActions.UnreleasableBigCard;
 
 			Find("Selection/Title").SetActive(player != null);
 			this.Find<UILabel>("Selection/Title").text =

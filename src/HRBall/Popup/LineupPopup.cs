@@ -97,11 +97,11 @@ namespace HRBall.Popup
 				// response.
 				using (HttpRequest request = api(teamId))
 				{
-					yield return request.SendAsync();
-					TeamLineupResponse response = (TeamLineupResponse)request.ResponseBody;
+					yield return request.Send();
+					TeamLineupResponse response = request.ResponseJson<TeamLineupResponse>();
 					// The lineup type comes from the server's order status, not from
 					// LineupType.Current as for the user's own team.
-					Open(response.team, response.team.teamOrder.status, response.team.teamOrder, response.players);
+					Open(response.team, response.lineup.lineupType, response.lineup, response.players);
 				}
 			}
 			finally
@@ -117,11 +117,11 @@ namespace HRBall.Popup
 			{
 				// The order is captured before the request, so the popup shows the lineup that was
 				// current when it was opened even if the request replaces the team's order.
-				Lineup tempLineup = CommonData.user.team.teamOrder;
-				using (HttpRequest request = HttpApi.SendAsync())
+				Lineup tempLineup = CommonData.lineup;
+				using (HttpRequest request = HttpApi.Call("LineupIndex", "lineupType", tempLineup.lineupType))
 				{
-					yield return request.SendAsync();
-					Open(CommonData.user.team, LineupType.Current, tempLineup, CommonData.user.team.players);
+					yield return request.Send();
+					Open(CommonData.team, tempLineup.lineupType, tempLineup, CommonData.players);
 				}
 			}
 			finally

@@ -48,13 +48,13 @@ namespace HRBall.Popup
 		{
 			try
 			{
-				using (var lineupTeamGetRequest = LineupTeamGetRequest.Create(lineupType, false))
+				using (var lineupTeamGetRequest = HttpApi.Call("LineupIndex", "lineupType", lineupType))
 				{
 					UIManager.Instance.CurrentView.Loading = true;
 
-					yield return lineupTeamGetRequest;
+					yield return lineupTeamGetRequest.Send();
 
-					var lineup = lineupTeamGetRequest.Lineup;
+					var lineup = lineupTeamGetRequest.DictPrm<Lineup>("lineup");
 					// The popup opens before the skill, power and order updates below; this works
 					// because Open only builds a LineupBuilder and shows the popup.
 					UIManager.Instance.Popup<LineupSubstitutionPopup>().Open(lineupType, lineup, lineupOrder);
@@ -219,20 +219,21 @@ namespace HRBall.Popup
 
 			// The type is always MAIN here, even when the builder was made for another lineup
 			// type.
-			string lineupType = LineupType.MAIN.GetCode();
-			yield return this.builder.SubstitutePlayerAsync(builder.GetLineupPlayer(this.playerId), selectedPlayer);
-			yield return LineupTeamSaveRequest.DirectSend(lineupType, this.builder.Lineup);
+			LineupType lineupType = LineupType.MAIN;
+			this.builder.SubstitutePlayer(builder.GetLineupPlayer(this.playerId), selectedPlayer);
+			Lineup saved = this.builder.CreateLineup(); saved.lineupType = lineupType;
+			yield return HttpApi.Send<HttpRequest>(HttpApi.Request("POST", "/lineup-registration", saved), null);
 
 			// 교체 후 라인업이 비정상한 경우 원상 복구후 레이어 닫기
-			if (Lineup.GetErrorInfo(this.builder.lineupType, this.builder.players, this.builder.Lineup) != null)
+			if (this.builder.FindInvalidPositionPlayer().Count > 0)
 			{
-				yield return LineupTeamGetRequest.DirectSend(lineupType, false);
+				yield return HttpApi.Send<TeamLineupResponse>(HttpApi.Call("LineupIndex", "lineupType", lineupType), r => CommonData.lineup = r.lineup);
 				UIManager.Instance.CurrentView.Loading = false;
 				Close();
 				yield break;
 			}
 
-			CommonData.lineup = this.builder.Lineup;
+			CommonData.lineup = this.builder.CreateLineup();
 
 			UIManager.Instance.CurrentView.Loading = false;
 			LineupView.OnChangeOrder();

@@ -65,16 +65,16 @@ namespace HRBall.Popup
                 selectItem = go;
             }
 
-            go.Find<UITexture> ().mainTexture = ResourceLoader.Instance.LoadFrom<Texture> ("item", ingameItem.resourceInfo.imageSmallFileName);
+            go.GetComponent<UITexture> ().mainTexture = ResourceLoader.Instance.LoadFrom<Texture> ("item", ingameItem.resourceInfo.imageSmallFileName);
             // Items with zero or less amount are drawn faded: alpha 0.3 on the texture and alpha
             // 77 of 255 on the button colors.
-            go.Find<UITexture> ().alpha = ingameItem.amount <= 0 ? 0.3f : 1f;
+            go.GetComponent<UITexture> ().alpha = ingameItem.amount <= 0 ? 0.3f : 1f;
             go.Find<UILabel> ("Count").text = ingameItem.amount.ToString ();
-            go.Find<UIButton> ().defaultColor = ingameItem.amount <= 0 ? new Color32 (255, 255, 255, 77) : new Color32 (255, 255, 255, 255);
+            go.GetComponent<UIButton> ().defaultColor = ingameItem.amount <= 0 ? new Color32 (255, 255, 255, 77) : new Color32 (255, 255, 255, 255);
             // Hover and pressed use the default color so a faded item keeps the same look while
             // touched.
-            go.Find<UIButton> ().hover = go.Find<UIButton>().defaultColor;
-            go.Find<UIButton> ().pressed = go.Find<UIButton>().defaultColor;
+            go.GetComponent<UIButton> ().hover = go.GetComponent<UIButton>().defaultColor;
+            go.GetComponent<UIButton> ().pressed = go.GetComponent<UIButton>().defaultColor;
             // Every redraw clears the highlight; OnClickIngameItem turns it back on for the
             // selected row.
             go.Find ("Select").SetActive (false);
@@ -115,8 +115,8 @@ namespace HRBall.Popup
                 using (var req = HttpApi.GetItemList ()) {
                     yield return req.Send ();
 
-                    var res = req.response.Get<ItemListResponse> ();
-                    ingameItems = res.ingameItems;
+                    var res = req.DictPrm<List<IngameItem>> ("ingameItems");
+                    ingameItems = res;
                 }
             } finally {
                 Loading = false;
