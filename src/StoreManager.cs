@@ -202,19 +202,19 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 	{
 		try
 		{
-			using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl))
+			using (HttpRequest request = new HttpRequest("POST", HttpApi.ApiUrl))
 			{
 				request.SetHeader ("api", "purchaseIap");
 				request.SetHeader ("userId", CommonData.user.id.ToString());
-				request.SetBodyStr ("market", MarketType.IOS.ToString());
+				request.AddParam ("market", MarketType.IOS.ToString());
 				// storeType is the tenth character of productId, so product ids must be at least
 				// ten characters long.
 				receiptData.Add ("storeType", receiptData["productId"] [9].ToString ());
-				request.SetBodyJson(receiptData);
+				foreach (var pair in receiptData) request.AddParam(pair.Key, pair.Value);
 					
 				// The try/finally around this yield makes sure isPurchasing is cleared whenever
 				// the coroutine ends, whether it finishes or throws.
-				yield return request.SendCoroutine();
+				yield return request.Send();
 
 				if (request.Error != null)
 				{
@@ -223,15 +223,14 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 				}
 				else
 				{
-					request.ParseResponseBodyJson ();
 						
-					if (request.resultCode == 200)
+					if (request.StatusCode == 200)
 					{
 						IOSStoreBinding.ShowStoreSuccessDialog();
 					}
-					else if (request.resultCode == 202)
+					else if (request.StatusCode == 202)
 					{
-						string msg = request.messageString;
+						string msg = request.ResponseText;
 						IOSStoreBinding.ShowStoreFailDialogWithResultMessage(msg);
 					}
 					else
@@ -293,11 +292,11 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 	{
 		try
 		{
-			using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl))
+			using (HttpRequest request = new HttpRequest("POST", HttpApi.ApiUrl))
 			{
 				request.SetHeader ("api", "repairPurchase");
 				request.SetHeader ("userId", CommonData.user.id.ToString());
-				request.SetBodyStr ("market", MarketType.IOS.ToString());
+				request.AddParam ("market", MarketType.IOS.ToString());
 				
 				List< IapPaymentRepairResult > iapPaymentRepairResults = new List<IapPaymentRepairResult>();
 
@@ -309,9 +308,9 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 					Dictionary< string, string > receiptData = receiptsData[i];
 					// One request object is reused and gets a new body for each entry.
 					receiptData.Add ("storeType", receiptData["productId"] [9].ToString ());
-					request.SetBodyJson(receiptData);
+					foreach (var pair in receiptData) request.AddParam(pair.Key, pair.Value);
 					
-					yield return request.SendCoroutine();
+					yield return request.Send();
 					
 					if (request.Error != null)
 					{
@@ -320,24 +319,23 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 					}
 					else
 					{
-						request.ParseResponseBodyJson ();
-						IapPaymentRepairResult iapPaymentResult = request.BodyJson.ToObject<IapPaymentRepairResult>();
+						IapPaymentRepairResult iapPaymentResult = request.ResponseJson<IapPaymentRepairResult>();
 
 						iapPaymentRepairResults.Add(iapPaymentResult);
 
-						if (request.resultCode == 200)
+						if (request.StatusCode == 200)
 						{
-							string resultCode = iapPaymentResult.resultCode;
+							string resultCode = iapPaymentResult.resultStatus;
 							// resultCode is a string in the body. "202" or any value above 300
 							// shows the server message, and int.Parse throws on a non-numeric
 							// code.
 							if (resultCode == "202")
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.messageString);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.ResponseText);
 							}
 							else if (int.Parse(resultCode) > 300)
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.messageString);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.ResponseText);
 							}
 						}
 						else

@@ -7,6 +7,7 @@ using Valvador.Data;
 using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;
+using Valvador.LitJson;
 using Valvador.Resource;
 using UnityEngine;
 
@@ -279,14 +280,14 @@ namespace HRBall.Popup
         {
             using (HttpRequest request = HttpApi.GetDiamondHistory(historyTime))
             {
-                yield return request.SendWebRequest();
+                yield return request.Send();
 
                 List<CurrencyHistory> res = null;
 
                 try
                 {
-                    var jr = request.JResponse;
-                    res = Deserializer.PopulateList<CurrencyHistory>(jr);
+                    var jr = request.ResponseText;
+                    res = JsonMapper.ToObject<List<CurrencyHistory>>(jr);
                 }
                 finally
                 {

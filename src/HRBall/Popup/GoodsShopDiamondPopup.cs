@@ -5,6 +5,7 @@ using Valvador.Data;
 using Valvador.UI;
 using Valvador.NGUI;
 using Valvador.Http;
+using Valvador.LitJson;
 using Valvador.Resource;
 using UnityEngine;
 using HRBall.DataModel;
@@ -207,14 +208,14 @@ namespace HRBall.Popup
         {
             using (HttpRequest request = HttpApi.GetDiamond())
             {
-                yield return request.SendWebRequest();
+                yield return request.Send();
 
-                ProductGroup productGroup = null;
+                List<Product> productGroup = null;
 
                 try
                 {
-                    var jr = request.JResponse;
-                    productGroup = Deserializer.PopulateClass<ProductGroup>(jr);
+                    var jr = request.ResponseText;
+                    productGroup = JsonMapper.ToObject<List<Product>>(jr);
                 }
                 finally
                 {
@@ -226,7 +227,7 @@ namespace HRBall.Popup
                     {
                         if (productGroup != null)
                         {
-                            this.diamondList = productGroup.productList;
+                            this.diamondList = productGroup;
                             Find<DataHolder>("List/Scroll/Data").Data = this.diamondList;
 
                             // AOS - Store 접속 성공시. 재시도 재화 가급 체크
@@ -244,7 +245,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest request = HttpApi.GetPreparePayment(product))
                 {
-                    yield return request.SendWebRequest();
+                    yield return request.Send();
 
                     // 준비에 실패한 경우
                     if (request.IsError)
@@ -255,9 +256,9 @@ namespace HRBall.Popup
                     if (this.IsActive)
                     {
                         // 결제 준비가 완료된 후 결제 진행
-                        yield return request.SendWebRequest();
+                        yield return request.Send();
 
-                        switch (request.ErrorCode)
+                        switch (request.ResponseJson<PurchasableStatus>().purchasableStatus)
                         {
                             // This code ends the purchase without opening a popup.
                             case "CMN0033":         // 결제 불가
@@ -270,7 +271,7 @@ namespace HRBall.Popup
                             // Any other code, including none, hands the product to the store
                             // payment flow.
                             default:
-                                SingletonMonoBehaviour<StoreManager>.Instance.OnPayment(product);
+                                SingletonMonoBehaviour<StoreManager>.Instance.StartPurchase(product);
                                 break;
                         }
                     }
