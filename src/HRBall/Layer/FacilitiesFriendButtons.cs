@@ -4,6 +4,7 @@ using UnityEngine;
 using HRBall.Common;
 using HRBall.Popup;
 using HRBall.View;
+using TelreLor.View;
 
 namespace HRBall.Layer
 {

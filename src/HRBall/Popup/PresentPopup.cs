@@ -5,6 +5,7 @@ using Valvador.NGUI;
 using Valvador.Resource;
 using Valvador.UI;
 using HRBall.DataModel;
+using HRBall.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -296,53 +297,53 @@ namespace HRBall.Popup
 		{
 			// Loading stays on until the refetch finishes; the short wait lets the loading
 			// indicator be seen before the list changes.
-			using (Loading = true)
-			using (var request = HttpApi.GetGiftList().GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.GetGiftList())
 			{
-				yield return request;
+				yield return request.Send();
 				yield return new WaitForSeconds(0.3f);
 
-				items = request.Response.item.FindAll(p => p.item.itemType != "CUBE");
-				cubes = request.Response.item.FindAll(p => p.item.itemType == "CUBE");
+				items = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType != "CUBE");
+				cubes = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType == "CUBE");
 				Refresh();
 			}
 		}
 
 		IEnumerator OnClickAllReceive()
 		{
-			using (Loading = true)
-			using (var request = HttpApi.PatchGiftAll(null).GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.PatchGiftAll(null))
 			{
-				yield return request;
+				yield return request.Send();
 
 				// The claim response updates the user document before the separate subhome fetch
 				// replaces CommonData.user.
-				UserDocument.UserUpdate(request.Response);
+				request.ResponseJson<User>().UpdateUser();
 
 				yield return new WaitForSeconds( 0.3f );
 			}
 
 			// This is fire-and-forget: the gift list is refetched without waiting, so
 			// CommonData.user may still be out of date when Refresh runs.
-			HttpApi.GetSubHomeInfo().WaitForResponse().OnResponse( (xhr, subHomeInfo) =>
+			UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), (SubHomeInfo subHomeInfo) =>
 			{
 				CommonData.user = subHomeInfo.me;
 			});
 
-			using (var request = HttpApi.GetGiftList().GetRequest())
+			using (var request = HttpApi.GetGiftList())
 			{
-				yield return request;
+				yield return request.Send();
 
-				items = request.Response.item.FindAll(p => p.item.itemType != "CUBE");
-				cubes = request.Response.item.FindAll(p => p.item.itemType == "CUBE");
+				items = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType != "CUBE");
+				cubes = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType == "CUBE");
 
 				Refresh();
 
-				Notice.Show(Localization.Get("PRESENT_GET_ALL_ITEM"));
+				HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("PRESENT_GET_ALL_ITEM"));
 
 				// The reward summary is opened with the refetched gift list. When it closes during
 				// the tutorial, the tutorial touch target moves to the Close button.
-				var state = UIManager.Instance.Popup<ReceiveAllRewardPopup>().Open(presentList: request.Response.item);
+				var state = UIManager.Instance.Popup<PresentAllReceivePopup>().Open(request.ResponseJson<List<Gift>>().ConvertAll(p => p.item));
 				state.OnClose = (p) => {
 					if (CommonData.user.tutorialStep == TutorialStep.GIFT_RECIEVE)
 					{
@@ -354,61 +355,61 @@ namespace HRBall.Popup
 
 		IEnumerator OnClickAllReceiveCube()
 		{
-			using (Loading = true)
-			using (var request = HttpApi.PatchGiftAll(Gift.CUBE, null).GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.PatchGiftAll(Gift.CUBE, null))
 			{
-				yield return request;
+				yield return request.Send();
 
-				UserDocument.UserUpdate(request.Response);
+				request.ResponseJson<User>().UpdateUser();
 
 				yield return new WaitForSeconds( 0.3f );
 			}
 
-			HttpApi.GetSubHomeInfo().WaitForResponse().OnResponse( (xhr, subHomeInfo) =>
+			UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), (SubHomeInfo subHomeInfo) =>
 			{
 				CommonData.user = subHomeInfo.me;
 			});
 
-			using (var request = HttpApi.GetGiftList().GetRequest())
+			using (var request = HttpApi.GetGiftList())
 			{
-				yield return request;
+				yield return request.Send();
 
-				items = request.Response.item.FindAll(p => p.item.itemType != "CUBE");
-				cubes = request.Response.item.FindAll(p => p.item.itemType == "CUBE");
+				items = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType != "CUBE");
+				cubes = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType == "CUBE");
 
 				Refresh();
 
-				Notice.Show(Localization.Get("PRESENT_GET_ALL_ITEM"));
+				HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("PRESENT_GET_ALL_ITEM"));
 			}
 		}
 
 		IEnumerator OnClickReceive(Gift presentInfo )
 		{
-			using (Loading = true)
-			using (var request = HttpApi.PatchGift(presentInfo.id, null).GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.PatchGift(presentInfo.id, null))
 			{
-				yield return request;
+				yield return request.Send();
 
-				UserDocument.UserUpdate(request.Response);
+				request.ResponseJson<User>().UpdateUser();
 
 				yield return new WaitForSeconds( 0.3f );
 			}
 
-			HttpApi.GetSubHomeInfo().WaitForResponse().OnResponse( (xhr, subHomeInfo) =>
+			UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), (SubHomeInfo subHomeInfo) =>
 			{
 				CommonData.user = subHomeInfo.me;
 			});
 
-			using (var request = HttpApi.GetGiftList().GetRequest())
+			using (var request = HttpApi.GetGiftList())
 			{
-				yield return request;
+				yield return request.Send();
 
-				items = request.Response.item.FindAll(p => p.item.itemType != "CUBE");
-				cubes = request.Response.item.FindAll(p => p.item.itemType == "CUBE");
+				items = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType != "CUBE");
+				cubes = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType == "CUBE");
 
 				Refresh();
 
-				Notice.Show(Localization.Get("PRESENT_ITEM"));
+				HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("PRESENT_ITEM"));
 			}
 		}
 
@@ -416,31 +417,31 @@ namespace HRBall.Popup
 		{
 			// Cube gifts are claimed through the same per-gift call; only the notice text differs
 			// from OnClickReceive.
-			using (Loading = true)
-			using (var request = HttpApi.PatchGift(presentInfo.id, null).GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.PatchGift(presentInfo.id, null))
 			{
-				yield return request;
+				yield return request.Send();
 
-				UserDocument.UserUpdate(request.Response);
+				request.ResponseJson<User>().UpdateUser();
 
 				yield return new WaitForSeconds( 0.3f );
 			}
 
-			HttpApi.GetSubHomeInfo().WaitForResponse().OnResponse( (xhr, subHomeInfo) =>
+			UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), (SubHomeInfo subHomeInfo) =>
 			{
 				CommonData.user = subHomeInfo.me;
 			});
 
-			using (var request = HttpApi.GetGiftList().GetRequest())
+			using (var request = HttpApi.GetGiftList())
 			{
-				yield return request;
+				yield return request.Send();
 
-				items = request.Response.item.FindAll(p => p.item.itemType != "CUBE");
-				cubes = request.Response.item.FindAll(p => p.item.itemType == "CUBE");
+				items = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType != "CUBE");
+				cubes = request.ResponseJson<List<Gift>>().FindAll(p => p.item.itemType == "CUBE");
 
 				Refresh();
 
-				Notice.Show(Localization.Get("PRESENT_CUBE"));
+				HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("PRESENT_CUBE"));
 			}
 		}
 
@@ -450,17 +451,17 @@ namespace HRBall.Popup
 		/// </summary>
 		IEnumerator OnClickReceiveCommonItem( Gift presentInfo, string value = null)
 		{
-			using (Loading = true)
-			using (var request = HttpApi.PatchGift(presentInfo.id, value).GetRequest())
+			using (new LoadingBlock(this))
+			using (var request = HttpApi.PatchGift(presentInfo.id, value))
 			{
-				yield return request;
+				yield return request.Send();
 
-				UserDocument.UserUpdate(request.Response);
+				request.ResponseJson<User>().UpdateUser();
 
 				yield return new WaitForSeconds( 0.3f );
 			}
 
-			HttpApi.GetSubHomeInfo().WaitForResponse().OnResponse( (xhr, subHomeInfo) =>
+			UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), (SubHomeInfo subHomeInfo) =>
 			{
 				CommonData.user = subHomeInfo.me;
 			});
@@ -474,6 +475,25 @@ namespace HRBall.Popup
 			yield return StartCoroutine( OnClickReceiveCommonItem (presentInfo));
 			if(beforeAmount != CommonData.user.maxPlayerLocker) {
 				UIManager.Instance.Popup<MaxPlayerLockerPopup>().Open(beforeAmount);
+			}
+		}
+
+		/// <summary>
+		/// Keeps the popup loading while a using block runs (the decompiled `using (Loading = true)`).
+		/// </summary>
+		sealed class LoadingBlock : IDisposable
+		{
+			readonly UILayer layer;
+
+			public LoadingBlock(UILayer layer)
+			{
+				this.layer = layer;
+				layer.Loading = true;
+			}
+
+			public void Dispose()
+			{
+				layer.Loading = false;
 			}
 		}
 	}

@@ -2,6 +2,7 @@ namespace HRBall.Popup
 {
     using HRBall.DataModel;
     using HRBall.View;
+    using TelreLor.View;
     using Valvador;
     using Valvador.Data;
     using Valvador.NGUI;
