@@ -167,7 +167,7 @@ namespace HRBall.Popup
                 {
                     request.AddParam("clanId", clanSummary.id);
 
-                    request.onFinish = (succeeded) =>
+                    System.Action<bool> onFinish = (succeeded) =>
                     {
                         // On failure the popup stays open and no result is reported.
                         if (!succeeded)
@@ -180,7 +180,8 @@ namespace HRBall.Popup
 
                     // Send is yielded inside using so the request is disposed only after it
                     // completes; finally clears Loading even if the coroutine is stopped.
-                    yield return request.Send(this);
+                    yield return request.Send();
+                    onFinish(request.IsSuccess);
                 }
             }
             finally
@@ -200,7 +201,7 @@ namespace HRBall.Popup
                 {
                     request.AddParam("clanId", clanSummary.id);
 
-                    request.onFinish = (succeeded) =>
+                    System.Action<bool> onFinish = (succeeded) =>
                     {
                         if (!succeeded)
                         {
@@ -211,7 +212,8 @@ namespace HRBall.Popup
                         OnResult(PopupResults.No);
                     };
 
-                    yield return request.Send(this);
+                    yield return request.Send();
+                    onFinish(request.IsSuccess);
                 }
             }
             finally

@@ -300,18 +300,18 @@ namespace HRBall.Popup {
 
 				using (Valvador.Http.HttpRequest res = HttpApi.GetGashaPlayerChanceList(campaignId, grade, teamOrigin)) {
 
-					yield return res;
+					yield return res.Send();
 
 					try {
 
-						campaignPlayerChances = res.ResponseData<List<CampaignPlayerChance>>();
+						campaignPlayerChances = res.ResponseJson<List<CampaignPlayerChance>>();
 
 					} catch(System.Exception e) {
 
 						// A parse failure whose error text contains "Successful executed" counts
 						// as a result with no players. Any other failure shows an error dialog and
 						// keeps the previous list.
-						if(res.error.IndexOf("Successful executed") >= 0) {
+						if(res.ResponseText.IndexOf("Successful executed") >= 0) {
 
 							campaignPlayerChances = new List<CampaignPlayerChance>();
 

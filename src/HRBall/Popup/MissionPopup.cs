@@ -422,7 +422,7 @@ namespace HRBall.Popup
                 {
                     // The callback runs only when WaitForResponse reports a response. The redraws
                     // inside it therefore happen after the server has accepted the claim.
-                    yield return UIManager.Instance.WaitForResponse(request, (PopupState p) =>
+                    yield return HttpApi.Send(request, (HttpRequest p) =>
                     {
                         // The lookup is by missionEnum. If no entry matches, the state is marked
                         // on dailyFinalMission instead. In both cases the local copy is updated so
@@ -478,7 +478,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest request = HttpApi.PostWeeklyMissionReward(type))
                 {
-                    yield return UIManager.Instance.WaitForResponse(request, (PopupState p) =>
+                    yield return HttpApi.Send(request, (HttpRequest p) =>
                     {
                         // The weekly view is redrawn from the server response, not from local
                         // edits. missionData.weeklyMissionStateData is not replaced, so

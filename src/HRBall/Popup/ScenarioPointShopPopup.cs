@@ -166,17 +166,17 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var request = HttpRequest.NewBuilder().Path("shop").Path("scenario").Build())
+                using (var request = HttpApi.Request("GET", "/shop/scenario"))
                 {
                     // On an HTTP error the coroutine ends without opening the popup.
-                    yield return request.SendWWW();
+                    yield return request.Send();
 
-                    if (request.IsHttpError)
+                    if (request.IsError)
                     {
                         yield break;
                     }
 
-                    var marketData = request.GetResponse<DataModel.ScenarioPointMarketList>();
+                    var marketData = request.ResponseJson<DataModel.ScenarioPointMarketList>();
                     // Opens the shared popup instance with the fetched list rather than using this
                     // object's state.
                     UIManager.Instance.Popup<ScenarioPointShopPopup>().Open(marketData);
@@ -191,18 +191,11 @@ namespace HRBall.Popup
         private IEnumerator PostScenarioMarketPurchase(int itemId) {
             try
             {
-                using (var request = HttpRequest.NewBuilder()
-                        .Post()
-                    .Path("shop")
-                    .Path("scenario")
-                    .QueryParams(new { itemId })
-                    .AddHeader("Content-Length", "0")
-                    .AddHeader("Content-Type", "application/x-www-form-urlencoded")
-                   .Build())
+                using (var request = HttpApi.Request("POST", "/shop/scenario?itemId=" + itemId))
                 {
-                    yield return request.SendWWW();
-                    if (request.IsHttpError) { yield break; }
-                    var responseData = request.GetResponse<ScenarioPointShopBuyResult>();
+                    yield return request.Send();
+                    if (request.IsError) { yield break; }
+                    var responseData = request.ResponseJson<ScenarioPointShopBuyResult>();
 
 
                     // The server's counts replace the local ones rather than being derived from

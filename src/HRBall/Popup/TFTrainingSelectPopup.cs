@@ -228,8 +228,8 @@ namespace HRBall.Popup
 		IEnumerator PostTeamFacilitiesVeteranRegister (long playerId)
 		{
 			using (var req = HttpApi.PostTeamFacilitiesVeteranRegister (playerId)) {
-				yield return req.SendWebRequest ();
-				Debug.Log ("ReqResult.Vet === " + req.ResultText);
+				yield return req.Send ();
+				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
 			}
 
 			// Closes and clears Loading whatever the response was; the result text is only logged.
@@ -240,8 +240,8 @@ namespace HRBall.Popup
 		IEnumerator PutTeamFacilitiesVeteranChange (long targetPlayerId)
 		{
 			using (var req = HttpApi.PutTeamFacilitiesVeteranChange (currentPlayerId, targetPlayerId)) {
-				yield return req.SendWebRequest ();
-				Debug.Log ("ReqResult.Vet === " + req.ResultText);
+				yield return req.Send ();
+				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
 			}
 
 			Close ();
@@ -251,8 +251,8 @@ namespace HRBall.Popup
 		IEnumerator PostTeamFacilitiesTrainingCenter (long playerId)
 		{
 			using (var req = HttpApi.PostTeamFacilitiesTrainingCenter (playerId)) {
-				yield return req.SendWebRequest ();
-				Debug.Log ("ReqResult.Training === " + req.ResultText);
+				yield return req.Send ();
+				Debug.Log ("ReqResult.Training === " + req.ResponseText);
 			}
 
 			Close ();

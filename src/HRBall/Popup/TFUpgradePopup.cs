@@ -228,13 +228,13 @@ namespace HRBall.Popup
                 using (HttpRequest r = HttpApi.Request("POST", "/team_facilities/upgrade", parameter))
                 {
                     yield return StartCoroutine(r.Send());
-                    if (r.state == HttpRequest.State.Finished)
+                    if (r.State == HttpRequestStates.Done)
                     {
                         CommonData.registerTeamFacilityList(r);
                     }
                     else
                     {
-                        Debug.LogWarning("PostTeamFacilitiesUpgrade fail." + r.state.ToString());
+                        Debug.LogWarning("PostTeamFacilitiesUpgrade fail." + r.State.ToString());
                     }
                 }
 

@@ -283,9 +283,9 @@ namespace HRBall.Popup
                 using (HttpRequest r = HttpApi.Request("POST", "/team_facilities/delete_player", param))
                 {
                     yield return StartCoroutine(r.Send());
-                    if (r.state != HttpRequest.State.Finished)
+                    if (r.State != HttpRequestStates.Done)
                     {
-                        Debug.LogWarning("DeleteTeamFacilitiesVeteran fail." + r.state.ToString());
+                        Debug.LogWarning("DeleteTeamFacilitiesVeteran fail." + r.State.ToString());
                     }
                 }
             }

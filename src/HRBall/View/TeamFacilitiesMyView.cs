@@ -129,7 +129,7 @@ namespace HRBall.View
 					Find("NoneScroll").SetActive(true);
 					// The tutorial only starts while batter slot 1 is still NEW. If that slot is
 					// already built, the trigger is dropped locally so it won't run again.
-					if (teamFacilityLobbyData.batterTeamFacilities[TeamFacilitySlot.BATTER1].buildingStatus == BuildingStatus.NEW)
+					if (teamFacilityLobbyData.batterTeamFacilities[TeamFacilitySlot.BATTER1].buildingStatus == BuildingStatus.BUILDABLE)
 					{
 						var tutorial = UIManager.Instance.Popup<TutorialPopup>();
 						if (!TutorialPopup.IsActive)
@@ -451,7 +451,7 @@ namespace HRBall.View
 				return;
 			}
 
-			if (facility.buildingStatus == BuildingStatus.NEW)
+			if (facility.buildingStatus == BuildingStatus.BUILDABLE)
 			{
 				t.Find("work").gameObject.SetActive(true);
 				t.Find("Empty").gameObject.SetActive(true);
@@ -645,7 +645,7 @@ namespace HRBall.View
 				return;
 			}
 
-			if (facility.buildingStatus == BuildingStatus.NEW)
+			if (facility.buildingStatus == BuildingStatus.BUILDABLE)
 			{
 				if (CommonData.user.tutorialTriggers != null && CommonData.user.tutorialTriggers.Contains(TutorialTrigger.BUILD_TEAM_FACILITY))
 				{
