@@ -10,6 +10,8 @@ namespace HRBall.DataModel {
 		TALL,
 		SMALLFAT,
 		NORMALFAT,
- 		TALLFAT
+ 		TALLFAT,
+		/// <summary>The one body of every alias (anonymous) player's cut-scene character.</summary>
+		STRANGE
     }
 }

@@ -343,7 +343,7 @@ namespace HRBall.Game{
 			bool bAnonymous = false;
 			switch(customizeType) {
 				case CustomizeCharacterType.BATTER:
-					if(mode == MiniGameMode.BALLSTRIKE_DEBY) {
+					if(mode == MiniGameMode.BATTER) {
 						bAnonymous = batterPlayer.IsAnonymous;
 					} else {
 						bAnonymous = ingameState.Batter.IsAnonymous;
@@ -389,7 +389,7 @@ namespace HRBall.Game{
 				break;
 				case CustomizeCharacterType.PITCHER:
 
-					if(mode == MiniGameMode.BALLSTRIKE_DEBY) {
+					if(mode == MiniGameMode.BATTER) {
 						bAnonymous = pitcherPlayer.IsAnonymous;
 					} else {
 						bAnonymous = ingameState.Pitcher.IsAnonymous;
@@ -455,7 +455,7 @@ namespace HRBall.Game{
 		/// views from the pitcher at a narrow 12.
 		/// </summary>
 		protected void SetPositionCamera(HitHand hitHand, PitchHand pitchHand) {
-			if(mode == MiniGameMode.BALLSTRIKE_DEBY) {
+			if(mode == MiniGameMode.BATTER) {
 				mainCam.fieldOfView = 70;
 				switch(hitHand) {
 					case HitHand.LEFT:
@@ -508,9 +508,9 @@ namespace HRBall.Game{
 			mgrPitchingBall.onMoveEnd = OnPichingBallMoveEnd;
 			// The pitched ball speed factor depends on the view: 0.55 from the batter, 0.8 from
 			// the pitcher by default.
-			mgrPitchingBall.SetBallSpeed(mode == MiniGameMode.BALLSTRIKE_DEBY ? batterViewBallSpeed : pitcherViewBallSpeed);
+			mgrPitchingBall.SetBallSpeed(mode == MiniGameMode.BATTER ? batterViewBallSpeed : pitcherViewBallSpeed);
 
-			batterSettings.SetActive(mode == MiniGameMode.BALLSTRIKE_DEBY ? true : false);
+			batterSettings.SetActive(mode == MiniGameMode.BATTER ? true : false);
 			pitcherSettings.SetActive(mode == MiniGameMode.PITCHER ? true : false);
 		}
 
@@ -527,7 +527,7 @@ namespace HRBall.Game{
 			if(stageData != null) {
 				// The item ability bonus goes only to the side the player controls: the batter in
 				// derby mode, the pitcher in strike-out mode.
-				p1PlayerAbility = mode == MiniGameMode.BALLSTRIKE_DEBY ? PlayerAbility.Sum(new PlayerAbility[] { batterPlayer.currentAbility, addAbility }) : batterPlayer.currentAbility;
+				p1PlayerAbility = mode == MiniGameMode.BATTER ? PlayerAbility.Sum(new PlayerAbility[] { batterPlayer.currentAbility, addAbility }) : batterPlayer.currentAbility;
 				p2PlayerAbility =  mode == MiniGameMode.PITCHER ? PlayerAbility.Sum(new PlayerAbility[] { pitcherPlayer.currentAbility, addAbility }) : pitcherPlayer.currentAbility;
 			} else {
 				p1PlayerAbility = testBattetAbility;
@@ -551,7 +551,7 @@ namespace HRBall.Game{
 					effect.SetActive(true);
 				}
 
-				if(mode == MiniGameMode.BALLSTRIKE_DEBY) {
+				if(mode == MiniGameMode.BATTER) {
 					// Cleared here and set again by OnRewindFinished; the play loops wait on it
 					// before the next pitch.
 					bCamMoveEnd = false;
@@ -598,7 +598,7 @@ namespace HRBall.Game{
 		/// In derby mode the player bats as HOME; in strike-out mode the batter is AWAY.
 		/// </summary>
 		protected IEnumerator ShowCutScene(List<IngameCutSceneWithText> cutSceneWithTexts) {
-			HomeAway offense = mode == MiniGameMode.BALLSTRIKE_DEBY ? HomeAway.HOME : HomeAway.AWAY;
+			HomeAway offense = mode == MiniGameMode.BATTER ? HomeAway.HOME : HomeAway.AWAY;
 			cutScene.ShowCutScene(cutSceneWithTexts, batterOrigin, pitcherOrigin, offense, batterTeam, pitcherTeam);
 			while(cutScene.IsPlay) {
 				yield return null;
@@ -640,7 +640,7 @@ namespace HRBall.Game{
 				bGameEnd = true;
 				StartCoroutine(gameView.ShowGameEnd());
 
-				if(mode == MiniGameMode.BALLSTRIKE_DEBY) {
+				if(mode == MiniGameMode.BATTER) {
 					batter.SetGameover();
 				}
 			}
@@ -678,7 +678,7 @@ namespace HRBall.Game{
 			pitched = true;
 
 			switch(mode) {
-				case MiniGameMode.BALLSTRIKE_DEBY:
+				case MiniGameMode.BATTER:
 					StartPitching_B(type);
 					break;
 				default:
@@ -699,7 +699,7 @@ namespace HRBall.Game{
 		#region DoPlay Method
 		public IEnumerator DoPlay() {
 			switch(mode) {
-			case MiniGameMode.BALLSTRIKE_DEBY:
+			case MiniGameMode.BATTER:
 				yield return StartCoroutine(DoPlay_B());
 				break;
 			default:
@@ -792,7 +792,7 @@ namespace HRBall.Game{
 			LoadTable();
 
 			switch(mode) {
-				case MiniGameMode.BALLSTRIKE_DEBY:
+				case MiniGameMode.BATTER:
 					Init_B();
 					break;
 				default:
@@ -865,7 +865,7 @@ namespace HRBall.Game{
 
 		public IEnumerator LoadingCharacter() {
 			switch(mode) {
-				case MiniGameMode.BALLSTRIKE_DEBY:
+				case MiniGameMode.BATTER:
 					LoadingCharacter_B();
 					break;
 				default:

@@ -536,7 +536,7 @@ namespace HRBall.Game{
 				}
 			}
 
-			gameView.ShowBattedResultMsg(resultTextKey);
+			gameView.ShowBattedResultMsg(resultTextKey, false);
 		}
 
 		/// <summary>

@@ -274,7 +274,7 @@ namespace HRBall.Game{
 		protected virtual void JugdmentBatting_P() {
 
 			if(defensiveTacticResult.pitchResult.IsB() || defensiveTacticResult.pitchResult.IsS()) {
-				catcher.ShowCatchBall();
+				catcher.ShowCatchBall(true);
 			}
 
 			judgment.SetJudgment(defensiveTacticResult.pitchResult);
@@ -287,7 +287,7 @@ namespace HRBall.Game{
 				judgment.SetStand();					
 				ballCatched = true;
 			} else if(!defensiveTacticResult.pitchResult.IsHBP()){
-					catcher.ShowCatchBall();
+					catcher.ShowCatchBall(true);
 				}
 
 			// The plate appearance result must be filled and updated before CurrentTacticResult is

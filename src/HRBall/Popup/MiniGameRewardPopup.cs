@@ -25,7 +25,7 @@ namespace HRBall.Popup {
 		/// </summary>
 		public PopupState Open(MiniGameMode mode, MiniGameData data) {
 			this.mode = mode;
-			if(mode == MiniGameMode.Homerun) {
+			if(mode == MiniGameMode.BATTER) {
 				this.hrStages = (data as HomerunDerbyGameData).stages; 
 				SetInfo_HR();
 			} else {

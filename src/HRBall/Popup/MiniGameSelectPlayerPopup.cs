@@ -44,7 +44,7 @@ namespace HRBall.Popup {
 			SetInventoryPlayers();
 
 			string title = string.Empty;
-			if(this.selectData.mode == MiniGameMode.Homerun) {
+			if(this.selectData.mode == MiniGameMode.BATTER) {
 				title = Localization.Get("mini_stage_title01");
 				inventoryList.Init(inventoryPlayers, PlayerFilterType.Batter, null, null, true, true);
 			} else {
@@ -66,7 +66,7 @@ namespace HRBall.Popup {
 		}
 
 		private void SetInventoryPlayers() {
-			if(this.selectData.mode == MiniGameMode.Homerun) {
+			if(this.selectData.mode == MiniGameMode.BATTER) {
 				// Home run takes batters and strikeout takes everyone else; only players with
 				// NORMAL status are listed.
 				inventoryPlayers = CommonData.players.FindAll(p => {

@@ -50,7 +50,7 @@ namespace HRBall.Popup
             base.OnFirstShow();
 
             Find<DataScrollPanel>( "Info/Scroll/Data" ).RenderItem = OnDrawTeamResult;
-            if ( type == LeagueType.SingleLeague ) {
+            if ( type == LeagueType.Single ) {
                 Find<DataHolder>( "Info/Scroll/Data" ).Data = singleLeagueGRS;
             } else {
                 Find<DataHolder>( "Info/Scroll/Data" ).Data = growthLeagueGRS;
@@ -67,7 +67,7 @@ namespace HRBall.Popup
             // Pitcher records come from the shared base type. The league-specific cast below only
             // supplies the teams and the game.
             LeagueGameResultSummary result = value as LeagueGameResultSummary;
-            if ( type == LeagueType.SingleLeague ) {
+            if ( type == LeagueType.Single ) {
                 SingleLeagueGameResultSummary single = value as SingleLeagueGameResultSummary;
                 awayTeam = single.awayTeam;
                 homeTeam = single.homeTeam;

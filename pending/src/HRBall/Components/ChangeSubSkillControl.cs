@@ -1,8 +1,30 @@
+using System.Collections;
 using UnityEngine;
+using HRBall.DataModel;
 
 namespace HRBall.Components
 {
+	/// <summary>
+	/// The support-skill step after a player change in the tactics view: shows the sub skills of the
+	/// away and the home player.
+	/// </summary>
 	public class ChangeSubSkillControl : MonoBehaviour
 	{
+		[SerializeField] private CurrentPlayerSubSkillController awaySubSkill;
+		[SerializeField] private CurrentPlayerSubSkillController homeSubSkill;
+
+		public IEnumerator SetSubSkill(HomeAway myTeam, IngamePlayer awayPlayer, IngamePlayer homePlayer)
+		{
+			if (awayPlayer.SubSkillAbility != null)
+			{
+				awaySubSkill.SetSubSkillInfos(awayPlayer, HomeAway.AWAY, myTeam, myTeam == HomeAway.AWAY);
+				yield return new WaitForSeconds(0.5f);
+			}
+			if (homePlayer.SubSkillAbility != null)
+			{
+				homeSubSkill.SetSubSkillInfos(homePlayer, HomeAway.AWAY, myTeam, myTeam == HomeAway.HOME);
+				yield return new WaitForSeconds(0.5f);
+			}
+		}
 	}
 }
