@@ -32,7 +32,7 @@ namespace HRBall.Layer
         {
             GrowthLeagueSchedule  schedule = (UIManager.Instance.CurrentView as GrowthLeagueView).GrowthLeagueSchedule();
 
-            HRBall.Popup.GrowthLeagueOrderPopup.Open(schedule.growthPlayer);
+            UIManager.Instance.Popup<GrowthLeaguePlayerInfo>().Open(schedule.growthPlayer);
         }
 
         public void GrowthLeaguePlayerInfoPopup()

@@ -19,7 +19,7 @@ namespace HRBall.Layer
 			// Requires a ScenarioView as the current view. Its slot data is handed to the clear
 			// popup as the failed slots.
 			List<ScenarioSlot> failedSlots = (UIManager.Instance.CurrentView as ScenarioView).SlotsData();
-			UIManager.Instance.Popup<ScenarioClearPopup>().Open(failedSlots);
+			UIManager.Instance.Popup<ScenarioMapClearPopup>().Open();
 		}
 
 		public void OnClickEventOrderButton()

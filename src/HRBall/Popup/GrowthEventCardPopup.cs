@@ -152,7 +152,7 @@ namespace HRBall.Popup
             expInfo.beforeLevel = player.level;
             expInfo.data = gameResult.playerExpDataAfterGame;
             expInfo.player = CommonData.FindPlayer(player.playerId);
-            UIManager.Instance.Popup<GrowthExpPopup>().Open(expInfo, true);
+            UIManager.Instance.Popup<InGameExpDetailPopup>().Open(expInfo);
             base.Close();
         }
 

@@ -110,7 +110,7 @@ namespace HRBall.Popup
 
         public void OnClickInfoBtn()
         {
-            GrowthLeagueGuidePopup.Open();
+            UIManager.Instance.Popup<GuidePopup>().Open("GrowthLeague");
         }
     }
 }

@@ -289,7 +289,7 @@ namespace HRBall.Popup
             {
                 // EXTRA_EXP shows the exp gain; every other reward shows the text popup. Either
                 // way this popup closes when that one does.
-                UIManager.Instance.Popup<GrowthExpPopup>().Open(this.expDeailInfo, false).OnClose = (p) =>
+                UIManager.Instance.Popup<InGameExpDetailPopup>().Open(this.expDeailInfo).OnClose = (p) =>
                 {
                     Close();
                 };

@@ -662,7 +662,7 @@ namespace HRBall.View
 
 		public void OnClickInfoBtn()
 		{
-            GrowthLeagueGuidePopup.Open();
+            UIManager.Instance.Popup<GuidePopup>().Open("GrowthLeague");
         }
 
         // 타임라인 연출
