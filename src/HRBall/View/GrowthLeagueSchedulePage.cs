@@ -125,9 +125,9 @@ namespace HRBall.View
         /// </summary>
         private void MoveScheduleList()
         {
-            Find("MidUI/SpotPanel").Get<EffectManager>().Set(false);
+            Find("MidUI/SpotPanel").GetComponent<EffectManager>().Set(false);
             Find("MidUI/SpotPanel").SetActive(false);
-            Find("MidUI/ScheduleList").Get<Transform>().localPosition = Vector3.zero;
+            Find("MidUI/ScheduleList").GetComponent<Transform>().localPosition = Vector3.zero;
 
             var scheduleListTween = TweenPosition.Begin(Find("MidUI/ScheduleList"), 0.5f, new Vector3(0.0f, -82.0f));
             scheduleListTween.animationCurve = curve;
@@ -149,10 +149,10 @@ namespace HRBall.View
 
         private void ScaleSpotPanel()
         {
-            Find("MidUI/SpotPanel").Get<EffectManager>().Set(true);
+            Find("MidUI/SpotPanel").GetComponent<EffectManager>().Set(true);
             Find("MidUI/SpotPanel").SetActive(true);
             // Starts at 0.8 scale and pops to full size over 0.1 seconds.
-            Find("MidUI/SpotPanel").Get<Transform>().localScale = new Vector3(0.8f, 0.8f);
+            Find("MidUI/SpotPanel").GetComponent<Transform>().localScale = new Vector3(0.8f, 0.8f);
             var spotPanelTween = TweenScale.Begin(Find("MidUI/SpotPanel"), 0.1f, new Vector3(1.0f, 1.0f, 1.0f));
             spotPanelTween.eventReceiver = gameObject;
             spotPanelTween.ResetToBeginning();
@@ -210,21 +210,21 @@ namespace HRBall.View
 
 			if (isNow)
 			{        
-				Find("MidUI/MidData/Ing").Get<TweenAlpha>().enabled = true;
-                Find("MidUI/MidData/Ing").Get<UILabel>().text = Localization.Get("instructiveLeague_playball_startRound02");
+				Find("MidUI/MidData/Ing").GetComponent<TweenAlpha>().enabled = true;
+                Find("MidUI/MidData/Ing").GetComponent<UILabel>().text = Localization.Get("instructiveLeague_playball_startRound02");
             }
 			else
 			{
-				Find("MidUI/MidData/Ing").Get<TweenAlpha>().enabled = false;
-				Find("MidUI/MidData/Ing").Get<UILabel>().color = new Color32(255, 255, 255, 255);
+				Find("MidUI/MidData/Ing").GetComponent<TweenAlpha>().enabled = false;
+				Find("MidUI/MidData/Ing").GetComponent<UILabel>().color = new Color32(255, 255, 255, 255);
 
                 if (roundState == RoundState.Interrupt)
                 {
-                    Find("MidUI/MidData/Ing").Get<UILabel>().text = Localization.Get("instructiveLeague_playball_text27");
+                    Find("MidUI/MidData/Ing").GetComponent<UILabel>().text = Localization.Get("instructiveLeague_playball_text27");
                 }
                 else
                 {
-                    Find("MidUI/MidData/Ing").Get<UILabel>().text = Localization.Get("instructiveLeague_playball_text28");
+                    Find("MidUI/MidData/Ing").GetComponent<UILabel>().text = Localization.Get("instructiveLeague_playball_text28");
                 }
 			}
 		}
@@ -235,7 +235,7 @@ namespace HRBall.View
         /// </summary>
         private void SetButtonState(GrowthLeagueSchedule schdeduleData)
         {
-            Find("MidUI/StateBtn").Get<EffectManager>().Set(false);
+            Find("MidUI/StateBtn").GetComponent<EffectManager>().Set(false);
             Find("MidUI/RoundStartBtn").SetActive(false);
             Find("MidUI/StateBtn").SetActive(false);
 
@@ -244,27 +244,27 @@ namespace HRBall.View
                 Find("MidUI/MidData/Ing").SetActive(false);
                 Find("MidUI/RoundStartBtn").SetActive(true);
 
-            	Find("MidUI/RoundStartBtn/Price").Get<UILabel>().Text("{0}", schdeduleData.ballCost);   
+            	Find("MidUI/RoundStartBtn/Price").GetComponent<UILabel>().Text("{0}", schdeduleData.ballCost);   
             }
             else
             {
                 // The "Colider" object is active while the timeline plays, and the state button is
                 // disabled for as long as it is shown.
-                Find("MidUI/StateBtn").Get<EffectManager>().Set(!Find("Colider").activeSelf);
+                Find("MidUI/StateBtn").GetComponent<EffectManager>().Set(!Find("Colider").activeSelf);
                 
-                Find("MidUI/StateBtn").Get<UIButton>().IsEnabled(!Find("Colider").activeSelf);
+                Find("MidUI/StateBtn").GetComponent<UIButton>().IsEnabled(!Find("Colider").activeSelf);
                 Find("MidUI/StateBtn").SetActive(true);
                 // Sets the label's grayed style, which happens whichever of the two texts is
                 // chosen below.
-                Find("MidUI/StateBtn/State").Get<UILabel>().ButtonGrayed3(true);
+                Find("MidUI/StateBtn/State").GetComponent<UILabel>().ButtonGrayed3(true);
 
                 if (roundState == RoundState.Interrupt)
                 {
-                    Find("MidUI/StateBtn/State").Get<UILabel>().text = Localization.Get("common_button_gameReady");
+                    Find("MidUI/StateBtn/State").GetComponent<UILabel>().text = Localization.Get("common_button_gameReady");
                 }
                 else if (roundState == RoundState.FinishInterrupt)
                 {
-                    Find("MidUI/StateBtn/State").Get<UILabel>().text = Localization.Get("common_button_leagueContinue");
+                    Find("MidUI/StateBtn/State").GetComponent<UILabel>().text = Localization.Get("common_button_leagueContinue");
                 }           
             }
         }
@@ -273,47 +273,47 @@ namespace HRBall.View
 		{
 			Player player = CommonData.players.Find(p => p.id == data.growthPlayer.playerId); 
 
-            Find("TopUI/Name").Get<UILabel>().text = player.DisplayName;
-			Find("TopUI/Level").Get<UILabel>().Text("Lv.{0}", player.level);
+            Find("TopUI/Name").GetComponent<UILabel>().text = player.DisplayName;
+			Find("TopUI/Level").GetComponent<UILabel>().Text("Lv.{0}", player.level);
 
-            Find("TopUI/PlayerOrderTitle").Get<UILabel>().text = player.IsBatter ? Localization.Get("common_record_battingOrder") : Localization.Get("common_record_pitcher_pitchingOrder");
+            Find("TopUI/PlayerOrderTitle").GetComponent<UILabel>().text = player.IsBatter ? Localization.Get("common_record_battingOrder") : Localization.Get("common_record_pitcher_pitchingOrder");
 
-            Find("TopUI/Point").Get<UILabel>().Text("{0:#,##0}", data.growthPlayer.evaluationPoint);
+            Find("TopUI/Point").GetComponent<UILabel>().Text("{0:#,##0}", data.growthPlayer.evaluationPoint);
  
-			Find("MidUI/MidData/Difficulty").Get<UILabel>().Text(data.difficulty.GetLocalizationName());
+			Find("MidUI/MidData/Difficulty").GetComponent<UILabel>().Text(data.difficulty.GetLocalizationName());
 
             // Pick the position text from the lineup order; a closer is shown with the
             // starting-order text as well, and any bullpen slot other than the closer, RELIEF_1 or
             // RELIEF_2 falls through to the last text.
             if (LineupOrderUtils.IsBatter(data.growthPlayer.lineupOrder))
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_postion_battingLineup"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_postion_battingLineup"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             else if (LineupOrderUtils.IsStarter(data.growthPlayer.lineupOrder))
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_position_pitcher_startingOrder"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_position_pitcher_startingOrder"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             else if (LineupOrderUtils.IsBullpenPitcher(data.growthPlayer.lineupOrder) && data.growthPlayer.lineupOrder == LineupOrder.CL)
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_position_pitcher_startingOrder"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_position_pitcher_startingOrder"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             else if (data.growthPlayer.lineupOrder == LineupOrder.RELIEF_1)
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_position_pitcher_reliever03"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_position_pitcher_reliever03"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             else if (data.growthPlayer.lineupOrder == LineupOrder.RELIEF_2)
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_position_pitcher_reliever02"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_position_pitcher_reliever02"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             else
             {
-                Find("TopUI/PlayerPosition").Get<UILabel>().Text(Localization.Get("common_position_pitcher_reliever01"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
+                Find("TopUI/PlayerPosition").GetComponent<UILabel>().Text(Localization.Get("common_position_pitcher_reliever01"), LineupOrderUtils.GetOrder(data.growthPlayer.lineupOrder));
             }
             
             var cPlayer = CommonData.FindPlayer(data.growthPlayer.playerId);
             var trainingType = cPlayer.growthType; 
 
-            Find("TopUI/Position").Get<UILabel>().text = trainingType.ToLocalizedString();
+            Find("TopUI/Position").GetComponent<UILabel>().text = trainingType.ToLocalizedString();
          
             if (data.trainingExpBuff != 0) // 훈련 야구공 경험치
             {
@@ -321,44 +321,44 @@ namespace HRBall.View
                 // positive values, as in +5; negative values already carry their own "-".
                 var trainingExpBuffString = data.trainingExpBuff <= 0 ? data.trainingExpBuff.ToString() : "+" + data.trainingExpBuff.ToString();
 
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().Text(Localization.Get("instructiveLeague_playball_text24"), trainingExpBuffString);
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().color = new Color32(255, 255, 255, 255);
-                Find("TopUI/trainingBuff").Get<UISprite>().SpriteName("buffpannel_on");
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().Text(Localization.Get("instructiveLeague_playball_text24"), trainingExpBuffString);
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().color = new Color32(255, 255, 255, 255);
+                Find("TopUI/trainingBuff").GetComponent<UISprite>().SpriteName("buffpannel_on");
             }
             else if (data.trainingAbilityBuff != 0) // 훈련 야구공 능력치
             {   
                 var trainingAbilityBuffString = data.trainingAbilityBuff <= 0 ? data.trainingAbilityBuff.ToString() : "+" + data.trainingAbilityBuff.ToString();
 
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().Text(Localization.Get("instructiveLeague_playball_text17"), trainingAbilityBuffString);
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().color = new Color32(255, 255, 255, 255);
-                Find("TopUI/trainingBuff").Get<UISprite>().SpriteName("buffpannel_on");
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().Text(Localization.Get("instructiveLeague_playball_text17"), trainingAbilityBuffString);
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().color = new Color32(255, 255, 255, 255);
+                Find("TopUI/trainingBuff").GetComponent<UISprite>().SpriteName("buffpannel_on");
             }         
             else
             {   
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().Text(Localization.Get("instructiveLeague_play_text37"));
-                Find("TopUI/trainingBuff/Value").Get<UILabel>().color = new Color32(57, 134, 255, 255);
-                Find("TopUI/trainingBuff").Get<UISprite>().SpriteName("buffpannel_off");
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().Text(Localization.Get("instructiveLeague_play_text37"));
+                Find("TopUI/trainingBuff/Value").GetComponent<UILabel>().color = new Color32(57, 134, 255, 255);
+                Find("TopUI/trainingBuff").GetComponent<UISprite>().SpriteName("buffpannel_off");
             }
 
             if (data.eventCardAbilityBuff != 0)
             {  
                 var eventCardAbilityBuffString = data.eventCardAbilityBuff <= 0 ? data.eventCardAbilityBuff.ToString() : "+" + data.eventCardAbilityBuff.ToString();
 
-                Find("TopUI/eventCardBuff/Value").Get<UILabel>().Text(Localization.Get("instructiveLeague_playball_text17"), eventCardAbilityBuffString);
-                Find("TopUI/eventCardBuff/Value").Get<UILabel>().color = new Color32(255, 255, 255, 255);
-                Find("TopUI/eventCardBuff").Get<UISprite>().SpriteName("buffpannel_on");
+                Find("TopUI/eventCardBuff/Value").GetComponent<UILabel>().Text(Localization.Get("instructiveLeague_playball_text17"), eventCardAbilityBuffString);
+                Find("TopUI/eventCardBuff/Value").GetComponent<UILabel>().color = new Color32(255, 255, 255, 255);
+                Find("TopUI/eventCardBuff").GetComponent<UISprite>().SpriteName("buffpannel_on");
             }
             else
             {
-                Find("TopUI/eventCardBuff/Value").Get<UILabel>().Text(Localization.Get("instructiveLeague_play_text37"));
-                Find("TopUI/eventCardBuff/Value").Get<UILabel>().color = new Color32(57, 134, 255, 255);
-                Find("TopUI/eventCardBuff").Get<UISprite>().SpriteName("buffpannel_off");
+                Find("TopUI/eventCardBuff/Value").GetComponent<UILabel>().Text(Localization.Get("instructiveLeague_play_text37"));
+                Find("TopUI/eventCardBuff/Value").GetComponent<UILabel>().color = new Color32(57, 134, 255, 255);
+                Find("TopUI/eventCardBuff").GetComponent<UISprite>().SpriteName("buffpannel_off");
             }
 
-            Find("MidUI/MidData/Stage").Get<UILabel>().text = string.Format(Localization.Get("instructiveLeague_start_stage01"), data.stage);
-            Find("MidUI/MidData/Round").Get<UILabel>().text = string.Format(Localization.Get("instructiveLeague_start_round01"), data.round);
+            Find("MidUI/MidData/Stage").GetComponent<UILabel>().text = string.Format(Localization.Get("instructiveLeague_start_stage01"), data.stage);
+            Find("MidUI/MidData/Round").GetComponent<UILabel>().text = string.Format(Localization.Get("instructiveLeague_start_round01"), data.round);
 
-            Find("TopUI/Slot").Get<DataHolder>().Data = CommonData.players.Find(p => p.id == data.growthPlayer.playerId);
+            Find("TopUI/Slot").GetComponent<DataHolder>().Data = CommonData.players.Find(p => p.id == data.growthPlayer.playerId);
 		}
 
         private void RenderSchedule(List<GrowthLeagueGameSummary> scheduleList)
@@ -370,8 +370,8 @@ namespace HRBall.View
             // tween start values used by ResetTween.
             for (int i = 0; i < scheduleList.Count; ++i)
             {
-                Find("MidUI/SpotPanel/SpotGame/Score").Get<Transform>().localPosition = new Vector3(0.0f, -81.0f, 0.0f);
-                Find("MidUI/SpotPanel/SpotGame").Get<Transform>().localScale = new Vector3(1.2f, 1.2f, 1f);
+                Find("MidUI/SpotPanel/SpotGame/Score").GetComponent<Transform>().localPosition = new Vector3(0.0f, -81.0f, 0.0f);
+                Find("MidUI/SpotPanel/SpotGame").GetComponent<Transform>().localScale = new Vector3(1.2f, 1.2f, 1f);
 
                 // Only the first unplayed game (awayTeamScore of -1) gets the spot panel;
                 // isInterrupt keeps later unplayed games from moving it again.
@@ -379,7 +379,7 @@ namespace HRBall.View
                 {
                     // spotPanelPosDic only has keys 0 to 4, so a schedule longer than five games
                     // would throw here or at the matching lookups below.
-                    Find("MidUI/SpotPanel").Get<Transform>().localPosition = spotPanelPosDic[i];
+                    Find("MidUI/SpotPanel").GetComponent<Transform>().localPosition = spotPanelPosDic[i];
 
                     RenderScheduleItem(Find("MidUI/SpotPanel/SpotGame"), scheduleList[i]);
 
@@ -390,8 +390,8 @@ namespace HRBall.View
                 // panel sits on that game and the round is finished on the server right away.
                 if (i == scheduleList.Count -1 && scheduleList[i].awayTeamScore != -1)
                 {
-                    Find("MidUI/SpotPanel").Get<Transform>().localPosition = spotPanelPosDic[i];
-                    Find("MidUI/SpotPanel/SpotGame/Result").Get<UISprite>().alpha = 1.0f;
+                    Find("MidUI/SpotPanel").GetComponent<Transform>().localPosition = spotPanelPosDic[i];
+                    Find("MidUI/SpotPanel/SpotGame/Result").GetComponent<UISprite>().alpha = 1.0f;
 
                     RenderScheduleItem(Find("MidUI/SpotPanel/SpotGame"), scheduleList[i]);
 
@@ -673,7 +673,7 @@ namespace HRBall.View
 
             ResetTween();
 
-            Find("MidUI/SpotPanel").Get<Transform>().localPosition = spotPanelPosDic[startAnimationIndex];
+            Find("MidUI/SpotPanel").GetComponent<Transform>().localPosition = spotPanelPosDic[startAnimationIndex];
             RenderScheduleItem(Find("MidUI/SpotPanel/SpotGame"), schedule.growthLeagueGameSummaries[startAnimationIndex]);
             Find("MidUI/SpotPanel").SetActive(true);
 
@@ -686,8 +686,8 @@ namespace HRBall.View
             // once instead of chaining StartScoreTween.
             if (startAnimationIndex == finishAnimationIndex && schedule.growthLeagueGameSummaries[startAnimationIndex].interruptionGame)
             {
-                Find("MidUI/SpotPanel/SpotGame/Score").Get<Transform>().localPosition = new Vector3(0.0f, -81.0f, 0.0f);
-                Find("MidUI/SpotPanel/SpotGame/Result").Get<UISprite>().alpha = 1.0f;
+                Find("MidUI/SpotPanel/SpotGame/Score").GetComponent<Transform>().localPosition = new Vector3(0.0f, -81.0f, 0.0f);
+                Find("MidUI/SpotPanel/SpotGame/Result").GetComponent<UISprite>().alpha = 1.0f;
                 Find("Colider").SetActive(false);
                 OpenReadyPopup(true);
             }
@@ -727,7 +727,7 @@ namespace HRBall.View
 
             // The spot panel's result is hidden again, because FinishTween draws the final result
             // into the list item.
-            Find("MidUI/SpotPanel/SpotGame/Result").Get<UISprite>().alpha = 0.0f;
+            Find("MidUI/SpotPanel/SpotGame/Result").GetComponent<UISprite>().alpha = 0.0f;
         }
 
         private void FinishTween()
@@ -827,10 +827,10 @@ namespace HRBall.View
         {
             Find("MidUI/SpotPanel").SetActive(false);
 
-            Find("MidUI/SpotPanel/SpotGame/Score").Get<Transform>().localPosition = new Vector3(130.0f, -81.0f, 0.0f);
-            Find("MidUI/SpotPanel/SpotGame").Get<Transform>().localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            Find("MidUI/SpotPanel/SpotGame/Score").GetComponent<Transform>().localPosition = new Vector3(130.0f, -81.0f, 0.0f);
+            Find("MidUI/SpotPanel/SpotGame").GetComponent<Transform>().localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-            Find("MidUI/SpotPanel/SpotGame/Result").Get<UISprite>().alpha = 0.0f;
+            Find("MidUI/SpotPanel/SpotGame/Result").GetComponent<UISprite>().alpha = 0.0f;
         }
 
         public void Hide()
