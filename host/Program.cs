@@ -33,9 +33,11 @@ namespace HRBall.Host
 				}
 			}
 
+			GameServerStart.Start();
 			SceneManager.buildScene = BuildScene;
 			SceneManager.LoadScene(FirstScene);
 			int frames = PlayerLoop.Run(seconds, PlayerLoop.DefaultDeltaTime, realTime);
+			GameServerStart.Stop();
 			Console.WriteLine("HRBall host: ran " + frames + " frames, " + Time.time.ToString("F1", CultureInfo.InvariantCulture)
 				+ " s of game time, scene " + SceneManager.GetActiveScene().name + (PlayerLoop.IsQuitting ? ", quit" : ""));
 			return 0;

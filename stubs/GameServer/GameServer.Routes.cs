@@ -1,0 +1,120 @@
+// The calls the game server's stand-in answers, each worked out from the client code that sends and maps it
+// (see /work/notes/readme-server.md for the table). Data paths under /api are CommonData's RestBind members.
+using System;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		/// <summary>Account tokens handed out by sign-in; opaque to the client, which only stores them.</summary>
+		int tokens;
+
+		void AddRoutes()
+		{
+			// Boot (DownloadView): the server setting at BuildPhaseSetting.initUrl ("/init?version=1.0.0-AOS"),
+			// mapped into ServerSetting; the version is the client's own, so no update is due.
+			On("GET", "/init", c => new JsonObject {
+				["version"] = (c.Query["version"] ?? string.Empty).Split('-')[0],
+				["phase"] = "DEV",
+				["cbtPhase"] = string.Empty,
+				["apiUrl"] = Url,
+				["tickerUrl"] = Url,
+				["cdnUrl"] = Url + "/cdn",
+				["httpPort"] = 0,
+			});
+			// "initial/" under the API root: HrballInitData, no asset bundles to download.
+			On("GET", "/api/initial", c => new JsonObject { ["assets"] = new JsonArray(), ["assetHash"] = string.Empty, ["propertyData"] = new JsonObject() });
+
+			// Sign-in (LoginView): POST {"type","authBody"} to the server root gives the ticket's secret and
+			// end point; GET /auth/cyletix/team (first sign-in) or /auth/team (again) the signed-in account.
+			On("POST", "/", c => new JsonObject { ["secret"] = NewToken(), ["endPoint"] = Url });
+			On("GET", "/auth/cyletix/team", SignedIn);
+			On("GET", "/auth/team", SignedIn);
+			// Dev sign-in (LoginPopup): HttpApi.Login(id), then the team creation data and the login notices.
+			On("POST", "/api/login", c => new JsonObject { ["user"] = Get("user"), ["team"] = Get("team") });
+			On("POST", "/api/user-team-creation-data", c => new JsonObject());
+			On("POST", "/api/request-login", c => Sync());
+			On("POST", "/api/request-launch-notify-event1", c => Sync());
+
+			// DataSource's paths (CommonData: /user, /team, /players, /playerOrigins under /api): GET gives
+			// the value, PUT replaces it, POST (?action=...) answers with the value as a sync of the path.
+			foreach (var name in new[] { "user", "team", "players", "playerOrigins" }) {
+				string key = name;
+				On("GET", "/api/" + key, c => key == "playerOrigins" ? OriginsById() : Get(key));
+				On("PUT", "/api/" + key, c => { State[key] = c.Body == null ? null : c.Body.DeepClone(); return Sync(); });
+				On("POST", "/api/" + key, c => Sync(".", key == "playerOrigins" ? OriginsById() : Get(key)));
+			}
+			// UserSync: the home data at once, then user, team and players by their v1 paths.
+			On("GET", "/api/v1/users/home_app", c => new JsonObject { ["user"] = Get("user"), ["team"] = Get("team"), ["players"] = Get("players") });
+			On("GET", "/api/v1/users/:id/basic", c => Get("user"));
+			On("GET", "/api/v1/teams", c => Get("team"));
+			On("GET", "/api/v1/players", c => Get("players"));
+			// TickerClient polls the tickers posted since its last poll (TickerResult); TickerPopup the notices.
+			On("GET", "/api/v1/users/ticker", c => {
+				var tickers = Get("tickers");
+				State["tickers"] = new JsonArray();
+				return new JsonObject { ["tks"] = tickers };
+			});
+			On("GET", "/api/ticker-notice", c => new JsonArray());
+
+			// Lobby's first screen: settings, menu, event banners, sub home; nothing held for the user yet.
+			On("GET", "/api/setting", c => Get("setting"));
+			On("GET", "/api/menu-button-popup-data", c => new JsonObject());
+			On("GET", "/api/event-banner-list", c => new JsonArray());
+			On("GET", "/api/sub-home-info", c => new JsonObject());
+
+			// Tutorial and team creation (TeamCreationView, HttpApi.PostTutorial): the step and the team name
+			// as sent are kept; the reply syncs the user and team.
+			On("POST", "/api/tutorial", c => {
+				State["tutorial"] = c.Value("step");
+				return Sync("/user", Get("user"));
+			});
+			On("POST", "/api/team-create", TeamCreate);
+			On("POST", "/api/tutorial-team-create6", TeamCreate);
+			On("POST", "/api/tutorial-skip", TeamCreate);
+			On("GET", "/api/team-create", TeamCreate);
+			On("GET", "/api/tutorial-team-create6", TeamCreate);
+			On("GET", "/api/tutorial-skip", TeamCreate);
+		}
+
+		string NewToken()
+		{
+			return "token-" + (++tokens) + "-" + Guid.NewGuid().ToString("N");
+		}
+
+		/// <summary>The signed-in account as LoginView reads it (user and team in their own keys).</summary>
+		JsonNode SignedIn(Call call)
+		{
+			string now = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
+			return new JsonObject {
+				["user"] = Get("user"),
+				["team"] = Get("team"),
+				["data"] = new JsonObject(),
+				["client"] = new JsonObject(),
+				["authToken"] = NewToken(),
+				["startTime"] = now,
+				["openTime"] = now,
+			};
+		}
+
+		/// <summary>CommonData.playerOrigins is keyed by the origin's id ("poi").</summary>
+		JsonObject OriginsById()
+		{
+			var origins = new JsonObject();
+			foreach (var origin in State["playerOrigins"].AsArray()) {
+				origins[origin["poi"].ToString()] = origin.DeepClone();
+			}
+			return origins;
+		}
+
+		JsonNode TeamCreate(Call call)
+		{
+			string name = call.Value("teamName");
+			if (!string.IsNullOrEmpty(name)) {
+				State["team"]["nme"] = name;
+			}
+			return Sync("/user", Get("user"), "/team", Get("team"));
+		}
+	}
+}
