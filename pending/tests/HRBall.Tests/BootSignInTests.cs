@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using GameServerStandIn;
+using HRBall.Common;
+using HRBall.DataModel;
+using UnityEngine;
+using Valvador.Data;
+using Valvador.LitJson;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The program's boot and sign-in against the game server's stand-in on a free 127.0.0.1 port, up to the
+	/// home data: the server setting at the setting's initUrl path (applied through BuildPhaseSetting.Apply,
+	/// which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
+	/// (HttpApi.Login, as LoginPopup sends it), CommonData's paths and UserSync's first home sync.
+	/// Waits in pending/ until CommonData, BuildPhaseSetting and UserSync build (the tangle).
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class BootSignInTests
+	{
+		class Runner : MonoBehaviour { }
+
+		[Fact]
+		public void BootAndSignInReachTheHomeData()
+		{
+			using (var server = GameServer.Start(0)) {
+				server.Log = line => { };
+				PlayerLoop.Reset();
+
+				var www = new WWW(server.Url + new Uri(BuildPhaseSetting.Instance.InitUrl).PathAndQuery);
+				DataSourceTests.RunUntil(() => www.isDone);
+				BuildPhaseSetting.Instance.Apply(JsonMapper.ToObject<ServerSetting>(www.text));
+				Assert.Equal("127.0.0.1:" + server.Port, BuildPhaseSetting.ApiHttpHostAndPort);
+
+				var go = new GameObject("DataSource");
+				go.SetActive(false);
+				typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), "CommonData");
+				go.SetActive(true);
+				var runner = go.AddComponent<Runner>();
+
+				HrballInitData init = null;
+				runner.StartCoroutine(HttpApi.Send<HrballInitData>(HttpApi.Request("GET", "/initial/"), r => init = r));
+				DataSourceTests.RunUntil(() => init != null);
+				DataSource.Instance.SetDataValue("/hrballInit", init);
+				Assert.Empty(CommonData.hrballInit.assets);
+
+				UserData signedIn = null;
+				runner.StartCoroutine(HttpApi.Send<UserData>(HttpApi.Login("1"), r => signedIn = r));
+				DataSourceTests.RunUntil(() => signedIn != null);
+				Assert.Equal(1L, signedIn.user.userId);
+
+				DataSource.Instance.HttpGet(false, "/user", "/team", "/players", "/playerOrigins");
+				DataSourceTests.RunUntil(() => CommonData.playerOrigins != null && CommonData.players != null && CommonData.team != null && CommonData.user != null);
+				Assert.Equal("Host Stars", CommonData.team.name);
+				Assert.Equal("Ken Mori", CommonData.FindPlayer(1).PlayerOrigin.name);
+
+				bool home = false;
+				runner.StartCoroutine(UserSync.Instance.SyncFirst(go.AddComponent<UILayer>(), () => home = true));
+				DataSourceTests.RunUntil(() => home);
+				Assert.True(home);
+			}
+		}
+	}
+}
