@@ -10,6 +10,9 @@ namespace GameServerStandIn
 		/// <summary>Account tokens handed out by sign-in; opaque to the client, which only stores them.</summary>
 		int tokens;
 
+		/// <summary>How long a ticker poll is held while there are no tickers (the client waits up to 60 s).</summary>
+		public int TickerHold = 30000;
+
 		void AddRoutes()
 		{
 			// Boot (DownloadView): the server setting at BuildPhaseSetting.initUrl ("/init?version=1.0.0-AOS"),
@@ -50,16 +53,22 @@ namespace GameServerStandIn
 			On("GET", "/api/v1/users/:id/basic", c => Get("user"));
 			On("GET", "/api/v1/teams", c => Get("team"));
 			On("GET", "/api/v1/players", c => Get("players"));
-			// TickerClient polls the tickers posted since its last poll (TickerResult); TickerPopup the notices.
+			// TickerClient polls the tickers posted since its last poll (TickerResult), at once again after each
+			// reply and with a 60 s timeout: a long poll, held here while there are none (the lock is let go).
+			// TickerPopup asks for the notices.
 			On("GET", "/api/v1/users/ticker", c => {
+				if (State["tickers"].AsArray().Count == 0) {
+					System.Threading.Monitor.Wait(State, TickerHold);
+				}
 				var tickers = Get("tickers");
 				State["tickers"] = new JsonArray();
 				return new JsonObject { ["tks"] = tickers };
 			});
 			On("GET", "/api/ticker-notice", c => new JsonArray());
 
-			// Lobby's first screen: settings, menu, event banners, sub home; nothing held for the user yet.
+			// Lobby's first screen and its setting popups: settings, menu, event banners, sub home; nothing held for the user yet.
 			On("GET", "/api/setting", c => Get("setting"));
+			On("GET", "/api/setting-data", c => Get("setting"));
 			On("GET", "/api/menu-button-popup-data", c => new JsonObject());
 			On("GET", "/api/event-banner-list", c => new JsonArray());
 			On("GET", "/api/sub-home-info", c => new JsonObject());

@@ -106,11 +106,16 @@ namespace GameServerStandIn
 				} catch (Exception) {
 					return; // closed
 				}
-				try {
-					Answer(context);
-				} catch (Exception e) {
-					Log("GameServer: " + e.Message);
-				}
+				// Each call on its own thread, so a held ticker poll holds up no other call.
+				ThreadPool.QueueUserWorkItem(_ => {
+					try {
+						Answer(context);
+					} catch (Exception e) {
+						if (listener.IsListening) {
+							Log("GameServer: " + e.Message);
+						}
+					}
+				});
 			}
 		}
 
