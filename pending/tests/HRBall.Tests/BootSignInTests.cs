@@ -6,7 +6,6 @@ using HRBall.Common;
 using HRBall.DataModel;
 using UnityEngine;
 using Valvador.Data;
-using Valvador.LitJson;
 using Valvador.UI;
 using Xunit;
 
@@ -14,8 +13,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// The program's boot and sign-in against the game server's stand-in on a free 127.0.0.1 port, up to the
-	/// home data: the server setting at the setting's initUrl path (applied through BuildPhaseSetting.Apply,
-	/// which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
+	/// home data: the server setting at the setting's initUrl path (read and applied by BuildPhaseSetting.ParseJson
+	/// as DownloadView does, which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
 	/// (HttpApi.Login, as LoginPopup sends it), CommonData's paths and UserSync's first home sync.
 	/// Waits in pending/ until CommonData, BuildPhaseSetting and UserSync build (the tangle).
 	/// </summary>
@@ -33,7 +32,9 @@ namespace HRBall.Tests
 
 				var www = new WWW(server.Url + new Uri(BuildPhaseSetting.Instance.InitUrl).PathAndQuery);
 				DataSourceTests.RunUntil(() => www.isDone);
-				BuildPhaseSetting.Instance.Apply(JsonMapper.ToObject<ServerSetting>(www.text));
+				bool forceUpdate;
+				BuildPhaseSetting.ParseJson(www.text, true, out forceUpdate);
+				Assert.False(forceUpdate);
 				Assert.Equal("127.0.0.1:" + server.Port, BuildPhaseSetting.ApiHttpHostAndPort);
 
 				var go = new GameObject("DataSource");
