@@ -28,6 +28,7 @@ namespace HRBall.Tests
 
 		readonly HttpListener listener = new HttpListener();
 		string seen;
+		string token;
 		int status = 200;
 		string reply = "{}";
 
@@ -44,6 +45,7 @@ namespace HRBall.Tests
 					var context = await listener.GetContextAsync();
 					string body = new StreamReader(context.Request.InputStream).ReadToEnd();
 					seen = context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery + " " + body;
+					token = context.Request.Headers["X-Token"];
 					var bytes = System.Text.Encoding.UTF8.GetBytes(reply);
 					context.Response.StatusCode = status;
 					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -113,6 +115,18 @@ namespace HRBall.Tests
 			HttpRequest request = HttpApi.BuyCampaign(3, 4, "PLAYER", "ONCE", null, new EventDelegate(() => bought = true), r => Assert.Fail("no failure"));
 			Run(request.Send(), () => bought);
 			Assert.Equal("POST /api/buy-campaign {\"campaignId\":3,\"targetId\":4,\"categoryType\":\"PLAYER\",\"type\":\"ONCE\",\"option\":null}", seen);
+		}
+
+		[Fact]
+		public void NamedRequestYieldedCarriesTheHostHeadersAndMapsItsTypedResponse()
+		{
+			reply = "{\"id\":5}";
+			HttpRequestFactory.SetHeader("127.0.0.1", "X-Token", "t1");
+			var request = HttpManager.Instance.Request<ClanMessagePostRequest>(r => r.Set("hi"));
+			Run(request, () => request.State.IsFinal());
+			Assert.Equal("t1", token);
+			Assert.Equal("POST /api/clan-message-post {\"message\":\"hi\"}", seen);
+			Assert.Equal(5, request.Response.id);
 		}
 	}
 }

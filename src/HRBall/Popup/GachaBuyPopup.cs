@@ -249,7 +249,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
@@ -285,7 +285,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
