@@ -1,5 +1,4 @@
 using HRBall.DataModel;
-using HRBall.DataModel.Context;
 using HRBall.View;
 using Valvador;
 using Valvador.Http;
@@ -250,7 +249,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
@@ -286,7 +285,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}), (p) => {
 				Loading = false;
-			})).Send();
+			}));
 
 			if (request.isSucceeded ()) {
 				State parentState = parentPopup;
