@@ -215,7 +215,7 @@ namespace HRBall.View
 								}
 								var resultProgress = ApiClient<HrballInitData>.Instance.Progress;
 								if (resultProgress.form.DataLength != null) {
-									string progress = ZString.Format("({0}/{1})", ApiClient<HrballInitData>.CheckFileSize(resultProgress.skipLength),
+									string progress = string.Format("({0}/{1})", ApiClient<HrballInitData>.CheckFileSize(resultProgress.skipLength),
 										                  ApiClient<HrballInitData>.CheckFileSize(resultProgress.form.DataLength.Value));
 									infoLabel.SetText(Localization.Get("progress_notConnect02") + progress);
 								}
@@ -251,7 +251,7 @@ namespace HRBall.View
 								var total = 0L;
 								if (additionalDownloadList.Count > 0) {
 									yield return SingletonMonoBehaviour<AssetBundleDownloader>.Instance.ProcessAdditionalDownload(additionalDownloadList);
-									var text = ZString.Format("{0}\n\n{1}", SP(430, "通信環境には十分注意してください。"), SP(1452, "ゲームをプレイするにはもう少し時間がかかります。"));
+									var text = string.Format("{0}\n\n{1}", SP(430, "通信環境には十分注意してください。"), SP(1452, "ゲームをプレイするにはもう少し時間がかかります。"));
 
 									var popup = HRBallUIManager.Instance.MessagePopup.Open(text, true);
 
@@ -262,7 +262,7 @@ namespace HRBall.View
 									}
 									var resultProgress = dataAssetDownloader.Progress;
 									if (resultProgress.form.DataLength != null) {
-										string progress = ZString.Format("（予備 {0}）", ApiClient<HrballInitData>.CheckFileSize(resultProgress.form.DataLength.Value));
+										string progress = string.Format("（予備 {0}）", ApiClient<HrballInitData>.CheckFileSize(resultProgress.form.DataLength.Value));
 										infoLabel.SetText(Localization.Get("progress_notConnect02") + progress);
 									}
 									yield return null;
@@ -394,6 +394,39 @@ namespace HRBall.View
 						Retry();
 					};
 				}
+			}
+		}
+
+		/// <summary>
+		/// A text of the string pool: the pool is not in the project, so the text the caller gives
+		/// (the pool's entry for id) is used as it is.
+		/// </summary>
+		private string SP(int id, string text)
+		{
+			return text;
+		}
+
+		/// <summary>
+		/// Keeps the progress display up while the boot waits; a message goes to its tip line.
+		/// </summary>
+		private void ShowLoading(string message = null)
+		{
+			Find("ProgressBar").SetActive(true);
+			if (message != null) {
+				Find<UILabel>("ProgressBar/Message").SetText(message);
+			}
+		}
+
+		/// <summary>
+		/// A server setting is usable when it maps to ServerSetting and names the API.
+		/// </summary>
+		private bool IsServerSettingValid(string text)
+		{
+			try {
+				var setting = Valvador.LitJson.JsonMapper.ToObject<ServerSetting>(text);
+				return setting != null && !string.IsNullOrEmpty(setting.apiUrl);
+			} catch (Exception) {
+				return false;
 			}
 		}
 

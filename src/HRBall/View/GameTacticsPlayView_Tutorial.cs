@@ -332,9 +332,9 @@ namespace HRBall.View
 			Find<UILabel>(parent, "AwayTeamName").text = simpleIngame.awayTeam.preferedTeam.Value.GetTeamName();
 			Find<UILabel>(parent, "HomeTeamName").text = simpleIngame.homeTeam.name;
 
-			Find<TweenPosition>(parent).SetOnFinished(TweenScorePannel);
-			Find<TweenPosition>(parent).ResetToBeginning();
-			Find<TweenPosition>(parent).Play(true);
+			parent.Find<TweenPosition>(string.Empty).SetOnFinished(TweenScorePannel);
+			parent.Find<TweenPosition>(string.Empty).ResetToBeginning();
+			parent.Find<TweenPosition>(string.Empty).Play(true);
 
 			// Scores tween up only after the slide-in finishes, from the cur* values to the line
 			// score.
@@ -356,14 +356,14 @@ namespace HRBall.View
 
 			// The effect plays only on a side whose score rose in this PA.
 			if(curAwayScore < ingameState.AwayLineScore.r)
-				Find(parent, "AwayScore/Effect").Find<EffectManager>().Set(true);
+				Find(parent, "AwayScore/Effect").Find<EffectManager>(string.Empty).Set(true);
 			else
-				Find(parent, "AwayScore/Effect").Find<EffectManager>().Set(false);
+				Find(parent, "AwayScore/Effect").Find<EffectManager>(string.Empty).Set(false);
 
 			if(curHomeScore < ingameState.HomeLineScore.r)
-				Find(parent, "HomeScore/Effect").Find<EffectManager>().Set(true);
+				Find(parent, "HomeScore/Effect").Find<EffectManager>(string.Empty).Set(true);
 			else
-				Find(parent, "HomeScore/Effect").Find<EffectManager>().Set(false);
+				Find(parent, "HomeScore/Effect").Find<EffectManager>(string.Empty).Set(false);
 
 			yield return new WaitForSeconds(2f);
 		}
