@@ -104,6 +104,8 @@ namespace UnityEngine
 		public static AssetBundle LoadFromFile(string path) { return System.IO.File.Exists(path) ? new AssetBundle { name = System.IO.Path.GetFileName(path) } : null; }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
+		/// <summary>The bundle holds no assets (no bundle content is written), so none.</summary>
+		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 		public Object LoadAsset(string name, Type type)
 		{
 			return typeof(Texture).IsAssignableFrom(type) || type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material)
