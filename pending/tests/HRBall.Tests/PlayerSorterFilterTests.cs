@@ -5,6 +5,7 @@ using Xunit;
 
 namespace HRBall.Tests
 {
+	[Collection("PlayerLoop")]
 	public class PlayerSorterFilterTests
 	{
 		[Fact]
