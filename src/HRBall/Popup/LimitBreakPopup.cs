@@ -425,10 +425,10 @@ namespace HRBall.Popup {
                                                                                      this.limitBreakPlayer.id,
                                                                                      this.limitbreakMaterialList.Selections[0].id)) {
 
-                            yield return request.Start();
+                            yield return request.Send();
 
-                            if(request.exception == null) {
-                                PostLimitBreakResult result = request.response.Get<PostLimitBreakResult>();
+                            if(request.IsSuccess) {
+                                var result = new { playerResult = request.DictPrm<Player>("playerResult") };
                                 // The old count and the old player are stored before the server
                                 // result replaces limitBreakPlayer. The animation and the
                                 // confirmation popup compare the two.
@@ -440,7 +440,7 @@ namespace HRBall.Popup {
                                 CommonData.players.RemoveAll(p => p.id == this.limitbreakMaterialList.Selections[0].id);
                                 
                                 this.OnSyncPlayers();
-                                this.Find<PlayerCardList>("PlayerList").Reset(CommonData.players);
+                                this.Find<PlayerCardList>("PlayerList").Players = CommonData.players;
 
                                 // isPlayGaugeAnimation must be true before the coroutine starts,
                                 // or its loop exits at once.
@@ -452,7 +452,7 @@ namespace HRBall.Popup {
                                 // unchanged data.
                                 if (CommonData.user.tutorialTriggers != null) {
                                     if (CommonData.user.tutorialTriggers.Contains(TutorialTrigger.PLAYER_LIMIT_PASS)) {
-                                        this.Find<PlayerCardList>("PlayerList").Reset(CommonData.players);
+                                        this.Find<PlayerCardList>("PlayerList").Players = CommonData.players;
                                         this.ResetUI();
                                     }
                                 }
@@ -498,9 +498,9 @@ namespace HRBall.Popup {
             Loading = true;
 
             try {
-                using (var request = HttpApi.PostTutorial(TutorialApi.TutorialStep.Step15)) {
-                    yield return request.Start();
-                    if(request.exception == null) {
+                using (var request = HttpApi.PostTutorial(TutorialTrigger.PLAYER_LIMIT_PASS)) {
+                    yield return request.Send();
+                    if(request.IsSuccess) {
                         this.Find<EffectManager>("Frame/LimitBreakBtn/Effect").Set(false);
                         this.Find<EffectManager>("FrameData/Player/FinishEffect").Set(true);
                         // Short pause so the finish effect is visible before the next popup opens.
@@ -515,7 +515,7 @@ namespace HRBall.Popup {
                         }
                         // The step response is applied after FinishTutorial is scheduled. Its
                         // first frame runs before this line.
-                        CommonData.user.OnStepResponse(request.response.Get<PostTutorialResult>());
+                        CommonData.user.tutorialStep = request.ResponseJson<User>().tutorialStep;
                     } else {
                         HRBall.Common.HRBallUIManager.OpenHttpErrorMessage(request);
                     }

@@ -331,14 +331,14 @@ public class SkillCombinePopup : NGUIPopup
 		Find<UILabel>("Combine/Sprite/Grade").text = "+" + ((int)subSkillBookGrade + 1);
 
 
-		yield return r;
+		yield return r.Send();
 
 
-		if (r.isSucceeded)
+		if (r.IsSucceeded)
 		{
 			// These locals shadow the fields; only the result value is stored, and the fields keep
 			// the data and grade the popup opened with.
-			CombineResponse response = (CombineResponse)r.response;
+			CombineResponse response = r.ResponseJson<CombineResponse>();
 			SubSkillBookData subSkillBookData = response.subSkillBookData;
 			subSkillBookCombineResult = response.subSkillBookCombineResult;
 			SubSkillBookGrade subSkillBookGrade = response.subSkillBookGrade;
@@ -367,11 +367,11 @@ public class SkillCombinePopup : NGUIPopup
 	private IEnumerator PostFinishCombineTutorial()
 	{
 		HttpRequest r = HttpApi.PostFinishCombineTutorial();
-		yield return r;
+		yield return r.Send();
 
-		if (r.isSucceeded)
+		if (r.IsSucceeded)
 		{
-			CombineResponse response = (CombineResponse)r.response;
+			CombineResponse response = r.ResponseJson<CombineResponse>();
 			SubSkillBookData subSkillBookData = response.subSkillBookData;
 			subSkillBookCombineResult = response.subSkillBookCombineResult;
 			SubSkillBookGrade subSkillBookGrade = response.subSkillBookGrade;
