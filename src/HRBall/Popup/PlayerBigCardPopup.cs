@@ -576,7 +576,7 @@ namespace HRBall.Popup {
 		private void OnClickMainSkillSlot(int index) {
 			SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_01");
 
-			UIManager.Instance.Popup<MainSkillInfoPopup>().Open(player.mainSkills[index], player);
+			UIManager.Instance.Popup<MainSkillMaterialPopup>().Open(player.mainSkills[index], player);
 		}
 		
 		// 서브스킬 슬롯을 눌렸을때
@@ -851,9 +851,9 @@ namespace HRBall.Popup {
 					// than once.
 					playerList.Add(CommonData.players.SingleOrDefault( p => p.id == player.id ));
 
-					var indexInfoData = CommonData.user.indexInfo.Json;
+					var indexInfoData = req;
 					
-					if( indexInfoData["resultCode"] != null && (int) indexInfoData["resultCode"] == 0 ){
+					if( indexInfoData.IsSuccess ){
 						UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Release);
 					}
 				}
@@ -877,7 +877,7 @@ namespace HRBall.Popup {
 
 					// The result pop-up opens in LockOff mode, whichever way the lock went.
 					UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Lock);
-					UIManager.Instance.View<InventoryView>().Refresh();
+					UIManager.Instance.View<InventoryView>().Show();
 				}
 			} finally {
 				Loading = false;
