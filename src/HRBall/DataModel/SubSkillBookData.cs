@@ -12,5 +12,9 @@ namespace HRBall.DataModel {
 		/// The condition for each combine result is a single integer.
 		/// </summary>
 		public Dictionary<SubSkillBookCombineResult, int> subSkillCombineResultCondition;
+		/// <summary>
+		/// The grade the user last picked; the skill tab reopens on it.
+		/// </summary>
+		public SubSkillBookGrade lastSelectedBookGrade;
 	}
 }

@@ -172,6 +172,26 @@ namespace HRBall.View
             }
         }
 
+        /// <summary>
+        /// Sends request; once it ends, onDone gets it and its reply as T (default unless OK).
+        /// </summary>
+        private HttpRequest SendForReply<T>(HttpRequest request, Action<HttpRequest, T> onDone)
+        {
+            request.OnStateChange += r => { if (r.IsDone) onDone(r, r.IsSuccess ? r.ResponseJson<T>() : default(T)); };
+            UIManager.Instance.StartCoroutine(request.Send());
+            return request;
+        }
+
+        private HttpRequest GetPlayerLockerCount(Action<HttpRequest, PlayerLockerCountReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetPlayerLockerCount"), onDone);
+        }
+
+        private HttpRequest GetSubSkillBookRequest(Action<HttpRequest, SubSkillBookReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetSubSkillBook"), onDone);
+        }
+
         private IEnumerator GetPlayerLockerCount()
         {
             this.Loading = true;
@@ -181,9 +201,9 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
@@ -208,10 +228,10 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
+                        case HttpResultStates.TimedOut:
                             HRDebug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
+                        default:
                             HRDebug.LogWarning("error");
                             break;
                     }
@@ -237,9 +257,9 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
@@ -264,10 +284,10 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
+                        case HttpResultStates.TimedOut:
                             HRDebug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
+                        default:
                             HRDebug.LogWarning("error");
                             break;
                     }
@@ -545,11 +565,10 @@ namespace HRBall.View
             subPlayer.status = PlayerStatus.LIMITBREAK;
             players.Add(subPlayer);
 
-            // The tutorial data must be loaded before the popup reads
-            // CommonData.limitBreakTutorialData.
-            yield return StartCoroutine(GetLimitBreakTutorialData(player.id));
+            // The tutorial's limit-break request goes out before the popup opens on the two cards.
+            yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("GetLimitBreakTutorialData", "playerId", player.id), null));
             
-            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(CommonData.limitBreakTutorialData, player);
+            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(players, player);
             
             popup.OnClose = _p =>
                 {
@@ -718,9 +737,9 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                     {
-                        switch (req.Status)
+                        switch (req.ResultState)
                         {
-                            case HttpRequest.RequestStatus.Success:
+                            case HttpResultStates.OK:
                                 if (output != null)
                                 {
                                     if (output.error)
@@ -737,10 +756,10 @@ namespace HRBall.View
                                     }
                                 }
                                 break;
-                            case HttpRequest.RequestStatus.Timeout:
+                            case HttpResultStates.TimedOut:
                                 HRDebug.LogWarning("error");
                                 break;
-                            case HttpRequest.RequestStatus.Error:
+                            default:
                                 HRDebug.LogWarning("error");
                                 break;
                         }
@@ -763,9 +782,9 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
@@ -789,10 +808,10 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
+                        case HttpResultStates.TimedOut:
                             HRDebug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
+                        default:
                             HRDebug.LogWarning("error");
                             break;
                     }
