@@ -426,6 +426,9 @@ namespace HRBall.DataModel {
         [JsonProperty("crb")]
         public string createReasonBadge;
 
+        [JsonProperty("crn")]
+        public PlayerCreateReason createReason;
+
         [JsonProperty("fpo")]
         public bool firstPlayerOrigin;
 

@@ -48,15 +48,15 @@ namespace HRBall.Popup
             {
                 Loading = true;
 
-                using (ClientManager.CraneMainPlayer _ClientManager = Me(user => HttpManager.Instance.New<ClientManager.CraneMainPlayer>().Send(new
+                using (HttpRequest _ClientManager = HttpApi.Request("POST", "/change-main-player", new
                 {
                     mainPlayerId = selectedPlayer.id,
-                    userId = user.userId
-                })))
+                    userId = CommonData.user.userId
+                }))
                 {
-                    yield return _ClientManager.Wait(_ => {
+                    yield return HttpApi.Send<HttpRequest>(_ClientManager, _ => {
                         // The local user is updated only after the server replies with success.
-                        Me(user => user.mainPlayer = selectedPlayer);
+                        CommonData.players.ForEach(p => p.mainPlayer = p == selectedPlayer);
                         SingletonMonoBehaviour<EventManager>.Instance.Fire(EventKey.ModeInfoChanged);
                     });
                 }

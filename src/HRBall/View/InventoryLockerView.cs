@@ -160,15 +160,15 @@ namespace HRBall.View
             {
                 PlayerFilterParam param = new PlayerFilterParam();
                 param.locker = true;
-                param.sortOrder = PlayerSortOrder.CreatedDate;
+                param.sortOrder = PlayerSortField.CreateTime;
 
-                using (var str = Http.RequestPlayerList(param))
+                using (var str = HttpApi.Call("RequestPlayerList", "locker", param.locker, "sortOrder", param.sortOrder))
                 {
-                    yield return str;
+                    yield return str.Send();
 
-                    if (string.IsNullOrEmpty(str.error) == true)
+                    if (str.IsSuccess)
                     {
-                        Player[] playerLocker = str.JsonModelArray<Player[]>("items");
+                        Player[] playerLocker = str.DictPrm<Player[]>("items");
 
                         List<Player> onList = new List<Player>();
 
@@ -209,16 +209,16 @@ namespace HRBall.View
 
             try
             {
-                using (var str = Http.InventoryLockerPlayers(playerIds))
+                using (var str = HttpApi.Call("InventoryLockerPlayers", "playerIds", playerIds))
                 {
-                    yield return str;
+                    yield return str.Send();
 
-                    if (string.IsNullOrEmpty(str.error) == true)
+                    if (str.IsSuccess)
                     {
-                        DialogPopup p = UIManager.Instance.Popup<DialogPopup>().Open(Localization.Get("OK"));
+                        PopupState p = UIManager.Instance.Popup<MessagePopup>().Open(
                         // A non-null "crushedPlayer" list picks the alternative result message;
                         // otherwise the plain success message is used.
-                        p.Message = str.JsonModel<List<Player>>("crushedPlayer") != null ? Localization.Get("cardbox_main_popup05") : Localization.Get("cardbox_main_popup04");
+                            str.DictPrm<List<Player>>("crushedPlayer") != null ? Localization.Get("cardbox_main_popup05") : Localization.Get("cardbox_main_popup04"));
                         // Closing the result dialog hides the view and clears the list, so the
                         // next Show starts from the list it is given.
                         p.OnClose = p2 => { Hide(); inventoryList.Init(null, PlayerFilterType.All, null, null); };
@@ -227,11 +227,11 @@ namespace HRBall.View
                         // Moved players are first removed from the local roster by id, then the
                         // returned cards and newly created players are added, keeping the roster
                         // in step with the server.
-                        foreach (var moved in str.JsonModel<Player[]>("movedPlayers")) CommonData.players.RemoveWhere(x => x.id == moved.id);
-                        CommonData.players.AddRange(str.JsonModel<Player[]>("movedCards"));
-                        CommonData.players.AddRange(str.JsonModel<Player[]>("created"));
+                        foreach (var moved in str.DictPrm<Player[]>("movedPlayers")) CommonData.players.RemoveAll(x => x.id == moved.id);
+                        CommonData.players.AddRange(str.DictPrm<Player[]>("movedCards"));
+                        CommonData.players.AddRange(str.DictPrm<Player[]>("created"));
 
-                        Http.ReadBadge(true, false);
+                        StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("ReadBadge", "player", true, "item", false), null));
                     }
                 }
             }
