@@ -466,12 +466,12 @@ namespace HRBall.Popup {
 		
 		IEnumerator PostMainSkillEnhance(int skillId, List<long> materialPlayerIds) {
 			try {
-				using(HttpRequest request = new HttpRequest()) {
+				using(HttpRequest request = HttpApi.Post("/player/skill/enhance", "skillId", skillId, "materialPlayerIds", materialPlayerIds)) {
 					// On success the spent material characters are removed from CommonData so they
 					// vanish from the list on the next SetInfo.
-					yield return StartCoroutine(request.Send("player/skill/enhance", (root) => {
-						CommonData.user.gold = root["currencies"]["gold"].AsLong;
-						CommonData.user.diamond = root["currencies"]["diamond"].AsLong;
+					yield return StartCoroutine(HttpApi.Send<HttpRequest>(request, (r) => { var root = SimpleJSON.JSON.Parse(r.ResponseText);
+						CommonData.user.gold = root["currencies"]["gold"].AsInt;
+						CommonData.user.diamond = root["currencies"]["diamond"].AsInt;
 						
 						CommonData.UpdatePlayers(root["players"]);
 						
@@ -481,21 +481,18 @@ namespace HRBall.Popup {
 						
 						//상단정보 업데이트
 						WinPlayer.Set();
-					}, new {
-						skillId = skillId,
-						materialPlayerIds = materialPlayerIds
 					}));
 
 					if(request.Error != null) {
 						if(string.IsNullOrEmpty(request.Error.Message)){
-							UIManager.Instance.Popup<AlertPopup>().Open(Localization.Get("error_message_popup_title"), Localization.Get("error_message_popup_text"));
+							UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("error_message_popup_text"));
 						}
 						else if(request.Error.Message == "not_enough_gold"){
-							UIManager.Instance.Popup<AlertPopup>().Open(Localization.Get("common_notEnoughGoldDesc_popup_title"), Localization.Get("common_notEnoughGoldDesc_popup_text01"));
+							UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("common_notEnoughGoldDesc_popup_text01"));
 						
 						}
 						else if(request.Error.Message == "not_enough_material_players"){
-							UIManager.Instance.Popup<AlertPopup>().Open(Localization.Get("common_notEnoughMaterialCharacter_popup_title"), Localization.Get("common_notEnoughMaterialCharacter_popup_desc"));
+							UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("common_notEnoughMaterialCharacter_popup_desc"));
 						}
 					}
 				}

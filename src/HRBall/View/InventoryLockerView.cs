@@ -221,7 +221,7 @@ namespace HRBall.View
                             str.DictPrm<List<Player>>("crushedPlayer") != null ? Localization.Get("cardbox_main_popup05") : Localization.Get("cardbox_main_popup04"));
                         // Closing the result dialog hides the view and clears the list, so the
                         // next Show starts from the list it is given.
-                        p.OnClose = p2 => { Hide(); inventoryList.Init(null, PlayerFilterType.All, null, null); };
+                        p.OnClose = p2 => { HideLayer(); inventoryList.Init(null, PlayerFilterType.All, null, null); };
                         p.OnClosed = p2 => { UIPlayerStatusBar.Instance.Init(); };
 
                         // Moved players are first removed from the local roster by id, then the

@@ -208,7 +208,7 @@ namespace HRBall.View
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -229,10 +229,10 @@ namespace HRBall.View
                             }
                             break;
                         case HttpResultStates.TimedOut:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                         default:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -264,7 +264,7 @@ namespace HRBall.View
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -285,10 +285,10 @@ namespace HRBall.View
                             }
                             break;
                         case HttpResultStates.TimedOut:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                         default:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -744,7 +744,7 @@ namespace HRBall.View
                                 {
                                     if (output.error)
                                     {
-                                        HRDebug.LogWarning("error");
+                                        Debug.LogWarning("error");
                                     }
                                     else
                                     {
@@ -757,10 +757,10 @@ namespace HRBall.View
                                 }
                                 break;
                             case HttpResultStates.TimedOut:
-                                HRDebug.LogWarning("error");
+                                Debug.LogWarning("error");
                                 break;
                             default:
-                                HRDebug.LogWarning("error");
+                                Debug.LogWarning("error");
                                 break;
                         }
                     }
@@ -789,7 +789,7 @@ namespace HRBall.View
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -809,10 +809,10 @@ namespace HRBall.View
                             }
                             break;
                         case HttpResultStates.TimedOut:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                         default:
-                            HRDebug.LogWarning("error");
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
