@@ -122,6 +122,37 @@ namespace HRBall.DataModel
         }
 
         /// <summary>
+        /// Gives each player of this lineup what its applied order and combo skills add (batter abilities to
+        /// batters, pitcher abilities to pitchers, as the lineup screen counts them), as this lineup type's share.
+        /// </summary>
+        public void ApplyLineupSkill()
+        {
+            var skills = new List<LineupSkill>();
+            if (orderSkills != null) skills.AddRange(orderSkills);
+            if (comboSkills != null) skills.AddRange(comboSkills);
+            foreach (LineupPlayer lp in lineupPlayers)
+            {
+                Player player = CommonData.FindPlayer(lp.playerId);
+                if (player == null) continue;
+                var added = new PlayerAbility();
+                foreach (LineupSkill skill in skills)
+                {
+                    if (skill.apply && skill.effectedPlayerIds.Contains(player.id))
+                        added.Add(skill.effectAbilityTypes.FindAll(type => type.IsBatterAbility() == player.IsBatter), skill.effectAbility);
+                }
+                if (lineupType == LineupType.EVENT) player.addedAbilityEventLineupSkill = added; else player.addedAbilityMainLineupSkill = added;
+            }
+        }
+
+        /// <summary>
+        /// The team's power becomes the sum of the lineup abilities of this lineup's players.
+        /// </summary>
+        public void UpdateTeamPower()
+        {
+            CommonData.team.power = PlayerAbility.Sum(CommonData.FindPlayers(lineupPlayers.ConvertAll(lp => lp.playerId)).ConvertAll(p => p.GetLineupAbility(lineupType))).Total;
+        }
+
+        /// <summary>
         /// Puts the slots in batting order (LineupOrder's order).
         /// </summary>
         public void SortByLineupOrder()

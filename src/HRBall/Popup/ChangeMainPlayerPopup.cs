@@ -57,7 +57,7 @@ namespace HRBall.Popup
                     yield return HttpApi.Send<HttpRequest>(_ClientManager, _ => {
                         // The local user is updated only after the server replies with success.
                         CommonData.players.ForEach(p => p.mainPlayer = p == selectedPlayer);
-                        SingletonMonoBehaviour<EventManager>.Instance.Fire(EventKey.ModeInfoChanged);
+                        UIManager.Instance.SendMessageToLayers("OnModeInfoChanged", null, SendMessageOptions.DontRequireReceiver);
                     });
                 }
             }
