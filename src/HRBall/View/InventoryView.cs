@@ -172,6 +172,26 @@ namespace HRBall.View
             }
         }
 
+        /// <summary>
+        /// Sends request; once it ends, onDone gets it and its reply as T (default unless OK).
+        /// </summary>
+        private HttpRequest SendForReply<T>(HttpRequest request, Action<HttpRequest, T> onDone)
+        {
+            request.OnStateChange += r => { if (r.IsDone) onDone(r, r.IsSuccess ? r.ResponseJson<T>() : default(T)); };
+            UIManager.Instance.StartCoroutine(request.Send());
+            return request;
+        }
+
+        private HttpRequest GetPlayerLockerCount(Action<HttpRequest, PlayerLockerCountReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetPlayerLockerCount"), onDone);
+        }
+
+        private HttpRequest GetSubSkillBookRequest(Action<HttpRequest, SubSkillBookReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetSubSkillBook"), onDone);
+        }
+
         private IEnumerator GetPlayerLockerCount()
         {
             this.Loading = true;
@@ -181,14 +201,14 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -208,11 +228,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -237,14 +257,14 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -264,11 +284,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -545,11 +565,10 @@ namespace HRBall.View
             subPlayer.status = PlayerStatus.LIMITBREAK;
             players.Add(subPlayer);
 
-            // The tutorial data must be loaded before the popup reads
-            // CommonData.limitBreakTutorialData.
-            yield return StartCoroutine(GetLimitBreakTutorialData(player.id));
+            // The tutorial's limit-break request goes out before the popup opens on the two cards.
+            yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("GetLimitBreakTutorialData", "playerId", player.id), null));
             
-            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(CommonData.limitBreakTutorialData, player);
+            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(players, player);
             
             popup.OnClose = _p =>
                 {
@@ -718,14 +737,14 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                     {
-                        switch (req.Status)
+                        switch (req.ResultState)
                         {
-                            case HttpRequest.RequestStatus.Success:
+                            case HttpResultStates.OK:
                                 if (output != null)
                                 {
                                     if (output.error)
                                     {
-                                        HRDebug.LogWarning("error");
+                                        Debug.LogWarning("error");
                                     }
                                     else
                                     {
@@ -737,11 +756,11 @@ namespace HRBall.View
                                     }
                                 }
                                 break;
-                            case HttpRequest.RequestStatus.Timeout:
-                                HRDebug.LogWarning("error");
+                            case HttpResultStates.TimedOut:
+                                Debug.LogWarning("error");
                                 break;
-                            case HttpRequest.RequestStatus.Error:
-                                HRDebug.LogWarning("error");
+                            default:
+                                Debug.LogWarning("error");
                                 break;
                         }
                     }
@@ -763,14 +782,14 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -789,11 +808,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
