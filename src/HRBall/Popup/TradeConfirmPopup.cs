@@ -245,7 +245,7 @@ namespace HRBall.Popup
                     // request is still posted without a release player or payment.
                     if (amount > 0)
                     {
-                        param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                        param.wisherReleaseData.releasePlayerId = myPlayer.id;
                         param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                         // Each trade costs exactly one ticket.
                         param.wisherReleaseData.paidTradeMoney = 1;
@@ -257,7 +257,7 @@ namespace HRBall.Popup
                     int amount = ticketInfos.Find(p => p.tradeTicketEnum == "PREMIUM_TRADE_TICKET").amount;
                     if (amount > 0)
                     {
-                        param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                        param.wisherReleaseData.releasePlayerId = myPlayer.id;
                         param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                         param.wisherReleaseData.paidTradeMoney = 1;
                         param.wisherReleaseData.tradeTicketEnum = "PREMIUM_TRADE_TICKET";
@@ -266,9 +266,9 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = new HttpRequest(string.Empty))
+                using (HttpRequest req = HttpApi.Request("POST", "/trade-wish/" + tradeInfo.sellerReleasePlayerId, param))
                 {
-                    yield return StartCoroutine(req.RequestPostTradeWish(tradeInfo.sellerReleaseId, param));
+                    yield return StartCoroutine(req.Send());
                 }
 
                 // Only reached when the request coroutine ends without an exception; the finally
@@ -292,7 +292,7 @@ namespace HRBall.Popup
                 //Param
                 TradeScoutParam param = new TradeScoutParam();
                 param.wisherReleaseData = new WisherReleaseData();
-                param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                param.wisherReleaseData.releasePlayerId = myPlayer.id;
                 param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                 // This list is filled but never added to the request parameters.
                 List<TradeTicket> ticketlist = new List<TradeTicket>();
@@ -301,9 +301,9 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = new HttpRequest(string.Empty))
+                using (HttpRequest req = HttpApi.Request("POST", "/trade-scout/" + tradeInfo.sellerReleasePlayerId, param))
                 {
-                    yield return StartCoroutine(req.RequestPostTradeScout(tradeInfo.sellerReleaseId, param));
+                    yield return StartCoroutine(req.Send());
                 }
             }
             finally

@@ -187,9 +187,9 @@ namespace HRBall.Popup
             try
             {
                 Loading = true;
-                using (HttpRequest req = new HttpRequest(string.Empty))
+                using (HttpRequest req = HttpApi.Request("POST", "/trade-register", param))
                 {
-                    yield return StartCoroutine(req.RequestPostTradeRegister(param));
+                    yield return StartCoroutine(req.Send());
                 }
 
                 //Clear Data
@@ -210,9 +210,9 @@ namespace HRBall.Popup
 			try
 			{
 				Loading = true;
-				using (HttpRequest req = new HttpRequest(string.Empty))
+				using (HttpRequest req = HttpApi.Request("POST", "/trade-unregister/" + tradeInfo.sellerReleasePlayerId))
 				{
-					yield return StartCoroutine(req.RequestPostTradeUnRegister(tradeInfo.sellerReleaseId));
+					yield return StartCoroutine(req.Send());
 				}
 			}
 			finally

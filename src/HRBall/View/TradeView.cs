@@ -337,15 +337,15 @@ namespace HRBall.View
             {
                 using (HttpRequest request = HttpApi.TradeRecord())
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (TradeRecordInfo res) =>
                     {
                         // Sorts the records newest first by creation time before binding them to
                         // the list.
-                        res.Data.trades.Sort((x, y) => y.createDtm.CompareTo(x.createDtm));
+                        res.trades.Sort((x, y) => y.createDtm.CompareTo(x.createDtm));
 
-                        tradeRecordInfos = res.Data;
+                        tradeRecordInfos = res;
                         Find<DataScrollPanel>("Record").DataHolder.Data = tradeRecordInfos.trades;
-                        Find("TabButtons/Register/New").SetActive(res.Data.newTraded);
+                        Find("TabButtons/Register/New").SetActive(res.newTraded);
                         Find("TabButtons/Record/New").SetActive(false);
                         SetHeaderInfo();
                     }));
@@ -408,8 +408,8 @@ namespace HRBall.View
                 {
                     if (i < this.tradeMyRegisterInfos.trades.Count)
                     {
-                        this.dataHolders[i].Find("EmptySate").SetActive(false);
-                        GameObject currentState = this.dataHolders[i].Find("EnableState");
+                        this.dataHolders[i].gameObject.Find("EmptySate").SetActive(false);
+                        GameObject currentState = this.dataHolders[i].gameObject.Find("EnableState");
                         if (currentState != null)
                         {
                             currentState.SetActive(true);
@@ -518,20 +518,20 @@ namespace HRBall.View
                     }
                     else
                     {
-                        this.dataHolders[i].Find("EmptySate").SetActive(true);
-                        this.dataHolders[i].Find("EnableState").SetActive(false);
+                        this.dataHolders[i].gameObject.Find("EmptySate").SetActive(true);
+                        this.dataHolders[i].gameObject.Find("EnableState").SetActive(false);
 
-                        this.dataHolders[i].Find("EmptySate/TticketBtn").GetComponent<UIButton>().IsEnabled(this.normalTradeTicket.amount > 0);
-                        this.dataHolders[i].Find("EmptySate/PticketBtn").GetComponent<UIButton>().IsEnabled(this.premiumTradeTicket.amount > 0);
+                        this.dataHolders[i].gameObject.Find("EmptySate/TticketBtn").GetComponent<UIButton>().IsEnabled(this.normalTradeTicket.amount > 0);
+                        this.dataHolders[i].gameObject.Find("EmptySate/PticketBtn").GetComponent<UIButton>().IsEnabled(this.premiumTradeTicket.amount > 0);
                     }
                 }
                 else
                 {
-                    this.dataHolders[i].Find("EmptySate").SetActive(true);
-                    this.dataHolders[i].Find("EnableState").SetActive(false);
+                    this.dataHolders[i].gameObject.Find("EmptySate").SetActive(true);
+                    this.dataHolders[i].gameObject.Find("EnableState").SetActive(false);
 
-                    this.dataHolders[i].Find("EmptySate/TticketBtn").GetComponent<UIButton>().IsEnabled(this.normalTradeTicket.amount > 0);
-                    this.dataHolders[i].Find("EmptySate/PticketBtn").GetComponent<UIButton>().IsEnabled(this.premiumTradeTicket.amount > 0);
+                    this.dataHolders[i].gameObject.Find("EmptySate/TticketBtn").GetComponent<UIButton>().IsEnabled(this.normalTradeTicket.amount > 0);
+                    this.dataHolders[i].gameObject.Find("EmptySate/PticketBtn").GetComponent<UIButton>().IsEnabled(this.premiumTradeTicket.amount > 0);
                 }
             }
         }
@@ -582,9 +582,9 @@ namespace HRBall.View
             {
                 using (HttpRequest request = HttpApi.TradeRegisterList())
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (TradeMyRegisterInfo res) =>
                     {
-                        this.OnSyncTradeRegisterList(res.Data.trades);
+                        this.OnSyncTradeRegisterList(res.trades);
                     }));
                 }
             }
@@ -601,11 +601,11 @@ namespace HRBall.View
             Loading = true;
             try
             {
-                using (HttpRequest request = HttpApi.GetWishPlayerList(tradeInfo.tradeId))
+                using (HttpRequest request = HttpApi.GetWishPlayerList(tradeInfo.id))
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradeClosePopup>().Open(tradeInfo, res.Data.sellerPlayer, res.Data.wishPlayers, TradeClosePopupState.WishPlayerList);
+                        UIManager.Instance.Popup<TradeClosePopup>().Open(tradeInfo, res.sellerPlayer, res.wishPlayers, TradeClosePopupState.WishPlayerList);
                     }));
                 }
             }
@@ -624,9 +624,9 @@ namespace HRBall.View
             Loading = true;
             try
             {
-                using (HttpRequest request = HttpApi.TradeRegisterCancel(tradeMyRegisterInfos.trades[index].tradeId, status.ToString()))
+                using (HttpRequest request = HttpApi.TradeRegisterCancel(tradeMyRegisterInfos.trades[index].id, status.ToString()))
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (HttpRequest res) =>
                      {
                          UIManager.Instance.Popup<TradeClosePopup>().Open(tradeMyRegisterInfos.trades[index], status);
                      }));
@@ -710,7 +710,7 @@ namespace HRBall.View
 
                 // Only the three known volumes set a badge. Any other value keeps the sprite left
                 // over from the item's earlier use.
-                if (tradeInfo.tradeVolume == TradeVolume.LARGE)
+                if (tradeInfo.tradeVolume == TradeVolume.BIG)
                 {
                     go.Find<UISprite>("Badge").spriteName = "Badge_L";
                 }
@@ -767,9 +767,9 @@ namespace HRBall.View
             {
                 using (HttpRequest request = HttpApi.GetTradeList(filter, volume))
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (TradeListInfo res) =>
                     {
-                        tradeListInfo = res.Data;
+                        tradeListInfo = res;
                         this.tradeShopInfos = tradeListInfo.trades;
                         Find<DataHolder>("Shop/Scroll/Data").Data = this.tradeShopInfos;
                         Find("Shop/Empty").SetActive(this.tradeShopInfos.Count <= 0);
@@ -788,11 +788,11 @@ namespace HRBall.View
             Loading = true;
             try
             {
-                using (HttpRequest request = HttpApi.GetWishPlayerList(tradeInfo.tradeId))
+                using (HttpRequest request = HttpApi.GetWishPlayerList(tradeInfo.id))
                 {
-                    yield return StartCoroutine(request.WaitForResult(res =>
+                    yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradePlayerWantCardListPopup>().Open(res.Data.sellerPlayer, res.Data.wishPlayers, tradeInfo);
+                        UIManager.Instance.Popup<TradePlayerWantCardListPopup>().Open(res.sellerPlayer, res.wishPlayers, tradeInfo);
                     }));
                 }
             }
@@ -813,7 +813,7 @@ namespace HRBall.View
 
             // Waits for the popup to close. A result other than OK leaves the filter and the list
             // unchanged.
-            while (!popup.State.IsClosed())
+            while (!popup.IsClosed)
             {
                 yield return null;
             }
@@ -833,7 +833,7 @@ namespace HRBall.View
             var popup = UIManager.Instance.Popup<PlayerSortPopup>().Open(
                 sort ?? new PlayerSortOption { sortBy = PlayerSortField.None });
 
-            while (!popup.State.IsClosed())
+            while (!popup.IsClosed)
             {
                 yield return null;
             }
@@ -852,7 +852,7 @@ namespace HRBall.View
             // list.
             var popup = UIManager.Instance.Popup<TradeVolumePopup>().Open(volume);
 
-            while (!popup.State.IsClosed())
+            while (!popup.IsClosed)
             {
                 yield return null;
             }
