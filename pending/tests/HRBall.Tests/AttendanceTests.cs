@@ -1,0 +1,54 @@
+using HRBall.DataModel;
+using HRBall.Popup;
+using UnityEngine;
+using Valvador.LitJson;
+using Valvador.NGUI;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The daily attendance popup shows the reward of the day the server's reply marks as today.
+	/// </summary>
+	[Collection ("PlayerLoop")]
+	public class AttendanceTests
+	{
+		static T Add<T> (Component parent, string path) where T : Component
+		{
+			Transform t = parent.transform;
+			foreach (var name in path.Split ('/')) {
+				Transform child = t.Find (name);
+				if (child == null) {
+					child = new GameObject (name).transform;
+					child.parent = t;
+				}
+				t = child;
+			}
+			return t.GetComponent<T> () ?? t.gameObject.AddComponent<T> ();
+		}
+
+		[Fact]
+		public void TheReplysTodayPicksTheRewardShown ()
+		{
+			PlayerLoop.Reset ();
+			new GameObject ("UI Root").AddComponent<UIManager> ();
+			var popup = UIManager.Instance.Popup<AttendancePopup> ();
+			Add<UIPanel> (popup, "List/Scroll/Data");
+			Add<UIScrollView> (popup, "List/Scroll/Data");
+			Add<DataScrollPanel> (popup, "List/Scroll/Data");
+			Add<UILabel> (popup, "Title");
+			Add<UILabel> (popup, "Now");
+			var reward = Add<UILabel> (popup, "Reward");
+			var reply = JsonMapper.ToObject<DailyAttendanceRewards> (
+				"{\"tdr\":2,\"mon\":5,\"rws\":[" +
+				"{\"day\":1,\"ity\":\"ASSET\",\"amt\":100,\"irs\":{\"nmj\":\"Ball\"}}," +
+				"{\"day\":2,\"ity\":\"ITEM\",\"amt\":3,\"irs\":{\"nmj\":\"Ticket\"}}," +
+				"{\"day\":3,\"ity\":\"ASSET\",\"amt\":500,\"irs\":{\"nmj\":\"Diamond\"}}]}");
+
+			popup.Open (reply);
+
+			Assert.Equal ("Ticket x3", reward.text);
+		}
+	}
+}
