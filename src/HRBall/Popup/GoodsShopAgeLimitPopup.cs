@@ -3,6 +3,8 @@ using System.Collections;
 using Valvador.UI;
 using Valvador.NGUI;
 using HRBall.DataModel;
+using HRBall.Common;
+using Valvador.Http;
 
 namespace HRBall.Popup
 {
@@ -89,15 +91,15 @@ namespace HRBall.Popup
 		private IEnumerator PostPurchaseRated(PurchaseRated purchaseRated)
 		{
 			// Each age button shares this request; only the rating value differs (G, R19 or R20).
-			using (var request = User.PostPurchase(purchaseRated)
-				.SetFinallyAction(() =>
-					{
-						// Runs in the finally action so the loading state is cleared whether the
-						// request succeeds or fails.
-						Loading = false;
-					}))
+			try
 			{
-				yield return StartCoroutine(request.Wait());
+				yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("PostPurchase", "purchaseRated", purchaseRated), null, HRBallUIManager.HandleHttpError));
+			}
+			finally
+			{
+				// Runs in the finally block so the loading state is cleared whether the
+				// request succeeds or fails.
+				Loading = false;
 			}
 		}
 	}

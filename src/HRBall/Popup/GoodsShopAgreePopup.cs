@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using Valvador.UI;
 using Valvador.NGUI;
+using Valvador.Http;
+using HRBall.Common;
 
 namespace HRBall.Popup
 {
@@ -55,15 +57,15 @@ namespace HRBall.Popup
 		// 親の同意をサーバーに送ります.
 		private IEnumerator PostParentsAgree(bool isAgree)
 		{
-			using (var request = User.PostAgreement(isAgree)
-				.SetFinallyAction(() =>
-					{
-						// Cleared in the finally action so loading ends even when posting the
-						// agreement fails.
-						Loading = false;
-					}))
+			try
 			{
-				yield return StartCoroutine(request.Wait());
+				yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("PostAgreement", "agreement", isAgree), null, HRBallUIManager.HandleHttpError));
+			}
+			finally
+			{
+				// Cleared in the finally block so loading ends even when posting the
+				// agreement fails.
+				Loading = false;
 			}
 		}
 	}

@@ -7,6 +7,7 @@ using Valvador.Data;
 using Valvador.Http;
 using Valvador.Resource;
 using HRBall.DataModel;
+using HRBall.Common;
 
 namespace HRBall.Popup
 {
@@ -154,8 +155,9 @@ namespace HRBall.Popup
 		// ボールチャージチケットの購入をおこないます.
 		private IEnumerator PurchaseBallChargeTicket(long id)
 		{
-			using (var request = User.PostMyPageGoods(id)
-				.DoneThenPush((res) =>
+			try
+			{
+				yield return StartCoroutine(HttpApi.Send(HttpApi.Call("PostMyPageGoods", "id", id), (HttpRequest res) =>
 					{
 						OnSyncUser();
 						// Assumes user data is already updated and one ticket was used, e.g. 2
@@ -163,33 +165,30 @@ namespace HRBall.Popup
 						UIManager.Instance.Popup<GoodsShopBallCompletePopup>().Open(CommonData.user.ballChargeTicket + 1);
 						Refresh();
 						SoundPanel.Instance.PlaySoundByKey("SHOW_SHOP");
-					})
-				.SetFinallyAction(() =>
-					{
-						Loading = false;
-					}))
+					}, HRBallUIManager.HandleHttpError));
+			}
+			finally
 			{
-				yield return StartCoroutine(request.Wait());
+				Loading = false;
 			}
 		}
 
 		// 購入をおこないます.
 		private IEnumerator Purchase(long id)
 		{
-			using (var request = User.PostProduct(id)
-				.DoneThenPush((res) =>
+			try
+			{
+				yield return StartCoroutine(HttpApi.Send(HttpApi.PostProducts(id), (List<Product> res) =>
 					{
 						// The response replaces the list data, so rows redraw with the server's
 						// product state.
 						Find<DataHolder>("List/Scroll/Data").Data = res;
 						Refresh();
-					})
-				.SetFinallyAction(() =>
-					{
-						Loading = false;
-					}))
+					}, HRBallUIManager.HandleHttpError));
+			}
+			finally
 			{
-				yield return StartCoroutine(request.Wait());
+				Loading = false;
 			}
 		}
 
@@ -198,20 +197,19 @@ namespace HRBall.Popup
 		/// </summary>
 		private static IEnumerator GetProductBall()
 		{
-			using (var request = Product.GetGoods(AppConstant.Product.BALL)
-				.DoneThenPush((balls) => {
+			try
+			{
+				yield return UIManager.Instance.StartCoroutine(HttpApi.Send(HttpApi.GetProductGroup(ShopType.BALL_CHARGE_TICKET), (List<Product> balls) => {
 					// The charge-ticket fetch starts only after the ball goods arrive; this list
 					// is passed on as the second Open argument (ballList).
 					UIManager.Instance.StartCoroutine(GetProductBallCharge(balls));
-				})
-				.SetFinallyAction(() =>
-					{
-						// Clears the current view's loading state on any outcome, because this
-						// static method has no popup instance yet.
-						UIManager.Instance.CurrentView.Loading = false;
-					}))
+				}, HRBallUIManager.HandleHttpError));
+			}
+			finally
 			{
-				yield return UIManager.Instance.StartCoroutine(request.Wait());
+				// Clears the current view's loading state on any outcome, because this
+				// static method has no popup instance yet.
+				UIManager.Instance.CurrentView.Loading = false;
 			}
 		}
 
@@ -220,8 +218,9 @@ namespace HRBall.Popup
 		/// </summary>
 		private static IEnumerator GetProductBallCharge(List<Product> ballChargeTicketList)
 		{
-			using (var request = Product.GetGoods(AppConstant.Product.BALL_CHARGE)
-				.DoneThenPush((res) =>
+			try
+			{
+				yield return UIManager.Instance.StartCoroutine(HttpApi.Send(HttpApi.GetProductGroup(ShopType.BALL_CHARGE), (List<Product> res) =>
                	{
 					// With an empty charge-ticket result the shop never opens; the finally action
 					// still clears loading.
@@ -232,13 +231,11 @@ namespace HRBall.Popup
 						// drive the charge button.
 						UIManager.Instance.Popup<GoodsShopBallPopup>().Open(res, ballChargeTicketList);
 					}
-				})
-				.SetFinallyAction(() =>
-					{
-						UIManager.Instance.CurrentView.Loading = false;
-					}))
+				}, HRBallUIManager.HandleHttpError));
+			}
+			finally
 			{
-				yield return UIManager.Instance.StartCoroutine(request.Wait());
+				UIManager.Instance.CurrentView.Loading = false;
 			}
 		}
 	}
