@@ -1,3 +1,4 @@
+using Valvador.Data;
 using Valvador.UI;
 using Valvador.NGUI;
 using HRBall.DataModel;
@@ -79,7 +80,7 @@ namespace HRBall.Popup
 			SpriteStyles.SmallTeamLogo(go.Find<UISprite>("Logo"), member.preferedTeam);
 			go.Find<UILabel> ("Level").text = string.Format ("Lv.{0}", member.teamLevel);
 			go.Find<UILabel> ("Id").text = member.name;
-			go.Find<UILabel> ("Position").text = member.clanPosition.GetClanPositionName ();
+			go.Find<UILabel> ("Position").text = ClanPositionUtils.GetClanPositionName (member.clanPosition);
 			go.Find<UILabel> ("TP/Label").text = string.Format("{0:#,##0}", member.teamPower);
 			go.Find<UILabel> ("Since/Date").text = string.Format ("{0:yy/MM/dd}", joinedDate);
 			go.Find<UILabel> ("Date/Date").text = member.totalAttendance.ToString ();

@@ -1,3 +1,4 @@
+using HRBall.Common;
 using Valvador.UI;
 using Valvador.NGUI;
 using HRBall.DataModel;
@@ -120,7 +121,7 @@ namespace HRBall.Popup
 					request.Tag = clanCreationParam;
 					request.AddParam (RequestKey.CLAN_CREATION_PARAM, clanCreationParam);
 
-					yield return this.SendRequest(request);
+					yield return HttpApi.Send<HttpRequest>(request, null, HRBallUIManager.HandleHttpError);
 				}
 			}
 			finally

@@ -1,3 +1,4 @@
+using HRBall.Common;
 using System.Collections;
 using System.Collections.Generic;
 using HRBall.DataModel;
@@ -125,7 +126,7 @@ namespace HRBall.Popup
 					request.AddParam (HRBall.Http.RequestKey.CDL_ITEMS, cbtRewardData.paidItems);
 					request.AddParam (HRBall.Http.RequestKey.CDL_TITLES, cbtRewardData.titles);
 
-					yield return this.SendRequest(request);
+					yield return HttpApi.Send<HttpRequest>(request, null, HRBallUIManager.HandleHttpError);
 				}
 			}
 			finally

@@ -164,7 +164,7 @@ namespace HRBall.Popup
 						// tickets left shows 3 before and 2 after.
 						UIManager.Instance.Popup<GoodsShopBallCompletePopup>().Open(CommonData.user.ballChargeTicket + 1);
 						Refresh();
-						SoundPanel.Instance.PlaySoundByKey("SHOW_SHOP");
+						SoundManager.Instance.PlaySoundByKey("SHOW_SHOP");
 					}, HRBallUIManager.HandleHttpError));
 			}
 			finally

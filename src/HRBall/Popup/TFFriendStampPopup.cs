@@ -55,7 +55,7 @@ namespace HRBall.Popup
 			using(var request = HttpApi.PostStampMessage(friendUserId, message))
 			{
 				Loading = true;
-				yield return StartCoroutine( request.Request() );
+				yield return StartCoroutine( request.Send() );
 				Loading = false;
 			}
 		}

@@ -104,7 +104,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest request = HttpApi.DeleteTeamFacilities(slot))
                 {
-                    yield return StartCoroutine(request);
+                    yield return StartCoroutine(request.Send());
                 }
             }
             finally
