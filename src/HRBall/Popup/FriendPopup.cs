@@ -140,14 +140,14 @@ namespace HRBall.Popup
             using (HttpRequest req = HttpApi.PutFriend(friendId, FriendRelation.FRIEND))
             {
                 base.Loading = true;
-                yield return req;
+                yield return req.Send();
                 base.Loading = false;
-                if (req.HasResponse)
+                if (req.IsSuccess)
                 {
                     // Home data is reloaded before going to the home view so the new friend
                     // appears in refreshed data.
-                    CommonData.Get().GetHomeData(delegate (Data response) {
-                        UIManager.Instance.Show<HomeView>(response, true);
+                    UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), delegate (SubHomeInfo response) {
+                        HRBall.Common.HRBallUIManager.Instance.GoToHome();
                     });
                 }
                 else
@@ -166,12 +166,12 @@ namespace HRBall.Popup
             using (HttpRequest req = HttpApi.DeleteFriend(friendId))
             {
                 base.Loading = true;
-                yield return req;
+                yield return req.Send();
                 base.Loading = false;
-                if (req.HasResponse)
+                if (req.IsSuccess)
                 {
-                    CommonData.Get().GetHomeData(delegate (Data response) {
-                        UIManager.Instance.View<FriendView>().RefreshFriendList(1);
+                    UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), delegate (SubHomeInfo response) {
+                        UIManager.Instance.View<FriendView>().RefreshFriendList();
                     });
                 }
                 else
@@ -186,12 +186,12 @@ namespace HRBall.Popup
             using (HttpRequest req = HttpApi.PostFriend(friendId, FriendRelation.REQUESTED))
             {
                 base.Loading = true;
-                yield return req;
+                yield return req.Send();
                 base.Loading = false;
-                if (req.HasResponse)
+                if (req.IsSuccess)
                 {
-                    CommonData.Get().GetHomeData(delegate (Data response) {
-                        UIManager.Instance.View<FriendView>().RefreshFriendList(1);
+                    UIManager.Instance.WaitForResponse(HttpApi.GetSubHomeInfo(), delegate (SubHomeInfo response) {
+                        UIManager.Instance.View<FriendView>().RefreshFriendList();
                     });
                 }
                 else
@@ -210,11 +210,11 @@ namespace HRBall.Popup
             using (HttpRequest req = HttpApi.GetPlayersDetail(userId, playerId))
             {
                 this.Loading = true;
-                yield return req;
+                yield return req.Send();
                 this.Loading = false;
-                if (req.HasResponse)
+                if (req.IsSuccess)
                 {
-                    PlayerDetailData response = req.Response as PlayerDetailData;
+                    PlayerDetailData response = req.ResponseJson<PlayerDetailData>();
                     UIManager.Instance.Popup<PlayerDetailPopup>(PopupType.Standard).Open(response.player, response.features, true);
                 }
                 else

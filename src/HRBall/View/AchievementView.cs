@@ -264,12 +264,13 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(request.Send());
 
-                    if (request.IsOk)
+                    if (request.IsSuccess)
                     {
-                        var userAchievementCategories = request.ResponseParser as UserAchievementCategories;
+                        var userAchievementCategories = request.ResponseJson<UserAchievementCategories>();
                         // Tabs are sorted by the category order value before display.
-                        Find<DataScrollPanel>("TabList/Scroll/Data").SetData<UserAchievementCategory>(userAchievementCategories.userAchievementCategories,
+                        userAchievementCategories.userAchievementCategories.Sort(
                                                  (UserAchievementCategory x, UserAchievementCategory y) => { return x.achievementCategory.order.CompareTo(y.achievementCategory.order); });
+                        Find<DataScrollPanel>("TabList/Scroll/Data").Data = userAchievementCategories.userAchievementCategories;
 
                         // With no categories the request is made with an empty category name.
                         yield return StartCoroutine(GetAchievementCategories(userAchievementCategories.userAchievementCategories.Count > 0 ? userAchievementCategories.userAchievementCategories[0].achievementCategory.name : string.Empty));
@@ -278,7 +279,7 @@ namespace HRBall.View
                     {
                         // On network failure the player is sent back to the home screen after the
                         // dialog.
-                        request.ShowNetworkErrorDialog(delegate (HttpRequest r) { HRBallUIManager.Instance.GoToHome(); });
+                        HRBallUIManager.OpenHttpErrorMessage(request).OnClose = delegate { HRBallUIManager.Instance.GoToHome(); };
                     }
                 }
             }
@@ -295,21 +296,21 @@ namespace HRBall.View
             {
                 // Called both on first load and on every tab click; it replaces the whole
                 // achievement list.
-                using (HttpRequest request = new HttpRequest("api/user/achievement/sub", IsJsonFile.False))
+                using (HttpRequest request = new HttpRequest("api/user/achievement/sub"))
                 {
-                    request.QueryParams.Add("category", categoryName);
+                    request.AddParam("category", categoryName);
 
                     yield return StartCoroutine(request.Send());
 
-                    if (request.IsOk)
+                    if (request.IsSuccess)
                     {
-                        UserAchievements userAchievements = request.ResponseParser as UserAchievements;
+                        UserAchievements userAchievements = request.ResponseJson<UserAchievements>();
                         // A null comparer keeps the server order.
-                        Find<DataScrollPanel>("AchievementList/Scroll/Data").SetData<UserAchievement>(userAchievements.userAchievements, null);
+                        Find<DataScrollPanel>("AchievementList/Scroll/Data").Data = userAchievements.userAchievement;
                     }
                     else
                     {
-                        request.ShowNetworkErrorDialog(delegate (HttpRequest r) { HRBallUIManager.Instance.GoToHome(); });
+                        HRBallUIManager.OpenHttpErrorMessage(request).OnClose = delegate { HRBallUIManager.Instance.GoToHome(); };
                     }
                 }
             }
@@ -324,16 +325,16 @@ namespace HRBall.View
         {
             try
             {
-                using (HttpRequest request = new HttpRequest("api/user/achievement/reward", IsJsonFile.False))
+                using (HttpRequest request = new HttpRequest("api/user/achievement/reward"))
                 {
                     // The claimed achievement is identified only by its id.
-                    request.QueryParams.Add("achievement_id", achievementId);
+                    request.AddParam("achievement_id", achievementId);
 
                     yield return StartCoroutine(request.Send());
 
-                    if (request.IsOk)
+                    if (request.IsSuccess)
                     {
-                        RewardAchievement rewardAchievement = request.ResponseParser as RewardAchievement;
+                        RewardAchievement rewardAchievement = request.ResponseJson<RewardAchievement>();
 
                         // 報酬受け取り後に他の実績で達成しているものはたくさんある可能性があるので実績情報を取り直す
                         yield return StartCoroutine(GetAchievement());
@@ -354,7 +355,7 @@ namespace HRBall.View
                     }
                     else
                     {
-                        request.ShowNetworkErrorDialog(delegate (HttpRequest r) { HRBallUIManager.Instance.GoToHome(); });
+                        HRBallUIManager.OpenHttpErrorMessage(request).OnClose = delegate { HRBallUIManager.Instance.GoToHome(); };
                     }
                 }
             }
