@@ -3,6 +3,7 @@ namespace HRBall.Popup
     using DataModel;
     using HRBall.Components;
     using HRBall.View;
+    using TelreLor.View;
     using Valvador;
     using Valvador.Data;
     using Valvador.Http;
@@ -215,7 +216,7 @@ namespace HRBall.Popup
                 if (req.IsSuccess)
                 {
                     PlayerDetailData response = req.ResponseJson<PlayerDetailData>();
-                    UIManager.Instance.Popup<PlayerDetailPopup>(PopupType.Standard).Open(response.player, response.features, true);
+                    UIManager.Instance.Popup<PlayerBigCardPopup>().OpenReadOnly(response.player);
                 }
                 else
                 {

@@ -200,20 +200,22 @@ namespace HRBall.Popup
             // is sent.
             using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/get_all_guest_book", HttpRequest.RequestType.GET))
             {
-                request.OnLoading = _ =>
+                System.Action<HttpRequest> onLoading = _ =>
                 {
                     Loading = true;
                 };
-                request.OnLoaded = _ =>
+                System.Action<HttpRequest> onLoaded = _ =>
                 {
                     Loading = false;
                 };
+                onLoading(request);
                 yield return request.Send();
+                onLoaded(request);
 
                 // On error the existing list stays on screen and changeState is left unchanged.
                 if (request.IsError)
                 {
-                    Result = request.ErrorResult;
+                    HRBall.Common.HRBallUIManager.HandleHttpError(request);
                     yield break;
                 }
 
@@ -232,19 +234,21 @@ namespace HRBall.Popup
         {
             using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/get_all_friend_guest_books/" + friendId, HttpRequest.RequestType.GET))
             {
-                request.OnLoading = _ =>
+                System.Action<HttpRequest> onLoading = _ =>
                 {
                     Loading = true;
                 };
-                request.OnLoaded = _ =>
+                System.Action<HttpRequest> onLoaded = _ =>
                 {
                     Loading = false;
                 };
+                onLoading(request);
                 yield return request.Send();
+                onLoaded(request);
 
                 if (request.IsError)
                 {
-                    Result = request.ErrorResult;
+                    HRBall.Common.HRBallUIManager.HandleHttpError(request);
                     yield break;
                 }
 
@@ -268,24 +272,26 @@ namespace HRBall.Popup
             // to that visitor.
             using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + userId + "/get_all_card_info/" + playerId, HttpRequest.RequestType.GET))
             {
-                request.OnLoading = _ =>
+                System.Action<HttpRequest> onLoading = _ =>
                 {
                     Loading = true;
                 };
-                request.OnLoaded = _ =>
+                System.Action<HttpRequest> onLoaded = _ =>
                 {
                     Loading = false;
                 };
+                onLoading(request);
                 yield return request.Send();
+                onLoaded(request);
 
                 if (request.IsError)
                 {
-                    Result = request.ErrorResult;
+                    HRBall.Common.HRBallUIManager.HandleHttpError(request);
                     yield break;
                 }
 
                 PlayerDetailData data = request.DictPrm<PlayerDetailData>("cardsParameters");
-                TradePlayerDetailPopup.Open(data);
+                UIManager.Instance.Popup<PlayerBigCardPopup>().OpenReadOnly(data.player);
             }
         }
 

@@ -135,24 +135,26 @@ namespace HRBall.Popup
         /// <param name="friendId">フレンドユーザID</param>
         IEnumerator PostHelpCallFriend(long friendId)
         {
-            using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/help_call_facility_assist/" + teamfacilityslot.Id() + "/friend/" + friendId, HttpRequest.RequestType.POST))
+            using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/help_call_facility_assist/" + (int)teamfacilityslot + "/friend/" + friendId, HttpRequest.RequestType.POST))
             {
-                request.OnLoading = _ =>
+                System.Action<HttpRequest> onLoading = _ =>
                 {
                     Loading = true;
                 };
-                request.OnLoaded = _ =>
+                System.Action<HttpRequest> onLoaded = _ =>
                 {
                     Loading = false;
                     // Closes on load whether or not the request fails; the error branch calls
                     // Close again after setting Result.
                     Close();
                 };
+                onLoading(request);
                 yield return request.Send();
+                onLoaded(request);
 
                 if (request.IsError)
                 {
-                    Result = request.ErrorResult;
+                    HRBall.Common.HRBallUIManager.HandleHttpError(request);
                     Close();
                     yield break;
                 }
@@ -167,24 +169,26 @@ namespace HRBall.Popup
         {
             using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + userId + "/get_all_card_info/" + playerId, HttpRequest.RequestType.GET))
             {
-                request.OnLoading = _ =>
+                System.Action<HttpRequest> onLoading = _ =>
                 {
                     Loading = true;
                 };
-                request.OnLoaded = _ =>
+                System.Action<HttpRequest> onLoaded = _ =>
                 {
                     Loading = false;
                 };
+                onLoading(request);
                 yield return request.Send();
+                onLoaded(request);
 
                 if (request.IsError)
                 {
-                    Result = request.ErrorResult;
+                    HRBall.Common.HRBallUIManager.HandleHttpError(request);
                     yield break;
                 }
 
                 PlayerDetailData data = request.DictPrm<PlayerDetailData>("cardsParameters");
-                TradePlayerDetailPopup.Open(data);
+                UIManager.Instance.Popup<PlayerBigCardPopup>().OpenReadOnly(data.player);
             }
         }
 

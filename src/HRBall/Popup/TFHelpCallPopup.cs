@@ -172,20 +172,22 @@ namespace HRBall.Popup
 		{
 			using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/list_friends/", HttpRequest.RequestType.GET))
 			{
-				request.OnLoading = _ =>
+				System.Action<HttpRequest> onLoading = _ =>
 				{
 					Loading = true;
 				};
-				request.OnLoaded = _ =>
+				System.Action<HttpRequest> onLoaded = _ =>
 				{
 					Loading = false;
 
 				};
+				onLoading(request);
 				yield return request.Send();
+				onLoaded(request);
 
 				if (request.IsError)
 				{
-					Result = request.ErrorResult;
+					HRBall.Common.HRBallUIManager.HandleHttpError(request);
 					yield break;
 				}
 				
@@ -207,21 +209,23 @@ namespace HRBall.Popup
 		/// </summary>
 		IEnumerator GetAssistedFriendList()
 		{
-			using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/get_facility_assist/" + teamfacilityslot.Id(), HttpRequest.RequestType.GET))
+			using (HttpRequest request = new HttpRequest(PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/get_facility_assist/" + (int)teamfacilityslot, HttpRequest.RequestType.GET))
 			{
-				request.OnLoading = _ =>
+				System.Action<HttpRequest> onLoading = _ =>
 				{
 					Loading = true;
 				};
-				request.OnLoaded = _ =>
+				System.Action<HttpRequest> onLoaded = _ =>
 				{
 					Loading = false;
 				};
+				onLoading(request);
 				yield return request.Send();
+				onLoaded(request);
 
 				if (request.IsError)
 				{
-					Result = request.ErrorResult;
+					HRBall.Common.HRBallUIManager.HandleHttpError(request);
 					yield break;
 				}
 

@@ -270,7 +270,7 @@ namespace HRBall.View
                         // Tabs are sorted by the category order value before display.
                         userAchievementCategories.userAchievementCategories.Sort(
                                                  (UserAchievementCategory x, UserAchievementCategory y) => { return x.achievementCategory.order.CompareTo(y.achievementCategory.order); });
-                        Find<DataScrollPanel>("TabList/Scroll/Data").Data = userAchievementCategories.userAchievementCategories;
+                        Find<DataHolder>("TabList/Scroll/Data").Data = userAchievementCategories.userAchievementCategories;
 
                         // With no categories the request is made with an empty category name.
                         yield return StartCoroutine(GetAchievementCategories(userAchievementCategories.userAchievementCategories.Count > 0 ? userAchievementCategories.userAchievementCategories[0].achievementCategory.name : string.Empty));
@@ -306,7 +306,7 @@ namespace HRBall.View
                     {
                         UserAchievements userAchievements = request.ResponseJson<UserAchievements>();
                         // A null comparer keeps the server order.
-                        Find<DataScrollPanel>("AchievementList/Scroll/Data").Data = userAchievements.userAchievement;
+                        Find<DataHolder>("AchievementList/Scroll/Data").Data = userAchievements.userAchievement;
                     }
                     else
                     {

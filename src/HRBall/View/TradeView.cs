@@ -344,7 +344,7 @@ namespace HRBall.View
                         res.trades.Sort((x, y) => y.createDtm.CompareTo(x.createDtm));
 
                         tradeRecordInfos = res;
-                        Find<DataScrollPanel>("Record").Data = tradeRecordInfos.trades;
+                        Find<DataHolder>("Record").Data = tradeRecordInfos.trades;
                         Find("TabButtons/Register/New").SetActive(res.newTraded);
                         Find("TabButtons/Record/New").SetActive(false);
                         SetHeaderInfo();

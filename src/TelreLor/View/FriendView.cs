@@ -517,7 +517,7 @@ namespace TelreLor.View
                     this.requestFriendsList.RemoveAll(p => p.friendId == friendUserId);
                     this.requestedFriendsList.Clear();
                     this.Find<DataHolder>("Request/Scroll/Data").Data = this.requestFriendsList;
-                    this.Find<DataScrollPanel>("Request/Scroll/Data").Draw();
+                    this.Find<DataScrollPanel>("Request/Scroll/Data").Redraw();
                     this.Find("Request/Empty").SetActive(this.requestFriendsList.Count <= 0);
                 }
             }
@@ -544,7 +544,7 @@ namespace TelreLor.View
                     this.requestFriendsList.Clear();
                     this.requestedFriendsList.Clear();
                     this.Find<DataHolder>("Request/Scroll/Data").Data = this.requestedFriendsList;
-                    this.Find<DataScrollPanel>("Request/Scroll/Data").Draw();
+                    this.Find<DataScrollPanel>("Request/Scroll/Data").Redraw();
                     this.Find("Request/Empty").SetActive(this.requestedFriendsList.Count <= 0);
                 }
             }
@@ -568,7 +568,7 @@ namespace TelreLor.View
                     // The callback stores the parsed page in searchFriend before the lines below
                     // read it. If Send yields without calling it, searchFriend keeps the previous
                     // page.
-                    yield return req.Send(res => this.searchFriend = res, null);
+                    yield return HttpApi.Send(req, (SearchFriend res) => this.searchFriend = res);
                     // Page 0 replaces the list so a new search drops old results. Later pages are
                     // appended in arrival order, so a second page of 16 after a first of 16 gives
                     // 32 rows.
@@ -588,7 +588,7 @@ namespace TelreLor.View
                     // load, including appended pages.
                     this.Find("Friending/SearchResult/List/SearchScroll").transform.GetChild(0).transform.localPosition = new Vector3(0f, 280f, 0f);
                     this.Find<DataHolder>("Friending/SearchResult/List/SearchScroll/Data").Data = this.searchfriendlist;
-                    this.Find<DataScrollPanel>("Friending/SearchResult/List/SearchScroll/Data").Draw();
+                    this.Find<DataScrollPanel>("Friending/SearchResult/List/SearchScroll/Data").Redraw();
                     this.Find("Friending/SearchResult/Empty").SetActive(this.searchfriendlist.Count <= 0);
                 }
             }
@@ -831,7 +831,7 @@ namespace TelreLor.View
                     // playerList is filled only by the Send callback. The detail view is built
                     // from it after the yield.
                     PlayerDetailData playerList = null;
-                    yield return req.Send(res => playerList = res, null);
+                    yield return HttpApi.Send(req, (PlayerDetailData res) => playerList = res);
 
                     var statusData = new TelreLor.Components.TFDetailsContentComponent.StatusData
                     {
