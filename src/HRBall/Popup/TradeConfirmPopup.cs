@@ -266,7 +266,7 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = HttpApi.Request("POST", "/trade-wish/" + tradeInfo.sellerReleasePlayerId, param))
+                using (HttpRequest req = HttpApi.Call("PostTradeWish", "sellerReleaseId", tradeInfo.sellerReleasePlayerId, "param", param))
                 {
                     yield return StartCoroutine(req.Send());
                 }
@@ -301,7 +301,7 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = HttpApi.Request("POST", "/trade-scout/" + tradeInfo.sellerReleasePlayerId, param))
+                using (HttpRequest req = HttpApi.Call("PostTradeScout", "sellerReleaseId", tradeInfo.sellerReleasePlayerId, "param", param))
                 {
                     yield return StartCoroutine(req.Send());
                 }
