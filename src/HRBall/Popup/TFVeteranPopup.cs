@@ -194,8 +194,8 @@ namespace HRBall.Popup
 
             // Locked slot i reads the extend condition for VETERAN_01 + i, so slot 0 uses
             // VETERAN_01.
-            UIUtils.Find<UILabel>(dataHolders[index], "LockState/Label").text = string.Format(Localization.Get("teamFacility_popup_veteran_text01"), CommonData.propertyData.facilitySlotExtendCondition[(TeamFacilitySlot)((int)TeamFacilitySlot.VETERAN_01 + index)].needTeamFame);
-            UIUtils.Find<UILabel>(dataHolders[index], "LockState/Condition").text = string.Format(CommonData.propertyData.facilitySlotExtendCondition[(TeamFacilitySlot)((int)TeamFacilitySlot.VETERAN_01 + index)].extendCondition);
+            UIUtils.Find<UILabel>(dataHolders[index], "LockState/Label").text = string.Format(Localization.Get("teamFacility_popup_veteran_text01"), CommonData.propertyData.facilitySlotExtendCondition[(TeamFacilitySlot)((int)TeamFacilitySlot.VETERAN1 + index)].needTeamFame);
+            UIUtils.Find<UILabel>(dataHolders[index], "LockState/Condition").text = string.Format(CommonData.propertyData.facilitySlotExtendCondition[(TeamFacilitySlot)((int)TeamFacilitySlot.VETERAN1 + index)].extendCondition);
         }
 
         private string GetAbilityValue(int playerLevel)

@@ -67,7 +67,7 @@ namespace HRBall.Popup
 			          p.IsPlaying == false &&  
 			          p.locked  == false && 
 			          p.mainPlayer == false &&
-			          p.status == PlayerStatusType.NONE&&
+			          p.status == PlayerStatus.NORMAL&&
 			          p.tradable == true);
 			var tradeable = true;
 			if(image.Count <= 0)
