@@ -356,7 +356,7 @@ namespace HRBall.View
 				t.Find ("Empty").GetComponent<UILabel> ().text = (!hitter) ? t.parent.name.Replace ("Pitcher_", string.Empty) : t.parent.name.Replace ("Batter_", string.Empty);
 				return;
 			}
-			if (facility.buildingStatus == BuildingStatus.NOT_BUILDING) {
+			if (facility.buildingStatus == BuildingStatus.BUILDABLE) {
 				t.Find ("work").gameObject.SetActive (true);
 				t.Find ("Empty").gameObject.SetActive (true);
 
@@ -521,7 +521,7 @@ namespace HRBall.View
 			this.Loading = true;
 			HttpRequest req = null;
 			try {
-				var stampReq = TeamFacilityStampStart.Create (teamFacilityFriendLobbyData.friendUserId);
+				var stampReq = TeamFacilityStampStart.Create (friendUserId);
 				using (req = stampReq.Execute ()) {
 					yield return req;
 					try {
