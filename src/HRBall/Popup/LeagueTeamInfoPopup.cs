@@ -97,7 +97,7 @@ namespace HRBall.Popup
 			var players = Find<Transform> ("Players");
 			for (int i = 0; i < players.childCount; i++) {
 				Transform element = players.GetChild (i);
-				Transform player = element.Find<Transform> ("Player");
+				Transform player = element.Find ("Player");
 				LineupPosition lineupPosition;
 				long playerOriginId;
 				if (element.name == "P") {
@@ -114,10 +114,10 @@ namespace HRBall.Popup
 
 				var playerOrigin = CommonData.FindPlayerOrigin (playerOriginId);
 				player.GetComponent<DataHolder> ().Data = playerOrigin;
-				player.Find<UILabel> ("LineupPosition/Label").text = I18nUtils.ToLocalizedString (lineupPosition, true);
+				UIUtils.Find<UILabel> (player, "LineupPosition/Label").text = I18nUtils.ToLocalizedString (lineupPosition, true);
 				// The position badge background reflects whether the player fits the slot's
 				// position.
-				SpriteStyles.PositionBg (player.Find<UISprite> ("LineupPosition"), lineupPosition.IsFit (playerOrigin));
+				SpriteStyles.PositionBg (UIUtils.Find<UISprite> (player, "LineupPosition"), lineupPosition.IsFit (playerOrigin));
 			}
 		}
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using HRBall.DataModel;
 using Valvador;
 using Valvador.NGUI;
+using Valvador.Data;
 using Valvador.UI;
 using UnityEngine;
 using UI = Valvador.UI.UIUtils;

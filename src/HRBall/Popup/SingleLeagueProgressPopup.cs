@@ -28,7 +28,7 @@ namespace HRBall.Popup
 			// already active, and the Close button becomes its touch target.
 			if (CommonData.user.tutorialStep == TutorialStep.SINGLE_LEAGUE_GAME_START)
 			{
-				TutorialPopup tutorialPopup = UIManager.Instance.Popup<TutorialPopup>(new object[0]);
+				TutorialPopup tutorialPopup = UIManager.Instance.Popup<TutorialPopup>();
 				if (!TutorialPopup.IsActive)
 				{
 					tutorialPopup.Open();
@@ -536,7 +536,7 @@ namespace HRBall.Popup
 			// animation path.
 			if (this.schedule.processingFinishData.rewardRecieve)
 			{
-				UIManager.Instance.Popup<SingleLeagueProgressRewardPopup>(new object[0]).Open(this.schedule.processingFinishData.reward);
+				UIManager.Instance.Popup<SingleLeagueProgressRewardPopup>().Open(this.schedule.processingFinishData.reward);
 			}
 			NGUIUtils.IsEnabled(this.Find<UIButton>("Close"), true);
 			yield break;

@@ -503,7 +503,7 @@ namespace HRBall.View
 				{
 					imageText = "txt_home_run";
 				}
-				this.Find<UITexture>("HomerunImage/Texutre").mainTexture = SingletonMonoBehaviour<ResourceLoader>.Instance.LoadFrom<Texture>("game", imageText, null);
+				this.Find<UITexture>("HomerunImage/Texutre").mainTexture = SingletonMonoBehaviour<ResourceLoader>.Instance.LoadFrom<Texture>("game", imageText);
 				this.Find<UITexture>("HomerunImage/Texutre").MakePixelPerfect();
 				this.Find<UITweener>("HomerunImage").ResetToBeginning();
 				this.Find<UITweener>("HomerunImage").PlayForward();
@@ -544,7 +544,7 @@ namespace HRBall.View
 			string resultText;
 			if (paResult.code == PaResultCode.SO)
 			{
-				if (paResult.batting.swing == SwingType.NS)
+				if (paResult.batting.swing == Swing.NONE)
 				{
 					resultText = Localization.Get("result_normal_strikeout01");
 				}
@@ -583,7 +583,7 @@ namespace HRBall.View
 			if (this.ingameState != null)
 			{
 				PlateAppearance finishedPa = this.ingameState.CurrentPA;
-				int addOut = paResult.fieldings.CountPO();
+				int addOut = Fielding.CountPO(paResult.fieldings);
 				int outCount = finishedPa.state.outs + addOut;
 				Runners runners = finishedPa.NextRunners();
 				for (int i = 1; i <= 3; i++)

@@ -10,6 +10,7 @@ using HRBall.Common;
 using HRBall;
 using HRBall.DataModel;
 using HRBall.Components;
+using HRBall.Popup;
 
 namespace HRBall.View
 {

@@ -1633,7 +1633,7 @@ namespace HRBall.View
                     // 서든데스에서 스윙을 1회 이상 시도해도 아웃을 당했을 경우
                     // S_F
                     //서든데스에서 스윙을 한번도 하지 않고 삼진 당했을 경우
-                    desc = result.batting.swing != SwingType.NONE ? Localization.Get("result_normal_strikeout02") : Localization.Get("result_normal_strikeout01");
+                    desc = result.batting.swing != Swing.NONE ? Localization.Get("result_normal_strikeout02") : Localization.Get("result_normal_strikeout01");
                 }
                 else
                 {
