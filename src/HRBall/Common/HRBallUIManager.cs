@@ -547,7 +547,7 @@ namespace HRBall.Common
       {
         string currentScene = SceneManager.GetActiveScene().name;
         // On resume the token is checked, but not on the intro or in-game scenes.
-        if (!currentScene.Equals(Constants.Scene.Intro) && !currentScene.Equals("Ingame") && ToyManager.Instance != null)
+        if (!currentScene.Equals(Constants.Scene.Intro) && !currentScene.Equals("InGame") && ToyManager.Instance != null)
         {
           ToyManager.Instance.CheckTokenExpired();
         }

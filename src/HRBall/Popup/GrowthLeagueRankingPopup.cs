@@ -691,7 +691,7 @@ namespace HRBall.Popup
 
                 if (teamInfo.teamId == growthPlayer.userAiTeamId)
                 {
-                    GrowthLeagueOrderPopup.Open(growthPlayer);
+                    UIManager.Instance.Popup<GrowthLeaguePlayerInfo>().Open(growthPlayer);
                 }
                 else
                 {
@@ -704,7 +704,7 @@ namespace HRBall.Popup
 
                 if (teamInfo.teamId == growthPlayer.userAiTeamId)
                 {
-                    GrowthLeagueOrderPopup.Open(growthPlayer);
+                    UIManager.Instance.Popup<GrowthLeaguePlayerInfo>().Open(growthPlayer);
                 }
                 else
                 {
@@ -1120,7 +1120,7 @@ namespace HRBall.Popup
                     if (prgBar)
                         prgBar.Progress = httpReq.Progress;
 
-                    if (httpReq.State == HttpRequest.RequestState.FINISHED)
+                    if (httpReq.IsSucceeded)
                     {
                         LeagueRankingStandingData refreshedData = new LeagueRankingStandingData();
                         Hashtable ht = httpReq.ResponseData as Hashtable;
@@ -1179,14 +1179,14 @@ namespace HRBall.Popup
                     Loading = true;
                     // The team popup opens before the response arrives. The player view is then
                     // opened on top of it once the response finishes.
-                    LeagueTeamInfoPopup.Open(userId);
+                    LeagueTeamInfoPopup.OpenGrowthLeagueTeam(userId);
 
                     while (!httpReq.IsDone)
                     {
                         yield return null;
                     }
 
-                    if (httpReq.State == HttpRequest.RequestState.FINISHED)
+                    if (httpReq.IsSucceeded)
                     {
                         PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
                         Hashtable body = httpReq.ResponseData as Hashtable;
@@ -1224,7 +1224,7 @@ namespace HRBall.Popup
                     if (prgBar)
                         prgBar.Progress = httpReq.Progress;
 
-                    if (httpReq.State == HttpRequest.RequestState.FINISHED)
+                    if (httpReq.IsSucceeded)
                     {
                         PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
                         Hashtable body = httpReq.ResponseData as Hashtable;

@@ -62,7 +62,7 @@ namespace HRBall.Popup {
             try {
                 using (HttpRequest req = HttpApi.GetScenarioOrigins(scenarioOriginId)) {
                     yield return req;
-                    HttpUtils.RequestValidation(req);
+                    if (req.IsError) HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
             finally {
@@ -200,7 +200,7 @@ namespace HRBall.Popup {
             go.Find<UILabel>("AwayTeamName").text = scenarioOrigins[(int)selectDifficulty].awayTeam.GetAbbName();
             go.Find<UILabel>("HomeTeamName").text = scenarioOrigins[(int)selectDifficulty].homeTeam.GetAbbName();
 
-            go.Find<UILabel>("Inning").Text(Localization.Get(data.offense == TeamHalf.BOTTOM ? "common_bottomOfTheInning" : "common_topOfTheInning"), data.inning);
+            go.Find<UILabel>("Inning").Text(Localization.Get(data.offense == HomeAway.HOME ? "common_bottomOfTheInning" : "common_topOfTheInning"), data.inning);
         }
 
         private void OnClickSelectPlayer() {
@@ -229,11 +229,11 @@ namespace HRBall.Popup {
                 using (HttpRequest req = HttpApi.GetScenarioGameStart(param)) {
                     yield return req;
                     // The response body is read before RequestValidation runs.
-                    ScenarioGameData getData = req.As<ScenarioGameData>();
+                    ScenarioGameData getData = req.ResponseJson<ScenarioGameData>();
 
                     ScenarioItemLoader.Instance.CreateAssetBundle(getData.scenarioGameObject.video);
 
-                    HttpUtils.RequestValidation(req);
+                    if (req.IsError) HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }
             }
             finally {

@@ -173,16 +173,16 @@ namespace HRBall.Popup
 			
 			try
 			{
-				using (var cmd = new HttpRequest())
+				using (var cmd = HttpApi.Call("GetSingleLeagueRankingUserStatType", "seasonId", seasonId, "difficulty", singleLeagueDifficultyEnum, "playerStatType", playerStatType))
 				{
-					yield return cmd.Send(SceneController.singleLeagueService.GetSingleLeagueRankingUserStatType(seasonId, singleLeagueDifficultyEnum, playerStatType));
+					yield return cmd.Send();
 					
-					if (cmd.exception == null)
+					if (cmd.Error == null)
 					{
-						switch (cmd.statusCode)
+						switch (cmd.Status)
 						{
 						case HttpStatusCode.OK:
-							SingleLeagueRankingUser singleLeagueRankingUser = cmd.data as SingleLeagueRankingUser;
+							SingleLeagueRankingUser singleLeagueRankingUser = cmd.ResponseJson<SingleLeagueRankingUser>();
 							
 							singleLeagueUserRankingRankedPlayers = singleLeagueRankingUser.singleLeagueUserRankingRankedPlayers;
 							singleLeagueUserRankingTopPlayer =  singleLeagueRankingUser.singleLeagueUserRankingTopPlayer;
@@ -211,16 +211,16 @@ namespace HRBall.Popup
 			
 			try
 			{
-				using (var cmd = new HttpRequest())
+				using (var cmd = HttpApi.Call("GetSingleLeagueRankingFriendStatType", "seasonId", seasonId, "difficulty", singleLeagueDifficultyEnum, "playerStatType", playerStatType))
 				{
-					yield return cmd.Send(SceneController.singleLeagueService.GetSingleLeagueRankingFriendStatType(seasonId, singleLeagueDifficultyEnum, playerStatType));
+					yield return cmd.Send();
 					
-					if (cmd.exception == null)
+					if (cmd.Error == null)
 					{
-						switch (cmd.statusCode)
+						switch (cmd.Status)
 						{
 						case HttpStatusCode.OK:
-							SingleLeagueRankingUser singleLeagueRankingUser = cmd.data as SingleLeagueRankingUser;
+							SingleLeagueRankingUser singleLeagueRankingUser = cmd.ResponseJson<SingleLeagueRankingUser>();
 							
 							singleLeagueUserRankingRankedPlayers = singleLeagueRankingUser.singleLeagueUserRankingRankedPlayers;
 							singleLeagueUserRankingTopPlayer = singleLeagueRankingUser.singleLeagueUserRankingTopPlayer;
@@ -291,7 +291,7 @@ namespace HRBall.Popup
 				else
 					Find<DataHolder>("My/Slot").Data = CommonData.FindPlayerOrigin(singleLeagueUserRankingTopPlayer.playerOriginId);
 				
-				if((PlayerStatType.AVG == singleLeagueUserRankingTopPlayer.field) ||
+				if((PlayerStatType.BA == singleLeagueUserRankingTopPlayer.field) ||
 				   (PlayerStatType.WR == singleLeagueUserRankingTopPlayer.field) ||
 				   (PlayerStatType.OBP == singleLeagueUserRankingTopPlayer.field))
 					Find<UILabel>("My/Record/Value").text = string.Format("{0:.##0}", singleLeagueUserRankingTopPlayer.value);
@@ -354,7 +354,7 @@ namespace HRBall.Popup
 			// out among everyone else's.
 			go.Find("My").SetActive(singleLeagueRankedPlayer.userId == CommonData.user.id);
 
-			if((PlayerStatType.AVG == singleLeagueRankedPlayer.field) ||
+			if((PlayerStatType.BA == singleLeagueRankedPlayer.field) ||
 				(PlayerStatType.WR == singleLeagueRankedPlayer.field) ||
 				(PlayerStatType.OBP == singleLeagueRankedPlayer.field))
 				go.Find<UILabel>("Value").text = string.Format("{0:.##0}", singleLeagueRankedPlayer.value);
