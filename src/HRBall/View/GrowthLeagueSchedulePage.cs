@@ -400,7 +400,7 @@ namespace HRBall.View
                 }
                 else
                 {
-                    RenderScheduleItem(scheduleItem.Find<GameObject>("Game{0}", i), scheduleList[i]);
+                    RenderScheduleItem(scheduleItem.Find("Game{0}", i), scheduleList[i]);
                 }
 
                 // The spot panel is hidden before a round starts and shown for the rest of the
@@ -438,7 +438,7 @@ namespace HRBall.View
             {
                 go.Find<UILabel>("Score").Text("{0}-{1}", summary.awayTeamScore, summary.homeTeamScore);
 
-                if (summary.homeAway == GrowthLeagueHomeAway.AWAY)
+                if (summary.homeAway == HomeAway.AWAY)
                 {
                     if (summary.awayTeamScore > summary.homeTeamScore)
                     {
@@ -498,7 +498,7 @@ namespace HRBall.View
 
             SpriteStyles.LargeTeamLogo(go.Find<UISprite>("Logo"), summary.otherTeamOrigin);        
 
-            if (summary.homeAway == GrowthLeagueHomeAway.AWAY)
+            if (summary.homeAway == HomeAway.AWAY)
             {
                 go.Find<UISprite>("HomeAway").spriteName = "tag_away";
             }
@@ -516,19 +516,19 @@ namespace HRBall.View
         {
             try
             {
-                using (var request = schedule.StartRound())
+                using (var request = HttpApi.Call("PostGrowthLeagueStartRound"))
                 {
                     Loading = true;
 
-                    yield return request.SendWebRequest();
+                    yield return request.Send();
 
-                    if (request.ResponseObject != null)
+                    if (request.IsSucceeded)
                     { 
                         // The new schedule comes from the same response that fed the stage start
                         // popup.
-                        var popupState = UIManager.Instance.Popup<GrowthLeagueStageStartPopup>().Open(request.ResponseObject.As<GrowthLeagueStageStartData>());
+                        var popupState = UIManager.Instance.Popup<GrowthLeagueStageStartPopup>().Open(request.ResponseJson<GrowthLeagueStageStartData>());
 
-                        schedule = request.ResponseObject.As<GrowthLeagueStageStartData>().GrowthLeagueSchedule;
+                        schedule = request.ResponseJson<GrowthLeagueStageStartData>().GrowthLeagueSchedule;
 
                         UIManager.Instance.CurrentFooters.Find(p => p.name == "GrowthLeagueButtons").As<GrowthLeagueButtons>().SetButtonState(true);
                     }
@@ -536,9 +536,9 @@ namespace HRBall.View
                     {
                         // Only this error code gets a popup that sends the player back to the
                         // lobby; any other failure is left with no message.
-                        if (request.Error.code == ((int)LobbyErrorCode.InvalidNormal))
+                        if (HttpApiUtils.GetErrorResult(request).code == ((int)LobbyErrorCode.InvalidNormal))
                         {
-                            var popupState = UIManager.Instance.Popup<InfoPopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_soldOut"));
+                            var popupState = UIManager.Instance.Popup<GoodsMessagePopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_soldOut"), GoodsMessagePopup.MessagePopupSoundType.NEGATIVE, true);
 
                             popupState.OnClose = p =>
                             {
@@ -560,19 +560,19 @@ namespace HRBall.View
             {
                 // Find returns null if no game is flagged, which would throw here before any
                 // request is made.
-                using (var request = schedule.PlayRemainGame(schedule.growthLeagueGameSummaries.Find(p => p.interruptionGame).gameId))
+                using (var request = HttpApi.Call("PostGrowthLeaguePlayRemainGame", "gameId", schedule.growthLeagueGameSummaries.Find(p => p.interruptionGame).gameId))
                 {
                     Loading = true;
 
-                    yield return request.SendWebRequest();
+                    yield return request.Send();
 
-                    if (request.ResponseObject != null)
+                    if (request.IsSucceeded)
                     {          
-                        ShowRoundFinishResultPopups(request.ResponseObject.As<GrowthLeagueRoundResult>());
+                        ShowRoundFinishResultPopups(request.ResponseJson<GrowthLeagueRoundResult>());
                     }
                     else
                     {
-                        var popupState = UIManager.Instance.Popup<InfoPopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_networkError"));
+                        var popupState = UIManager.Instance.Popup<GoodsMessagePopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_networkError"), GoodsMessagePopup.MessagePopupSoundType.NEGATIVE, true);
 
                         popupState.OnClose = p =>
                         {
@@ -591,16 +591,16 @@ namespace HRBall.View
         {
             try
             {
-                using (var request = schedule.FinishRound())
+                using (var request = HttpApi.Call("PostGrowthLeagueFinishRound"))
                 {
                     Loading = true;
 
-                    yield return request.SendWebRequest();
+                    yield return request.Send();
 
-                    if (request.ResponseObject != null)
+                    if (request.IsSucceeded)
                     {
-                        var result = request.ResponseObject.As<GrowthLeagueRoundResult>();
-                        var popupState = UIManager.Instance.Popup<GrowthLeagueGetPlayerPopup>().Open(result);
+                        var result = request.ResponseJson<GrowthLeagueRoundResult>();
+                        var popupState = UIManager.Instance.Popup<GrowthLeagueRoundResultPopup>().Open(schedule, result);
                         popupState.OnClose = p =>
                         {
                             ShowRoundFinishResultPopups(result);
@@ -608,7 +608,7 @@ namespace HRBall.View
                     }
                     else
                     {
-                        UIManager.Instance.Popup<InfoPopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_networkError"));
+                        UIManager.Instance.Popup<GoodsMessagePopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_networkError"), GoodsMessagePopup.MessagePopupSoundType.NEGATIVE, true);
                     }
                 }
             }
@@ -776,7 +776,7 @@ namespace HRBall.View
 
             param.gameId = summaries.gameId;
 
-            if (summaries.homeAway == GrowthLeagueHomeAway.AWAY)
+            if (summaries.homeAway == HomeAway.AWAY)
             {
                 param.homeOrigin = summaries.otherTeamOrigin;
                 param.awayOrigin = CommonData.team.preferedTeam.Value;
@@ -797,7 +797,7 @@ namespace HRBall.View
             {
                 SetIngLabel(false);
 
-                var popupState = UIManager.Instance.Popup<GrowthLeagueIngameMovePopup>().Open(Localization.Get("instructiveLeague_intervene_start01"), "GROWTH_CHANGE_PHASE");
+                var popupState = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("instructiveLeague_intervene_start01"));
                 popupState.OnClose = p =>
                 {
                     OpenReadyPopup(param);
