@@ -181,13 +181,13 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest request = new HttpRequest())
+                using (HttpRequest request = HttpApi.Call("PostGrowthLeagueTraining", "growthLeagueTraining", growthLeagueTraining))
                 {
-                    yield return request.GrowthLeagueTraining(growthLeagueTraining);
+                    yield return request.Send();
 
                     if (request.Error != null)
                     {
-                        request.ProcessError();
+                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
                         yield break;
                     }
 
@@ -206,8 +206,8 @@ namespace HRBall.Popup
                     // evaluation rewards go into BackBoard; other rewards change neither.
                     if (growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.EXTRA_EXP)
                     {
-                        this.expDeailInfo.data = growthLeagueTrainingReward.playerExpDataAfterGame;
-                        this.expDeailInfo.player = CommonData.FindPlayer(growthLeagueTrainingReward.player.playerId);
+                        this.expDeailInfo.data = growthLeagueTrainingReward.playerExpData;
+                        this.expDeailInfo.player = CommonData.FindPlayer(growthLeagueTrainingReward.player.id);
                     }
                     else if (result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.EXTRA_EVALUATION_POINT ||
                         result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.NEXT_STAGE_EXTRA_EXP ||

@@ -51,7 +51,7 @@ namespace HRBall.View
             if (mgrGame != null)
             {
                 mgrGame.Init(gameMode, stageData, null, null);
-                if (gameMode == MiniGameMode.BATTER)
+                if (gameMode == HRBall.DataModel.MiniGameMode.BATTER)
                 {
 	                SetInfo_B();
                 }
