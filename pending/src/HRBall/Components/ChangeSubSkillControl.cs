@@ -6,7 +6,7 @@ namespace HRBall.Components
 {
 	/// <summary>
 	/// The support-skill step after a player change in the tactics view: shows the sub skills of the
-	/// away and the home player.
+	/// away and the home player. The caller hands the batter as my team's player, so my team bats.
 	/// </summary>
 	public class ChangeSubSkillControl : MonoBehaviour
 	{
@@ -17,12 +17,12 @@ namespace HRBall.Components
 		{
 			if (awayPlayer.SubSkillAbility != null)
 			{
-				awaySubSkill.SetSubSkillInfos(awayPlayer, HomeAway.AWAY, myTeam, myTeam == HomeAway.AWAY);
+				awaySubSkill.SetSubSkillInfos(awayPlayer, myTeam, myTeam, myTeam == HomeAway.AWAY);
 				yield return new WaitForSeconds(0.5f);
 			}
 			if (homePlayer.SubSkillAbility != null)
 			{
-				homeSubSkill.SetSubSkillInfos(homePlayer, HomeAway.AWAY, myTeam, myTeam == HomeAway.HOME);
+				homeSubSkill.SetSubSkillInfos(homePlayer, myTeam, myTeam, myTeam == HomeAway.HOME);
 				yield return new WaitForSeconds(0.5f);
 			}
 		}

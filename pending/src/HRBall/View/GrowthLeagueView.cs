@@ -8,6 +8,9 @@ namespace HRBall.View
 	/// </summary>
 	public class GrowthLeagueView : UIView
 	{
+		/// <summary>
+		/// The page the schedule is drawn on (set on the prefab).
+		/// </summary>
 		public GrowthLeagueSchedulePage schedulePage;
 
 		public void Show()
@@ -22,14 +25,12 @@ namespace HRBall.View
 		/// </summary>
 		public void RefreshSchedule()
 		{
-			if (schedulePage == null)
-				schedulePage = Find<GrowthLeagueSchedulePage>("SchedulePage") ?? gameObject.AddComponent<GrowthLeagueSchedulePage>();
 			UIManager.Instance.WaitForResponse<GrowthLeagueSchedule>(HttpApi.Call("GetGrowthLeagueSchedule"), schedulePage.Show);
 		}
 
 		public GrowthLeagueSchedule GrowthLeagueSchedule()
 		{
-			return schedulePage == null ? null : schedulePage.GetSchedule();
+			return schedulePage.GetSchedule();
 		}
 	}
 }
