@@ -135,13 +135,13 @@ namespace HRBall.Popup
                     Find<UIButton>("Data/On").IsEnabled(false);
                     Find<UILabel>("Data/On/Label").color = Color.white;
 
-                    Find<UIButton>("Data/Off").IsEnabled();
+                    Find<UIButton>("Data/Off").IsEnabled(true);
                     Find<UILabel>("Data/Off/Label").color = new Color32(0, 176, 255, 255);
                 }
                 else
                 {
                     CommonData.isInterrupt = true;
-                    Find<UIButton>("Data/On").IsEnabled();
+                    Find<UIButton>("Data/On").IsEnabled(true);
                     Find<UILabel>("Data/On/Label").color = new Color32(0, 176, 255, 255);
 
                     Find<UIButton>("Data/Off").IsEnabled(false);
@@ -493,7 +493,7 @@ namespace HRBall.Popup
             {
                 if (CommonData.isInterrupt)
                 {
-                    Find<UIButton>("Data/On").IsEnabled();
+                    Find<UIButton>("Data/On").IsEnabled(true);
                     Find<UILabel>("Data/On/Label").color = new Color32(0, 176, 255, 255);
 
                     Find<UIButton>("Data/Off").IsEnabled(false);
@@ -504,7 +504,7 @@ namespace HRBall.Popup
                     Find<UIButton>("Data/On").IsEnabled(false);
                     Find<UILabel>("Data/On/Label").color = Color.white;
 
-                    Find<UIButton>("Data/Off").IsEnabled();
+                    Find<UIButton>("Data/Off").IsEnabled(true);
                     Find<UILabel>("Data/Off/Label").color = new Color32(0, 176, 255, 255);
                 }
             }
@@ -513,7 +513,7 @@ namespace HRBall.Popup
                 // When skipping is not offered, interruptions are forced on and the toggle is
                 // shown in the "On" state.
                 CommonData.isInterrupt = true;
-                Find<UIButton>("Data/On").IsEnabled();
+                Find<UIButton>("Data/On").IsEnabled(true);
                 Find<UILabel>("Data/On/Label").color = new Color32(0, 176, 255, 255);
 
                 Find<UIButton>("Data/Off").IsEnabled(false);
@@ -681,26 +681,9 @@ namespace HRBall.Popup
             /////////////////////////
             // 타석 아이템 결과 전송 //
             /////////////////////////
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI("api/user/ingame-item/result")
-                .ContentType(HttpContentType.Json)
-                .Body(new GameResultSubmit
-                {
-                    gameMode    = gameMode,
-                    leagueId    = leagueId,
-                    gameId      = gameId,
-                }.ToJson());
+            HttpRequest request = HttpApi.Request("POST", "/user/ingame-item/result", HttpApi.Body("gameMode", gameMode, "leagueId", leagueId, "gameId", gameId));
 
-                yield return  null;
-
-                // Each pass waits one frame and then calls Send again, so the loop keeps going
-                // until the request reports Done. The request is sent after the first yield, not
-                // before it.
-                do {
-                    yield return null;
-                    request.Send();
-                } while(!request.Done);
+                yield return request.Send();
 
                 Loading = false;
         }
@@ -711,26 +694,17 @@ namespace HRBall.Popup
         /// </summary>
         private IEnumerator GetReadyPopupData(long gameId)
         {
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI(string.Format("api/league/single/game/{0}/ready/overview", gameId))
-                .ContentType(HttpContentType.Json);
+            HttpRequest request = HttpApi.Request("GET", string.Format("/league/single/game/{0}/ready/overview", gameId));
 
-            yield return null;
-
-            do
-            {
-                request.Send();
-                yield return null;
-            } while (!request.Done);
+            yield return request.Send();
 
             Loading = false;
 
             // The popup is re-rendered only on success, so a failed refresh leaves the old view on
             // screen.
-            if (request.Response.success)
+            if (request.IsSucceeded)
             {
-                this.readyData = request.Response.getData<SingleLeagueGameOverview>();
+                this.readyData = request.ResponseJson<SingleLeagueGameOverview>();
                 RenderPopup();
             }
         }
@@ -772,39 +746,26 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.readyData.gameId,
+                gameId = this.param.gameId,
                 items = items
             };
 
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI("api/league/game/{0}/start", readyData.gameId)
-                .Method(HttpMethod.PUT)
-                .ContentType(HttpContentType.Json)
-                .Body(param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
 
-            yield return null;
-
-            do
-            {
-                request.Send();
-                yield return null;
-            }
-            while (!request.Done);
+            yield return request.Send();
 
             Loading = false;
-            var response = request.Response;
 
-            if (response.success)
+            if (request.IsSucceeded)
             {
-                LeagueStartData data = response.getData<LeagueStartData>();
+                LeagueStartData data = request.ResponseJson<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 // The user's own team is the one whose owner id matches the user. Otherwise the
                 // user is taken to be the home team.
                 data.myTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.awayGameTeam : game.homeGameTeam;
                 data.opTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.homeGameTeam : game.awayGameTeam;
-                data.leagueType = LeagueType.SINGLE;
+                data.leagueType = LeagueType.Single;
 
                 data.noBuyContinue = game.noBuyContinue;
                 data.needBallCost = game.ballCost;
@@ -863,20 +824,10 @@ namespace HRBall.Popup
         /// </summary>
         private IEnumerator EndGame()
         {
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI(string.Format("api/league/single/game/{0}/end", readyData.gameId))
-                .ContentType(HttpContentType.Json)
-                .OnComplete(r => HRBallUIManager.Instance.GoToHome());
+            HttpRequest request = HttpApi.Request("POST", string.Format("/league/single/game/{0}/end", this.param.gameId));
 
-            yield return null;
-
-            do
-            {
-                yield return null;
-                request.Send();
-            }
-            while (!request.Done);
+            yield return request.Send();
+            HRBallUIManager.Instance.GoToHome();
 
             Loading = false;
         }
@@ -932,37 +883,24 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.readyData.gameId,
+                gameId = this.param.gameId,
                 items = items
             };
 
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI("api/league/game/{0}/start", readyData.gameId)
-                .Method(HttpMethod.PUT)
-                .ContentType(HttpContentType.Json)
-                .Body(param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
 
-            yield return null;
-
-            do
-            {
-                yield return null;
-                request.Send();
-            }
-            while (!request.Done);
+            yield return request.Send();
 
             Loading = false;
-            var response = request.Response;
 
-            if (response.success)
+            if (request.IsSucceeded)
             {
-                LeagueStartData data = response.getData<LeagueStartData>();
+                LeagueStartData data = request.ResponseJson<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 data.myTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.awayGameTeam : game.homeGameTeam;
                 data.opTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.homeGameTeam : game.awayGameTeam;
-                data.leagueType = LeagueType.SINGLE;
+                data.leagueType = LeagueType.Single;
 
                 data.noBuyContinue = game.noBuyContinue;
                 data.needBallCost = game.ballCost;
@@ -1041,39 +979,26 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.readyData.gameId,
+                gameId = this.param.gameId,
                 items = items,
                 gameDecision = gameDecision,
                 selects = selects
             };
 
-            HttpRequest request = new HttpRequest()
-                .Domain(HttpApi.ServerUrl)
-                .URI("api/league/game/{0}/start/decision/{1}", readyData.gameId, gameDecision)
-                .Method(HttpMethod.PUT)
-                .ContentType(HttpContentType.Json)
-                .Body(param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start/decision/{1}", this.param.gameId, gameDecision), param.ToJson());
 
-            yield return null;
-
-            do
-            {
-                yield return null;
-                request.Send();
-            }
-            while (!request.Done);
+            yield return request.Send();
 
             Loading = false;
-            Response response = request.Response;
 
-            if (response.success)
+            if (request.IsSucceeded)
             {
-                LeagueStartData data = response.getData<LeagueStartData>();
+                LeagueStartData data = request.ResponseJson<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 data.myTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.awayGameTeam : game.homeGameTeam;
                 data.opTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.homeGameTeam : game.awayGameTeam;
-                data.leagueType = LeagueType.SINGLE;
+                data.leagueType = LeagueType.Single;
 
                 data.noBuyContinue = game.noBuyContinue;
                 data.needBallCost = game.ballCost;
