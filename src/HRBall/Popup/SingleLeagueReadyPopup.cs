@@ -811,7 +811,7 @@ namespace HRBall.Popup
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
                 SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
-                SoundManager.Instance.PlayVoiceByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
+                SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 // The end request runs on the UIManager. When it completes, the player goes home,
                 // whatever the result.
@@ -936,7 +936,7 @@ namespace HRBall.Popup
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
                 SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
-                SoundManager.Instance.PlayVoiceByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
+                SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 UIManager.Instance.StartCoroutine(this.EndGame());
             }
@@ -1034,7 +1034,7 @@ namespace HRBall.Popup
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
                 SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
-                SoundManager.Instance.PlayVoiceByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
+                SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 UIManager.Instance.StartCoroutine(this.EndGame());
             }
