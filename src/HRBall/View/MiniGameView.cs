@@ -568,13 +568,13 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGameBatterGuideEnd()
         {
-            var req = new HomerunDerbyTutorialEndRequest(StrConst.URL, StrConst.USEESID, CommonData.SESID);
+            var req = HttpApi.Call("HomerunDerbyTutorialEnd");
             using (req)
             {
                 // Loading stays true while the request runs, blocking input until the server
                 // answers.
                 Loading = true;
-                yield return StartCoroutine(req.SendMD5());
+                yield return StartCoroutine(req.Send());
                 Loading = false;
             }
         }
@@ -585,11 +585,11 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGamePitcherGuideEnd()
         {
-            var req = new StrikeDerbyTutorialEndRequest(StrConst.URL, StrConst.USEESID, CommonData.SESID);
+            var req = HttpApi.Call("StrikeDerbyTutorialEnd");
             using (req)
             {
                 Loading = true;
-                yield return StartCoroutine(req.SendMD5());
+                yield return StartCoroutine(req.Send());
                 Loading = false;
             }
         }
@@ -603,7 +603,7 @@ namespace HRBall.View
             Time.timeScale = 0;
 
             var popup = HRBallUIManager.Instance.MessagePopup.Open(Localization.Get("mini_stage_text09"));
-            while (popup.State.IsClosed() == false)
+            while (popup.IsClosed == false)
             {
                 yield return null;
             }
@@ -657,7 +657,7 @@ namespace HRBall.View
                 popup = UIManager.Instance.Popup<HRBall.Popup.GuidePopup>().Open("SODerby");
             }
 
-            while (popup.State.IsClosed() == false)
+            while (popup.IsClosed == false)
             {
                 yield return null;
             }
@@ -731,7 +731,7 @@ namespace HRBall.View
                 int i = 1;
                 foreach (var ingameitem in stageData.useItems)
                 {
-                    var item = ingameitem.item;
+                    var item = ingameitem;
 
                     Find<UITexture>("ScoreBoard/Items/Item_{0}/Icon", i).mainTexture = ResourceLoader.Instance.LoadFrom<Texture>("item", item.resourceInfo.imageSmallFileName);
                     i++;
@@ -1218,7 +1218,7 @@ namespace HRBall.View
                 int i = 1;
                 foreach (var ingameitem in stageData.useItems)
                 {
-                    var item = ingameitem.item;
+                    var item = ingameitem;
 
                     Find<UITexture>("ScoreBoard/Items/Item_{0}/Icon", i).mainTexture = ResourceLoader.Instance.LoadFrom<Texture>("item", item.resourceInfo.imageSmallFileName);
                     i++;
