@@ -181,7 +181,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (HttpRequest request = HttpApi.Call("PostGrowthLeagueTraining", "growthLeagueTraining", growthLeagueTraining))
+                using (HttpRequest request = HttpApi.Request("POST", "/growth-league-training", growthLeagueTraining))
                 {
                     yield return request.Send();
 
