@@ -347,13 +347,13 @@ namespace HRBall.Popup
                     yield return StartCoroutine(request.Send());
 
                     // Errors are shown through the shared error popup and nothing else opens.
-                    if (request.isNetworkError || request.isHttpError || request.errorCode != ErrorCode.None)
+                    if (request.IsError)
                     {
-                        request.ProcessCommonErrorByPopup();
+                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
                         yield break;
                     }
 
-                    if (request.isSucceeded)
+                    if (request.IsSucceeded)
                     {
                         var Standings = request.response.SafeGet("data").SafeGet("SingleLeagueStandings").toList<HRBall.DataModel.SingleLeagueStanding>();
                         UIManager.Instance.Popup<SingleLeagueRankingPopup>().Open(schedule, Standings,tabs);
@@ -380,13 +380,13 @@ namespace HRBall.Popup
                 {
                     yield return StartCoroutine(request.Send());
 
-                    if (request.isNetworkError || request.isHttpError || request.errorCode != ErrorCode.None)
+                    if (request.IsError)
                     {
-                        request.ProcessCommonErrorByPopup();
+                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
                         yield break;
                     }
 
-                    if (request.isSucceeded)
+                    if (request.IsSucceeded)
                     {
                         if (userId == CommonData.team.userId)
                         {
@@ -418,13 +418,13 @@ namespace HRBall.Popup
                 {
                     yield return StartCoroutine(request.Send());
 
-                    if (request.isNetworkError || request.isHttpError || request.errorCode != ErrorCode.None)
+                    if (request.IsError)
                     {
-                        request.ProcessCommonErrorByPopup();
+                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
                         yield break;
                     }
 
-                    if (request.isSucceeded)
+                    if (request.IsSucceeded)
                     {
                         var playerOrigin = request.response.SafeGet("data").SafeGet("aiPlayerStats").Bind<HRBall.DataModel.PlayerOrigin>();
 
