@@ -536,7 +536,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest request = HttpApi.Call("GrowthLeagueAbandon"))
                 {
-                    yield return StartCoroutine(request.Start());
+                    yield return StartCoroutine(request.Send());
                 }
             }
             finally

@@ -36,7 +36,7 @@ namespace HRBall.Popup
             {
                 // These four values have no team button in the layout, so they are skipped here
                 // and in OnShow; the same list must be kept in both places.
-                if (item == ScenarioItemEnum.NONE ||
+                if (item == ScenarioItemEnum.DOUBLE_DICE ||
                    item == ScenarioItemEnum.SELECT_DICE ||
                    item == ScenarioItemEnum.RESET_PLAYER_COOLTIME ||
                    item == ScenarioItemEnum.MOVE_TO_SELECT_TEAM) {
@@ -61,7 +61,7 @@ namespace HRBall.Popup
         {
             foreach (ScenarioItemEnum item in Enum.GetValues(typeof(ScenarioItemEnum)))
             {
-                if (item == ScenarioItemEnum.NONE ||
+                if (item == ScenarioItemEnum.DOUBLE_DICE ||
                    item == ScenarioItemEnum.SELECT_DICE ||
                    item == ScenarioItemEnum.RESET_PLAYER_COOLTIME ||
                    item == ScenarioItemEnum.MOVE_TO_SELECT_TEAM)

@@ -26,7 +26,7 @@ namespace HRBall.View
 			// it.
 			ShowLayer();
 
-			UIManager.Instance.Popup<GrowthEventCardPopup_Test>().Open();
+			UIManager.Instance.Popup<GrowthEventCardPopup>().Open(new HRBall.DataModel.GrowthLeagueGameResult(), null);
 		}
 	}
 }
