@@ -92,17 +92,17 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var api = Api.PostGrowthLeagueAbandon())
+                using (var api = HttpApi.Call("PostGrowthLeagueAbandon"))
                 {
                     yield return api;
 			
-                    var growthLeagueSummaryResult = api.Current.ParseFields<GrowthLeagueSummaryResult>("growthLeagueSummaryResult");
+                    var growthLeagueSummaryResult = api.DictPrm<GrowthLeagueRoundResult>("growthLeagueSummaryResult");
                     // The summary popup is opened before this one closes; the scene change waits
                     // until the summary is closed.
-                    PopupState p = UIManager.Instance.Popup<GrowthLeagueResultPopup>().Open(growthLeagueSummaryResult);
+                    PopupState p = UIManager.Instance.Popup<GrowthLeagueStageEndPopup>().Open(growthLeagueSummaryResult);
                     p.OnClosed = delegate(PopupState state) 
                     { 
-                        SendNotification("ChangeSceneManagementTopScene"); 			
+                        HRBall.Common.HRBallUIManager.Instance.GoToHome(); 			
                     };
                     Close();
                 }
