@@ -203,19 +203,18 @@ namespace HRBall.Popup
 
             try
             {
-                using (var req = new HttpRequest(HttpApi.ApiUrl + "/get-singleleague-reward-info", "SingleLeaguePreviewRewardPopup.GetSingleLeagueRewardInfo.Request Exception"))
+                using (var req = HttpApi.Post("/get-singleleague-reward-info"))
                 {
-                    GetSingleLeagueRewardInfoRequest request = new GetSingleLeagueRewardInfoRequest();
-                    var response = new GetSingleLeagueRewardInfoResponse();
-                    yield return req.Send(request.ToJson(), ret => response.FromJson(ret));
+                    yield return req.Send();
                     // On a failed response the popup is never shown and the old data stays as it
                     // was.
-                    if (!UIManager.Instance.Handle(response))
+                    if (req.IsError)
                     {
+                        HRBall.Common.HRBallUIManager.HandleHttpError(req);
                         yield break;
                     }
                     // The popup is filled before it is shown, so no empty page appears.
-                    singleLeagueRewardInfo = response.data;
+                    singleLeagueRewardInfo = req.DictPrm<SingleLeagueRewardInfo>("data");
                     SetInfo();
                     ShowPopup();
                 }
