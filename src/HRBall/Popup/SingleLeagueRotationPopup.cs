@@ -77,13 +77,12 @@ namespace HRBall.Popup {
 					SingleLeagueGameOverview singleLeagueGameOverview
 						= new SingleLeagueGameOverview();
 
-					var res = req.GetResponse() as HttpResponse;
+					var res = req;
+					yield return res.Send();
 					if (res.IsSuccess) {
-						JSONNode json = res.Json;
 						// On success the response is parsed into a local overview only. The
 						// popup's own fields are not changed here.
-						MasterDataTable.LureRank.MakeSingleLeagueGameOverview(singleLeagueGameOverview, json);
-						MasterDataTable.LureRank.MakeSingleLeagueStartPitcherRotations(singleLeagueGameOverview, json["start_pitcher_rotation"]);
+						singleLeagueGameOverview = res.ResponseJson<SingleLeagueGameOverview>();
 					}
 
 					yield return res;
