@@ -187,7 +187,7 @@ namespace HRBall.Popup
 
                     if (request.Error != null)
                     {
-                        request.ProcessError();
+                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
                         yield break;
                     }
 
@@ -203,17 +203,17 @@ namespace HRBall.Popup
                     var growthLeagueTrainingReward = result.growthLeagueTrainingReward;
 
                     // Only EXTRA_EXP fills the exp details. Only the listed next-stage and
-                    // evaluation rewards go into BackBoard; other rewards change neither.
+                    // evaluation rewards go into the popup's result; other rewards change neither.
                     if (growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.EXTRA_EXP)
                     {
-                        this.expDeailInfo.data = growthLeagueTrainingReward.playerExpDataAfterGame;
-                        this.expDeailInfo.player = CommonData.FindPlayer(growthLeagueTrainingReward.player.playerId);
+                        this.expDeailInfo.data = growthLeagueTrainingReward.playerExpData;
+                        this.expDeailInfo.player = CommonData.FindPlayer(growthLeagueTrainingReward.player.id);
                     }
                     else if (result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.EXTRA_EVALUATION_POINT ||
                         result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.NEXT_STAGE_EXTRA_EXP ||
                         result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.NEXT_STAGE_PLAYER_ALL_ABILITY_UP)
                     {
-                        CommonData.Set(CommonData.BackBoard, result.growthLeagueTrainingReward.growthLeagueResult);
+                        this.state.ResultParam = result.growthLeagueTrainingReward.growthLeagueResult;
                     }
 
                     // Started as a separate coroutine, so Loading is cleared once the request is

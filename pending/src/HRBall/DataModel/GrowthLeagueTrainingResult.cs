@@ -1,0 +1,10 @@
+namespace HRBall.DataModel
+{
+	/// <summary>
+	/// The reply to a growth league training: the reward the training gave.
+	/// </summary>
+	public class GrowthLeagueTrainingResult
+	{
+		public GrowthLeagueTrainingReward growthLeagueTrainingReward;
+	}
+}
