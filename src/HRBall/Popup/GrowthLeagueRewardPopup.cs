@@ -144,14 +144,14 @@ namespace HRBall.Popup
             {
                 // The server response holds the granted player; it is added to the local bag
                 // before the summary popup opens so the bag already holds it.
-                using (var api = Api.PostGrowthLeagueReward(playerOriginId))
+                using (var api = HttpApi.Call("PostGrowthLeagueReward", "playerOriginId", playerOriginId))
                 {
                     yield return api;
-                    var growthLeagueRewardResult = api.Current.ParseFields<GrowthLeagueRewardResult>("growthLeagueRewardResult");
+                    var growthLeagueRewardResult = api.DictPrm<GrowthLeagueRewardResult>("growthLeagueRewardResult");
 			
-                    CommonData.Instance.MyTeam.playerOriginBag.AddPlayer((growthLeagueRewardResult.player as PlayerOrigin));
+                    CommonData.players.Add(growthLeagueRewardResult.player);
 			
-                    PopupState p = UIManager.Instance.Popup<PlayerCardSummaryPopup>().Open(growthLeagueRewardResult.player as PlayerOrigin, growthLeagueRewardResult.changedPlayers);
+                    PopupState p = UIManager.Instance.Popup<PlayerBigCardPopup>().Open(growthLeagueRewardResult.player);
                     p.OnClosed = delegate(PopupState state) 
                     { 
                         // This popup closes only after the summary popup is closed.
