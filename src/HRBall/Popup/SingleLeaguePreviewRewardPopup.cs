@@ -203,7 +203,7 @@ namespace HRBall.Popup
 
             try
             {
-                using (var req = HttpApi.Post("/get-singleleague-reward-info"))
+                using (var req = HttpApi.Request("POST", "/get-singleleague-reward-info"))
                 {
                     yield return req.Send();
                     // On a failed response the popup is never shown and the old data stays as it

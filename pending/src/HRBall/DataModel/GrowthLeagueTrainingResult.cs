@@ -1,7 +1,7 @@
 namespace HRBall.DataModel
 {
 	/// <summary>
-	/// The reply to a growth league training: the reward the training gave.
+	/// The reply to a growth league training: the reward it gave.
 	/// </summary>
 	public class GrowthLeagueTrainingResult
 	{
