@@ -45,40 +45,39 @@ namespace HRBall.Layer
 
 
 		/// <summary>
-		/// Fetches standings, stores them in UserInfo, then opens the standing popup. isMain is
-		/// true only for the six stat types listed.
+		/// Fetches standings, then opens the standing popup on the current single league's
+		/// schedule: on the batter tab (isMain) for the six stat types listed, else on the pitcher tab.
 		/// </summary>
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType)
 		{
-			using (HttpRequest data = HttpRequest.Create("singleTourny/getSingleStandings"))
+			using (HttpRequest data = HttpApi.Call("GetSingleStandings"))
 			{
 				Loading = true;
-				yield return StartCoroutine(data.ExecuteAndGetResponse<SingleLeagueResponse.GetSingleStandingsResponse>());
+				yield return StartCoroutine(data.Send());
 
 				// On a failed result, show the server message, clear loading and stop before
 				// anything is stored.
-				if (data.Response.CheckResult() == false)
+				if (data.IsError)
 				{
-					data.Response.DisplayMessage();
+					HRBall.Common.HRBallUIManager.HandleHttpError(data);
 					Loading = false;
 					yield break;
 				}
-				SingleLeagueResponse.GetSingleStandingsResponse get_single_standings_response = data.Response as SingleLeagueResponse.GetSingleStandingsResponse;
-				UserInfo.Instance.StandingData = get_single_standings_response.standingData;
+				StandingData standingData = data.DictPrm<StandingData>("standingData");
 				bool isMain = false;
 				switch (playerStatType)
 				{
-					case PlayerStatType.ammount:
-					case PlayerStatType.average:
-					case PlayerStatType.homerun:
-					case PlayerStatType.runs:
-					case PlayerStatType.stolen:
-					case PlayerStatType.wholeHits:
+					case PlayerStatType.RBI:
+					case PlayerStatType.BA:
+					case PlayerStatType.HR:
+					case PlayerStatType.R:
+					case PlayerStatType.SB:
+					case PlayerStatType.H:
 						isMain = true;
 						break;
 				}
 				// Waits for the popup while the request is still open and loading is still set.
-				yield return StartCoroutine(SingleStandingPopup.Open(playerStatType, UserInfo.Instance.StandingData, isMain));
+				yield return StartCoroutine(UIManager.Instance.Popup<SingleLeagueRankingPopup>().Open(standingData, (UIManager.Instance.CurrentView as SingleLeagueView).GetSchedule(), isMain ? SingleLeagueRankingPopup.Tabs.Batter : SingleLeagueRankingPopup.Tabs.Pitcher).WaitForCompletion());
 			}
 			Loading = false;
 			yield return null;

@@ -39,6 +39,11 @@ namespace HRBall.View
 			return gameTeamDic;
 		}
 
+		public SingleLeagueSchedule GetSchedule()
+		{
+			return schedule;
+		}
+
 		public void ShowSchedulePopup()
 		{
 			UIManager.Instance.Popup<SingleLeagueSchedulePopup>().Open(schedule, gameTeamDic);
