@@ -21,24 +21,22 @@ public class ApiCallPass
     // The finally block closes the loading popup on success, failure and cancel alike.
     try
     {
-      using (HttpRequest http = HttpRequest.Create(HttpMethod.POST, "/get/com.rennoto.hrb.sydaza.jp", typeof(MiniGameLobbyParam)))
+      using (HttpRequest http = HttpApi.Request("POST", "/get/com.rennoto.hrb.sydaza.jp"))
       {
-        yield return (object)http.Send(req =>
-        {
-          // The header carries the enum's integer value, not its name.
-          req.Header.AddParam("gameMode", ((int)GameMode.MINI).ToString());
-        });
+        // The header carries the enum's integer value, not its name.
+        http.SetHeader("gameMode", ((int)GameMode.MINI).ToString());
+        yield return (object)http.Send();
 
         if (http.IsSucceeded)
         {
           MiniGameLobbyParam miniGameLobbyParam = http.RetrieveResults<MiniGameLobbyParam>();
           onFinish(miniGameLobbyParam);
         }
-        else if (!http.IsCanceled)
+        else if (http.ResultState != HttpResultStates.Aborted)
         {
           // After the error alert, onFinish still runs with whatever the failed request yields, so
           // callbacks must cope with a failed result.
-          yield return Fiber.New(http.ShowAlert<MiniGameLobbyParam>());
+          yield return HRBallUIManager.OpenHttpErrorMessage(http).WaitForCompletion();
           // Waits one frame after the alert before calling back.
           yield return (object)null;
           onFinish((MiniGameLobbyParam)http.RetrieveResults<MiniGameLobbyParam>());
@@ -60,21 +58,19 @@ public class ApiCallPass
   {
     try
     {
-      using (HttpRequest http = HttpRequest.Create(HttpMethod.POST, "/get/com.rennoto.hrb.sydaza.jp", typeof(Clan)))
+      using (HttpRequest http = HttpApi.Request("POST", "/get/com.rennoto.hrb.sydaza.jp"))
       {
-        yield return (object)http.Send(req =>
-        {
-          req.Header.AddParam("gameMode", ((int)GameMode.MINI).ToString());
-        });
+        http.SetHeader("gameMode", ((int)GameMode.MINI).ToString());
+        yield return (object)http.Send();
 
         if (http.IsSucceeded)
         {
           Clan clan = http.RetrieveResults<Clan>();
           onFinish(clan);
         }
-        else if (!http.IsCanceled)
+        else if (http.ResultState != HttpResultStates.Aborted)
         {
-          yield return Fiber.New(http.ShowAlert<Clan>());
+          yield return HRBallUIManager.OpenHttpErrorMessage(http).WaitForCompletion();
           yield return (object)null;
           onFinish((Clan)http.RetrieveResults<Clan>());
         }
@@ -95,21 +91,19 @@ public class ApiCallPass
   {
     try
     {
-      using (HttpRequest http = HttpRequest.Create(HttpMethod.POST, "/get/com.rennoto.hrb.sydaza.jp", typeof(SpecialAttendance)))
+      using (HttpRequest http = HttpApi.Request("POST", "/get/com.rennoto.hrb.sydaza.jp"))
       {
-        yield return (object)http.Send(req =>
-        {
-          req.Header.AddParam("gameMode", ((int)GameMode.MINI).ToString());
-        });
+        http.SetHeader("gameMode", ((int)GameMode.MINI).ToString());
+        yield return (object)http.Send();
 
         if (http.IsSucceeded)
         {
           SpecialAttendance specialAttendance = http.RetrieveResults<SpecialAttendance>();
           onFinish(specialAttendance);
         }
-        else if (!http.IsCanceled)
+        else if (http.ResultState != HttpResultStates.Aborted)
         {
-          yield return Fiber.New(http.ShowAlert<SpecialAttendance>());
+          yield return HRBallUIManager.OpenHttpErrorMessage(http).WaitForCompletion();
           yield return (object)null;
           onFinish((SpecialAttendance)http.RetrieveResults<SpecialAttendance>());
         }
@@ -131,17 +125,17 @@ public class ApiCallPass
     try
     {
       // No response type is given, and success takes no further action.
-      using (HttpRequest http = HttpRequest.Create(HttpMethod.POST, "/set/com.rennoto.hrb.sydaza.jp"))
+      using (HttpRequest http = HttpApi.Request("POST", "/set/com.rennoto.hrb.sydaza.jp"))
       {
         yield return (object) http.Send();
 
         if (http.IsSucceeded)
         {
         }
-        else if (!http.IsCanceled)
+        else if (http.ResultState != HttpResultStates.Aborted)
         {
-          yield return Fiber.New(http.ShowAlert());
-          http.RetrieveResults();
+          yield return HRBallUIManager.OpenHttpErrorMessage(http).WaitForCompletion();
+          http.RetrieveResults<object>();
           // After a failure, completing this popup state shows the lobby; the coroutine waits for
           // it before the popup closes.
           PopupState p = PopupState.Create((PopupState.Handler)(_ => UIManager.Instance.View<LobbyView>().Show()));
@@ -162,21 +156,19 @@ public class ApiCallPass
   {
     try
     {
-      using (HttpRequest http = HttpRequest.Create(HttpMethod.POST, "/get/com.rennoto.hrb.sydaza.jp", typeof(StandingData)))
+      using (HttpRequest http = HttpApi.Request("POST", "/get/com.rennoto.hrb.sydaza.jp"))
       {
-        yield return (object)http.Send(req =>
-        {
-          req.Header.AddParam("gameMode", ((int)GameMode.MINI).ToString());
-        });
+        http.SetHeader("gameMode", ((int)GameMode.MINI).ToString());
+        yield return (object)http.Send();
 
         if (http.IsSucceeded)
         {
           StandingData singleContests = http.RetrieveResults<StandingData>();
           onFinish(singleContests);
         }
-        else if (!http.IsCanceled)
+        else if (http.ResultState != HttpResultStates.Aborted)
         {
-          yield return Fiber.New(http.ShowAlert<StandingData>());
+          yield return HRBallUIManager.OpenHttpErrorMessage(http).WaitForCompletion();
           yield return (object)null;
           onFinish((StandingData)http.RetrieveResults<StandingData>());
         }

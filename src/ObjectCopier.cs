@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
 public static class ObjectCopier {
@@ -11,7 +10,7 @@ public static class ObjectCopier {
     /// <param name="source">The object instance to copy.</param>
     /// <returns>The copied object.</returns>
     public static T Clone<T>(T source) {
-        // BinaryFormatter needs the Serializable attribute; checking first fails with a clear
+        // The serializer needs the Serializable attribute; checking first fails with a clear
         // message instead of inside Serialize.
         if (!typeof(T).IsSerializable)
         {
@@ -23,15 +22,15 @@ public static class ObjectCopier {
             return default(T);
         }
 
-        IFormatter formatter = new BinaryFormatter();
+        var formatter = new DataContractSerializer(typeof(T), new DataContractSerializerSettings { PreserveObjectReferences = true });
         Stream stream = new MemoryStream();
         using (stream) {
             // The copy is made through a full serialize and deserialize, so every serializable
             // field in the graph is copied, not shared.
-            formatter.Serialize(stream, source);
+            formatter.WriteObject(stream, source);
             // Rewinds the stream so Deserialize reads from the first byte written.
             stream.Seek(0, SeekOrigin.Begin);
-            return (T)formatter.Deserialize(stream);
+            return (T)formatter.ReadObject(stream);
         }
     }
 }
