@@ -10,6 +10,7 @@ using Valvador.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -141,18 +142,17 @@ namespace HRBall.View
 				while (true) {
 					switch (status) {
 						case InitStatusCodes.ToyEnter:
-							//データロード時に要求するのでCDNをセット
-							ServerClient.Instance.SetCdnUrl(BuildPhaseSetting.Instance.cdnUrl);
+							//データロード時に要求するのでCDNをセット (every CDN reader reads BuildPhaseSetting.Instance.cdnUrl)
 							// Unloading before loading makes repeated runs through Retry begin
 							// from freshly loaded initial data.
-							InitializeServerSetting();
+							ResourceLoader.ClearServerSettingWWW();
 							UnloadInitialData();
 							LoadInitialData();
 							status = InitStatusCodes.InitSetting;
 							break;
 						case InitStatusCodes.InitSetting:
-							var serverSetting = SingletonMonoBehaviour<ServerSetting>.Instance;
-							var request = CreateHttpRequest(serverSetting.baseUrl);
+							var serverSetting = new ServerSetting();
+							var request = HttpApi.Request("GET", string.Empty);
 							var www = ResourceLoader.ServerSettingWWW;
 							while (!www.isDone) {
 								ShowLoading(SP(713, "今日もHRBALLガチャを回して遊ぼう！"));
@@ -185,14 +185,11 @@ namespace HRBall.View
 								if (setting != null && setting.NeedUpdateUrlGETParam()) {
 									// URLにGETパラメータを付与する処理を行った場合
 									// 付与前だった場合と挙動を合わせるためにリセットして再度読込する
-									ServerClient.Instance.SetCdnUrl(BuildPhaseSetting.Instance.cdnUrl);
-									InitializeServerSetting();
+									ResourceLoader.ClearServerSettingWWW();
 									ResourceLoader.ClearServerSettingWWW();
 									yield return null;
 								}
 								serverSetting.version = www.text;
-								var apiCache = SingletonMonoBehaviour<ApiCache>.Instance;
-								apiCache.data.apiCache.Clear();
 							}
 							status = InitStatusCodes.GetInit;
 							break;
@@ -200,12 +197,10 @@ namespace HRBall.View
 							ShowLoading();
 							infoLabel.SetText(SP(1449, "初期設定取得中…"));
 							yield return null;
-							HrballInitData result;
-							request = CreateHttpRequest(ServerClient.Instance.ApiUrl("initial/"));
-							ServerClient.Instance.SilentProcessing = true;
-							IEnumerator responseEnumerator = ApiClient<HrballInitData>.Instance
-								.IntervalCheck(true)
-								.Get(request, out result);
+							HrballInitData result = null;
+							request = HttpApi.Request("GET", "initial/");
+							request.DisableErrorHandler();
+							IEnumerator responseEnumerator = HttpApi.Send<HrballInitData>(request, r => result = r);
 							// The response enumerator is stepped one frame at a time so the label
 							// can show bytes received against the total length while the request
 							// is pending.
@@ -213,10 +208,8 @@ namespace HRBall.View
 								if (listener != null) {
 									listener.Unregist();
 								}
-								var resultProgress = ApiClient<HrballInitData>.Instance.Progress;
-								if (resultProgress.form.DataLength != null) {
-									string progress = string.Format("({0}/{1})", ApiClient<HrballInitData>.CheckFileSize(resultProgress.skipLength),
-										                  ApiClient<HrballInitData>.CheckFileSize(resultProgress.form.DataLength.Value));
+								if (request.ExpectedResponseLength > 0) {
+									string progress = string.Format("({0}/{1})", CheckFileSize(request.TotalRead), CheckFileSize(request.ExpectedResponseLength));
 									infoLabel.SetText(Localization.Get("progress_notConnect02") + progress);
 								}
 								yield return null;
@@ -226,9 +219,7 @@ namespace HRBall.View
 							// the next pass through the request loop.
 							if (!request.IsSucceeded) {
 								// エラー発生
-								listener = ServerClient.Instance.eventChannel.Listen(ServerEvent.SESSION_RENEWED, (HttpRequest r) => {
-									Retry();
-								});
+								listener = ToyManager.Instance.ToyEnter();
 								errorPopupOpenCount = 1;
 								break;
 							}
@@ -239,18 +230,18 @@ namespace HRBall.View
 							ShowLoading();
 							infoLabel.SetText(SP(1450, "アセットファイルの取得準備中…"));
 							var assetGroups = CommonData.hrballInit.assets;
-							ResourceLoader.assetGroups = assetGroups;
 							var dataAssetDownloader = SingletonMonoBehaviour<AssetBundleDownloader>.Instance;
 							var downloadList = new List<string>();
 							var additionalDownloadList = new List<AssetData>();
 							yield return null;
-							yield return StartCoroutine(dataAssetDownloader.GetNewCatalog(assetGroups, downloadList, additionalDownloadList));
+							additionalDownloadList.AddRange(dataAssetDownloader.CollectDownload(assetGroups));
+							downloadList.AddRange(additionalDownloadList.ConvertAll(d => d.bundleName));
 
 							PopupState downloadPopup = null;
 							if (downloadList.Count > 0) {
 								var total = 0L;
 								if (additionalDownloadList.Count > 0) {
-									yield return SingletonMonoBehaviour<AssetBundleDownloader>.Instance.ProcessAdditionalDownload(additionalDownloadList);
+									for (dataAssetDownloader.Download(additionalDownloadList); dataAssetDownloader.IsDownloading; ) yield return null;
 									var text = string.Format("{0}\n\n{1}", SP(430, "通信環境には十分注意してください。"), SP(1452, "ゲームをプレイするにはもう少し時間がかかります。"));
 
 									var popup = HRBallUIManager.Instance.MessagePopup.Open(text, true);
@@ -260,9 +251,9 @@ namespace HRBall.View
 									if (listener != null) {
 										listener.Unregist();
 									}
-									var resultProgress = dataAssetDownloader.Progress;
-									if (resultProgress.form.DataLength != null) {
-										string progress = string.Format("（予備 {0}）", ApiClient<HrballInitData>.CheckFileSize(resultProgress.form.DataLength.Value));
+									var resultProgress = additionalDownloadList.Sum(d => d.fileSize);
+									if (resultProgress > 0) {
+										string progress = string.Format("（予備 {0}）", CheckFileSize(resultProgress));
 										infoLabel.SetText(Localization.Get("progress_notConnect02") + progress);
 									}
 									yield return null;
@@ -281,16 +272,16 @@ namespace HRBall.View
 									yield break;
 								}
 							}
-							dataAssetDownloader.names = downloadList;
-							var downloader = new DownloadProcessor();
-							yield return StartCoroutine(downloader.Initialize());
+							while (dataAssetDownloader.IsDownloading) {
+								yield return null;
+							}
 							status = InitStatusCodes.LoadData;
 							break;
 						case InitStatusCodes.LoadData:
 							// Waits until no asset loads are queued before the catalog and
 							// dependencies are applied.
 							while (true) {
-								if (assetLoadingQueue == 0) {
+								if (!SingletonMonoBehaviour<AssetBundleDownloader>.Instance.IsDownloading) {
 									break;
 								}
 								ShowLoading();
@@ -301,19 +292,12 @@ namespace HRBall.View
 							// Any exception recorded by the downloader skips data building and
 							// ends in LoadData, which shows the data-building failure.
 							if (singleAssetDownloader.Exceptions.Count == 0) {
-								var versionManager = SingletonMonoBehaviour<VersionManager>.Instance;
 								// The partial-download directory and the new catalog must be in
 								// place before dependencies are added and the initial data is
 								// reloaded against them.
-								ResourceLoader.Default.UsePartialDownload(versionManager.rootDirectory);
-								ResourceLoader.Default.UseCatalog(singleAssetDownloader.catalog);
-								foreach (var group in ResourceLoader.assetGroups) {
-									foreach (var assetData in group.assets) {
-										if (!string.IsNullOrEmpty(assetData.dependencies)) {
-											ResourceLoader.Default.AddDependencies(assetData.name, assetData.dependencies.Split(','));
-										}
-									}
-								}
+								// ResourceLoader reads each bundle from its AssetBundleInfo record in the download folder (an
+								// AssetData names no dependencies); names missing before the download are looked up again.
+								ResourceLoader.ClearMissingAssetBundles();
 								// Cached settings are cleared so LoadInitialData reads the
 								// settings from the newly downloaded data.
 								BuildPhaseSetting.ClearCachedSettings();
@@ -336,17 +320,15 @@ namespace HRBall.View
 										break;
 									}
 									ShowLoading();
-									// The percentage is downloaded bytes over total download
-									// bytes, for example 30 of 120 bytes shows 25%.
-									infoLabel.SetText(SP(1454, "データ構築中…{0:F0}%"), (float)singleAssetDownloader.DownloadedSize * 100 / singleAssetDownloader.DownloadSize);
+									// The percentage is downloaded bundles over bundles to
+									// download, for example 3 of 12 shows 25%.
+									infoLabel.SetText(SP(1454, "データ構築中…{0:F0}%"), (float)singleAssetDownloader.Downloaded * 100 / singleAssetDownloader.TotalDownload);
 									yield return null;
 								}
 								HRBallUIManager.OnGameDataLoad(); HRBallUIManager.Instance.GoToLogin();
 								//念のため、修正祭な時のエラーがでないように現在日時を申請して、メンテの時間のチェックでメンテ状態をチェックしておく。
 								// そしてスタンバイバージョンと現在のバージョンが一致するかをチェックしてダメならアプリ更新画面だす。
-								ApiCommonParameters param = CreateParam();
-								param.currentDatetime = SystemTime.ApproximateNow;
-								MaintenanceChecker.UpdateCurrentTiming(param);
+								StartCoroutine(HttpApi.Send<SettingData>(HttpApi.GetSettingData(), null, HRBallUIManager.HandleHttpError));
 								status = InitStatusCodes.Done;
 								yield break;
 							}
@@ -443,6 +425,14 @@ namespace HRBall.View
 			BuildPhaseSetting.Load(true);
 			SingletonMonoBehaviour<TextAssetLoader>.Instance.LoadGameData();
 			SingletonMonoBehaviour<SoundManager>.Instance.LoadSoundTable();
+		}
+
+		/// <summary>
+		/// A byte count for the progress text, e.g. 1536 is "1.5KB".
+		/// </summary>
+		private static string CheckFileSize(long size)
+		{
+			return size >= 1048576 ? string.Format("{0:F1}MB", size / 1048576f) : string.Format("{0:F1}KB", size / 1024f);
 		}
 
 		private ParseJob ParsePlayerOrigin(string json)
