@@ -23,6 +23,11 @@ namespace HRBall.DataModel {
 		HOMERUN_DERBY,
 
 		[Text("singleLeague_ingameitem_text07")]
-		STRIKE_OUT_DERBY
+		STRIKE_OUT_DERBY,
+
+		/// <summary>
+		/// The mini-game lobby as a whole (ApiCallPass sends it as the gameMode header).
+		/// </summary>
+		MINI
     }
 }
