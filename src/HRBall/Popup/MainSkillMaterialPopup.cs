@@ -480,7 +480,7 @@ namespace HRBall.Popup {
 						}
 						
 						//상단정보 업데이트
-						WinPlayer.Set();
+						UIManager.Instance.SendMessageToLayers("OnSyncUser", null, SendMessageOptions.DontRequireReceiver);
 					}));
 
 					if(request.Error != null) {

@@ -222,7 +222,7 @@ namespace HRBall.View
                         // Closing the result dialog hides the view and clears the list, so the
                         // next Show starts from the list it is given.
                         p.OnClose = p2 => { HideLayer(); inventoryList.Init(null, PlayerFilterType.All, null, null); };
-                        p.OnClosed = p2 => { UIPlayerStatusBar.Instance.Init(); };
+                        p.OnClosed = p2 => { UIManager.Instance.SendMessageToLayers("OnSyncPlayers", null, SendMessageOptions.DontRequireReceiver); };
 
                         // Moved players are first removed from the local roster by id, then the
                         // returned cards and newly created players are added, keeping the roster
