@@ -22,6 +22,12 @@ public class CommonData
   [RestBind(Path = "/players")]
   public static List<Player> players;
 
+  /// <summary>
+  /// The players kept in the locker, outside the inventory.
+  /// </summary>
+  [RestBind(Path = "/playerLocker")]
+  public static List<Player> playerLocker;
+
   [RestBind(Path = "/playerOrigins")]
   public static Dictionary<long, PlayerOrigin> playerOrigins;
 
@@ -65,6 +71,18 @@ public class CommonData
     if (playerId == 0L)
       return (Player) null;
     return CommonData.players.Find((Predicate<Player>) (p => p.id == playerId));
+  }
+
+  /// <summary>
+  /// Puts the replied players (a JSON array) in place of the copies with the same id; new ones are added.
+  /// </summary>
+  public static void UpdatePlayers(SimpleJSON.JSONNode node)
+  {
+    foreach (Player player in Valvador.LitJson.JsonMapper.ToObject<List<Player>>(node.ToString()))
+    {
+      int index = CommonData.players.FindIndex(p => p.id == player.id);
+      if (index >= 0) CommonData.players[index] = player; else CommonData.players.Add(player);
+    }
   }
 
   public static List<Player> FindPlayers(LineupType lineupType)
