@@ -102,23 +102,20 @@ namespace HRBall.View
 		static IEnumerator LoadFacilities (long friendUserId)
 		{
 			HttpRequest req = null;
-			var teamFacilityLobbyStart = RequestTeamFacilityLobbyV2Start.Create (friendUserId);
+			var teamFacilityLobbyStart = HttpApi.Call ("GetTeamFacilityLobbyV2", "friendUserId", friendUserId);
 			try {
-				using (req = teamFacilityLobbyStart.Execute ()) {
-					yield return req;
+				using (req = teamFacilityLobbyStart) {
+					yield return req.Send ();
 					try {
-						var teamFacilityLobbyComplete = RequestTeamFacilityLobbyV2Complete.Create (req.Response.body);
-						facilityFriendData = teamFacilityLobbyComplete.GetResult (friendUserId);
+						var teamFacilityLobbyComplete = req.IsSuccess ? req : throw new System.Net.Http.HttpRequestException (req.Url);
+						facilityFriendData = teamFacilityLobbyComplete.ResponseJson<TeamFacilityFriendLobby> ();
 						UIManager.Instance.View<TeamFacilitiesFriendView> ().Show (friendUserId);
 					} catch (Exception e) {
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-
-								UIManager.Instance.Popup<MessagePopup> ().Open (error.res.messages [0], delegate(PopupState ok) {
+						if (e is System.Net.Http.HttpRequestException) {
+							HRBallUIManager.OpenHttpErrorMessage (req).OnClose = delegate(PopupState ok) {
 							
 									HRBallUIManager.Instance.GoToHome ();
-								});
-							});
+								};
 							yield break;
 						}
 						throw;
@@ -141,24 +138,21 @@ namespace HRBall.View
 			this.Loading = true;
 			HttpRequest req = null;
 			try {
-				var teamFacilityLobbyStart = RequestTeamFacilityLobbyV2Start.Create (friendUserId);
+				var teamFacilityLobbyStart = HttpApi.Call ("GetTeamFacilityLobbyV2", "friendUserId", friendUserId);
 				//ローディングを出してレスポンスきたら画面の再描画
-				using (req = teamFacilityLobbyStart.Execute ()) {
-					yield return req;
+				using (req = teamFacilityLobbyStart) {
+					yield return req.Send ();
 					try {
-						var teamFacilityLobbyComplete = RequestTeamFacilityLobbyV2Complete.Create (req.Response.body);
+						var teamFacilityLobbyComplete = req.IsSuccess ? req : throw new System.Net.Http.HttpRequestException (req.Url);
 						// Show ends by rendering every section, so a refresh rebuilds the whole
 						// screen from the new server data.
-						Show (teamFacilityLobbyComplete.GetResult (friendUserId), friendUserId);
+						Show (teamFacilityLobbyComplete.ResponseJson<TeamFacilityFriendLobby> (), friendUserId);
 					} catch (Exception e) {
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-						
-								UIManager.Instance.Popup<MessagePopup> ().Open (error.res.messages [0], delegate(PopupState ok) {
+						if (e is System.Net.Http.HttpRequestException) {
+							HRBallUIManager.OpenHttpErrorMessage (req).OnClose = delegate(PopupState ok) {
 							
 									HRBallUIManager.Instance.GoToHome ();
-								});
-							});
+								};
 							yield break;
 						}
 						throw;
@@ -450,20 +444,19 @@ namespace HRBall.View
 			HttpRequest req = null;
 			try {
 				// The request sends the lobby's playerId and the slot that was clicked.
-				var teamRequestAssist = RequestFriendTeamFacilityRequestAssistStart.Create (teamFacilityFriendLobbyData.playerId, slot);
-				using (req = teamRequestAssist.Execute ()) {
-					yield return req;
+				var teamRequestAssist = HttpApi.Call ("FriendTeamFacilityRequestAssist", "playerId", teamFacilityFriendLobbyData.playerId, "slot", slot);
+				using (req = teamRequestAssist) {
+					yield return req.Send ();
 					try {
 						// On success the whole lobby is reloaded to show the new assist count.
+						if (!req.IsSuccess) throw new System.Net.Http.HttpRequestException (req.Url);
 						Refresh ();
 					} catch (Exception e) {
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-								PopupState popupState = this.Popup<HRBall.Popup.MessagePopup> ().Open (error.res.messages [0], false);
+						if (e is System.Net.Http.HttpRequestException) {
+								PopupState popupState = HRBallUIManager.OpenHttpErrorMessage (req);
 								popupState.OnClose = delegate(PopupState p) {
 									Refresh ();
 								};
-							});
 
 						} else {
 							Debug.Log (e);
