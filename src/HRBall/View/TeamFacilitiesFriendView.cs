@@ -481,18 +481,16 @@ namespace HRBall.View
 			HttpRequest req = null;
 			try {
 				
-				var startReq = RequestPlayerDetailStart.Create (userId, playerId);
-				using (req = startReq.Execute ()) {
-					yield return req;
+				var startReq = HttpApi.FriendPlayerDetail (userId, playerId);
+				using (req = startReq) {
+					yield return req.Send ();
 					try {
-						PlayerDetailData playerDetailData = RequestPlayerDetailComplete.Create (req.Response.body).GetResult ();
-						Popup<HRBall.Popup.PlayerDetailPopup> ().Open (playerDetailData, 0, false, false);
+						PlayerDetailData playerDetailData = req.IsSuccess ? req.ResponseJson<PlayerDetailData> () : throw new System.Net.Http.HttpRequestException (req.Url);
+						Popup<HRBall.Popup.PlayerBigCardPopup> ().OpenReadOnly (playerDetailData.player);
 					} catch (Exception e) {
 						//失敗しても再描画しないでくださいー
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-								this.Popup<HRBall.Popup.MessagePopup> ().Open (error.res.messages [0], false);
-							});
+						if (e is System.Net.Http.HttpRequestException) {
+							HRBallUIManager.OpenHttpErrorMessage (req);
 						}
 					}
 				}
