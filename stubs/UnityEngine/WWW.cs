@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.WWW: a real HTTP request through HttpClient (GET, or POST when there is post data),
-// with text, bytes, error, responseHeaders (upper-case keys) and isDone; a coroutine can yield it.
+// a file:// URL reads the local file; with text, bytes, error, responseHeaders (upper-case keys) and isDone; a coroutine can yield it.
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -33,6 +34,13 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (url.StartsWith("file://"))
+				{
+					// A local file, as Unity's WWW reads one.
+					data = File.ReadAllBytes(new Uri(url).LocalPath);
+					headers = new Dictionary<string, string>();
+					return;
+				}
 				var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 				if (postData != null) req.Content = new ByteArrayContent(postData);
 				if (requestHeaders != null)
@@ -96,6 +104,8 @@ namespace UnityEngine
 		public static AssetBundle LoadFromFile(string path) { return System.IO.File.Exists(path) ? new AssetBundle { name = System.IO.Path.GetFileName(path) } : null; }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle(); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
+		/// <summary>The bundle holds no assets (no bundle content is written), so none.</summary>
+		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 		public Object LoadAsset(string name, Type type)
 		{
 			return typeof(Texture).IsAssignableFrom(type) || type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material)

@@ -172,6 +172,26 @@ namespace HRBall.View
             }
         }
 
+        /// <summary>
+        /// Sends request; once it ends, onDone gets it and its reply as T (default unless OK).
+        /// </summary>
+        private HttpRequest SendForReply<T>(HttpRequest request, Action<HttpRequest, T> onDone)
+        {
+            request.OnStateChange += r => { if (r.IsDone) onDone(r, r.IsSuccess ? r.ResponseJson<T>() : default(T)); };
+            UIManager.Instance.StartCoroutine(request.Send());
+            return request;
+        }
+
+        private HttpRequest GetPlayerLockerCount(Action<HttpRequest, PlayerLockerCountReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetPlayerLockerCount"), onDone);
+        }
+
+        private HttpRequest GetSubSkillBookRequest(Action<HttpRequest, SubSkillBookReply> onDone)
+        {
+            return SendForReply(HttpApi.Call("GetSubSkillBook"), onDone);
+        }
+
         private IEnumerator GetPlayerLockerCount()
         {
             this.Loading = true;
@@ -181,14 +201,14 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -208,11 +228,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -237,14 +257,14 @@ namespace HRBall.View
             using (var request = this.GetPlayerLockerCount(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -264,11 +284,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
@@ -325,7 +345,7 @@ namespace HRBall.View
             else
             {
                 Find<UIButton>("PlayerList/BottomFrame/ReleaseBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/ReleaseBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/ReleaseBtn/Label").ButtonGrayed3(true);
             }
             
             if (inventoryList.Selections.Count == 0)
@@ -339,10 +359,10 @@ namespace HRBall.View
             else
             {
                 Find<UIButton>("PlayerList/BottomFrame/LockBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/LockBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/LockBtn/Label").ButtonGrayed3(true);
                 
                 Find<UIButton>("PlayerList/BottomFrame/UnSelectAllBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/UnSelectAllBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/UnSelectAllBtn/Label").ButtonGrayed3(true);
             }
 
             
@@ -361,7 +381,7 @@ namespace HRBall.View
             if (releaseLowGradePlayers != null && releaseLowGradePlayers.Count > 0)
             {
                 Find<UIButton>("PlayerList/BottomFrame/LowAllReleaseBtn").isEnabled = true;
-                Find<UILabel>("PlayerList/BottomFrame/LowAllReleaseBtn/Label").ButtonGrayed3();
+                Find<UILabel>("PlayerList/BottomFrame/LowAllReleaseBtn/Label").ButtonGrayed3(true);
             }
             else
             {
@@ -449,7 +469,7 @@ namespace HRBall.View
             if (player.IsLimitBreakable)
             {
                 Find<UIButton>("LimitBreak/BottomFrame/LimitBreakBtn").isEnabled = true;
-                Find<UILabel>("LimitBreak/BottomFrame/LimitBreakBtn/Label").ButtonGrayed3();
+                Find<UILabel>("LimitBreak/BottomFrame/LimitBreakBtn/Label").ButtonGrayed3(true);
                 Find<EffectManager>("LimitBreak/BottomFrame/LimitBreakBtn/Effect").Set(true);
             }
             else
@@ -534,7 +554,7 @@ namespace HRBall.View
 
             // The tutorial uses two specific cards, found by fixed ids. Their status is set to
             // LIMITBREAK in local data before the popup opens.
-            var player = CommonData.players.Find(p => p.baseInfoId == 300628);
+            var player = CommonData.players.Find(p => p.playerOriginId == 300628);
 
             List<Player> players = new List<Player>();
             player.status = PlayerStatus.LIMITBREAK;
@@ -545,11 +565,10 @@ namespace HRBall.View
             subPlayer.status = PlayerStatus.LIMITBREAK;
             players.Add(subPlayer);
 
-            // The tutorial data must be loaded before the popup reads
-            // CommonData.limitBreakTutorialData.
-            yield return StartCoroutine(GetLimitBreakTutorialData(player.id));
+            // The tutorial's limit-break request goes out before the popup opens on the two cards.
+            yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("GetLimitBreakTutorialData", "playerId", player.id), null));
             
-            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(CommonData.limitBreakTutorialData, player);
+            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(players, player);
             
             popup.OnClose = _p =>
                 {
@@ -557,7 +576,7 @@ namespace HRBall.View
                 };
             
             // The coroutine stays alive for as long as the limit-break popup is open.
-            while (LimitBreakPopup.IsActive)
+            while (UIManager.Instance.FindPopup<LimitBreakPopup>().IsActive)
             {
                 Loading = false;
                 yield return null;
@@ -638,7 +657,7 @@ namespace HRBall.View
                 if (subSkillBookData.subSkillBooks[subSkillBookGrade].amount >= subSkillBookData.subSkillBookCombineMaterials[subSkillBookGrade].materialCount)
                 {
                     Find<UIButton>("Skill/BottomFrame/CombineBtn").isEnabled = true;
-                    Find<UILabel>("Skill/BottomFrame/CombineBtn/Label").ButtonGrayed3();
+                    Find<UILabel>("Skill/BottomFrame/CombineBtn/Label").ButtonGrayed3(true);
                     Find<EffectManager>("Skill/BottomFrame/CombineBtn/Effect").Set(true);
                 }
                 else
@@ -718,14 +737,14 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                     {
-                        switch (req.Status)
+                        switch (req.ResultState)
                         {
-                            case HttpRequest.RequestStatus.Success:
+                            case HttpResultStates.OK:
                                 if (output != null)
                                 {
                                     if (output.error)
                                     {
-                                        HRDebug.LogWarning("error");
+                                        Debug.LogWarning("error");
                                     }
                                     else
                                     {
@@ -737,11 +756,11 @@ namespace HRBall.View
                                     }
                                 }
                                 break;
-                            case HttpRequest.RequestStatus.Timeout:
-                                HRDebug.LogWarning("error");
+                            case HttpResultStates.TimedOut:
+                                Debug.LogWarning("error");
                                 break;
-                            case HttpRequest.RequestStatus.Error:
-                                HRDebug.LogWarning("error");
+                            default:
+                                Debug.LogWarning("error");
                                 break;
                         }
                     }
@@ -763,14 +782,14 @@ namespace HRBall.View
             using (var request = this.GetSubSkillBookRequest(
                 (req, output) =>
                 {
-                    switch (req.Status)
+                    switch (req.ResultState)
                     {
-                        case HttpRequest.RequestStatus.Success:
+                        case HttpResultStates.OK:
                             if (output != null)
                             {
                                 if (output.error)
                                 {
-                                    HRDebug.LogWarning("error");
+                                    Debug.LogWarning("error");
                                 }
                                 else
                                 {
@@ -789,11 +808,11 @@ namespace HRBall.View
                                 }
                             }
                             break;
-                        case HttpRequest.RequestStatus.Timeout:
-                            HRDebug.LogWarning("error");
+                        case HttpResultStates.TimedOut:
+                            Debug.LogWarning("error");
                             break;
-                        case HttpRequest.RequestStatus.Error:
-                            HRDebug.LogWarning("error");
+                        default:
+                            Debug.LogWarning("error");
                             break;
                     }
                 }
