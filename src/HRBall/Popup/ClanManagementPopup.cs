@@ -378,11 +378,11 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
                         // Rethrowing inside the coroutine stops it. The finally block still clears
                         // the Loading flag.
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -424,9 +424,9 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -465,9 +465,9 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -510,9 +510,9 @@ namespace HRBall.Popup
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -555,9 +555,9 @@ namespace HRBall.Popup
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -597,9 +597,9 @@ namespace HRBall.Popup
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -639,9 +639,9 @@ namespace HRBall.Popup
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)

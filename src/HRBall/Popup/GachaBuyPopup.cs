@@ -251,7 +251,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}));
 
-			if (request.isSucceeded ()) {
+			if (request.IsSucceeded) {
 				State parentState = parentPopup;
 
 				var tutorialPopup = UIManager.Instance.Popup<TutorialPopup> ();
@@ -287,7 +287,7 @@ namespace HRBall.Popup
 				Loading = false;
 			}));
 
-			if (request.isSucceeded ()) {
+			if (request.IsSucceeded) {
 				State parentState = parentPopup;
 
 				TicketGachaBuyInfo buyInfo = new TicketGachaBuyInfo (info, isOnce);
