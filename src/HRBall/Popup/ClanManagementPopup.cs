@@ -506,7 +506,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/setClanAutoJoin"))
                 {
-                    api["isAuto"] = isAuto;
+                    api.AddParam("isAuto", isAuto);
 
                     yield return api.Send();
 
@@ -550,8 +550,8 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAccept"))
                 {
-                    api["targetUserId"] = Id;
-                    api["isAccepted"] = isAccept;
+                    api.AddParam("targetUserId", Id);
+                    api.AddParam("isAccepted", isAccept);
 
                     yield return api.Send();
 
@@ -590,10 +590,10 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAppoint"))
                 {
-                    api["targetUserId"] = targetUserId;
+                    api.AddParam("targetUserId", targetUserId);
                     // The rank is sent as its enum name, so renaming ClanPosition members changes
                     // what the server receives.
-                    api["newPosition"] = newPosition.ToString();
+                    api.AddParam("newPosition", newPosition.ToString());
 
                     yield return api.Send();
 
@@ -635,7 +635,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("DELETE", "/deleteClanJoin"))
                 {
-                    api["memberId"] = memberId;
+                    api.AddParam("memberId", memberId);
 
                     yield return api.Send();
 
