@@ -2,6 +2,7 @@ using HRBall.DataModel;
 using HRBall.Popup;
 using UnityEngine;
 using Valvador.LitJson;
+using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
@@ -36,6 +37,7 @@ namespace HRBall.Tests
 			var popup = UIManager.Instance.Popup<AttendancePopup> ();
 			Add<UIPanel> (popup, "List/Scroll/Data");
 			Add<UIScrollView> (popup, "List/Scroll/Data");
+			Add<DataHolder> (popup, "List/Scroll/Data");
 			Add<DataScrollPanel> (popup, "List/Scroll/Data");
 			Add<UILabel> (popup, "Title");
 			Add<UILabel> (popup, "Now");

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using HRBall.DataModel;
 using HRBall.Popup;
 using UnityEngine;
+using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
@@ -41,6 +42,7 @@ namespace HRBall.Tests
 			var list = UIManager.Instance.Popup<ClanMemeberPopup> ();
 			Add<UIPanel> (list, "List/Scroll/Data");
 			Add<UIScrollView> (list, "List/Scroll/Data");
+			Add<DataHolder> (list, "List/Scroll/Data");
 			Add<DataScrollPanel> (list, "List/Scroll/Data");
 			Add<UIButton> (list, "Frame/SortBtn");
 			Add<UILabel> (list, "Frame/Bar/Count");
