@@ -378,11 +378,11 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
                         // Rethrowing inside the coroutine stops it. The finally block still clears
                         // the Loading flag.
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -424,9 +424,9 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -465,9 +465,9 @@ namespace HRBall.Popup
                 {
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -506,13 +506,13 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/setClanAutoJoin"))
                 {
-                    api["isAuto"] = isAuto;
+                    api.AddParam("isAuto", isAuto);
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -550,14 +550,14 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAccept"))
                 {
-                    api["targetUserId"] = Id;
-                    api["isAccepted"] = isAccept;
+                    api.AddParam("targetUserId", Id);
+                    api.AddParam("isAccepted", isAccept);
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -590,16 +590,16 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("POST", "/saveClanJoinAppoint"))
                 {
-                    api["targetUserId"] = targetUserId;
+                    api.AddParam("targetUserId", targetUserId);
                     // The rank is sent as its enum name, so renaming ClanPosition members changes
                     // what the server receives.
-                    api["newPosition"] = newPosition.ToString();
+                    api.AddParam("newPosition", newPosition.ToString());
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
@@ -635,13 +635,13 @@ namespace HRBall.Popup
             {
                 using (HttpRequest api = HttpApi.Request("DELETE", "/deleteClanJoin"))
                 {
-                    api["memberId"] = memberId;
+                    api.AddParam("memberId", memberId);
 
                     yield return api.Send();
 
-                    if (api.ex != null)
+                    if (api.Exception != null)
                     {
-                        throw api.ex;
+                        throw api.Exception;
                     }
 
                     if (api.result == null)
