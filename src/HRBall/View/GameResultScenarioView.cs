@@ -189,9 +189,9 @@ namespace HRBall.View
             if( Localization.language == "Korean" ) fsSize = "80";
             // The current point is shown in red over the total. Turkish and German also wrap it in
             // a size tag: 80 when the localization language is Korean, 60 otherwise.
-            string msg = Localization.Format("[FF0000FF]{0}[-]/{1}", gameResult.progress.mapClearPoint, gameResult.trophy.clearPoint);
+            string msg = Localization.Format("[FF0000FF]{0}[-]/{1}", gameResult.stagePoint, gameResult.stageClearPoint);
             if(Application.systemLanguage == SystemLanguage.Turkish || Application.systemLanguage == SystemLanguage.German )
-                msg = Localization.Format("[FF0000FF][size={2}]{0}[-][/size]/{1}", gameResult.progress.mapClearPoint, gameResult.trophy.clearPoint, fsSize );
+                msg = Localization.Format("[FF0000FF][size={2}]{0}[-][/size]/{1}", gameResult.stagePoint, gameResult.stageClearPoint, fsSize );
 
             Find<UILabel>("ResultState/Info/Gauage/Thumb/Label").text = msg;
 
@@ -213,12 +213,12 @@ namespace HRBall.View
 
             var aniSlider = Find<UISlider>("ResultState/Info/Gauage/Background");
             // The gauge runs from the point before this match to the point after it, as a fraction
-            // of trophy.clearPoint. For example, 30 before, 50 after and 100 total animate 0.3 to
+            // of stageClearPoint. For example, 30 before, 50 after and 100 total animate 0.3 to
             // 0.5 over 0.5 s. clearPoint must not be zero.
-            aniSlider.value = (float)gameResult.progress.mapClearPointBefore / gameResult.trophy.clearPoint;
-            tweenSlide = aniSlider.gameObject.AddMissingComponent<TweenSlider>();
-            tweenSlide.from = (float)gameResult.progress.mapClearPointBefore / gameResult.trophy.clearPoint;
-            tweenSlide.to = (float)gameResult.progress.mapClearPoint / gameResult.trophy.clearPoint;
+            aniSlider.value = (float)gameResult.fromStagePoint / gameResult.stageClearPoint;
+            tweenSlide = NGUITools.AddMissingComponent<TweenSlider>(aniSlider.gameObject);
+            tweenSlide.from = (float)gameResult.fromStagePoint / gameResult.stageClearPoint;
+            tweenSlide.to = (float)gameResult.stagePoint / gameResult.stageClearPoint;
             tweenSlide.duration = 0.5f;
             tweenSlide.PlayForward();
             // The tween is found by the slider's object name. When it finishes it is destroyed,
