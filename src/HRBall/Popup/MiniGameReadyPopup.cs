@@ -422,14 +422,17 @@ namespace HRBall.Popup
 
 				MiniGameStartParam sendParam1 = new MiniGameStartParam();
 				// An item id of 0 stands for an empty slot.
-				sendParam1.itemId = (tmpItem1 != null) ? tmpItem1.id : 0;			
+				sendParam1.ingameItemTypeIds.Add((tmpItem1 != null) ? tmpItem1.id : 0);			
 				MiniGameStartParam sendParam2 = new MiniGameStartParam();
-				sendParam2.itemId = (tmpItem2 != null) ? tmpItem2.id : 0;
+				sendParam2.ingameItemTypeIds.Add((tmpItem2 != null) ? tmpItem2.id : 0);
 				
 				foreach (MiniGameStartParam sendParam in new MiniGameStartParam[2]{sendParam1, sendParam2}) {	
 					HttpRequest httpReq = null; 
 					
-					httpReq = HttpApi.OnResponse<MiniGameLoadSceneParam>(HttpApi.Request("POST", "/mini-game-start", sendParam), RequestMiniGameStart);
+					// The reply is the start data of the selected mode's game.
+					httpReq = selectData.mode == MiniGameMode.BATTER
+						? HttpApi.OnResponse<MiniGameStartRespone_B>(HttpApi.Request("POST", "/mini-game-start", sendParam), RequestMiniGameStart)
+						: HttpApi.OnResponse<MiniGameStartRespone_P>(HttpApi.Request("POST", "/mini-game-start", sendParam), RequestMiniGameStart);
 
 					using (httpReq)
 					{
@@ -450,25 +453,22 @@ namespace HRBall.Popup
 		}
 		
 		/// <summary>
-		/// Runs when the start request succeeds; the cut-in scene gets the server's play data
-		/// together with this stage's target score, time limit and rules.
+		/// Runs when the start request succeeds; the loading scene opens the mini-game view with
+		/// the selected player and stage, the server's start data and the items chosen here.
 		/// </summary>
-		private void RequestMiniGameStart(MiniGameLoadSceneParam param)
+		private void RequestMiniGameStart(MiniGameStartRespone respone)
 		{
 			dummyItem1 = null;
 			dummyItem2 = null;
-			UIManager.Instance.LoadLevel("BasketballScene/BasketballCutInScene", (object)new ScenarioParam()
+			selectData.respone = respone;
+			selectData.useItems = new List<IngameItem>();
+			if (selectItem1 != null) selectData.useItems.Add(selectItem1.GetComponent<DataHolder>().Data as IngameItem);
+			if (selectItem2 != null) selectData.useItems.Add(selectItem2.GetComponent<DataHolder>().Data as IngameItem);
+			UIManager.Instance.LoadLevel("LoadingScene", (object)new MiniGameLoadSceneParam()
 			{
-				play = param.play,
-				team = param.team,
-				score = miniStageData.stage.targetScore,
-				count = miniStageData.matchRule.timeLimit,
-				matchRule = miniStageData.matchRule,
-				senario = miniStageData.senario,
-				hasDebuf = miniStageData.isDebuf,
-				play2 = param.play2,
-				team2 = param.team2,
-				miniParam = param
+				sceneName = "MiniGame",
+				viewName = "MiniGameView",
+				selectData = selectData
 			});
 		}
 			
