@@ -48,27 +48,24 @@ namespace HRBall.View
         {
             try
             {
-                using (var req = new MiniGameGetRequest (Configure.Instance))
+                using (var req = HttpApi.Call ("GetMiniGame"))
                 {                
-                    yield return req.Start ();
+                    yield return req.Send ();
 
                     if (req.IsError)
                     {
-                        Debug.Log ("Show MiniGame error] " + req.error.ToString ());
+                        Debug.Log ("Show MiniGame error] " + req.StatusCode + " " + req.ResponseText);
 
-                        UIManager.Instance.Popup<SystemMessagePopup> ().Open (
+                        UIManager.Instance.Popup<GoodsMessagePopup> ().Open (
                             Localization.Get ("mini_errorMsg01"),
-                            "mini_errorMsg02",
-                            req.error.ToString (),
+                            Localization.Get ("mini_errorMsg02"),
+                            GoodsMessagePopup.MessagePopupSoundType.NEGATIVE,
                             true);
 
                         yield break;
                     }
 
-                    MiniGameData data = new MiniGameData() {
-                        homerun = req.homerun,
-                        strikeout = req.strikeout
-                    };
+                    MiniGameModes data = req.ResponseJson<MiniGameModes> ();
 
                     MiniGameLobbyParam param = new MiniGameLobbyParam() {
                         modes = new List<MiniGameMode>(),
@@ -77,7 +74,7 @@ namespace HRBall.View
 
                     // A null homerun block means batter mode is unavailable. The lobby then opens
                     // on pitcher, even if strikeout is null too and no mode is listed.
-                    if (req.homerun != null)
+                    if (data.homerun != null)
                     {
                         param.modes.Add(MiniGameMode.BATTER);
 
@@ -88,12 +85,12 @@ namespace HRBall.View
                         param.selectMode = MiniGameMode.PITCHER;
                     }
 
-                    if (req.strikeout != null)
+                    if (data.strikeout != null)
                     {
                         param.modes.Add(MiniGameMode.PITCHER);
                     }
 
-                    UIManager.Instance.Popup<MiniGameLobbyPopup>().Open(param, data);
+                    UIManager.Instance.View<MiniGameLobbyView>().Show(param);
                     
                     yield break;
                 }
@@ -687,24 +684,24 @@ namespace HRBall.View
         {
             try
             {
-                using (var req = new HomeRunDerbyGetRequest (Configure.Instance))
+                using (var req = HttpApi.Call ("GetHomeRunDerby"))
                 {
-                    yield return req.Start ();
+                    yield return req.Send ();
                     
                     if (req.IsError)
                     {
                         // stage chk error
-                        UIManager.Instance.Popup<SystemMessagePopup>().Open(
+                        UIManager.Instance.Popup<GoodsMessagePopup>().Open(
                             Localization.Get("mini_errorMsg01"),
-                            req.error.errorCD == "0305" ? "mini_errorMsg04" : "mini_errorMsg02",
-                            req.error.ToString(),
+                            Localization.Get(HttpApiUtils.GetErrorResult(req)?.code == 305 ? "mini_errorMsg04" : "mini_errorMsg02"),
+                            GoodsMessagePopup.MessagePopupSoundType.NEGATIVE,
                             true);
                         yield break;
                     }
 
                     // miniGameData is replaced only on success. After an error the previous mode's
                     // data stays and the list is not reshown.
-                    miniGameData = req.data;
+                    miniGameData = req.ResponseJson<HomerunDerbyGameData> ();
 
                     ShowStageList();
                 }
@@ -723,22 +720,22 @@ namespace HRBall.View
         {
             try
             {
-                using (var req = new StrikeDerbyGetRequest (Configure.Instance))
+                using (var req = HttpApi.Call ("GetStrikeDerby"))
                 {
-                    yield return req.Start ();
+                    yield return req.Send ();
                     
                     if (req.IsError)
                     {
                         // stage chk error
-                        UIManager.Instance.Popup<SystemMessagePopup>().Open(
+                        UIManager.Instance.Popup<GoodsMessagePopup>().Open(
                             Localization.Get("mini_errorMsg01"),
-                            req.error.errorCD == "0305" ? "mini_errorMsg04" : "mini_errorMsg02",
-                            req.error.ToString(),
+                            Localization.Get(HttpApiUtils.GetErrorResult(req)?.code == 305 ? "mini_errorMsg04" : "mini_errorMsg02"),
+                            GoodsMessagePopup.MessagePopupSoundType.NEGATIVE,
                             true);
                         yield break;
                     }
 
-                    miniGameData = req.data;
+                    miniGameData = req.ResponseJson<StrikeDerbyGameData> ();
                     
                     ShowStageList();
                 }
@@ -754,17 +751,17 @@ namespace HRBall.View
         {
             try
             {
-                using (var req = new  HomeRunDerbyPostResetRequest((Configure.Instance)))
+                using (var req = HttpApi.Call ("PostHomeRunDerbyReset"))
                 {
-                    yield return req.Start ();
+                    yield return req.Send ();
                     
                     if (req.IsError)
                     {
                         // stage reset error
-                        UIManager.Instance.Popup<SystemMessagePopup>().Open(
+                        UIManager.Instance.Popup<GoodsMessagePopup>().Open(
                             Localization.Get("mini_errorMsg01"),
-                            req.error.errorCD == "0303" ? "mini_errorMsg06" : "mini_errorMsg02",
-                            req.error.ToString(),
+                            Localization.Get(HttpApiUtils.GetErrorResult(req)?.code == 303 ? "mini_errorMsg06" : "mini_errorMsg02"),
+                            GoodsMessagePopup.MessagePopupSoundType.NEGATIVE,
                             true);
                         yield break;
                     }
@@ -787,17 +784,17 @@ namespace HRBall.View
         {
             try
             {
-                using (var req = new  StrikeDerbyPostResetRequest((Configure.Instance)))
+                using (var req = HttpApi.Call ("PostStrikeDerbyReset"))
                 {
-                    yield return req.Start ();
+                    yield return req.Send ();
                     
                     if (req.IsError)
                     {
                         // stage reset error
-                        UIManager.Instance.Popup<SystemMessagePopup>().Open(
+                        UIManager.Instance.Popup<GoodsMessagePopup>().Open(
                             Localization.Get("mini_errorMsg01"),
-                            req.error.errorCD == "0331" ? "mini_errorMsg06" : "mini_errorMsg02",
-                            req.error.ToString(),
+                            Localization.Get(HttpApiUtils.GetErrorResult(req)?.code == 331 ? "mini_errorMsg06" : "mini_errorMsg02"),
+                            GoodsMessagePopup.MessagePopupSoundType.NEGATIVE,
                             true);
                         yield break;
                     }
