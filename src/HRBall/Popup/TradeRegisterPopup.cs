@@ -210,7 +210,7 @@ namespace HRBall.Popup
 			try
 			{
 				Loading = true;
-				using (HttpRequest req = HttpApi.Call("PostTradeUnRegister", "sellerReleaseId", tradeInfo.sellerReleaseId))
+				using (HttpRequest req = HttpApi.Call("PostTradeUnRegister", "sellerReleaseId", tradeInfo.sellerReleasePlayerId))
 				{
 					yield return StartCoroutine(req.Send());
 				}
