@@ -155,13 +155,13 @@ namespace HRBall.Popup
             Loading = true;
             try
             {
-                using (var req = new PlayerDetailInfoRequest(Id, userId, playerId))
+                using (var req = HttpApi.Call("TeamInfoPlayerDetail", "userId", userId, "playerId", playerId))
                 {
                     yield return req.Send();
-                    // A response that is not JSON ends quietly with no popup.
-                    if (!(req.Response is JsonResponse)) yield break;
+                    // A failed request ends quietly with no popup.
+                    if (!req.IsSucceeded) yield break;
 
-                    var res = MiscData.GetPlayerDetailInfo(((JsonResponse)req.Response).Json);
+                    var res = req.DictPrm<Player>("playerDetail");
                     UIManager.Instance.Popup<PlayerBigCardPopup>().Open(res, PlayerRenderer.LongPressActions.BigCard);
                 }
             }
@@ -175,43 +175,15 @@ namespace HRBall.Popup
             Loading = true;
             try
             {
-                using (var req = new AiPlayerListRequest(Id, aiTeamId, playerId))
+                using (var req = HttpApi.Call("GameFreeleagueMatchScheduleAiPlayers", "aiTeamId", aiTeamId, "playerId", playerId))
                 {
                     yield return req.Send();
-                    if (!(req.Response is JsonResponse)) yield break;
+                    if (!req.IsSucceeded) yield break;
 
-                    var Data = ((JsonResponse)req.Response).Json;
-
-                    if (Data == null || Data.json == null) yield break;
-                    if (Data.json["players"] != null)
-                    {
-                        foreach (JSONObject item in Data.json["players"].list)
-                        {
-                            var i = item;
-                            // Builds a random user for each returned entry and looks up the player
-                            // by id. Throws if the generated roster lacks that id.
-                            var user = MiscDataExtensions.GenRandomUser();
-                            {
-                                var player = user.players.Find(p => i["player_id"].OrZero() == p.id);
-
-                                if (player == null)
-                                    throw new IndexOutOfRangeException("can't find player in user");
-
-                                // Sets a shared static value from this response, with a NULL JSON
-                                // object when the field is missing. It affects any reader of
-                                // VoltexExtensions.Galaxy.
-                                VoltexExtensions.Galaxy = i["volt_ex_info"].OnJsonResponse<JSONObject>() ?? new JSONObject(JSONObject.Type.NULL);
-
-                                player.serverDataJson = i;
-
-                                var choiceUserInfo = UIManager.Instance.Popup<ChoiceUserInfoPopup>();
-                                choiceUserInfo.bigCardBaseIconAssetTargetKey = "icon_card_ai_big";
-                                // Opens a popup for each entry in "players". Several entries open
-                                // one after another.
-                                choiceUserInfo.Open(player, user);
-                            }
-                        }
-                    }
+                    // The AI team's player, shown on the big card.
+                    var player = req.DictPrm<PlayerOrigin>("aiPlayerStats");
+                    if (player == null) yield break;
+                    UIManager.Instance.Popup<PlayerBigCardPopup>().Open(player);
                 }
             }
             finally
