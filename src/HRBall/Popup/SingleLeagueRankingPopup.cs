@@ -850,89 +850,56 @@ namespace HRBall.Popup
 		
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType, PositionGroup positionGroup)        
 		{
-			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/single-league-standing?userLeagueId={0}&playerStatType={1}", CommonData.singleLeagueInfo.userLeagueId, (int)playerStatType)))
+			using (HttpRequest req = HttpApi.Call("GetSingleLeagueStanding", "playerStatType", playerStatType))
 			{
-				LayerUtils.SetLoading(this);
-				yield return WaitSendHttpRequest(CommonData.serverPath, req);
+				Loading = true;
+				yield return req.Send();
 				
-				if (req.isSucceeded)
+				if (req.IsSucceeded)
 				{
-					APIResponse<List<SingleLeaguePlayerStats>> response = APIResponseParser.ParseList<SingleLeaguePlayerStats>(req.responseString);
+					List<SingleLeaguePlayerStats> response = req.ResponseJson<List<SingleLeaguePlayerStats>>();
 					
-					// A retry restarts the whole request in a nested coroutine, and this one waits
-					// for it to finish.
-					if (enableRequestRetry(response)) {
-						yield return StartCoroutine(GetSingleStandings(playerStatType, positionGroup));
-					} else {
-						if (!response.success) {
-							LayerUtils.HideLoading(this);
-							ErrorCode.ShowErrorCode(response.code);
-
-						} else {
-							// Add requires that the key is absent. SortStandingData starts this
-							// request only when the key is missing.
-							sortStandData.Add(playerStatType, response.result);
-						
-							// Ranks are computed here only for batting average and ERA.
-							if (playerStatType == PlayerStatType.BA)
-								SetPlayerBatterRanking(playerStatType);
-							if (playerStatType == PlayerStatType.ERA)
-								SetPlayerPitcherRanking(playerStatType);		
-						
-							if (positionGroup == PositionGroup.BATTER)
-							{
-								clickBatterStatType = playerStatType;
-								Find<DataHolder>("Batter/Record/Scroll/Data").Data = sortStandData[playerStatType];
-							}
-							else
-							{
-								clickPitcherStatType = playerStatType;
-								Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
-							}
-						}
+					// Add requires that the key is absent. SortStandingData starts this
+					// request only when the key is missing.
+					sortStandData.Add(playerStatType, response);
+				
+					// Ranks are computed here only for batting average and ERA.
+					if (playerStatType == PlayerStatType.BA)
+						SetPlayerBatterRanking(playerStatType);
+					if (playerStatType == PlayerStatType.ERA)
+						SetPlayerPitcherRanking(playerStatType);		
+				
+					if (positionGroup == PositionGroup.BATTER)
+					{
+						clickBatterStatType = playerStatType;
+						Find<DataHolder>("Batter/Record/Scroll/Data").Data = sortStandData[playerStatType];
+					}
+					else
+					{
+						clickPitcherStatType = playerStatType;
+						Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
 					}
 					
 				} else {
-					ErrorCode.ShowNetworkError(LayerUtils.GetCurrentLayerType());
+					HRBall.Common.HRBallUIManager.HandleHttpError(req);
 				}
 			}
 			
-			// Loading is cleared on every path, including errors and retries.
+			// Loading is cleared on every path, including errors.
 			Loading = false;
 		}
 		
 		IEnumerator GetPlayerDetailInfo(long userId, long playerId)
 		{
-			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/detail-player-card?userId={0}&playerId={1}", userId, playerId)))
+			using (HttpRequest req = HttpApi.Call("TeamInfoPlayerDetail", "userId", userId, "playerId", playerId))
 			{
-				LayerUtils.SetLoading(this);
-				yield return WaitSendHttpRequest(CommonData.serverPath, req);
+				Loading = true;
+				yield return req.Send();
 				
-				if (req.isSucceeded) {
-					APIResponse<PlayerOriginData> response = APIResponseParser.ParseData<PlayerOriginData>(req.responseString);
-					
-					if (enableRequestRetry(response)) {
-						yield return StartCoroutine(GetPlayerDetailInfo(userId, playerId));
-					} else {
-						if (!response.success) {
-							LayerUtils.HideLoading(this);
-							ErrorCode.ShowErrorCode(response.code);
-
-						} else {
-							if (response.result != null)
-							{
-								CommonData.playerOriginData.studentPoList = response.result.studentPoList;
-								CommonData.playerOriginData.amateurPoList = response.result.amateurPoList;
-								CommonData.playerOriginData.progressPoList = response.result.progressPoList;
-								CommonData.playerOriginData.everLinkersPoList = response.result.everLinkersPoList;
-					
-								LessonResultPopup.instance.SetPlayerCardLabel();
-							}
-						}
-					}
-					
+				if (req.IsSucceeded) {
+					UIManager.Instance.Popup<PlayerBigCardPopup>().Open(req.DictPrm<Player>("playerDetail"));
 				} else {
-					ErrorCode.ShowNetworkError(LayerUtils.GetCurrentLayerType());
+					HRBall.Common.HRBallUIManager.HandleHttpError(req);
 				}
 			}
 			
@@ -941,36 +908,15 @@ namespace HRBall.Popup
 		
 		IEnumerator GetAiPlayer(long aiTeamId, long playerId)
 		{
-			using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + string.Format("/ai-team?aiTeamId={0}&playerId={1}", aiTeamId, playerId)))
+			using (HttpRequest req = HttpApi.Call("GameFreeleagueMatchScheduleAiPlayers", "aiTeamId", aiTeamId, "playerId", playerId))
 			{
-				LayerUtils.SetLoading(this);
-				yield return WaitSendHttpRequest(CommonData.serverPath, req);
+				Loading = true;
+				yield return req.Send();
 				
-				if (req.isSucceeded) {
-					APIResponse<AiPlayerData> response = APIResponseParser.ParseData<AiPlayerData>(req.responseString);
-					
-					if (enableRequestRetry(response)) {
-						yield return StartCoroutine(GetAiPlayer(aiTeamId, playerId));
-					} else {
-						if (!response.success) {
-							LayerUtils.HideLoading(this);
-							ErrorCode.ShowErrorCode(response.code);
-
-						} else {
-							if (response.result != null)
-							{
-								CommonData.aiPlayerData.studentPoList = response.result.studentPoList;
-								CommonData.aiPlayerData.amateurPoList = response.result.amateurPoList;
-								CommonData.aiPlayerData.progressPoList = response.result.progressPoList;
-								CommonData.aiPlayerData.everLinkersPoList = response.result.everLinkersPoList;
-					
-								LessonResultPopup.instance.SetPlayerCardLabel();
-							}
-						}
-					}
-					
+				if (req.IsSucceeded) {
+					UIManager.Instance.Popup<PlayerBigCardPopup>().Open(req.DictPrm<PlayerOrigin>("aiPlayerStats"));
 				} else {
-					ErrorCode.ShowNetworkError(LayerUtils.GetCurrentLayerType());
+					HRBall.Common.HRBallUIManager.HandleHttpError(req);
 				}
 			}
 			
