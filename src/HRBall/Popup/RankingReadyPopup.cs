@@ -424,29 +424,24 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam();
 
-            param.leagueGameType = this.gameOverview.leagueGameType;
+            param.gameId = this.gameOverview.gameId;
             param.homeAway = this.homeAway;
-            param.comId = this.gameOverview.comId;
-            param.away = this.gameOverview.awayTeamData.deck;
-            param.home = this.gameOverview.homeTeamData.deck;
-            // The home stamina choice is always HARD here.
-            param.homeSelect = DataModel.Stamina.HARD;
 
             try
             {
-                using (HttpRequest request = new HttpRequest())
+                using (HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", param.gameId), param.ToJson()))
                 {
-                    yield return request.PostRequest(HttpRequestDefine.BAD_API_BATTING_HIT_HOMEAWAY_DATA, API.MakeParam(param));
+                    yield return request.Send();
 
-                    if (request.success)
+                    if (request.IsSucceeded)
                     {
-                        LeagueStartData data = HttpRequestDefine.GetResponseData<LeagueGameStartData>(request.responseData).data;
+                        LeagueStartData data = request.ResponseJson<LeagueStartData>();
 
                         // The match result is simulated on the client from the server's start data
-                        // and the chosen items before the game popup opens.
+                        // and the chosen items before the game scene loads.
                         LeagueGameData leagueGameData = LeagueGameDataSimulator.Simulate(data, useIngameItems);
 
-                        SwitchPopup<RankingGamePopup>().Open(data, leagueGameData);
+                        UIManager.Instance.LoadLevel("LoadingScene", leagueGameData);
                     }
                 }
             }
@@ -460,11 +455,11 @@ namespace HRBall.Popup
         {
             try
             {
-                using (HttpRequest req2 = new HttpRequest())
+                using (HttpRequest req2 = HttpApi.Request("POST", string.Format("/league/game/{0}/end", this.gameOverview.gameId)))
                 {
-                    yield return req2.PostRequest("bad.league.game.finish", API.MakeParam());
+                    yield return req2.Send();
 
-                    Debug.Log("バトル終了 : " + req2.responseString);
+                    Debug.Log("バトル終了 : " + req2.ResponseText);
                 }
             }
             finally
@@ -493,38 +488,34 @@ namespace HRBall.Popup
             if (setChangeItem1 != null)
             {
                 useIngameItems.Add(setChangeItem1);
-                itemTypes.Add(setChangeItem1.resourceInfo.itemType);
+                itemTypes.Add(setChangeItem1.id);
             }
 
             if (setChangeItem2 != null)
             {
                 useIngameItems.Add(setChangeItem2);
-                itemTypes.Add(setChangeItem2.resourceInfo.itemType);
+                itemTypes.Add(setChangeItem2.id);
             }
 
             LeagueGameStartParam param = new LeagueGameStartParam();
 
-            param.leagueGameType = this.gameOverview.leagueGameType;
+            param.gameId = this.gameOverview.gameId;
             param.homeAway = this.homeAway;
-            param.comId = this.gameOverview.comId;
-            param.away = this.gameOverview.awayTeamData.deck;
-            param.home = this.gameOverview.homeTeamData.deck;
-            param.homeSelect = DataModel.Stamina.HARD;
             param.useIngameItems = itemTypes;
 
             try
             {
-                using (HttpRequest request = new HttpRequest())
+                using (HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", param.gameId), param.ToJson()))
                 {
-                    yield return request.PostRequest(HttpRequestDefine.BAD_API_BATTING_HIT_HOMEAWAY_DATA, API.MakeParam(param));
+                    yield return request.Send();
 
-                    if (request.success)
+                    if (request.IsSucceeded)
                     {
-                        LeagueStartData data = HttpRequestDefine.GetResponseData<LeagueGameStartData>(request.responseData).data;
+                        LeagueStartData data = request.ResponseJson<LeagueStartData>();
 
                         LeagueGameData leagueGameData = LeagueGameDataSimulator.Simulate(data, useIngameItems);
 
-                        SwitchPopup<RankingGamePopup>().Open(data, leagueGameData);
+                        UIManager.Instance.LoadLevel("LoadingScene", leagueGameData);
                     }
                 }
             }
