@@ -245,7 +245,7 @@ namespace HRBall.Popup
                     // request is still posted without a release player or payment.
                     if (amount > 0)
                     {
-                        param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                        param.wisherReleaseData.releasePlayerId = myPlayer.id;
                         param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                         // Each trade costs exactly one ticket.
                         param.wisherReleaseData.paidTradeMoney = 1;
@@ -257,7 +257,7 @@ namespace HRBall.Popup
                     int amount = ticketInfos.Find(p => p.tradeTicketEnum == "PREMIUM_TRADE_TICKET").amount;
                     if (amount > 0)
                     {
-                        param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                        param.wisherReleaseData.releasePlayerId = myPlayer.id;
                         param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                         param.wisherReleaseData.paidTradeMoney = 1;
                         param.wisherReleaseData.tradeTicketEnum = "PREMIUM_TRADE_TICKET";
@@ -266,7 +266,7 @@ namespace HRBall.Popup
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = HttpApi.Call("PostTradeWish", "sellerReleaseId", tradeInfo.sellerReleaseId, "param", param))
+                using (HttpRequest req = HttpApi.Call("PostTradeWish", "sellerReleaseId", tradeInfo.sellerReleasePlayerId, "param", param))
                 {
                     yield return StartCoroutine(req.Send());
                 }
@@ -292,16 +292,16 @@ namespace HRBall.Popup
                 //Param
                 TradeScoutParam param = new TradeScoutParam();
                 param.wisherReleaseData = new WisherReleaseData();
-                param.wisherReleaseData.releasePlayerId = myPlayer.playerId;
+                param.wisherReleaseData.releasePlayerId = myPlayer.id;
                 param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                 // This list is filled but never added to the request parameters.
                 List<TradeTicket> ticketlist = new List<TradeTicket>();
-                ticketlist.Add(CommonData.ticketInfo.Find(p => p.tradeTicketEnum == "SCOUT"));
+                ticketlist.Add(UIManager.Instance.View<TradeView>().ticketInfo.Find(p => p.tradeTicketEnum == "SCOUT"));
                 param.wisherReleaseData.tradeTicketEnum = "SCOUT";
 
                 //HttpResponse
                 Loading = true;
-                using (HttpRequest req = HttpApi.Call("PostTradeScout", "sellerReleaseId", tradeInfo.sellerReleaseId, "param", param))
+                using (HttpRequest req = HttpApi.Call("PostTradeScout", "sellerReleaseId", tradeInfo.sellerReleasePlayerId, "param", param))
                 {
                     yield return StartCoroutine(req.Send());
                 }
