@@ -25,7 +25,7 @@ namespace HRBall.Popup
             if (userAchievement.achievement.googlePlayID != null && userAchievement.achievement.googlePlayID.Length > 0)
             {
                 Debug.LogWarning("Step2>>>>>>>" + userAchievement.achievement.googlePlayID);
-                if (CommonData.user.loginType == UserLoginType.SNS_GOOGLE)
+                if (CommonData.user.loginType == (int)WELVIVIK.NPLoginType.NPLoginTypeGooglePlus)
                 {
                     //google play
                     StartCoroutine(SetConnectPlatformAchievement(userAchievement.achievement.googlePlayID, 100));

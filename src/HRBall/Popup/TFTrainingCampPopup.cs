@@ -85,7 +85,7 @@ namespace HRBall.Popup
 		{
 			HttpRequest request = null;
 			try {
-				RemoveDefaultSliscerController();
+				Loading = true;
 				yield return StartCoroutine(HttpApi.PostTeamFacilitiesTrainingCenterUpgrade(x => request = x));
 				// Reached only when the request coroutine finishes; Close in finally runs either
 				// way, so OnResult sees changeState to tell an upgrade from a plain close.

@@ -90,10 +90,10 @@ namespace HRBall.Popup
 
 		private string GetDescription ()
 		{
-			// Bonus table is indexed from FACILITY_1 by level minus one, so level 1 reads
-			// FACILITY_1 and level 5 reads FACILITY_1 + 4; a level of 0 would step before
-			// FACILITY_1.
-			int value = CommonData.propertyData.facilityAddAbility [(TeamFacilityAddAbility)((int)TeamFacilityAddAbility.FACILITY_1 + (teamFacility.level - 1))];
+			// Bonus table is indexed from FIELDER_LEVEL1 by level minus one, so level 1 reads
+			// FIELDER_LEVEL1 and level 5 reads FIELDER_LEVEL1 + 4; a level of 0 would step before
+			// FIELDER_LEVEL1.
+			int value = CommonData.propertyData.facilityAddAbility [(TeamFacilityAddAbility)((int)TeamFacilityAddAbility.FIELDER_LEVEL1 + (teamFacility.level - 1))];
 
 			string batterOrPitcherType = string.Empty;
 			string teamFacilityName = string.Empty;

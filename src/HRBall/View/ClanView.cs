@@ -431,7 +431,7 @@ namespace HRBall.View
 					yield return req.Send();
 					// The bonus popup shows the server's reward. Home is redrawn only after it is
 					// confirmed.
-					var popup = UIManager.Instance.Popup<ClanAttendanceBonusPopup>().Open(req.Response.attendanceBonusMstId, req.Response.attendanceBonusDailyCount);
+					var popup = UIManager.Instance.Popup<ClanAttendanceGiftPopup>().Open();
 					popup.OnOK = p => SetClanView();
 				}
 			}
