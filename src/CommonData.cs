@@ -204,4 +204,29 @@ public class CommonData
   {
     return new List<PlayerOrigin>((IEnumerable<PlayerOrigin>) Array.ConvertAll<long, PlayerOrigin>(playerOriginIds, new Converter<long, PlayerOrigin>(CommonData.FindPlayerOrigin)));
   }
+
+  /// <summary>
+  /// Sends a team facility request (a build ...); a failure goes to the game's error handling, a success
+  /// goes to registerTeamFacilityList.
+  /// </summary>
+  public static IEnumerator LoadTeamFacilities(HttpRequest request)
+  {
+    yield return request.Send();
+    if (!request.IsSuccess)
+    {
+      HRBallUIManager.HandleHttpError(request);
+      yield break;
+    }
+    CommonData.registerTeamFacilityList(request);
+  }
+
+  /// <summary>
+  /// After a team facility changed on the server: the facilities screen shown loads its lobby again.
+  /// </summary>
+  public static void registerTeamFacilityList(HttpRequest request)
+  {
+    HRBall.View.TeamFacilitiesView view = UIManager.Instance.CurrentView as HRBall.View.TeamFacilitiesView;
+    if (view != null)
+      view.RefreshLobby();
+  }
 }

@@ -45,6 +45,14 @@ namespace HRBall.View
 			Refresh ();
 		}
 
+		/// <summary>
+		/// Draws the facilities again, with the upgrade marks of those whose materials are now enough.
+		/// </summary>
+		public void UpdateMaterialRedAlarmInfo ()
+		{
+			RenderFacilities ();
+		}
+
         /// <summary>
         /// Hides every state child of one building, including nested children of Enable and build.
         /// Find returns null for a missing child, so t must contain all eight paths.
