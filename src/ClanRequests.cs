@@ -42,5 +42,5 @@ public class ClanMessageRequest : HttpApiRequest<object>
 /// The replies ClanView reads.
 /// </summary>
 public class ClanAttendanceResponse { public int attendanceBonusMstId; public int attendanceBonusDailyCount; }
-public class ClanAttendanceInfoResponse { public List<object> clanWeeklyBonuses; }
+public class ClanAttendanceInfoResponse { public List<ClanMember> clanWeeklyBonuses; }
 public class ClanMessagesResponse { public List<ClanMessage> messages; }

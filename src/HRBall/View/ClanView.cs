@@ -452,7 +452,7 @@ namespace HRBall.View
 				using(var req = HttpManager.Instance.Request<ClanAttendanceInfoRequest>())
 				{
 					yield return req.Send();
-					var popup = UIManager.Instance.Popup<ClanAttendancesPopup>().Open(req.Response.clanWeeklyBonuses);
+					var popup = UIManager.Instance.Popup<ClanAttendancePopup>().Open(req.Response.clanWeeklyBonuses, myClan);
 					popup.OnOK = p => SetClanView();
 				}
 			}
@@ -824,7 +824,8 @@ namespace HRBall.View
 					clanMessageList = req.Response.messages;
 					// Messages are sorted by id, largest first.
 					clanMessageList.Sort((x,y)=>y.id.CompareTo(x.id));
-					UIManager.Instance.Popup<ClanMessagePopup>().Open(clanMessageList);
+					SetMenu("Message");
+					Find<DataHolder>("Message/List/Scroll/Data").Data = clanMessageList;
 				}
 			}
 			finally
@@ -849,7 +850,8 @@ namespace HRBall.View
 					// so the popup can locate it.
 					clanMessageList.Add(req.Response);
 					clanMessageList.Sort((x, y) => y.id.CompareTo(x.id));
-					UIManager.Instance.Popup<ClanMessagePopup>().Open(clanMessageList, req.Response.id);
+					Find<DataHolder>("Message/List/Scroll/Data").Data = clanMessageList;
+					Find<DataWrapScrollPanel>("Message/List/Scroll/Data").EnsureItemVisible(clanMessageList.IndexOf(req.Response));
 				}
 			}
 			finally
