@@ -5,6 +5,8 @@ using Valvador.Http;
 using HRBall.View;
 using HRBall.DataModel;
 using HRBall.Popup;
+using HRBall.Common;
+using TelreLor.View;
 
 namespace HRBall.Layer
 {
@@ -107,7 +109,7 @@ namespace HRBall.Layer
 		}
 		public void OnClickCubeEffect()
 		{
-			UIManager.Instance.Popup<CubeOpenPopup>().Open();
+			UIManager.Instance.Popup<CubeOpenPopup>().Open(null);
 		}
 
 		public void OnClickHyper()
@@ -124,17 +126,17 @@ namespace HRBall.Layer
 		}
 
 		/// <summary>
-		/// Sends medalId to the medal reward call. Loading stays set until the listener's
-		/// WaitProcess finishes.
+		/// Sends medalId to the medal reward call. Loading stays set until the call
+		/// finishes.
 		/// </summary>
 		IEnumerator SetUnLockAch(string id)
 		{
-			NPListener listener =  NPListener.NewInstance("GetMedal");
-            listener.Add("medalId", id);
+			HttpRequest listener = HttpApi.Call("GetMedalReward");
+            listener.AddParam("medalId", id);
             
             Loading = true;
-			NetManager.GetMedalReward(listener);
-			yield return StartCoroutine(listener.WaitProcess());
+			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
+			yield return StartCoroutine(sending);
 			Loading = false;		
 		}
 
@@ -143,25 +145,25 @@ namespace HRBall.Layer
 		/// </summary>
 		IEnumerator SetStepAch(string id, int amount)
 		{
-			NPListener listener =  NPListener.NewInstance("GetAchieveReward");
-            listener.Add("medalId", id);
-            listener.Add("medalAmount", amount);
+			HttpRequest listener = HttpApi.Call("GetAchieveReward");
+            listener.AddParam("medalId", id);
+            listener.AddParam("medalAmount", amount);
 
             Loading = true;
-			NetManager.GetAchieveReward(listener);
-			yield return StartCoroutine(listener.WaitProcess());
+			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
+			yield return StartCoroutine(sending);
 			Loading = false;			
 		}
 
 		IEnumerator SetIncre(string id, int amount)
 		{
-			NPListener listener =  NPListener.NewInstance("PostMedalGauge");
-            listener.Add("medalId", id);
-            listener.Add("medalAmount", amount);
+			HttpRequest listener = HttpApi.Call("PostMedalGauge");
+            listener.AddParam("medalId", id);
+            listener.AddParam("medalAmount", amount);
 
             Loading = true;
-			NetManager.PostMedalGauge(listener);
-			yield return StartCoroutine(listener.WaitProcess());
+			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
+			yield return StartCoroutine(sending);
 			Loading = false;
 		}
 			
@@ -170,13 +172,13 @@ namespace HRBall.Layer
             
 			// Grants 100 fame. The using block disposes the request after the response is read,
 			// and only then is loading cleared.
-			BaseResponse res = new BaseResponse();
-            using (var data = HttpRequest.Create("lobby/addFame", HTTPMethodType.POST))
+			object res = null;
+            using (var data = HttpApi.Request("POST", "lobby/addFame"))
             {
 				Loading = true;
                 
                 data.SetRequestParam("fame", 100);
-                yield return StartCoroutine(data.ExecuteAndGetResponse<BaseResponse>(res));
+                yield return StartCoroutine(HttpApi.Send<object>(data, response => res = response));
             }
             Loading = false;
         }
@@ -187,41 +189,41 @@ namespace HRBall.Layer
 		/// </summary>
 		IEnumerator AddSingleItem()
 		{
-			AddItemResponse res = new AddItemResponse();
-			using (var data = HttpRequest.Create("lobby/inventory/addSingleItem", HTTPMethodType.POST))
+			object res = null;
+			using (var data = HttpApi.Request("POST", "lobby/inventory/addSingleItem"))
             {
 				Loading = true;
 				data.SetRequestParam("id", 1);
 				data.SetRequestParam("point", 1);
                 
-                yield return StartCoroutine(data.ExecuteAndGetResponse<AddItemResponse>(res));
+                yield return StartCoroutine(HttpApi.Send<object>(data, response => res = response));
             }
             Loading = false;
 		}
 
 		IEnumerator AddGrowthItem()
 		{		
-			AddItemResponse res = new AddItemResponse();			
-			using (var data = HttpRequest.Create("lobby/inventory/addGrowthItem", HTTPMethodType.POST))
+			object res = null;			
+			using (var data = HttpApi.Request("POST", "lobby/inventory/addGrowthItem"))
             {
 				Loading = true;
 				data.SetRequestParam("id", 1);
 				data.SetRequestParam("point", 10);
                 
-                yield return StartCoroutine(data.ExecuteAndGetResponse<AddItemResponse>(res));
+                yield return StartCoroutine(HttpApi.Send<object>(data, response => res = response));
             }
             Loading = false;
 		}
 		IEnumerator AddMiniGameItem()
 		{			
-			AddItemResponse res = new AddItemResponse();
-			using (var data = HttpRequest.Create("lobby/inventory/addMiniGameItem", HTTPMethodType.POST))
+			object res = null;
+			using (var data = HttpApi.Request("POST", "lobby/inventory/addMiniGameItem"))
             {
 				Loading = true;
 				data.SetRequestParam("id", 1);
 				data.SetRequestParam("point", 100);
                 
-                yield return StartCoroutine(data.ExecuteAndGetResponse<AddItemResponse>(res));
+                yield return StartCoroutine(HttpApi.Send<object>(data, response => res = response));
             }
             Loading = false;
 		}

@@ -1,6 +1,7 @@
 using HRBall;
 using HRBall.DataModel;
 using Valvador;
+using Valvador.Data;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;
@@ -45,26 +46,26 @@ namespace HRBall.Popup
                 using ( HttpRequest req = HttpApi.Login( id ) ) {
                     yield return StartCoroutine( req.Send() );
 
-                    if ( req.success && req.responseCode == 200 ) {
+                    if ( req.IsSucceeded && req.StatusCode == 200 ) {
                         // team is never set from the response, so the branch below always loads
                         // the team saved locally for this id.
                         Team team = null;
 
-                        if ( LocalNotificationData.Instance.IsAllowed( LocalNotificationData.BGMSetting ) == false ) {
-                            BGMProvider.Stop();
+                        if ( SoundManager.Instance.soundBGMState == false ) {
+                            SoundManager.Instance.StopBgm();
                         }
 
-                        CommonData.Save();
+                        PlayerPrefs.Save();
 
                         if ( team == null ) {
                             // ローカルに保存されているチームを取得する
-                            team = TeamData.Instance.GetTeam( id );
+                            team = CommonData.team;
                         } else {
                             // サーバー内のチームを取得する
                             team.ConvertPlayerList();
 
                             // サーバーからの情報はローカルストレージに保存する
-                            TeamData.Instance.SaveTeam( team );
+                            DataSource.Instance.SetDataValue( "/team", team );
                         }
 
                         CommonData.user.InitQaMessageList();
@@ -114,8 +115,8 @@ namespace HRBall.Popup
             try {
                 using ( HttpRequest req = HttpApi.UserTeamCreationData( CommonData.user.userId ) ) {
                     yield return StartCoroutine( req.Send() );
-                    if ( req.success && req.responseCode == 200 ) {
-                        CommonData.user.teamCreationData.LoadFromJson( req.downloadHandler.text );
+                    if ( req.IsSucceeded && req.StatusCode == 200 ) {
+                        CommonData.user.teamCreationData = req.GetObject<TeamCreationData>();
                     }
                 }
             } finally {

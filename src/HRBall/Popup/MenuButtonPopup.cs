@@ -7,6 +7,7 @@ namespace HRBall.Popup
     using HRBall.Common;
     using HRBall.DataModel;
     using HRBall.View;
+    using TelreLor.View;
     using Valvador.UI;
     using Valvador.NGUI;
     using UnityEngine.SceneManagement;
@@ -766,21 +767,16 @@ namespace HRBall.Popup
                 {
                     yield return api;
 
-                    ClanHomeData data = null;
+                    Clan data = null;
 
-                    // data stays null if the callback does not run, and the clan view then gets
+                    // data stays null when the call fails (the error is shown), and the clan view then gets
                     // null.
-                    api.CheckError().GetResult<ClanHomeData>(delegate (ClanHomeData res)
-                    {
-                        data = res;
-
-                    });
+                    if (api.IsError) HRBallUIManager.HandleHttpError(api);
+                    else data = api.GetResult<Clan>();
 
                     this.Loading = false;
 
-                    UIManager.Instance.View<ClanView>().SetData(data);
-
-                    UIManager.Instance.View<ClanView>().Show();
+                    UIManager.Instance.View<ClanView>().Show(data);
                     this.Close();
                 }
             }
