@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Valvador.NGUI;
 using Valvador.UI;
 using Valvador.Http;
+using Valvador.Data;
+using HRBall.DataModel;
 using UnityEngine;
 
 namespace HRBall.Popup
@@ -98,11 +100,11 @@ namespace HRBall.Popup
                     // Parameters go in the fourth argument here with null for the third, unlike
                     // the other requests.
                     yield return StartCoroutine(r.Send());
-                    if (r.state == HttpRequest.State.Finished)
+                    if (r.IsSucceeded)
                     {
-                        CommonData.user.SetKeyValues(r.GetKeyValues("user"));
+                        DataSource.Instance.SetDataValue("/user", r.DictPrm<User>("user"));
 
-                        CommonData.team.SetKeyValues(r.GetKeyValues("team"));
+                        DataSource.Instance.SetDataValue("/team", r.DictPrm<Team>("team"));
 
                         CommonData.acquisitionInventory.SetKeyValues(r.GetKeyValues("acquisitionInventory"));
                         CommonData.structInventory.SetKeyValues(r.GetKeyValues("structInventory"));
@@ -112,7 +114,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        Debug.LogWarning("PostProductPurchase  fail." + r.state.ToString());
+                        Debug.LogWarning("PostProductPurchase  fail." + r.State.ToString());
                     }
 
                 }
@@ -142,9 +144,9 @@ namespace HRBall.Popup
                 using (HttpRequest r = HttpApi.Request("POST", "/user/receive_common_item", param))
                 {
                     yield return StartCoroutine(r.Send());
-                    if (r.state == HttpRequest.State.Finished)
+                    if (r.IsSucceeded)
                     {
-                        CommonData.user.SetKeyValues(r.GetKeyValues("user"));
+                        DataSource.Instance.SetDataValue("/user", r.DictPrm<User>("user"));
 
                         PopupState popup = UIManager.Instance.Popup<TeamNameChangeCompletePopup>().Open(name);
                         
