@@ -1,6 +1,7 @@
 using Valvador.NGUI;
 using Valvador.UI;
 using WELVIVIK;
+using HRBall.Common;
 using System.Collections;
 using System;
 using UnityEngine;
@@ -107,7 +108,7 @@ namespace HRBall.Popup
             // On failure the loading state is left as set and no login view is shown.
             if (resultCode == (int)NPError.NPErrorCodeSucceeded)
             {
-                ToyManager.Instance.ShowLoginView();
+                HRBallUIManager.Instance.GoToLogin();
             }
         }
 
@@ -122,9 +123,9 @@ namespace HRBall.Popup
             {
                 // Guests confirm first and then send their uid; declining closes the popup with
                 // result still false.
-                var confirm = UIManager.Instance.Popup<ConfirmPopup>().Open(Localization.Get("account_attached_confirm"));
-                yield return StartCoroutine(confirm.WaitUntilDone());
-                if ((int)confirm.ResultParam == ConfirmPopup.OK)
+                var confirm = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("account_attached_confirm"), PopupResults.OK | PopupResults.Cancel);
+                yield return StartCoroutine(confirm.WaitForCompletion());
+                if (confirm.Result == PopupResults.OK)
                 {
                     yield return StartCoroutine(HttpApi.AuthProviderChange(settingData.uid));
                     result = true;
@@ -138,19 +139,19 @@ namespace HRBall.Popup
             {
                 Loading = true;
                 // iPhoneはGameCenter、AndroidはGoogle+
-                yield return StartCoroutine(ToyManager.Instance.AuthChangeLogin());
+                yield return StartCoroutine(ToyManager.Instance.ToyConnectGamePlatform().WaitUntilDone());
                 Loading = false;
 
-                var confirm = UIManager.Instance.Popup<ConfirmPopup>().Open(Localization.Get("account_credential_confirm"));
-                yield return StartCoroutine(confirm.WaitUntilDone());
+                var confirm = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("account_credential_confirm"), PopupResults.OK | PopupResults.Cancel);
+                yield return StartCoroutine(confirm.WaitForCompletion());
 
-                if ((int)confirm.ResultParam == ConfirmPopup.OK)
+                if (confirm.Result == PopupResults.OK)
                 {
                     // If the following requests raise an HTTP error, this action shows the linking
                     // error caption.
                     CommonData.httpErrorFlag.Action = () =>
                     {                       
-                        UIManager.Instance.Popup<ConfirmPopup>().Open(Localization.Get("account_link_dialog_caption_4"));
+                        UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("account_link_dialog_caption_4"));
                     };
 
                     // 認証タイプ変更
@@ -178,7 +179,7 @@ namespace HRBall.Popup
                 else
                 {
                     // Declining after the provider sign-in logs out of the settings popup as well.
-                    settingPopup.ToyLogout();
+                    HRBallUIManager.Instance.StartCoroutine(HRBallUIManager.Instance.ToyLogout());
                     Close();
                 }
                 Loading = false;
@@ -193,15 +194,14 @@ namespace HRBall.Popup
                 Close();
                 yield return StartCoroutine(HttpApi.GetSetting((data) =>
                 {
-                    CommonData.setting = data;
+                    settingData = data;
                 }));
 
-                UIManager.Instance.Popup<ConfirmPopup>().OpenAsOK(Localization.Get("account_attached_confirm2"));
+                UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("account_attached_confirm2"), PopupResults.OK);
                 // settingPopup is null-checked here because this popup may be opened without one.
                 if (settingPopup != null)
                 {
-                    settingPopup.RenderPopup();
-                    settingPopup.NavigationColumn.AutoUpdate();
+                    settingPopup.UpdateSettingData(settingData);
                     
                 }
             }
@@ -209,7 +209,7 @@ namespace HRBall.Popup
             {
                 if (settingPopup != null)
                 {
-                    settingPopup.ToyLogout();
+                    HRBallUIManager.Instance.StartCoroutine(HRBallUIManager.Instance.ToyLogout());
                 }
                 Close();
             }
