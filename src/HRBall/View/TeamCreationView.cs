@@ -9,6 +9,7 @@ using Valvador.Data;
 using Valvador;
 using Valvador.Resource;
 using HRBall.Popup;
+using HRBall.Common;
 
 namespace HRBall.View
 {
@@ -74,14 +75,14 @@ namespace HRBall.View
 
 		IEnumerator TutorialSkip(){
 			try{
-				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-skip"))
+				using(HttpRequest r = HttpApi.Request ("POST", "/tutorial-skip"))
 				{
-					r.AddData ("userToken",Account.User.AccessToken);
-					r.AddData ("userId",Account.User.Id.ToString());
+					r.AddData ("userToken",CommonData.secretKey);
+					r.AddData ("userId",CommonData.user.userId.ToString());
 					r.AddData ("langIso",System.Globalization.CultureInfo.CurrentCulture.Name);
 					r.AddData ("teamOriginId",((int)originalTeam).ToString());
-					r.AddData ("batterOriginId",((string)(this.Find<DataHolder>("Steps/Step3/BatterScroll/BatterGrid/Data").Data as List<PlayerOrigin>)[0].PlayerOriginId.ToString()));
-					r.AddData ("pitcherOriginId",((string)(this.Find<DataHolder>("Steps/Step3/PitcherScroll/PitcherGrid/Data").Data as List<PlayerOrigin>)[4].PlayerOriginId.ToString()));	//투수 중 하나만 넣기
+					r.AddData ("batterOriginId",((string)(this.Find<DataHolder>("Steps/Step3/BatterScroll/BatterGrid/Data").Data as List<PlayerOrigin>)[0].playerOriginId.ToString()));
+					r.AddData ("pitcherOriginId",((string)(this.Find<DataHolder>("Steps/Step3/PitcherScroll/PitcherGrid/Data").Data as List<PlayerOrigin>)[4].playerOriginId.ToString()));	//투수 중 하나만 넣기
 
 					yield return r;
 
@@ -92,37 +93,36 @@ namespace HRBall.View
 						yield break;
 					}
 
-					if(r.State == HttpState.Success)
+					if(r.IsSucceeded)
 					{
 						// Player data is loaded from the current account before the server
 						// response replaces it.
-						Player.User.Load(Account.User);
-						Player.Team.Load(Account.User);
+						DataSource.Instance.HttpGet(true, "/user", "/team");
 
-						Account user = new Account(r.Response.Data);
+						string user = r.ResponseText;
 						Debug.Log(user);
-						Account.User.Update(user);
+						DataSource.Instance.HttpGet(false, "/user", "/team");
 
 						// The team origin list is emptied before CommonData.Load runs again.
-						Valvador.NGUI.CommonData.TeamOriginList = new List<TeamOrigin>();
+						teamList = new List<TeamOrigin>();
 
-						Valvador.NGUI.CommonData.Load();
+						DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
 
 						base.Loading = false;
 
 						// The lobby is only loaded after the player closes the completion popup.
 						// The data is refreshed again at that point.
-						UIManager.Instance.Popup<Popup.SimplePopup>().Open (Localization.Get("common_str_notice_tutorial_complete_title"),Localization.Get("common_str_notice_tutorial_complete_message"),Localization.Get("com_img_text_check"),(b)=>{
-							Valvador.Data.DataModel.Instance.Refresh();
+						UIManager.Instance.Popup<Popup.SimplePopup>().Open (Localization.Get("common_str_notice_tutorial_complete_message")).OnClose = (b)=>{
+							DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
 							Player.Team.DisableAllCoach();
-							Valvador.NGUI.CommonData.Load();
+							DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
 							UIManager.Instance.LoadLevel("LobbyScene");
-						});
+						};
 
-					}else if(r.State == HttpState.Fail)
+					}else if(r.IsError)
 					{
-						Debug.LogWarning(r.Error.Message);
-						UIManager.Instance.Popup<MessagePopup>().Open(r.Error.LocalizedMessage);
+						Debug.LogWarning(r.ResponseText);
+						HRBallUIManager.OpenHttpErrorMessage(r);
 
 						base.Loading = false;
 					}
@@ -471,27 +471,27 @@ namespace HRBall.View
 			// The finally block clears Loading on every exit path, including an early yield break
 			// or an exception.
 			try{
-				using(HttpRequest request = new HttpRequest (HttpApi.ApiUrl + "/team-create"))
+				using(HttpRequest request = HttpApi.Request ("POST", "/team-create"))
 				{
-					request.AddData("userToken",Account.User.AccessToken);
-					request.AddData ("userId", Account.User.Id.ToString());
-					request.AddData ("teamOriginId", ((int)CommonData.TeamOriginList[0]).ToString());
+					request.AddData("userToken",CommonData.secretKey);
+					request.AddData ("userId", CommonData.user.userId.ToString());
+					request.AddData ("teamOriginId", ((int)originalTeam).ToString());
 					request.AddData ("teamName", this.Find<UILabel>("Steps/Step4/Name/Label").text);
 
 					yield return request;
 					
 					if(request.Exception == null)
 					{
-						if(request.State == HttpState.Success){
+						if(request.IsSucceeded){
 
 							UIManager.Instance.LoadLevel("TeamCreationTendencyScene");
 
-						}else if(request.State == HttpState.Fail){
+						}else if(request.IsError){
 							
-							Debug.LogWarning(request.Error.Message);
+							Debug.LogWarning(request.ResponseText);
 							// If the name request fails, the popup callback moves on to the next
 							// page with Next disabled.
-							UIManager.Instance.Popup<MessagePopup>().Open( request.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
+							HRBallUIManager.OpenHttpErrorMessage(request).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 							
 							base.Loading = false;
 						}
@@ -526,12 +526,12 @@ namespace HRBall.View
 		{
 			try
 			{
-				using(HttpRequest r = new HttpRequest (HttpApi.ApiUrl + "/tutorial-team-create6"))
+				using(HttpRequest r = HttpApi.Request ("POST", "/tutorial-team-create6"))
 				{
 					// Each request sends the token and id from Account.User. Both must already be
 					// loaded before this point.
-					r.AddData ("userToken",Account.User.AccessToken);
-					r.AddData ("userId",Account.User.Id.ToString());
+					r.AddData ("userToken",CommonData.secretKey);
+					r.AddData ("userId",CommonData.user.userId.ToString());
 					r.AddData ("teamOriginId",((int)originalTeam).ToString());
 					r.AddData ("teamName",teamName);
 					// The tendency id is fixed at 1 for this flow.
@@ -539,9 +539,9 @@ namespace HRBall.View
 					r.AddData ("selectedFlow",((int)originalTeam).ToString());
 					// The batter is the first grid entry, and the pitcher is entry 0, the selected
 					// team's main player.
-					string b = ((string)(this.Find<DataHolder>("Steps/Step3/BatterScroll/BatterGrid/Data").Data as List<PlayerOrigin>)[0].PlayerOriginId.ToString());
+					string b = ((string)(this.Find<DataHolder>("Steps/Step3/BatterScroll/BatterGrid/Data").Data as List<PlayerOrigin>)[0].playerOriginId.ToString());
 					r.AddData ("batterPlayerOriginId",b);
-					string p = ((string)(this.Find<DataHolder>("Steps/Step3/PitcherScroll/PitcherGrid/Data").Data as List<PlayerOrigin>)[0].PlayerOriginId.ToString());
+					string p = ((string)(this.Find<DataHolder>("Steps/Step3/PitcherScroll/PitcherGrid/Data").Data as List<PlayerOrigin>)[0].playerOriginId.ToString());
 					r.AddData ("pitcherPlayerOriginId",p);
 					r.AddData ("leader",Player.Team.Leader.ToString());
 					r.AddData ("firstBase",Player.Team.FirstBase.ToString());
@@ -557,16 +557,16 @@ namespace HRBall.View
 
 					// The account is updated and the data model refreshed before loading the
 					// battle scene, so that scene sees the new team.
-					if(r.State == HttpState.Success)
+					if(r.IsSucceeded)
 					{ 
-						Account user = new Account(r.Response.Data); 
-						Account.User.Update (user);
-						Valvador.Data.DataModel.Instance.Refresh ();
+						string user = r.ResponseText; 
+						DataSource.Instance.HttpGet(false, "/user", "/team");
+						DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
 						Valvador.UI.UIManager.Instance.LoadLevel ("TutorialBattleScene");
 						base.Loading = false;
-					}else if(r.State == HttpState.Fail){
+					}else if(r.IsError){
 						Debug.LogWarning("TutorialTeamCreate6 Fail");
-						UIManager.Instance.Popup<MessagePopup>().Open( r.Error.LocalizedMessage ).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
+						HRBallUIManager.OpenHttpErrorMessage(r).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };
 						base.Loading = false;
 					}
 				}
