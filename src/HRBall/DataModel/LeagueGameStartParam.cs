@@ -7,7 +7,7 @@ namespace HRBall.DataModel
 	/// Sent to start a league game: the game, the in-game items taken in (as items or as item ids
 	/// with the user item of the first one) and the side chosen.
 	/// </summary>
-	public class LeagueGameStartParam
+	public partial class LeagueGameStartParam
 	{
 		[JsonProperty("gid")]
 		public long gameId;

@@ -222,7 +222,7 @@ namespace HRBall.DataModel
         public int teamFameReward;
     }
 
-    public class SingleLeagueGameOverview
+    public partial class SingleLeagueGameOverview
     {
         [JsonProperty("iis")]
         public List<IngameItem> ingameItems;

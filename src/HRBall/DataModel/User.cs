@@ -9,7 +9,7 @@ namespace HRBall.DataModel
     /// <summary>
     /// Account data, currencies and tutorial state as sent by the server.
     /// </summary>
-    public class User
+    public partial class User
     {
         [JsonProperty("uid")]
         public long id;

@@ -720,20 +720,12 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = new Item
-                {
-                    data = selectIngameItem1,
-                    index = 0
-                };
+                firstItem = selectIngameItem1;
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = new Item
-                {
-                    data = selectIngameItem2,
-                    index = 0
-                };
+                secondItem = selectIngameItem2;
             }
 
             if (firstItem != null || secondItem != null)
@@ -788,7 +780,7 @@ namespace HRBall.Popup
 
                 // At the end of the tutorial, the single-league win flag mirrors the away team's
                 // th.selected value.
-                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_GAME_END)
+                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_INGAME)
                 {
                     if (game.awayGameTeam.th.selected)
                         user.singleLeagueWin = true;
@@ -796,8 +788,8 @@ namespace HRBall.Popup
                         user.singleLeagueWin = false;
                 }
 
-                UIManager.Instance.FindPopup<TutorialPopup>().Close();
-                UIManager.Instance.FindPopup<HowToPlayPopup>().Close();
+                UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
+                UIManager.Instance.FindPopup<GuidePopup>()?.Close();
                 UIManager.Instance.FindPopup<CharacterListPopup>().Close();
 
                 // Each sound setting is written to both the normal and the tutorial-ending device
@@ -810,7 +802,7 @@ namespace HRBall.Popup
                 Find("Frame/StartBtn").SetActive(false);
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
-                SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
+                SoundManager.Instance.PlayBgm("BGM_PLAY");
                 SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 // The end request runs on the UIManager. When it completes, the player goes home,
@@ -857,20 +849,12 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = new Item
-                {
-                    data = selectIngameItem1,
-                    index = 0
-                };
+                firstItem = selectIngameItem1;
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = new Item
-                {
-                    data = selectIngameItem2,
-                    index = 0
-                };
+                secondItem = selectIngameItem2;
             }
 
             if (firstItem != null || secondItem != null)
@@ -917,7 +901,7 @@ namespace HRBall.Popup
                 user.singlePlay.win = data.serialWinCount;
                 user.tutorialStep = this.readyData.tutorialStep;
 
-                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_GAME_END)
+                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_INGAME)
                 {
                     if (game.awayGameTeam.th.selected)
                         user.singleLeagueWin = true;
@@ -925,8 +909,8 @@ namespace HRBall.Popup
                         user.singleLeagueWin = false;
                 }
 
-                UIManager.Instance.FindPopup<TutorialPopup>().Close();
-                UIManager.Instance.FindPopup<HowToPlayPopup>().Close();
+                UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
+                UIManager.Instance.FindPopup<GuidePopup>()?.Close();
                 UIManager.Instance.FindPopup<CharacterListPopup>().Close();
 
                 DeviceLocalSetting.bgmOn = DeviceLocalSetting.endingTutoBgmOn = readyData.bgmOn;
@@ -935,7 +919,7 @@ namespace HRBall.Popup
                 Find("Frame/StartBtn").SetActive(false);
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
-                SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
+                SoundManager.Instance.PlayBgm("BGM_PLAY");
                 SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 UIManager.Instance.StartCoroutine(this.EndGame());
@@ -954,20 +938,12 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = new Item
-                {
-                    data = selectIngameItem1,
-                    index = 0
-                };
+                firstItem = selectIngameItem1;
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = new Item
-                {
-                    data = selectIngameItem2,
-                    index = 0
-                };
+                secondItem = selectIngameItem2;
             }
 
             if (firstItem != null || secondItem != null)
@@ -1015,7 +991,7 @@ namespace HRBall.Popup
                 user.singlePlay.win = data.serialWinCount;
                 user.tutorialStep = this.readyData.tutorialStep;
 
-                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_GAME_END)
+                if (user.tutorialStep == TutorialStep.SINGLE_LEAGUE_INGAME)
                 {
                     if (game.awayGameTeam.th.selected)
                         user.singleLeagueWin = true;
@@ -1023,8 +999,8 @@ namespace HRBall.Popup
                         user.singleLeagueWin = false;
                 }
 
-                UIManager.Instance.FindPopup<TutorialPopup>().Close();
-                UIManager.Instance.FindPopup<HowToPlayPopup>().Close();
+                UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
+                UIManager.Instance.FindPopup<GuidePopup>()?.Close();
                 UIManager.Instance.FindPopup<CharacterListPopup>().Close();
 
                 DeviceLocalSetting.bgmOn = DeviceLocalSetting.endingTutoBgmOn = readyData.bgmOn;
@@ -1033,7 +1009,7 @@ namespace HRBall.Popup
                 Find("Frame/StartBtn").SetActive(false);
 
                 SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
-                SoundManager.Instance.BGMBtnOn(Valvador.SoundDefine.BGMType.PLAY);
+                SoundManager.Instance.PlayBgm("BGM_PLAY");
                 SoundManager.Instance.PlaySoundByKey(UnityEngine.Random.value >= 0.5f ? "PLAYREADY_VOICE_1" : "PLAYREADY_VOICE_2");
 
                 UIManager.Instance.StartCoroutine(this.EndGame());

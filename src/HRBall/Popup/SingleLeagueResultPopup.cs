@@ -342,7 +342,7 @@ namespace HRBall.Popup
         {
             try
             {
-                using (var request = HttpApi.Call("SingleLeagueAppinfoSingleLeagueStandings", "cardType", schedule.cardType, "singleId", schedule.singleId))
+                using (var request = HttpApi.Call("GetSingleStandings"))
                 {
                     yield return StartCoroutine(request.Send());
 
@@ -355,8 +355,8 @@ namespace HRBall.Popup
 
                     if (request.IsSucceeded)
                     {
-                        var Standings = request.response.SafeGet("data").SafeGet("SingleLeagueStandings").toList<HRBall.DataModel.SingleLeagueStanding>();
-                        UIManager.Instance.Popup<SingleLeagueRankingPopup>().Open(schedule, Standings,tabs);
+                        var Standings = request.DictPrm<StandingData>("standingData");
+                        UIManager.Instance.Popup<SingleLeagueRankingPopup>().Open(Standings, schedule, tabs);
 
                         yield break;
                     }
@@ -390,14 +390,14 @@ namespace HRBall.Popup
                     {
                         if (userId == CommonData.team.userId)
                         {
-                            var player = request.response.SafeGet("data").SafeGet("playerDetail").Bind<HRBall.DataModel.Player>();
+                            var player = request.DictPrm<HRBall.DataModel.Player>("playerDetail");
                             var contracts = request.response.SafeGet("data").SafeGet("playerContracts").toList<HRBall.DataModel.PlayerContract>();
                             UIManager.Instance.Popup<PlayerBigCardPopup>().Open(player, PlayerRenderer.LongPressActions.BigCard);
                             UIManager.Instance.Popup<PlayerBigCardPopup>().OpenContract(contracts);
                         }
                         else
                         {
-                            var playerOrigin = request.response.SafeGet("data").SafeGet("playerDetail").Bind<HRBall.DataModel.PlayerOrigin>();
+                            var playerOrigin = request.DictPrm<HRBall.DataModel.PlayerOrigin>("playerDetail");
                             UIManager.Instance.Popup<PlayerBigCardPopup>().Open(playerOrigin);
                         }
                         yield break;
@@ -426,7 +426,7 @@ namespace HRBall.Popup
 
                     if (request.IsSucceeded)
                     {
-                        var playerOrigin = request.response.SafeGet("data").SafeGet("aiPlayerStats").Bind<HRBall.DataModel.PlayerOrigin>();
+                        var playerOrigin = request.DictPrm<HRBall.DataModel.PlayerOrigin>("aiPlayerStats");
 
                         UIManager.Instance.Popup<PlayerBigCardPopup>().Open(playerOrigin);
 
