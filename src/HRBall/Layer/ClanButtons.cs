@@ -5,6 +5,7 @@ using UnityEngine;
 using HRBall.DataModel;
 using HRBall.View;
 using HRBall.Common;
+using HRBall.Popup;
 using Valvador.Data;
 
 namespace HRBall.Layer
@@ -83,24 +84,24 @@ namespace HRBall.Layer
 
         IEnumerator GetManagementClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
-                .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
-				.Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
-				.Header("X-Auth-Id", PlayerPrefs.GetString("userId"))
-                .Param("pageSize", 999)
-                .Param("pageNum", 1))
+            using (HttpRequest request = HttpApi.Request("GET", "/clan/clan-members"))
             {
+                request.AddParam("clan", PlayerPrefs.GetInt("clanId", (int)(UIManager.Instance.CurrentView as ClanView).GetClanData.id));
+                request.Add("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"));
+                request.Add("X-Auth-Id", PlayerPrefs.GetString("userId"));
+                request.AddParam("pageSize", 999);
+                request.AddParam("pageNum", 1);
                 Loading = true;
-                yield return request.Get();
+                yield return request.Send();
 
-                if (request.State == HttpRequest.RequestState.Finished)
+                if (request.State == HttpRequestStates.Done)
                 {
                     if (request.StatusCode == 200)
                     {
-                        var clanMemberList = JsonNode.ParseJsonString<ClanMemberList>(request.Response.Text);
+                        var clanMemberList = request.ResponseJson<ClanMemberList>();
 						// Stores the clan id returned by the server so later requests use it.
 						PlayerPrefs.SetInt("clanId", (int)clanMemberList.clan.id);
-                        UIManager.Instance.Popup<ClanManagementPopup>().Open(clanMemberList, p => (UIManager.Instance.CurrentView as ClanView).RefreshClanHome());
+                        UIManager.Instance.Popup<ClanManagementPopup>().Open(clanMemberList, clanMemberList.clan.autoJoinExecuted).OnClose = p => (UIManager.Instance.CurrentView as ClanView).RefreshClanHome();
                     }
                 }
                 else
@@ -114,23 +115,23 @@ namespace HRBall.Layer
 
         IEnumerator GetClanMembers()
         {
-            using (HttpRequest request = new HttpRequest(HttpApi.ApiUrl + "/clan/clan-members")
-                .Param("clan", PlayerPrefs.GetInt("clanId", CommonData.user.getDefaultClanId))
-                .Header("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"))
-                .Header("X-Auth-Id", PlayerPrefs.GetString("userId"))
-                .Param("pageSize", 999)
-                .Param("pageNum", 1))
+            using (HttpRequest request = HttpApi.Request("GET", "/clan/clan-members"))
             {
+                request.AddParam("clan", PlayerPrefs.GetInt("clanId", (int)(UIManager.Instance.CurrentView as ClanView).GetClanData.id));
+                request.Add("X-Auth-Token", PlayerPrefs.GetString("autoLoginToken"));
+                request.Add("X-Auth-Id", PlayerPrefs.GetString("userId"));
+                request.AddParam("pageSize", 999);
+                request.AddParam("pageNum", 1);
                 Loading = true;
-                yield return request.Get();
+                yield return request.Send();
 
-                if (request.State == HttpRequest.RequestState.Finished)
+                if (request.State == HttpRequestStates.Done)
                 {
                     if (request.StatusCode == 200)
                     {
-                        var clanMemberList = JsonNode.ParseJsonString<ClanMemberList>(request.Response.Text);
+                        var clanMemberList = request.ResponseJson<ClanMemberList>();
                         PlayerPrefs.SetInt("clanId", (int)clanMemberList.clan.id);
-                        UIManager.Instance.Popup<ClanMemberListPopup>().Open(clanMemberList, p => (UIManager.Instance.CurrentView as ClanView).RefreshClanHome());
+                        UIManager.Instance.Popup<ClanMemeberPopup>().Open(clanMemberList.joinedUsers).OnClose = p => (UIManager.Instance.CurrentView as ClanView).RefreshClanHome();
                     }
                 }
                 else
