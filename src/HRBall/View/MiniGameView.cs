@@ -1043,105 +1043,37 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGameBatterEnd()
         {
-            // The result param covers one stage. unlockInfos from the play response is copied into
-            // it, and the response must be a MiniGamePlayRespone_B.
+            // The result carries every swing of the stage and the start time of the start reply.
             var param = new HomerunDerbyResultParam();
-            param.modes = stageData.modes;
-            param.selectMode = stageData.mode;
-            param.stageInfo = stageData.stage as HomerunDerbyGameStage;
-            param.myPlayer = stageData.myPlayer;
-            param.stageCount = 1;
+            param.homerunDerbyHitParams = mgrGame.BatterResultParam;
+            param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
 
-            if (stageData.respone != null)
-            {
-                param.unlockInfos = (stageData.respone as MiniGamePlayRespone_B).unlockInfos;
-            }
+            yield return StartCoroutine(PostMiniGameResult(new HomerunDerbyResultRequest { Body = param }));
+        }
 
-            var gameResult = GameResult.NONE;
-            if (mgrGame != null)
-            {
-                // GetGameResult() gives the pass or fail used below; GetGameResult(false) is added
-                // as the stage score.
-                gameResult = mgrGame.GetGameResult();
-                param.stageScores.Add(mgrGame.GetGameResult(false));
-                param.curGameResult = mgrGame.HomerunDerbyGameResult;
-            }
-            param.isFinish = true;
-
-            MiniGameResultRespone respone = null;
-
-            var req = new HomerunDerbyResultRequest(StrConst.URL, StrConst.USEESID, CommonData.SESID, param);
+        /// <summary>
+        /// Sends a derby result and shows the reply in MiniGameResultPopup, whose confirm goes back to
+        /// the mini-game lobby. If the request fails, a toast with the code is shown and the screen
+        /// stays as it is.
+        /// </summary>
+        private IEnumerator PostMiniGameResult(HttpApiRequest<MiniGameResultRespone> req)
+        {
             using (req)
             {
                 Loading = true;
-                yield return StartCoroutine(req.SendMD5(r => { respone = r; }));
+                yield return StartCoroutine(req.Send());
                 Loading = false;
-            }
 
-            // If the request fails or the code is not RC_OK, a toast with the code is shown and
-            // the screen stays as it is, with no move to the result view.
-            if (respone == null || respone.code != Protocoltype.RC_OK)
-            {
-                string errorCode = respone != null ? respone.code.ToString() : "null";
-                Log.Error("[MiniGame] Error. No Result. code : " + errorCode);
-                HRBallUIManager.Instance.MessagePopup.Open(string.Format("ErrorCode. [mini01-{0}]", errorCode));
-                yield break;
-            }
-
-            // 성공시
-            var result = respone as HomerunDerbyResultRespone;
-            // The success flag comes from the local game result and is written onto the server
-            // response before the response is handed to the result view.
-            result.success = (gameResult == GameResult.SUCCESS);
-            param.isClear = (gameResult == GameResult.SUCCESS);
-
-            // Only the first unlocked player and the first unlocked item get a popup. Each popup
-            // moves to the result view when it closes. If both apply, two popups open and the
-            // result view can be loaded twice.
-            if( result.unlockInfos != null)
-            {
-                // Unlocks are written into the shared client data before any popup reads players
-                // or items from it.
-                result.unlockInfos.UpdateCommonData();
-                bool bProcessPopUp = false;
-
-                if (result.unlockInfos.unlockPlayers.Count > 0)
+                if (!req.ResultState.IsOK())
                 {
-                    var info = result.unlockInfos.unlockPlayers[0];
-                    var player = CommonData.player.FindPlayer(info.unlockPlayerID);
-                    if (player != null)
-                    {
-                        UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(player.playerOrigin,() => {
-                            UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                        });
-                        bProcessPopUp = true;
-                    }
+                    var error = HttpApiUtils.GetErrorResult(req);
+                    string errorCode = error != null ? error.code.ToString() : req.StatusCode.ToString();
+                    Debug.LogError("[MiniGame] Error. No Result. code : " + errorCode);
+                    HRBallUIManager.Instance.MessagePopup.Open(string.Format("ErrorCode. [mini01-{0}]", errorCode));
+                    yield break;
                 }
 
-                if (result.unlockInfos.unlockItems.Count > 0)
-                {
-                    var info = result.unlockInfos.unlockItems[0];
-                    var item = CommonData.item.FindItem(info.unlockItemID);
-                    if (item != null)
-                    {
-                        UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(item, () => {
-                            UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                        });
-                        bProcessPopUp = true;
-                    }
-                }
-
-                // With no popup shown, including when the unlocked IDs are not found locally, the
-                // result view is loaded directly.
-                if (!bProcessPopUp)
-                {
-                    UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                    bProcessPopUp = true;
-                }
-            }
-            else
-            {
-                UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
+                UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, req.Response, mgrGame.InfoGame);
             }
         }
 
@@ -1659,93 +1591,12 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGamePitcherEnd()
         {
-            // This mirrors PostMiniGameBatterEnd, using strike derby types; the play response must
-            // be a MiniGamePlayRespone_P.
+            // This mirrors PostMiniGameBatterEnd with the strike derby's plate appearances.
             var param = new StrikeDerbyResultParam();
-            param.modes = stageData.modes;
-            param.selectMode = stageData.mode;
-            param.stageInfo = stageData.stage as StrikeDerbyGameStage;
-            param.myPlayer = stageData.myPlayer;
-            param.stageCount = 1;
+            param.strikeDerbyPaResult = mgrGame.PitcherResultParam;
+            param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
 
-            if (stageData.respone != null)
-            {
-                param.unlockInfos = (stageData.respone as MiniGamePlayRespone_P).unlockInfos;
-            }
-
-            var gameResult = GameResult.NONE;
-            if( mgrGame != null )
-            {
-                gameResult = mgrGame.GetGameResult();
-                param.stageScores.Add(mgrGame.GetGameResult(false));
-                param.curGameResult = mgrGame.StrikeDerbyGameResult;
-            }
-            param.isFinish = true;
-
-            MiniGameResultRespone respone = null;
-
-            var req = new StrikeDerbyResultRequest(StrConst.URL, StrConst.USEESID, CommonData.SESID, param);
-            using (req)
-            {
-                Loading = true;
-                yield return StartCoroutine(req.SendMD5(r => { respone = r; }));
-                Loading = false;
-            }
-
-            if (respone == null || respone.code != Protocoltype.RC_OK)
-            {
-                string errorCode = respone != null ? respone.code.ToString() : "null";
-                Log.Error("[MiniGame] Error. No Result. code : " + errorCode);
-                HRBallUIManager.Instance.MessagePopup.Open(string.Format("ErrorCode. [mini01-{0}]", errorCode));
-                yield break;
-            }
-
-            // 성공시
-            var result = respone as StrikeDerbyResultRespone;
-            result.success = (gameResult == GameResult.SUCCESS);
-            param.isClear = (gameResult == GameResult.SUCCESS);
-
-            if (result.unlockInfos != null)
-            {
-                result.unlockInfos.UpdateCommonData();
-                bool bProcessPopUp = false;
-
-                if (result.unlockInfos.unlockPlayers.Count > 0)
-                {
-                    var info = result.unlockInfos.unlockPlayers[0];
-                    var player = CommonData.player.FindPlayer(info.unlockPlayerID);
-                    if (player != null)
-                    {
-                        UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(player.playerOrigin, () => {
-                            UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                        });
-                        bProcessPopUp = true;
-                    }
-                }
-
-                if (result.unlockInfos.unlockItems.Count > 0)
-                {
-                    var info = result.unlockInfos.unlockItems[0];
-                    var item = CommonData.item.FindItem(info.unlockItemID);
-                    if (item != null)
-                    {
-                        UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(item, () => {
-                            UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                        });
-                        bProcessPopUp = true;
-                    }
-                }
-
-                if (!bProcessPopUp)
-                {
-                    UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-                    bProcessPopUp = true;
-                }
-            }
-            else
-            {
-                UIManager.Instance.LoadLevel(StrConst.Scene_Game, StrConst.View_MiniGameResultView, result);
-            }
+            yield return StartCoroutine(PostMiniGameResult(new StrikeDerbyResultRequest { Body = param }));
         }
 
         private void TweenEnd_BallSpeed()
