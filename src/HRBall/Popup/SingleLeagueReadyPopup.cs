@@ -790,7 +790,7 @@ namespace HRBall.Popup
 
                 UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
                 UIManager.Instance.FindPopup<GuidePopup>()?.Close();
-                UIManager.Instance.FindPopup<CharacterListPopup>().Close();
+                UIManager.Instance.FindPopup<CharacterListPopup>()?.Close();
 
                 // Each sound setting is written to both the normal and the tutorial-ending device
                 // settings.
@@ -911,7 +911,7 @@ namespace HRBall.Popup
 
                 UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
                 UIManager.Instance.FindPopup<GuidePopup>()?.Close();
-                UIManager.Instance.FindPopup<CharacterListPopup>().Close();
+                UIManager.Instance.FindPopup<CharacterListPopup>()?.Close();
 
                 DeviceLocalSetting.bgmOn = DeviceLocalSetting.endingTutoBgmOn = readyData.bgmOn;
                 DeviceLocalSetting.sfxOn = DeviceLocalSetting.endingTutoSfxOn = readyData.sfxOn;
@@ -1001,7 +1001,7 @@ namespace HRBall.Popup
 
                 UIManager.Instance.FindPopup<TutorialPopup>()?.Close();
                 UIManager.Instance.FindPopup<GuidePopup>()?.Close();
-                UIManager.Instance.FindPopup<CharacterListPopup>().Close();
+                UIManager.Instance.FindPopup<CharacterListPopup>()?.Close();
 
                 DeviceLocalSetting.bgmOn = DeviceLocalSetting.endingTutoBgmOn = readyData.bgmOn;
                 DeviceLocalSetting.sfxOn = DeviceLocalSetting.endingTutoSfxOn = readyData.sfxOn;

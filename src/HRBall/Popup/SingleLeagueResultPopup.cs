@@ -391,7 +391,7 @@ namespace HRBall.Popup
                         if (userId == CommonData.team.userId)
                         {
                             var player = request.DictPrm<HRBall.DataModel.Player>("playerDetail");
-                            var contracts = request.response.SafeGet("data").SafeGet("playerContracts").toList<HRBall.DataModel.PlayerContract>();
+                            var contracts = request.DictPrm<List<HRBall.DataModel.PlayerContract>>("playerContracts");
                             UIManager.Instance.Popup<PlayerBigCardPopup>().Open(player, PlayerRenderer.LongPressActions.BigCard);
                             UIManager.Instance.Popup<PlayerBigCardPopup>().OpenContract(contracts);
                         }
