@@ -62,7 +62,7 @@ namespace HRBall.Popup
                             team = CommonData.team;
                         } else {
                             // サーバー内のチームを取得する
-                            team.ConvertPlayerList();
+                            DataSource.Instance.HttpGet( false, "/players" );
 
                             // サーバーからの情報はローカルストレージに保存する
                             DataSource.Instance.SetDataValue( "/team", team );
