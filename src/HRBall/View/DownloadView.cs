@@ -241,7 +241,10 @@ namespace HRBall.View
 							if (downloadList.Count > 0) {
 								var total = 0L;
 								if (additionalDownloadList.Count > 0) {
-									for (dataAssetDownloader.Download(additionalDownloadList); dataAssetDownloader.IsDownloading; ) yield return null;
+									dataAssetDownloader.Download(additionalDownloadList);
+									while (dataAssetDownloader.IsDownloading) {
+										yield return null;
+									}
 									var text = string.Format("{0}\n\n{1}", SP(430, "通信環境には十分注意してください。"), SP(1452, "ゲームをプレイするにはもう少し時間がかかります。"));
 
 									var popup = HRBallUIManager.Instance.MessagePopup.Open(text, true);
