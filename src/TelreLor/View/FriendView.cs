@@ -833,35 +833,8 @@ namespace TelreLor.View
                     PlayerDetailData playerList = null;
                     yield return HttpApi.Send(req, (PlayerDetailData res) => playerList = res);
 
-                    var statusData = new TelreLor.Components.TFDetailsContentComponent.StatusData
-                    {
-                        attack = playerList.attack,
-                        attackApply = playerList.attackApply,
-                        technique = playerList.technique,
-                        techniqueApply = playerList.techniqueApply,
-                        physical = playerList.physical,
-                        physicalApply = playerList.physicalApply,
-                        tenacity = playerList.tenacity,
-                        tenacityApply = playerList.tenacityApply,
-                        condition = playerList.condition,
-                        conditionApply = playerList.conditionApply,
-                        growthLimit = playerList.growthLimit,
-
-                        awakening = playerList.awakening,
-                        awakeningLimit = playerList.awakeningLimit,
-                        pushCount = playerList.pushCount,
-                        pacingCount = playerList.pacingCount,
-
-                        history = playerList.history,
-                        training = playerList.training,
-
-                        jobA = playerList.mainJob,
-                        jobB = playerList.subJob
-                    };
-
-                    // The detail view is opened only after the response arrives, with the stats
-                    // copied out of the response.
-                    UIManager.Instance.View<FriendPlayerDetailView>().Set(statusData);
+                    // The friend's player is shown read-only in the card popup, as TeamFacilitiesFriendView shows it.
+                    UIManager.Instance.Popup<PlayerBigCardPopup>().OpenReadOnly(playerList.player);
             
                 }
             }
