@@ -47,7 +47,7 @@ namespace HRBall.DataModel
         public int draw;
     }
 
-    public class GameTeam
+    public partial class GameTeam
     {
         [JsonProperty("tem")]
         public Team team;
