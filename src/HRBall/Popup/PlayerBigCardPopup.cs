@@ -16,7 +16,7 @@ namespace HRBall.Popup {
 	/// between the front art and the back details. Every Open call resets the mode, the face and
 	/// the ability tab, so no state carries over from the previous showing.
 	/// </summary>
-	public class PlayerBigCardPopup : NGUIPopup {
+	public partial class PlayerBigCardPopup : NGUIPopup {
 
         protected enum AbilityToggleType {
             Default,
