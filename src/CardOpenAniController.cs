@@ -97,7 +97,7 @@ public class CardOpenAniController : UILayer
     }
 
     /// <summary>
-    /// Splits players into SSR and above, SR through SR_PLUS, and everything else, keeping each
+    /// Splits players into HERO and above, ELITE through SUPER_ELITE, and everything else, keeping each
     /// player's original index for slot lookup.
     /// </summary>
     private AnimationPlayersData DevidePlayerList(List<Player> playerList)
@@ -114,10 +114,10 @@ public class CardOpenAniController : UILayer
             player.index = i;
             player.player = playerList[i];
 
-            // The order of the checks matters: anything at SSR or above is taken before the SR
+            // The order of the checks matters: anything at HERO or above is taken before the ELITE
             // range test.
-            if (playerList[i].PlayerOrigin.grade >= PlayerGrade.SSR) high.Add(player);
-            else if (playerList[i].PlayerOrigin.grade >= PlayerGrade.SR && playerList[i].PlayerOrigin.grade <= PlayerGrade.SR_PLUS) mid.Add(player);
+            if (playerList[i].PlayerOrigin.grade >= PlayerGrade.HERO) high.Add(player);
+            else if (playerList[i].PlayerOrigin.grade >= PlayerGrade.ELITE && playerList[i].PlayerOrigin.grade <= PlayerGrade.SUPER_ELITE) mid.Add(player);
             else low.Add(player);
         }
 
@@ -194,9 +194,9 @@ public class CardOpenAniController : UILayer
             }
         }
 
-        // Only SSR or better gets the big card, which is prepared through PlayerBigCardPopup
+        // Only HERO or better gets the big card, which is prepared through PlayerBigCardPopup
         // before the reveal runs.
-        if (tempPlayer.PlayerOrigin.grade >= PlayerGrade.SSR)
+        if (tempPlayer.PlayerOrigin.grade >= PlayerGrade.HERO)
         {
             UIManager.Instance.Popup<PlayerBigCardPopup>().AlreadyDownload(tempPlayer);
             data.BigCardPlayer = tempPlayer;

@@ -88,12 +88,12 @@ public class CardOpenObj : MonoBehaviour
     }
 
     /// <summary>
-    /// SSR and above use effect 005 and lower grades 003; after one second both are switched off,
+    /// HERO and above use effect 005 and lower grades 003; after one second both are switched off,
     /// whichever was shown.
     /// </summary>
     private IEnumerator StartStampEffect(PlayerGrade grade)
     {
-        if (grade >= PlayerGrade.SSR) transform.Find("fx_orderCardSel_005").gameObject.SetActive(true);
+        if (grade >= PlayerGrade.HERO) transform.Find("fx_orderCardSel_005").gameObject.SetActive(true);
         else transform.Find("fx_orderCardSel_003").gameObject.SetActive(true);
 
         yield return new WaitForSeconds(1);

@@ -245,14 +245,14 @@ namespace HRBall.Popup
 			HttpRequest request = null;
 			// Loading is cleared in both callbacks, so the spinner stops on success and on
 			// failure.
-			yield return (request = HttpApi.BuyCampaign (info.campaignId, info.targetId, info.categoryType, type, null, new EventDelegate (() => {
+			yield return (request = HttpApi.BuyCampaign (info.campaignId, info.cardpack.cardpackId, info.categoryType, type, null, new EventDelegate (() => {
 				Loading = false;
 			}), (p) => {
 				Loading = false;
 			}));
 
 			if (request.IsSucceeded) {
-				State parentState = parentPopup;
+				GachaView parentState = UIManager.Instance.CurrentView as GachaView;
 
 				var tutorialPopup = UIManager.Instance.Popup<TutorialPopup> ();
 				if (CommonData.user.tutorialStep == TutorialStep.FREE_GACHA) {
@@ -261,17 +261,17 @@ namespace HRBall.Popup
 					tutorialPopup.RemoveTouch ((UIButton)null);
 				}
 
-				GachaBuyInfo buyInfo = new GachaBuyInfo(info, isOnce);
+				GachaBuyInfo buyInfo = request.ResponseJson<GachaBuyInfo>();
 
-				// The result is handed to the parent GachaPopup only when this popup closes.
+				// The result is handed to the gacha screen (GachaView) only when this popup closes.
 				state.OnClose = (p) => {
 					Close ();
 
-					if (parentState != null && parentState.Is<GachaPopup>()) {
+					if (parentState != null) {
 						if (isOnce) {
-							parentState.As<GachaPopup>().AfterGacha(buyInfo, true, true);
+							parentState.AfterGacha(info, buyInfo, true, true);
 						} else {
-							parentState.As<GachaPopup>().AfterGacha(buyInfo);
+							parentState.AfterGacha(info, buyInfo);
 						}
 					}
 				};
@@ -281,27 +281,27 @@ namespace HRBall.Popup
 		private IEnumerator PostTicketGachaBuy(string type) {
 			Loading = true;
 			HttpRequest request = null;
-			yield return (request = HttpApi.BuyTicketCampaign (info.campaignId, info.targetId, info.categoryType, info.ticketCount, type, null, new EventDelegate (() => {
+			yield return (request = HttpApi.BuyTicketCampaign (info.campaignId, info.cardpack.cardpackId, info.categoryType, info.ticketCount, type, null, new EventDelegate (() => {
 				Loading = false;
 			}), (p) => {
 				Loading = false;
 			}));
 
 			if (request.IsSucceeded) {
-				State parentState = parentPopup;
+				GachaView parentState = UIManager.Instance.CurrentView as GachaView;
 
-				TicketGachaBuyInfo buyInfo = new TicketGachaBuyInfo (info, isOnce);
+				TicketGachaBuyInfo buyInfo = request.ResponseJson<TicketGachaBuyInfo>();
 
 				// Campaigns with a "BUCK" entry continue through AfterGacha, others through
-				// AfterTicketGacha. "BIG" packs pass true as the first flag.
+				// AfterTicketGacha. Single draws pass true as the first flag.
 				if (info.campaignPaids.Find((p) => p.paidType == "BUCK") != null) {
 					state.OnClose = (p) => {
 						OnResult (PopupResults.OK);
-						if (parentState != null && parentState.Is <GachaPopup>()) {
-							if (buyInfo.campaignInfo.cardpackType == "BIG") {
-								parentState.As<GachaPopup> ().AfterGacha (buyInfo, true, true);
+						if (parentState != null) {
+							if (isOnce) {
+								parentState.AfterGacha (info, buyInfo, true, true);
 							} else {
-								parentState.As<GachaPopup> ().AfterGacha (buyInfo, false, true);
+								parentState.AfterGacha (info, buyInfo, false, true);
 							}
 						}
 
@@ -310,17 +310,13 @@ namespace HRBall.Popup
 				} else {
 					state.OnClose = (p) => {
 						OnResult (PopupResults.OK);
-						if (parentState != null && parentState.Is <GachaPopup>()) {
-							if (buyInfo.campaignInfo.cardpackType == "BIG") {
-								parentState.As<GachaPopup> ().AfterTicketGacha (buyInfo, true, true);
+						if (parentState != null) {
+							if (isOnce) {
+								parentState.AfterTicketGacha (info, buyInfo, true, true);
 							} else {
-								parentState.As<GachaPopup> ().AfterTicketGacha (buyInfo, false, true);
+								parentState.AfterTicketGacha (info, buyInfo, false, true);
 							}
 						}
-
-						state.parentState = null;
-						state.parentState = parentState;
-
 					};
 				}
 			}

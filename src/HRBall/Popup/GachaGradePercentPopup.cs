@@ -48,9 +48,9 @@ namespace HRBall.Popup
 			} else {
 				//10회 확률표
 				foreach (PlayerGrade item in Enum.GetValues(typeof(PlayerGrade))) {
-					// Only grades whose int value is at most B get a row. A grade missing from the
+					// Only grades whose int value is at most LEGEND (the gacha grades) get a row. A grade missing from the
 					// list has its row hidden.
-					if ((int)item <= (int)PlayerGrade.B) {
+					if ((int)item <= (int)PlayerGrade.LEGEND) {
 						bool isApply = false;
 						foreach (var chance in highGradeChances) {
 							if (item == chance.grade) {
@@ -76,7 +76,7 @@ namespace HRBall.Popup
 
 			//1회 확률표
 			foreach (PlayerGrade item in Enum.GetValues(typeof(PlayerGrade))) {
-				if ((int)item <= (int)PlayerGrade.B) {
+				if ((int)item <= (int)PlayerGrade.LEGEND) {
 					bool isApply = false;
 					foreach (var chance in gradeChances) {
 						if (item == chance.grade) {

@@ -181,8 +181,8 @@ namespace HRBall.Popup
         private IEnumerator OnClickRegister()
         {
 			TradeRegisterParam param = new TradeRegisterParam();
-			TradeRegisterInfo information = CommonData.tradeRegisterInfo;
-			param.releasePlayerId = information.releasePlayerId;
+			param.releasePlayerId = tradeInfo.sellerReleasePlayerId;
+			param.wishPlayerOriginIds = tradeInfo.wishPlayerOriginIds;
 
             try
             {
@@ -191,9 +191,6 @@ namespace HRBall.Popup
                 {
                     yield return StartCoroutine(req.Send());
                 }
-
-                //Clear Data
-                CommonData.ClearBeforeTrade();
             }
             finally
             {

@@ -11,7 +11,7 @@ namespace HRBall.Popup
 	/// Tutorial overlay that runs queued steps one at a time. A step either types out a message or
 	/// relays a tap, press, long press or swipe to a highlighted control.
 	/// </summary>
-	public class TutorialPopup : NGUIPopup
+	public partial class TutorialPopup : NGUIPopup
 	{
 		/// <summary>
 		/// Set in OnEnableLayer and cleared in OnDisableLayer, so it is true only while this

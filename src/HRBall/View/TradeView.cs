@@ -596,7 +596,7 @@ namespace HRBall.View
 
         private IEnumerator GetConfirmWaitPlayerInfo(Trade tradeInfo)
         {
-            SoundManager.Instance.PlayButtonYes();
+            SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
 
             Loading = true;
             try
@@ -605,7 +605,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradeClosePopup>().Open(tradeInfo, res.sellerPlayer, res.wishPlayers, TradeClosePopupState.WishPlayerList);
+                        UIManager.Instance.Popup<TradeResultPopup>().Open(TradeResultPopupType.Success, CommonData.FindPlayerOrigin(tradeInfo.buyerReleasePlayerOriginId).DisplayName, tradeInfo.buyerTeamName);
                     }));
                 }
             }
@@ -628,7 +628,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (HttpRequest res) =>
                      {
-                         UIManager.Instance.Popup<TradeClosePopup>().Open(tradeMyRegisterInfos.trades[index], status);
+                         UIManager.Instance.Popup<TradeResultPopup>().Open(status == TradeStatus.CANCELED_AFTER_CLOSE ? TradeResultPopupType.TradeEnd : TradeResultPopupType.UnRegist, CommonData.FindPlayerOrigin(tradeMyRegisterInfos.trades[index].sellerReleasePlayerOriginId).DisplayName, tradeMyRegisterInfos.trades[index].sellerTeamName);
                      }));
                 }
             }
@@ -792,7 +792,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradePlayerWantCardListPopup>().Open(res.sellerPlayer, res.wishPlayers, tradeInfo);
+                        UIManager.Instance.Popup<TradePlayerBigCardPopup>().Open(tradeInfo, res.sellerPlayer);
                     }));
                 }
             }

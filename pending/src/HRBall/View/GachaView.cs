@@ -7,7 +7,7 @@ namespace HRBall.View
 	/// The gacha screen. Its pages ("Gacha", "TicketGacha", "TicketExchange" in the prefab) are shown one
 	/// at a time; the footer's GachaButtons switch to the ticket pages.
 	/// </summary>
-	public class GachaView : UIView
+	public partial class GachaView : UIView
 	{
 		static readonly string[] pages = { "Gacha", "TicketGacha", "TicketExchange" };
 
