@@ -18,7 +18,7 @@ namespace HRBall.Game
             if (type == JudgmentType.Max)
                 return;
 
-            mask.SetActive(type == JudgmentType.Home ? true : false);
+            mask.SetActive(type == JudgmentType.Main ? true : false);
         }
     }
 }

@@ -601,7 +601,7 @@ namespace HRBall.Game
         {
             foreach(Runner runner in System.Enum.GetValues(typeof(Runner)))
             {
-                if(runner == Runner.NONE)
+                if(runner == Runner.BR)
                 {
                     continue;
                 }
@@ -1506,12 +1506,12 @@ namespace HRBall.Game
 
             using (var http = PostLeagueTactics())
             {
-                http.onSuccess = r =>
+                http.OnStateChange += r =>
                 {
-                    succeeded = true;
+                    succeeded = r.IsSucceeded;
                 };
 
-                yield return http.SendWebRequest();
+                yield return http.Send();
             }
         }
 

@@ -179,9 +179,9 @@ namespace HRBall.Game
         {
             hitting = true;
             
-            // For the BP tactic, the swing is held until less than hitDelay of decision time
+            // For the AUTO tactic, the swing is held until less than hitDelay of decision time
             // remains.
-            if (offensiveTactics != null && offensiveTactics == OffensiveTactics.BP)
+            if (offensiveTactics != null && offensiveTactics == OffensiveTactics.AUTO)
             {
                 while(mgrPitchingBall.DecisionTimeRemain >= hitDelay)
                     yield return null;

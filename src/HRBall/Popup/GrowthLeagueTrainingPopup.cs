@@ -203,7 +203,7 @@ namespace HRBall.Popup
                     var growthLeagueTrainingReward = result.growthLeagueTrainingReward;
 
                     // Only EXTRA_EXP fills the exp details. Only the listed next-stage and
-                    // evaluation rewards go into BackBoard; other rewards change neither.
+                    // evaluation rewards go into the popup's result at once; other rewards change neither.
                     if (growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.EXTRA_EXP)
                     {
                         this.expDeailInfo.data = growthLeagueTrainingReward.playerExpData;
@@ -213,7 +213,7 @@ namespace HRBall.Popup
                         result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.NEXT_STAGE_EXTRA_EXP ||
                         result.growthLeagueTrainingReward.growthLegaueTrainingReward == GrowthLeagueTrainingRewardEnum.NEXT_STAGE_PLAYER_ALL_ABILITY_UP)
                     {
-                        CommonData.Set(CommonData.BackBoard, result.growthLeagueTrainingReward.growthLeagueResult);
+                        this.state.ResultParam = result.growthLeagueTrainingReward.growthLeagueResult;
                     }
 
                     // Started as a separate coroutine, so Loading is cleared once the request is

@@ -231,7 +231,7 @@ namespace HRBall.Popup {
                     // The response body is read before RequestValidation runs.
                     ScenarioGameData getData = req.ResponseJson<ScenarioGameData>();
 
-                    ScenarioItemLoader.Instance.CreateAssetBundle(getData.scenarioGameObject.video);
+                    if (!req.IsError) UIManager.Instance.LoadLevel("LoadingScene", getData);
 
                     if (req.IsError) HRBall.Common.HRBallUIManager.HandleHttpError(req);
                 }

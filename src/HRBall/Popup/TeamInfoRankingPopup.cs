@@ -250,9 +250,11 @@ namespace HRBall.Popup
 
 			try
 			{
-				using (var cmd = new HttpRequest())
+				using (var cmd = HttpApi.Call("GetSingleLeagueRankingSeason"))
 				{
-					PopupState<SingleLeagueSeason> seasonState = UIManager.Instance.Popup<SeasonSelectPopup>().Open();
+					yield return cmd.Send();
+					if (cmd.IsError) { yield break; }
+					PopupState<SingleLeagueSeason> seasonState = UIManager.Instance.Popup<TeamInfoPastRecordPopup>().Open(cmd.ResponseJson<List<SingleLeagueSeason>>(), singleLeagueSeason.seasonId);
 					// The chosen season replaces the current one only when the selection popup
 					// closes. The list then reloads for that season with the tab and difficulty
 					// already shown.
