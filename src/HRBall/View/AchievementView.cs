@@ -341,7 +341,7 @@ namespace HRBall.View
 
                         // 取り直した実績情報から次の実績が達成しているが報酬受け取りが終わっていない場合は
                         // AchievementPopupを表示して次の報酬受け取りへとつなげる
-                        userAchievements.AddRange(rewardAchievement.userAchievements);                    
+                        userAchievements = new List<UserAchievement> { rewardAchievement.userAchievement, rewardAchievement.userNextAchievement }.FindAll(a => a != null);
                         // Stops at the first achieved but unclaimed item, so at most one follow-up
                         // popup is opened.
                         foreach (UserAchievement userAchievement in userAchievements)
