@@ -1,4 +1,5 @@
 using HRBall.DataModel;
+using HRBall.Common;
 using Valvador;
 using Valvador.Data;
 using Valvador.Http;
@@ -364,9 +365,8 @@ namespace HRBall.Popup
         #region Internal Network Functions
 
         /// <summary>
-        /// Requests the whole member list again and stores it in CommonData, then redraws the
-        /// Confirm tab's toggle. A code above zero counts as success; anything else shows the
-        /// server's message.
+        /// Requests the whole member list again, keeps it and shows its join requests. A failed
+        /// reply shows the server's message.
         /// </summary>
         private IEnumerator GetConfirmMembers()
         {
@@ -385,26 +385,23 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         // A missing result ends quietly with no message. The finally block still
                         // runs.
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
 
-                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
+                        clanMemberList = api.ResponseJson<ClanMemberList>();
 
-                        // DrawConfirmTab starts GetConfirmMembers again, so each successful fetch
-                        // triggers another fetch.
-                        DrawConfirmTab();
+                        Find<DataHolder>("Confirm/List/Scroll/Data").Data = clanMemberList.requestJoinUsers;
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -429,23 +426,22 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
-                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
+                        clanMemberList = api.ResponseJson<ClanMemberList>();
 
                         // Rebinding the list from the freshly fetched data redraws every row with
                         // the current ranks.
-                        Find<DataHolder>("Position/List/Scroll/Data").Data = CommonData.user.clan.clanMemberList.joinedUsers;
+                        Find<DataHolder>("Position/List/Scroll/Data").Data = clanMemberList.joinedUsers;
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -470,21 +466,20 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
-                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
+                        clanMemberList = api.ResponseJson<ClanMemberList>();
 
-                        Find<DataHolder>("Expulsion/List/Scroll/Data").Data = CommonData.user.clan.clanMemberList.joinedUsers;
+                        Find<DataHolder>("Expulsion/List/Scroll/Data").Data = clanMemberList.joinedUsers;
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -515,20 +510,19 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
 
 
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -560,19 +554,18 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
                         DrawConfirmTab();
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -602,19 +595,18 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
 
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
@@ -644,19 +636,18 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (api.result == null)
+                    if (string.IsNullOrEmpty(api.ResponseText))
                     {
                         yield break;
                     }
-                    JObjectWrapper json = api.result;
 
-                    if (json.GetInt("code") > 0)
+                    if (api.IsSuccess)
                     {
                         DrawExpulsionTab();
                     }
                     else
                     {
-                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
+                        HRBallUIManager.OpenHttpErrorMessage(api);
                     }
                 }
             }
