@@ -7,6 +7,7 @@ namespace HRBall.DataModel
 	{
 		BATTER,
 		PITCHER,
-		ALL
+		ALL,
+		GiftCard
 	}
 }
