@@ -5,7 +5,6 @@ using Valvador.Http;
 using HRBall.View;
 using HRBall.DataModel;
 using HRBall.Popup;
-using HRBall.Common;
 using TelreLor.View;
 
 namespace HRBall.Layer
@@ -126,44 +125,36 @@ namespace HRBall.Layer
 		}
 
 		/// <summary>
-		/// Sends medalId to the medal reward call. Loading stays set until the call
-		/// finishes.
+		/// Unlocks the achievement id on the platform. Loading stays set until the
+		/// listener is done.
 		/// </summary>
 		IEnumerator SetUnLockAch(string id)
 		{
-			HttpRequest listener = HttpApi.Call("GetMedalReward");
-            listener.AddParam("medalId", id);
+			NPListener listener = ToyManager.Instance.ToyUnlockAchievement(id);
             
             Loading = true;
-			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
-			yield return StartCoroutine(sending);
+			yield return StartCoroutine(listener.WaitUntilDone());
 			Loading = false;		
 		}
 
 		/// <summary>
-		/// Same shape as SetUnLockAch, with medalAmount added to the request.
+		/// Same shape as SetUnLockAch, setting the achievement's steps to amount.
 		/// </summary>
 		IEnumerator SetStepAch(string id, int amount)
 		{
-			HttpRequest listener = HttpApi.Call("GetAchieveReward");
-            listener.AddParam("medalId", id);
-            listener.AddParam("medalAmount", amount);
+			NPListener listener = ToyManager.Instance.ToySetStepsAchievement(id, amount);
 
             Loading = true;
-			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
-			yield return StartCoroutine(sending);
+			yield return StartCoroutine(listener.WaitUntilDone());
 			Loading = false;			
 		}
 
 		IEnumerator SetIncre(string id, int amount)
 		{
-			HttpRequest listener = HttpApi.Call("PostMedalGauge");
-            listener.AddParam("medalId", id);
-            listener.AddParam("medalAmount", amount);
+			NPListener listener = ToyManager.Instance.ToyIncrementAchievement(id, amount);
 
             Loading = true;
-			IEnumerator sending = HttpApi.Send<object>(listener, null, HRBallUIManager.HandleHttpError);
-			yield return StartCoroutine(sending);
+			yield return StartCoroutine(listener.WaitUntilDone());
 			Loading = false;
 		}
 			
