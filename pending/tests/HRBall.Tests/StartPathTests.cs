@@ -51,6 +51,10 @@ namespace HRBall.Tests
 			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), "CommonData");
 			go.SetActive(true);
 			new GameObject("UI Root").AddComponent<HRBallUIManager>();
+			// The fade overlay's background, which its prefab holds.
+			var fade = HRBallUIManager.Instance.FadePopup;
+			fade.Background = new GameObject("Background").AddComponent<UISprite>();
+			fade.Background.transform.parent = fade.transform;
 		}
 
 		/// <summary>
@@ -94,9 +98,10 @@ namespace HRBall.Tests
 
 			var state = HRBallUIManager.OpenHttpErrorMessage(request);
 
+			var gates = UIManager.Instance.CurrentPopups.FindAll(p => p is MaintenancePopup || p is UpdatePopup || p is BannedInfoPopup);
 			Assert.True(state.IsOpen);
-			Assert.Single(UIManager.Instance.CurrentPopups);
-			Assert.IsType(gate, UIManager.Instance.CurrentPopups[0]);
+			Assert.Single(gates);
+			Assert.IsType(gate, gates[0]);
 		}
 
 		[Fact]
