@@ -12,8 +12,6 @@ using Valvador.Http;
 using Valvador.Data;
 using Valvador.NGUI;
 
-using Hashtable = Valvador.JSON.JsonObject;
-
 using HRBall.DataModel;
 using HRBall.Components;
 
@@ -1108,26 +1106,12 @@ namespace HRBall.Popup
                     // Loading is cleared in finally, so it resets even if the coroutine is stopped
                     // or throws while waiting.
                     Loading = true;
-                    CoroutineProgressBar prgBar = UIUtils.StartHttpShortcut(httpReq, false);
-
-                    while (!httpReq.IsDone)
-                    {
-                        if (prgBar)
-                            prgBar.Progress = httpReq.Progress;
-                        yield return null;
-                    }
-
-                    if (prgBar)
-                        prgBar.Progress = httpReq.Progress;
+                    yield return httpReq.Send();
 
                     if (httpReq.IsSucceeded)
                     {
-                        LeagueRankingStandingData refreshedData = new LeagueRankingStandingData();
-                        Hashtable ht = httpReq.ResponseData as Hashtable;
-
-                        StandingData standingData = new StandingData();
-                        standingData.UpdateFrom(ht["standingData"] as Hashtable);
-                        refreshedData.standingData = standingData;
+                        LeagueRankingStandingData refreshedData = httpReq.ResponseJson<LeagueRankingStandingData>();
+                        StandingData standingData = refreshedData.standingData;
 
                         List<SingleLeagueTeamStats> sortTeamStats = standingData.teamStats;
                         List<SingleLeaguePlayerStats> sortBatterStats = null;
@@ -1135,13 +1119,11 @@ namespace HRBall.Popup
 
                         if (positionGroup == PositionGroup.BATTER)
                         {
-                            // Throws if lstGrowthStat is not a List of SingleLeaguePlayerStats,
-                            // because the as-cast then yields null.
-                            sortBatterStats = ht["lstGrowthStat"] as List<SingleLeaguePlayerStats>;
+                            sortBatterStats = standingData.batterStats;
                             // The player's own record is placed at row 0, ahead of the server's
                             // ranking list. Ranking then runs over this combined list, so row 0
                             // also takes part in the tie comparisons.
-                            sortBatterStats.Insert(0, ((List<SingleLeaguePlayerStats>)ht["myStat"])[0]);     //0번에 내 기록을 넣는다.
+                            sortBatterStats.Insert(0, growthPlayer.playerStats);     //0번에 내 기록을 넣는다.
                             sortStandData[playerStatType] = sortBatterStats;
                             SetPlayerBatterRanking(playerStatType);
                             clickBatterStatType = playerStatType;
@@ -1149,18 +1131,15 @@ namespace HRBall.Popup
                         }
                         else
                         {
-                            sortPitcherStats = ht["lstGrowthStat"] as List<SingleLeaguePlayerStats>;
-                            sortPitcherStats.Insert(0, ((List<SingleLeaguePlayerStats>)ht["myStat"])[0]);    //0번에 내 기록을 넣는다.
+                            sortPitcherStats = standingData.pitcherStats;
+                            sortPitcherStats.Insert(0, growthPlayer.playerStats);    //0번에 내 기록을 넣는다.
                             sortStandData[playerStatType] = sortPitcherStats;
                             SetPlayerPitcherRanking(playerStatType);
                             clickPitcherStatType = playerStatType;
                             Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
                         }
 
-                        // JSON numbers arrive as double, so they are unboxed as double before
-                        // narrowing to int or long.
-                        refreshedData.seasonNo = (int)(double)ht["seasonNo"];
-                        CommonData.leagueRankingStandingData = refreshedData;
+                        growthLeagueStandingData = refreshedData;
                     }
                 }
             }
@@ -1181,21 +1160,11 @@ namespace HRBall.Popup
                     // opened on top of it once the response finishes.
                     LeagueTeamInfoPopup.OpenGrowthLeagueTeam(userId);
 
-                    while (!httpReq.IsDone)
-                    {
-                        yield return null;
-                    }
+                    yield return httpReq.Send();
 
                     if (httpReq.IsSucceeded)
                     {
-                        PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
-                        Hashtable body = httpReq.ResponseData as Hashtable;
-
-                        playerDetailInfo.UpdateFrom((Hashtable)body["GrowthPlayer"]);
-                        playerDetailInfo.healthFreeUtc = (long)(double)body["healthFreeUtc"];
-                        playerDetailInfo.healthReward = (int)(double)body["healthReward"];
-
-                        UIManager.Instance.Popup<LeagueTeamInfoPopup>().OpenGrowthLeaguePlayer(userId, playerDetailInfo, (int)(double)body["seasonNo"], false);
+                        UIManager.Instance.Popup<PlayerBigCardPopup>().Open(httpReq.ResponseJson<PlayerDetailData>().player);
                     }
                 }
             }
@@ -1212,27 +1181,11 @@ namespace HRBall.Popup
                 using (HttpRequest httpReq = HttpApi.GrowthLeagueAiPlayer(aiTeamId, playerId))
                 {
                     Loading = true;
-                    CoroutineProgressBar prgBar = UIUtils.StartHttpShortcut(httpReq, false);
-
-                    while (!httpReq.IsDone)
-                    {
-                        if (prgBar)
-                            prgBar.Progress = httpReq.Progress;
-                        yield return null;
-                    }
-
-                    if (prgBar)
-                        prgBar.Progress = httpReq.Progress;
+                    yield return httpReq.Send();
 
                     if (httpReq.IsSucceeded)
                     {
-                        PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
-                        Hashtable body = httpReq.ResponseData as Hashtable;
-
-                        playerDetailInfo.UpdateFrom((Hashtable)body["growthPlayer"]);
-                        playerDetailInfo.healthFreeUtc = (long)(double)body["healthFreeUtc"];
-                        playerDetailInfo.healthReward = (int)(double)body["healthReward"];
-                        UIManager.Instance.Popup<AiPlayerInfoPopup>().Open(playerDetailInfo, (int)(double)body["seasonNo"], true, aiTeamId);
+                        UIManager.Instance.Popup<PlayerBigCardPopup>().Open(httpReq.DictPrm<Player>("growthPlayer"));
                     }
                 }
             }

@@ -538,10 +538,10 @@ namespace HRBall.Popup {
 		}
 
 		IEnumerator GameStart() {
-			// Builds other than RELEASE send a real play request and then return without opening
-			// any result or leaving the screen. Only the RELEASE branch below goes on to the
+			// Builds other than REAL send a real play request and then return without opening
+			// any result or leaving the screen. Only the REAL branch below goes on to the
 			// result popup.
-			if(LeagueGameData.productType != ProductType.RELEASE) {
+			if(BuildPhaseSetting.Instance.phase != "REAL") {
 				if(Loading) yield break;
 
 				Loading = true;
@@ -581,14 +581,12 @@ namespace HRBall.Popup {
 					playRequest = res;
 				}));
 
-				Data.PartnerCacheCtrlInfo = null;
-
 				Loading = false;
 
 				yield break;
 			}
 
-			SoundManager.Instance.PlaySe(SE_TYPE.MENU_INFO_007);
+			SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
 
 			GrowthLeagueGameResult playResult = new GrowthLeagueGameResult();
 
@@ -602,42 +600,6 @@ namespace HRBall.Popup {
 			startData.ingameItems = ingameItems;
 			startData.dimensionId = 701;
 
-#region dev play result
-			// Uses the last entry of leagueGameData. This throws if the list is empty.
-			LeagueGameData leagueGameData = readyData.leagueGameData[readyData.leagueGameData.Count-1];
-
-			playResult.gameId = leagueGameData.gameId;
-			playResult.gameType = leagueGameData.gameType;
-
-			playResult.homeTeamOrigin = readyData.homeTeamOrigin;
-			playResult.homeTeamId = readyData.homeTeamId;
-			playResult.homeTeamName = readyData.homeTeamName;
-			playResult.homeTeamAbbr = readyData.homeTeamAbbr;
-			playResult.homeTeamScore = readyData.homeTeamScore;
-			playResult.homeTeamPower = readyData.homeTeamPower;
-
-			playResult.awayTeamOrigin = readyData.awayTeamOrigin;
-			playResult.awayTeamId = readyData.awayTeamId;
-			playResult.awayTeamName = readyData.awayTeamName;
-			playResult.awayTeamAbbr = readyData.awayTeamAbbr;
-			playResult.awayTeamScore = readyData.awayTeamScore;
-			playResult.awayTeamPower = readyData.awayTeamPower;
-
-			playResult.ingameItems = ingameItems;
-
-			playResult.fromGameScore = readyData.fromGameScore;
-			playResult.toGameScore = readyData.toGameScore;
-
-			playResult.fromEvaluationPoint = readyData.fromEvaluationPoint;
-			playResult.toEvaluationPoint = readyData.toEvaluationPoint;
-			playResult.fromExp = readyData.fromExp;
-			playResult.toExp = readyData.toExp;
-
-			playResult.inGold = !readyData.isPaidGold;
-			playResult.matchType = readyData.matchType;
-
-			playResult.messageVariationId = readyData.matchId;
-#endregion
 
 #region Random play Result
 
@@ -650,21 +612,18 @@ namespace HRBall.Popup {
 
 			yield return StartCoroutine(HttpApi.GetGrowthDevPlayResultSchedule((res) => {
 				request = res;
-			}, false, readyData.seasonId, readyData.gameId, itemIDList));
+			}, false, null, this.param.gameId, itemIDList));
 
-			// Replaces the locally built playResult with the schedule result from the server. Only
-			// leagueStartData from the local build is kept. The cast assumes the request finished
-			// with a GrowthLeagueGameScheduleResult.
-			playResult = ((GrowthLeagueGameScheduleResult)request.downloadHandler.objResult).playResultSchedule;
+			// Replaces playResult with the schedule result from the server. This assumes the
+			// request succeeded.
+			playResult = request.DictPrm<GrowthLeagueGameResult>("playResultSchedule");
 
-			playResult.leagueStartData = startData;
-			
 #endregion
 
 			// The result popup opens before the home transition, so it is shown over the home
 			// screen.
-			UIManager.Instance.Popup<GrowthLeaguePlayResultPopup>().Open(playResult);
-			BootApp.instance.GoToHome(false);
+			UIManager.Instance.Popup<GrowthEventCardPopup>().Open(playResult, null);
+			HRBallUIManager.Instance.GoToHome();
 			yield break;
 		}
 
