@@ -512,22 +512,20 @@ namespace HRBall.View
 			this.Loading = true;
 			HttpRequest req = null;
 			try {
-				var stampReq = TeamFacilityStampStart.Create (friendUserId);
-				using (req = stampReq.Execute ()) {
-					yield return req;
+				var stampReq = new HttpRequest (PlayerPrefsExt.token.Value, "player/" + PlayerPrefsExt.playerId.Value + "/get_all_friend_guest_books/" + friendUserId, HttpRequest.RequestType.GET);
+				using (req = stampReq) {
+					yield return req.Send ();
 					try {
-						TeamFacilityMainStampResult result = TeamFacilityStampComplete.Create (req.Response.body).GetResult ();
-						// The stamp is marked locally only after the result popup closes.
-						this.Popup<HRBall.Popup.FacilityGuestRoomResultPopup> ().Open (result, delegate(PopupState p) {
+						List<GuestBook> result = req.IsSuccess ? req.DictPrm<List<GuestBook>> ("guestBooks") : throw new System.Net.Http.HttpRequestException (req.Url);
+						// The stamp is marked locally only after the guest room closes with a stamp sent.
+						this.Popup<TFGuestRoomPopup> ().Open (TFGuestRoomPopup.TFGuestRoomPopupType.FriendStamp, result, friendUserId).OnOK = delegate(PopupState p) {
 							StampComplete ();
-						});
+						};
 					} catch (Exception e) {
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-								PopupState popupState = this.Popup<MessagePopup> ().Open (error.res.messages [0], delegate(PopupState p) {
-									Refresh ();
-								});
-							});
+						if (e is System.Net.Http.HttpRequestException) {
+							HRBallUIManager.OpenHttpErrorMessage (req).OnClose = delegate(PopupState p) {
+								Refresh ();
+							};
 						} else {
 							Debug.Log (e);
 							throw;
@@ -547,42 +545,26 @@ namespace HRBall.View
 		}
 
 		/// <summary>
-		/// This fetches upgrade cost properties keyed by training center level. After the player is
-		/// chosen, the training time is converted from minutes to seconds: 30 minutes becomes 1800.
+		/// The upgrade cost properties keyed by training center level are the property data's. After the
+		/// player is chosen, the training time is converted from minutes to seconds: 30 minutes becomes 1800.
 		/// </summary>
 		IEnumerator GetTrainingCenterProperty ()
 		{
 			this.Loading = true;
-			HttpRequest req = null;
 			try {
-				RequestTrainingCenterUpgradeCostPropertyStart start = RequestTrainingCenterUpgradeCostPropertyStart.Create ();
-				using (req = start.Execute ()) {
-					yield return req;
-					try {
-						RequestTrainingCenterUpgradeCostPropertyComplete complete = RequestTrainingCenterUpgradeCostPropertyComplete.Create (req.Response.body);
-						Dictionary<int, TrainingCenterUpgradeCostProperty> dictionary = complete.GetResult ();
-						//プレイヤー選択
-						PopupState<long> popupState = this.Popup<SelectPlayerPopup> ().Open (teamFacilityFriendLobbyData.trainingCenter.trainingCenterLevel, false, true);
-						popupState.OnOK = delegate(PopupState p) {
-							// This indexing throws if there is no entry for the current training
-							// center level.
-							RefreshTrainingCenterStart (popupState.ResultParam, dictionary [teamFacilityFriendLobbyData.trainingCenter.trainingCenterLevel].trainingTimeMin * 60);
-						};
-					} catch (Exception e) {
-						if (e is HttpException) {
-							req.Message ("StatusError", delegate(HttpRequestError error) {
-								PopupState popupState = this.Popup<HRBall.Popup.MessagePopup> ().Open (error.res.messages [0], false);
-							});
-						} else {
-							Debug.Log (e);
-							throw;
-						}
-					}
-				}
+				Dictionary<int, TrainingCenterUpgradeCostProperty> dictionary = CommonData.propertyData.trainingCenterUpgradeCost;
+				//プレイヤー選択
+				PopupState<long> popupState = this.Popup<TFTrainingSelectPopup> ().Open (TFTrainingSelectPopupType.Training, false);
+				popupState.OnOK = delegate(PopupState p) {
+					// This indexing throws if there is no entry for the current training
+					// center level.
+					RefreshTrainingCenterStart (popupState.ResultParam, dictionary [teamFacilityFriendLobbyData.trainingCenter.trainingCenterLevel].trainingTimeMin * 60);
+				};
 			} finally {
 				//消します
 				this.Loading = false;
 			}
+			yield break;
 		}
 
 		/// <summary>
