@@ -34,7 +34,7 @@ namespace HRBall.DataModel
         public ScenarioItem passStartSlotReward;
     }
 
-    public class ScenarioGameResult
+    public partial class ScenarioGameResult
     {
         [JsonProperty("tdc")]
         public ScenarioDecision totalDecision;

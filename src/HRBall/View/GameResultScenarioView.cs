@@ -243,36 +243,35 @@ namespace HRBall.View
 
             Find("ResultState/Info/ResultList/Background").SetActive(false);
 
-            // The provider fills paList. ShowListEffect relies on paList positions matching AllPA
+            // The list is the game's PAs. ShowListEffect relies on paList positions matching AllPA
             // and scenarioPaOrigins.
-            Find<DataScrollPanel>("ResultState/Info/ResultList/Scroll/Data").dataProvider =  new ScenarioList( ingameState.AllPA, this.scenarioGameData, ref this.paList ) ;
-            Find<DataScrollPanel>("ResultState/Info/ResultList/Scroll/Data").ResetPos();
+            Find<DataHolder>("ResultState/Info/ResultList/Scroll/Data").Data = this.paList = ingameState.AllPA;
+            Find<DataScrollPanel>("ResultState/Info/ResultList/Scroll/Data").ResetPosition();
 
             if(gameResult.totalDecision == ScenarioDecision.PERFECT)
             {
-                // A PERFECT result with the low-grade gacha reward uses the "_SCENE" sprite
+                // A PERFECT result with a player card reward uses the "_SCENE" sprite
                 // variant. Every other case uses "_S".
-                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.GetSprite() + ( string.Equals( gameResult.mapClearReward.GetSprite(), BenefitOriginExtensions.LOW_GRADE_GACHA_SPRITE ) ? "_SCENE" : "_S");
+                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.resourceInfo.imageSmallFileName + ( gameResult.mapClearReward.itemType == ItemType.PLAYER_CARD.ToString() ? "_SCENE" : "_S");
             }
             else
             {
-                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.GetSprite() + "_S";
+                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.resourceInfo.imageSmallFileName + "_S";
             }
 
             var text = string.Empty;
-            if(gameResult.mapClearReward is GetItemBenefit)
+            if(gameResult.mapClearReward.resourceInfo != null)
             {
-                var itemBenefit = gameResult.mapClearReward as GetItemBenefit;
-                text = itemBenefit.itemName;
+                var itemBenefit = gameResult.mapClearReward.resourceInfo;
+                text = itemBenefit.itemNameJp;
             }
             else
             {
-                text = Localization.Get(gameResult.mapClearReward.GetText());
+                text = Localization.Get(gameResult.mapClearReward.itemType);
             }
             Find<UILabel>("ResultState/Info/Reward/Mission/Text").text = text;
-            // A low-grade gacha reward also shows a small card of the first player in the list
-            // built from playerInfo[0].
-            if ( string.Equals( gameResult.mapClearReward.GetSprite(), BenefitOriginExtensions.LOW_GRADE_GACHA_SPRITE ) )
+            // A player card reward also shows the card of the first player in the team's list.
+            if ( gameResult.mapClearReward.itemType == ItemType.PLAYER_CARD.ToString() )
             {
                 GameObject card = Instantiate( Valvador.SingletonMonoBehaviour<ResourceLoader>.Instance.LoadFrom< GameObject >( "UI/again", "Card") ) as GameObject;
                 card.transform.parent = Find<UISprite>("ResultState/Info/Reward/Mission/Reward").transform;
@@ -280,8 +279,8 @@ namespace HRBall.View
                 card.transform.localScale = Vector3.one;
                 
                 // The list must hold at least one player, or pl[0] fails.
-                PlayerInfoList pl = CommonData.playerInfo[0].CreateListWithoutDD(false);
-                TextureStyles.SmallCard( card.GetComponentInChildren< UITexture >(), pl[0].id );
+                List<Player> pl = CommonData.players;
+                TextureStyles.LargePlayerCard( card.GetComponentInChildren< UITexture >(), pl[0] );
             }
 
             Find("ResultState/Info/Reward/Mission/Reward/Star").SetActive(false);
@@ -307,8 +306,8 @@ namespace HRBall.View
 
             // This centres the stars in an 830-wide row spaced 84 apart, using integer division.
             // For 3 stars, (830 - 168) / 2 = 331, so they start at x 331, 415 and 499.
-            var baseX = (830 - ( (gameResult.stars.Count - 1) * 84 )) / 2;
-            for(int i = 0; i < gameResult.stars.Count; ++i)
+            var baseX = (830 - ( (gameResult.scenarioStarRewards.Count - 1) * 84 )) / 2;
+            for(int i = 0; i < gameResult.scenarioStarRewards.Count; ++i)
             {
                 // Star objects are named from 1, so index i maps to child i + 1.
                 var tweenMove = NGUITools.AddMissingComponent<TweenPosition>(Find("ResultState/Info/Reward/Gauage/Stars/{0}", i + 1));
@@ -326,16 +325,16 @@ namespace HRBall.View
 
             string fsSize_st = "60";
             if( Localization.language == "Korean" ) fsSize_st = "80";
-            string msg_st = Localization.Format("[FF0000FF]{0}[-]/{1}", gameResult.missionProgress.starMissionCurrent, gameResult.missionProgress.starMissionToal);
+            string msg_st = Localization.Format("[FF0000FF]{0}[-]/{1}", gameResult.missionProgress.star, gameResult.missionProgress.maxStar);
             if(Application.systemLanguage == SystemLanguage.Turkish || Application.systemLanguage == SystemLanguage.German )
-            msg_st = Localization.Format("[FF0000FF][size={2}]{0}[-][/size]/{1}", gameResult.missionProgress.starMissionCurrent, gameResult.missionProgress.starMissionToal, fsSize_st );
+            msg_st = Localization.Format("[FF0000FF][size={2}]{0}[-][/size]/{1}", gameResult.missionProgress.star, gameResult.missionProgress.maxStar, fsSize_st );
 
             Find<UILabel>("ResultState/Info/Reward/Mission/MissonStar/Value").text = msg_st;
 
             Valvador.SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COM_ENERGY");
             // The fill is the fraction of mission stars earned, e.g. 3 of 12 gives 0.25.
-            // starMissionToal must not be zero.
-            Find<UITexture>("ResultState/Info/Reward/Mission/MissonStar/Star/Star").fillAmount = (float)gameResult.missionProgress.starMissionCurrent / gameResult.missionProgress.starMissionToal;
+            // maxStar must not be zero.
+            Find<UITexture>("ResultState/Info/Reward/Mission/MissonStar/Star/Star").fillAmount = (float)gameResult.missionProgress.star / gameResult.missionProgress.maxStar;
 
             Find("ResultState/Info/Reward/Gauage").SetActive(true);
             Find("ResultState/Info/Reward/Mission").SetActive(true);
@@ -424,8 +423,8 @@ namespace HRBall.View
                 Valvador.SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("INGAME_CARD");
             }
 
-            // Offense equal to Defense.Home selects the top-of-inning text.
-            if (pa.Offense == DataModel.Defense.Home)
+            // An away offense (the home side defending) selects the top-of-inning text.
+            if (pa.Offense == HomeAway.AWAY)
                 go.Find<UILabel>("PerfectState/Inning").text = string.Format(Localization.Get("common_topOfTheInning"),pa.Inning);
             else
                 go.Find<UILabel>("PerfectState/Inning").text = string.Format(Localization.Get("common_bottomOfTheInning"),pa.Inning);
@@ -504,9 +503,8 @@ namespace HRBall.View
         }
         #region NEW COMMS
         /// <summary>
-        /// On success the slot is updated from the server reply, and the balls and charge tickets
-        /// it reports as used are subtracted. The retry flag is then cleared and the button state
-        /// re-evaluated.
+        /// On success the retry's ball cost is subtracted, the result's retry is used up and the
+        /// button state re-evaluated.
         /// </summary>
         IEnumerator PostScenarioRetry()
         {
@@ -514,34 +512,28 @@ namespace HRBall.View
             {
                 // The finally block clears Loading even if the request throws or the coroutine is
                 // stopped.
-                using (var request = new HttpRequest())
+                using (var request = HttpApi.Request("POST", "/game/scenario/retry"))
                 {
-                    request.method = HttpMethod.POST;
-                    request.url = HttpApi.ApiUrl + "/game/scenario/retry";
-
-                    request.onSendComplete += (req, res) =>
-                    {
-                        Logger.Log(res);
-                    };
-
-                    request.onFinishAsSuccess += (req, res) =>
-                    {
-                        var info = ScenarioSelectClearedSlotInfo.Deserialize(res["result"]);
-
-                        CommonData.scenarioSlots[info.slot].Apply( info );
-
-                        CommonData.user.SubBall( info.use.ball );
-                        CommonData.user.SubBallChargeTicket(info.use.ball_charge_ticket);
-
-                        gameResult.retry = false;
-                        SetRetryButtonEnableState();
-
-                        popup.Open( Localization.Get("info_popup_iterationAccept") );
-                    };
-
                     //Start Call
                     Loading = true;
                     yield return request.Send();
+
+                    if (request.IsSucceeded)
+                    {
+                        // The slot comes back open on the board ScenarioView fetches on exit; the
+                        // balls the retry costs are taken off here.
+                        CommonData.user.SubBall( gameResult.ballCost );
+
+                        // This result's retry is used, so the button goes off.
+                        gameResult.retryCount = 0;
+                        SetRetryButtonEnableState();
+
+                        HRBallUIManager.Instance.MessagePopup.Open( Localization.Get("info_popup_iterationAccept") );
+                    }
+                    else
+                    {
+                        HRBallUIManager.HandleHttpError(request);
+                    }
                 }
             }
             finally

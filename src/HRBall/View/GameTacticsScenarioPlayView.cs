@@ -251,17 +251,17 @@ namespace HRBall.View
 		{
             Loading = true;
 
-			var request = new ScenarioGameResult(ingameState, scenarioGameData.param.pcrItem);
-			yield return SingletonBehaviour<ServerSimulator>.Instance.ScenarioGameResult(scenarioGameData.param, request).ResultHandle((result) =>
+			using (var request = HttpApi.Call("PostScenarioGameResult", "param", scenarioGameData.param))
 			{
+                yield return request.Send();
                 Loading = false;
 
-                // Ends the scenario state only if it is still active, so a late response after
-                // leaving does nothing.
-                if (AppStateMachine.Instance.IsActive<ScenarioGameState>())
-                    AppStateMachine.Instance.ScenarioGameState.End(result);
-                
-            }).RawRequest;
+                // The result screen shows the reply with the game played and the chosen player.
+                if (request.IsSucceeded)
+                    UIManager.Instance.View<GameResultScenarioView>().Show(request.ResponseJson<ScenarioGameResult>(), ingameState, scenarioGameData, ingameState.FindPlayer(scenarioGameData.param.playerId));
+                else
+                    HRBallUIManager.HandleHttpError(request);
+            }
 		}
 
         protected override void OnClickDetailBtn() 
