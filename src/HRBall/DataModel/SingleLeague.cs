@@ -47,7 +47,7 @@ namespace HRBall.DataModel
         public int draw;
     }
 
-    public class GameTeam
+    public partial class GameTeam
     {
         [JsonProperty("tem")]
         public Team team;
@@ -222,7 +222,7 @@ namespace HRBall.DataModel
         public int teamFameReward;
     }
 
-    public class SingleLeagueGameOverview
+    public partial class SingleLeagueGameOverview
     {
         [JsonProperty("iis")]
         public List<IngameItem> ingameItems;
