@@ -63,6 +63,8 @@ namespace HRBall.Popup {
                 using (HttpRequest req = HttpApi.GetScenarioOrigins(scenarioOriginId)) {
                     yield return req;
                     if (req.IsError) HRBall.Common.HRBallUIManager.HandleHttpError(req);
+                    // The reply is the slot's origins, one per difficulty; the popup shows with them.
+                    else { scenarioOrigins = req.ResponseJson<List<ScenarioOrigin>>(); Open(); }
                 }
             }
             finally {
