@@ -20,9 +20,18 @@ namespace HRBall.Tests
 	/// applying the server setting, MoveLinkTarget. Waits in pending/ until HRBallUIManager builds (the tangle).
 	/// </summary>
 	[Collection("PlayerLoop")]
-	public class StartPathTests
+	public class StartPathTests : IDisposable
 	{
 		class Runner : MonoBehaviour { }
+
+		/// <summary>
+		/// HRBallUIManager types the sync records through a static; the other tests' DataSource does not expect it.
+		/// </summary>
+		public void Dispose()
+		{
+			DataSync.ValueTypeDelegate = null;
+			PlayerLoop.Reset();
+		}
 
 		/// <summary>
 		/// Gives layer the children its prefab holds at paths (the last name gets a T).
