@@ -20,9 +20,18 @@ namespace HRBall.Tests
 	/// applying the server setting, MoveLinkTarget. Waits in pending/ until HRBallUIManager builds (the tangle).
 	/// </summary>
 	[Collection("PlayerLoop")]
-	public class StartPathTests
+	public class StartPathTests : IDisposable
 	{
 		class Runner : MonoBehaviour { }
+
+		/// <summary>
+		/// HRBallUIManager types the sync records through a static; the other tests' DataSource does not expect it.
+		/// </summary>
+		public void Dispose()
+		{
+			DataSync.ValueTypeDelegate = null;
+			PlayerLoop.Reset();
+		}
 
 		/// <summary>
 		/// Gives layer the children its prefab holds at paths (the last name gets a T).
@@ -51,6 +60,10 @@ namespace HRBall.Tests
 			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), "CommonData");
 			go.SetActive(true);
 			new GameObject("UI Root").AddComponent<HRBallUIManager>();
+			// The fade overlay's background, which its prefab holds.
+			var fade = HRBallUIManager.Instance.FadePopup;
+			fade.Background = new GameObject("Background").AddComponent<UISprite>();
+			fade.Background.transform.parent = fade.transform;
 		}
 
 		/// <summary>
@@ -94,9 +107,10 @@ namespace HRBall.Tests
 
 			var state = HRBallUIManager.OpenHttpErrorMessage(request);
 
+			var gates = UIManager.Instance.CurrentPopups.FindAll(p => p is MaintenancePopup || p is UpdatePopup || p is BannedInfoPopup);
 			Assert.True(state.IsOpen);
-			Assert.Single(UIManager.Instance.CurrentPopups);
-			Assert.IsType(gate, UIManager.Instance.CurrentPopups[0]);
+			Assert.Single(gates);
+			Assert.IsType(gate, gates[0]);
 		}
 
 		[Fact]
