@@ -11,7 +11,7 @@ using Valvador.UI;
 using UnityEngine;
 
 [RestBind(typeof(BuildPhaseSetting), "ApiHttpHostAndPort", "ApiHttpsHostAndPort", Path = "/api", PostContentType = PostContentTypes.Json)]
-public class CommonData
+public partial class CommonData
 {
   [RestBind(Path = "/user")]
   public static User user;

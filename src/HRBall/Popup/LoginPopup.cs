@@ -68,8 +68,6 @@ namespace HRBall.Popup
                             DataSource.Instance.SetDataValue( "/team", team );
                         }
 
-                        CommonData.user.InitQaMessageList();
-
                         // Waits for the team creation data before requesting login. That
                         // coroutine's finally also closes this popup.
                         yield return StartCoroutine( GetTeamCreationData() );

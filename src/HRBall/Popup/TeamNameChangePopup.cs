@@ -106,10 +106,6 @@ namespace HRBall.Popup
 
                         DataSource.Instance.SetDataValue("/team", r.DictPrm<Team>("team"));
 
-                        CommonData.acquisitionInventory.SetKeyValues(r.GetKeyValues("acquisitionInventory"));
-                        CommonData.structInventory.SetKeyValues(r.GetKeyValues("structInventory"));
-
-                        CommonData.registerSkillInventory(r);
                         
                     }
                     else

@@ -114,7 +114,6 @@ namespace HRBall.View
 						// The data is refreshed again at that point.
 						UIManager.Instance.Popup<Popup.SimplePopup>().Open (Localization.Get("common_str_notice_tutorial_complete_message")).OnClose = (b)=>{
 							DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
-							Player.Team.DisableAllCoach();
 							DataSource.Instance.HttpGet(false, "/user", "/team", "/players");
 							UIManager.Instance.LoadLevel("LobbyScene");
 						};
@@ -543,9 +542,6 @@ namespace HRBall.View
 					r.AddData ("batterPlayerOriginId",b);
 					string p = ((string)(this.Find<DataHolder>("Steps/Step3/PitcherScroll/PitcherGrid/Data").Data as List<PlayerOrigin>)[0].playerOriginId.ToString());
 					r.AddData ("pitcherPlayerOriginId",p);
-					r.AddData ("leader",Player.Team.Leader.ToString());
-					r.AddData ("firstBase",Player.Team.FirstBase.ToString());
-					r.AddData ("pitcher",Player.Team.Pitcher.ToString());
 
 					yield return r;
 
