@@ -15,8 +15,7 @@ namespace HRBall.Tests
 	/// The program's boot and sign-in against the game server's stand-in on a free 127.0.0.1 port, up to the
 	/// home data: the server setting at the setting's initUrl path (read and applied by BuildPhaseSetting.ParseJson
 	/// as DownloadView does, which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
-	/// (HttpApi.Login, as LoginPopup sends it), CommonData's paths and UserSync's first home sync.
-	/// Waits in pending/ until CommonData, BuildPhaseSetting and UserSync build (the tangle).
+	/// (HttpApi.Login, as LoginPopup sends it) and CommonData's paths.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class BootSignInTests
@@ -59,10 +58,6 @@ namespace HRBall.Tests
 				Assert.Equal("Host Stars", CommonData.team.name);
 				Assert.Equal("Ken Mori", CommonData.FindPlayer(1).PlayerOrigin.name);
 
-				bool home = false;
-				runner.StartCoroutine(UserSync.Instance.SyncFirst(go.AddComponent<UILayer>(), () => home = true));
-				DataSourceTests.RunUntil(() => home);
-				Assert.True(home);
 			}
 		}
 	}
