@@ -54,7 +54,9 @@ namespace HRBall.Tests
 				Assert.Equal(1L, signedIn.user.userId);
 
 				DataSource.Instance.HttpGet(false, "/user", "/team", "/players", "/playerOrigins");
-				DataSourceTests.RunUntil(() => CommonData.playerOrigins != null && CommonData.players != null && CommonData.team != null && CommonData.user != null);
+				// Other tests leave CommonData filled: wait for this server's values.
+				DataSourceTests.RunUntil(() => CommonData.team != null && CommonData.team.name == "Host Stars"
+					&& CommonData.FindPlayer(1) != null && CommonData.FindPlayer(1).PlayerOrigin != null && CommonData.FindPlayer(1).PlayerOrigin.name == "Ken Mori");
 				Assert.Equal("Host Stars", CommonData.team.name);
 				Assert.Equal("Ken Mori", CommonData.FindPlayer(1).PlayerOrigin.name);
 
