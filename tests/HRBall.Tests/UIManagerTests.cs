@@ -73,6 +73,24 @@ namespace HRBall.Tests
 			Assert.Equal (PopupResults.Cancel, state.Result);
 		}
 
+		[Fact]
+		public void PopupShownByShowLayerReportsToTheStateItReturns ()
+		{
+			PlayerLoop.Reset ();
+			new GameObject ("UI Root").AddComponent<UIManager> ();
+			var popup = UIManager.Instance.Popup<ScenarioRetryPopup> ();
+			var msg = new GameObject ("Msg");
+			msg.transform.parent = popup.transform;
+			msg.AddComponent<UILabel> ();
+			var state = popup.Open (2);
+			var closed = false;
+			state.OnClose = p => closed = true;
+
+			popup.Close ();
+
+			Assert.True (closed);
+		}
+
 		static IEnumerator Wait (PopupState state, System.Action done)
 		{
 			yield return state.WaitForCompletion ();

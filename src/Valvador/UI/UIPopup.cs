@@ -46,6 +46,20 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// A popup that shows itself with ShowLayer (not through ShowPopup) starts a new state too, so the
+		/// caller that reads state gets the result.
+		/// </summary>
+		internal override void ShowLayer ()
+		{
+			if (!currentState.IsOpen) {
+				var newState = new PopupState ();
+				newState.popup = this;
+				currentState = newState.Open ();
+			}
+			base.ShowLayer ();
+		}
+
+		/// <summary>
 		/// A button or key gave this result: record it and close.
 		/// </summary>
 		protected virtual void OnResult (PopupResults result)
