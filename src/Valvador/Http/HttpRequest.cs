@@ -196,7 +196,20 @@ namespace Valvador.Http
 		public IEnumerator Send(byte[] data, string contentType)
 		{
 			if (state != HttpRequestStates.Unsent) {
-				throw new InvalidOperationException("HttpRequest already sent : " + Url);
+				if (!state.IsFinal()) {
+					return WaitForCompletion();
+				}
+				// A finished request sent again goes out again, with the parameters added since.
+				lock (responseBody) {
+					responseBody.SetLength(0);
+					finished = false;
+				}
+				responseHeaders.Clear();
+				parsedResponse = null;
+				StatusCode = 0;
+				Exception = null;
+				TotalRead = 0;
+				ResponseHash = null;
 			}
 			EnsureDispatcher();
 			data = TakeParameters(data, ref contentType);
