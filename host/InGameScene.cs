@@ -75,7 +75,7 @@ namespace HRBall.Host
 		/// <summary>
 		/// A root object holding T (and the other components given), its fields set before Awake.
 		/// </summary>
-		static T Root<T>(string name, Type[] others = null, string field = null, object value = null) where T : Component
+		internal static T Root<T>(string name, Type[] others = null, string field = null, object value = null) where T : Component
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);

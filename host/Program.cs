@@ -34,7 +34,13 @@ namespace HRBall.Host
 				}
 			}
 
+			// As Unity's console does, an exception's log line comes with where it was thrown.
+			Application.logMessageReceived += (message, stackTrace, type) => {
+				if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace))
+					Console.Error.WriteLine("  " + string.Join("\n  ", stackTrace.Trim().Split('\n'), 0, Math.Min(4, stackTrace.Trim().Split('\n').Length)));
+			};
 			GameServerStart.Start();
+			Scenes[FirstScene] = IntroScene.Build;
 			Scenes[InGameScene.Name] = InGameScene.Build;
 			SceneManager.buildScene = BuildScene;
 			SceneManager.LoadScene(InGameScene.TutorialMatch ? InGameScene.Name : FirstScene);

@@ -59,10 +59,16 @@ namespace Valvador.UI
 
 		/// <summary>
 		/// Instantiates the prefab under parent, keeping its local placement, and names the copy
-		/// (the prefab's name when name is null).
+		/// (the prefab's name when name is null). Without a prefab, as UIManager does, an empty
+		/// GameObject of that name is made under parent.
 		/// </summary>
 		public static GameObject Instantiate (GameObject prefab, Transform parent, string name = null)
 		{
+			if (prefab == null) {
+				var empty = new GameObject (name);
+				empty.transform.parent = parent;
+				return empty;
+			}
 			var go = (GameObject)Object.Instantiate (prefab, parent, false);
 			go.name = name ?? prefab.name;
 			return go;
