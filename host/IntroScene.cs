@@ -1,3 +1,7 @@
+using System;
+using System.Reflection;
+using HRBall.Popup;
+using UnityEngine;
 using Valvador.Data;
 
 namespace HRBall.Host
@@ -6,13 +10,83 @@ namespace HRBall.Host
 	/// Builds the root objects of the first scene, "Intro", as the scene file would: the DataSource that
 	/// holds the game's data tree, with its serialized type name set before it wakes. The "UI Root"
 	/// (HRBallUIManager showing DownloadView) comes from UIRoots; the singletons the code reaches
-	/// through Instance make themselves.
+	/// through Instance make themselves. The prefabs the start path shows are registered once with the
+	/// children and serialized references their code finds (objects and components, no art).
 	/// </summary>
 	public static class IntroScene
 	{
 		public static void Build()
 		{
 			InGameScene.Root<DataSource>("DataSource", null, "typeName", "CommonData");
+			if (Resources.Prefabs.Count == 0) {
+				RegisterPrefabs();
+			}
+		}
+
+		static void RegisterPrefabs()
+		{
+			GameObject download = Prefab("View/DownloadView");
+			Child(download, "Tip/Prev", typeof(UIButton));
+			Child(download, "Tip/Next", typeof(UIButton));
+			Child(download, "Tip/Texture", typeof(UITexture));
+			Child(download, "Version", typeof(UILabel));
+			Child(download, "ProgressBar/Label", typeof(UILabel));
+			Child(download, "ProgressBar/Message", typeof(UILabel));
+
+			GameObject message = Prefab("Popup/MessagePopup", typeof(MessagePopup));
+			var popup = message.GetComponent<MessagePopup>();
+			Set(popup, "messageLabel", Child(message, "Message", typeof(UILabel)).GetComponent<UILabel>());
+			Set(popup, "ok", Child(message, "OK", typeof(UIButton), typeof(EffectManager)));
+			Set(popup, "cancel", Child(message, "Cancel", typeof(UIButton)));
+			GameObject close = Child(message, "Close", typeof(UIButton));
+			Child(close, "Label", typeof(UILabel), typeof(UILocalize));
+			Set(popup, "close", close);
+			Serialized(message.transform.Find("OK").GetComponent<EffectManager>());
+
+			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
+			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
+		}
+
+		/// <summary>Serializable class fields hold an instance, as Unity's serializer gives them.</summary>
+		static void Serialized(Component component)
+		{
+			foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.GetValue(component) == null
+					&& f.FieldType.GetConstructor(Type.EmptyTypes) != null) {
+					f.SetValue(component, Activator.CreateInstance(f.FieldType));
+				}
+			}
+		}
+
+		/// <summary>An inactive object registered at its Resources path.</summary>
+		static GameObject Prefab(string path, params Type[] components)
+		{
+			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+			go.SetActive(false);
+			foreach (Type t in components) go.AddComponent(t);
+			Resources.Prefabs[path] = go;
+			return go;
+		}
+
+		/// <summary>The child at the path (made with its parents where missing), with the components given.</summary>
+		static GameObject Child(GameObject parent, string path, params Type[] components)
+		{
+			Transform t = parent.transform;
+			foreach (string part in path.Split('/')) {
+				Transform next = t.Find(part);
+				if (next == null) {
+					next = new GameObject(part).transform;
+					next.parent = t;
+				}
+				t = next;
+			}
+			foreach (Type c in components) t.gameObject.AddComponent(c);
+			return t.gameObject;
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 	}
 }

@@ -27,6 +27,8 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			GameObject prefab;
+			if (Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
 			string file = FindFile(path);
 			string name = Path.GetFileName(path);
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
