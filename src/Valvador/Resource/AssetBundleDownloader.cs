@@ -65,7 +65,8 @@ namespace Valvador.Resource
 
         public AssetBundle  GetAssetBundle(string name)
         {
-            return this.assetBundles[name];
+            AssetBundle bundle;
+            return this.assetBundles.TryGetValue(name, out bundle) ? bundle : null;
         }
 
         public bool Download(List<string> urls)
