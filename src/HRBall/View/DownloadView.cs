@@ -198,7 +198,7 @@ namespace HRBall.View
 							infoLabel.SetText(SP(1449, "初期設定取得中…"));
 							yield return null;
 							HrballInitData result = null;
-							request = HttpApi.Request("GET", "initial/");
+							request = HttpApi.Request("GET", "/initial/");
 							request.DisableErrorHandler();
 							IEnumerator responseEnumerator = HttpApi.Send<HrballInitData>(request, r => result = r);
 							// The response enumerator is stepped one frame at a time so the label
