@@ -26,8 +26,12 @@ namespace GameServerStandIn
 				["cdnUrl"] = Url + "/cdn",
 				["httpPort"] = 0,
 			});
-			// "initial/" under the API root: HrballInitData, no asset bundles to download.
-			On("GET", "/api/initial", c => new JsonObject { ["assets"] = new JsonArray(), ["assetHash"] = string.Empty, ["propertyData"] = new JsonObject() });
+			// "initial/" under the API root: HrballInitData listing the one bundle DownloadView opens itself
+			// (playerorigin), served from /cdn. A stand-in bundle's bytes are a placeholder and it holds no
+			// assets; the client's own download, MD5 check and record code run on it.
+			On("GET", "/api/initial", c => new JsonObject {
+				["assets"] = new JsonArray(Bundle("playerorigin")), ["assetHash"] = string.Empty, ["propertyData"] = new JsonObject() });
+			On("GET", "/cdn/aos/playerorigin", c => JsonValue.Create("playerorigin"));
 
 			// Sign-in (LoginView): POST {"type","authBody"} to the server root gives the ticket's secret and
 			// end point; GET /auth/cyletix/team (first sign-in) or /auth/team (again) the signed-in account.
@@ -124,6 +128,16 @@ namespace GameServerStandIn
 				State["team"]["nme"] = name;
 			}
 			return Sync("/user", Get("user"), "/team", Get("team"));
+		}
+
+		/// <summary>The AssetData of a stand-in bundle at /cdn/aos/NAME (its bytes: the JSON string NAME).</summary>
+		JsonObject Bundle(string name)
+		{
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(JsonValue.Create(name).ToJsonString());
+			return new JsonObject {
+				["ver"] = "1", ["bdn"] = name, ["url"] = Url + "/cdn/aos/" + name, ["fsz"] = bytes.Length,
+				["hsc"] = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(bytes)).ToLowerInvariant(),
+			};
 		}
 	}
 }
