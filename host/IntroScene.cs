@@ -18,6 +18,7 @@ namespace HRBall.Host
 		public static void Build()
 		{
 			InGameScene.Root<DataSource>("DataSource", null, "typeName", "CommonData");
+			new UnityEngine.GameObject("Player").AddComponent<IntroPlayer>();
 			if (Resources.Prefabs.Count == 0) {
 				RegisterPrefabs();
 			}
@@ -43,6 +44,18 @@ namespace HRBall.Host
 			Set(popup, "close", close);
 			Serialized(message.transform.Find("OK").GetComponent<EffectManager>());
 
+			GameObject login = Prefab("View/LoginView");
+			foreach (string button in new[] { "DevLoginBtn", "CyletixLoginBtn", "LoginBtn", "LogoutBtn", "UnregisterBtn" }) {
+				Child(login, button, typeof(UIButton));
+			}
+			Child(login, "Version", typeof(UILabel));
+			Child(login, "BuildPhase", typeof(UILabel));
+
+			GameObject loginPopup = Prefab("Popup/LoginPopup", typeof(LoginPopup));
+			Child(loginPopup, "LoginBtn", typeof(UIButton));
+			Child(loginPopup, "Id", typeof(UIInput));
+			Child(loginPopup, "Id/Label", typeof(UILabel));
+
 			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
 			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
 		}
@@ -58,12 +71,13 @@ namespace HRBall.Host
 			}
 		}
 
-		/// <summary>An inactive object registered at its Resources path.</summary>
+		/// <summary>An inactive object registered at its Resources path; as an asset, it outlives scene loads.</summary>
 		static GameObject Prefab(string path, params Type[] components)
 		{
 			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			go.SetActive(false);
 			foreach (Type t in components) go.AddComponent(t);
+			UnityEngine.Object.DontDestroyOnLoad(go);
 			Resources.Prefabs[path] = go;
 			return go;
 		}
