@@ -47,9 +47,10 @@ namespace HRBall.Popup
                     yield return StartCoroutine( req.Send() );
 
                     if ( req.IsSucceeded && req.StatusCode == 200 ) {
-                        // team is never set from the response, so the branch below always loads
-                        // the team saved locally for this id.
-                        Team team = null;
+                        // The signed-in user and the team the server holds for it come with the reply.
+                        UserData signedIn = req.GetObject<UserData>();
+                        DataSource.Instance.SetDataValue( "/user", signedIn.user );
+                        Team team = signedIn.team;
 
                         if ( SoundManager.Instance.soundBGMState == false ) {
                             SoundManager.Instance.StopBgm();
