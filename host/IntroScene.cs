@@ -15,9 +15,15 @@ namespace HRBall.Host
 	/// </summary>
 	public static class IntroScene
 	{
-		public static void Build()
+		/// <summary>The DataSource every UI scene holds (it is not kept across loads; the data lives in CommonData).</summary>
+		public static void BuildDataSource()
 		{
 			InGameScene.Root<DataSource>("DataSource", null, "typeName", "CommonData");
+		}
+
+		public static void Build()
+		{
+			BuildDataSource();
 			new UnityEngine.GameObject("Player").AddComponent<IntroPlayer>();
 			if (Resources.Prefabs.Count == 0) {
 				RegisterPrefabs();

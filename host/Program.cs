@@ -41,6 +41,8 @@ namespace HRBall.Host
 			};
 			GameServerStart.Start();
 			Scenes[FirstScene] = IntroScene.Build;
+			Scenes["Lobby"] = IntroScene.BuildDataSource;
+			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
 			Scenes[InGameScene.Name] = InGameScene.Build;
 			SceneManager.buildScene = BuildScene;
 			SceneManager.LoadScene(InGameScene.TutorialMatch ? InGameScene.Name : FirstScene);
