@@ -62,6 +62,8 @@ namespace HRBall.Host
 			Child(loginPopup, "Id", typeof(UIInput));
 			Child(loginPopup, "Id/Label", typeof(UILabel));
 
+			Child(Prefab("Popup/LoadingPopup", typeof(LoadingPopup)), "Loading/Label", typeof(UILabel));
+
 			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
 			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
 		}
