@@ -63,6 +63,7 @@ namespace HRBall.Host
 			Child(loginPopup, "Id/Label", typeof(UILabel));
 
 			Child(Prefab("Popup/LoadingPopup", typeof(LoadingPopup)), "Loading/Label", typeof(UILabel));
+			Child(Prefab("View/LobbyView"), "EmblemBtn/Badge");
 
 			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
 			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
