@@ -46,7 +46,7 @@ namespace HRBall.Tests
 				runner.StartCoroutine(HttpApi.Send<HrballInitData>(HttpApi.Request("GET", "/initial/"), r => init = r));
 				DataSourceTests.RunUntil(() => init != null);
 				DataSource.Instance.SetDataValue("/hrballInit", init);
-				Assert.Empty(CommonData.hrballInit.assets);
+				Assert.Equal("playerorigin", Assert.Single(CommonData.hrballInit.assets).bundleName);
 
 				UserData signedIn = null;
 				runner.StartCoroutine(HttpApi.Send<UserData>(HttpApi.Login("1"), r => signedIn = r));
