@@ -74,6 +74,7 @@ namespace HRBall.Popup
                         yield return StartCoroutine( GetTeamCreationData() );
 
                         StartCoroutine( HttpApi.Send<HttpRequest>( HttpApi.Call( "RequestLogin" ), null ) );
+                        HRBall.Common.HRBallUIManager.OnLogin();
                         AdjustManager.Instance.TrackEventAppOpen();
                         
                         UnityEngine.Analytics.Analytics.SetUserId( CommonData.user.userId.ToString() );

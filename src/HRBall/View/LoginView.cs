@@ -253,6 +253,7 @@ namespace HRBall.View
                     CommonData.team = team;
                     CommonData.SetData(teamData["data"]);
                     CommonData.client = teamData["client"];
+                    HRBallUIManager.OnLogin();
 
                     IGDN.Instance.SetUid(string.Format("{0}", user.userId));
 
@@ -442,6 +443,7 @@ namespace HRBall.View
                     CommonData.team = team;
                     CommonData.SetData(teamData["data"]);
                     CommonData.client = teamData["client"];
+                    HRBallUIManager.OnLogin();
 
                     IGDN.Instance.SetUid(string.Format("{0}", user.userId));
 
