@@ -35,7 +35,8 @@ public static partial class HttpApi
     /// </summary>
     public static HttpRequest Request(string method, string path, object body = null)
     {
-        return new HttpApiRequest(method, DataSource.Instance.ToApiUri(path), body);
+        // Callers write paths under the API root with or without the leading "/".
+        return new HttpApiRequest(method, DataSource.Instance.ToApiUri(path.StartsWith("/") ? path : "/" + path), body);
     }
 
     /// <summary>
