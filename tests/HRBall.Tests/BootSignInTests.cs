@@ -15,7 +15,7 @@ namespace HRBall.Tests
 	/// The program's boot and sign-in against the game server's stand-in on a free 127.0.0.1 port, up to the
 	/// home data: the server setting at the setting's initUrl path (read and applied by BuildPhaseSetting.ParseJson
 	/// as DownloadView does, which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
-	/// (HttpApi.Login, as LoginPopup sends it) and CommonData's paths.
+	/// (HttpApi.Login, as LoginPopup sends it), CommonData's paths and the lobby's first home sync (UserSync.SyncFirst).
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class BootSignInTests
@@ -59,6 +59,16 @@ namespace HRBall.Tests
 					&& CommonData.FindPlayer(1) != null && CommonData.FindPlayer(1).PlayerOrigin != null && CommonData.FindPlayer(1).PlayerOrigin.name == "Ken Mori");
 				Assert.Equal("Host Stars", CommonData.team.name);
 				Assert.Equal("Ken Mori", CommonData.FindPlayer(1).PlayerOrigin.name);
+
+				// The lobby's first home sync (home_app) puts the user, team and players where CommonData holds them.
+				CommonData.user = null;
+				CommonData.team = null;
+				bool synced = false;
+				runner.StartCoroutine(HRBallUIManager.SyncAll(go.AddComponent<UILayer>(), () => synced = true));
+				DataSourceTests.RunUntil(() => synced);
+				Assert.True(synced);
+				Assert.Equal(1L, CommonData.user.userId);
+				Assert.Equal("Host Stars", CommonData.team.name);
 
 			}
 		}

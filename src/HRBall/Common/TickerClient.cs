@@ -120,7 +120,7 @@ namespace HRBall.Common
 					yield break;
 				}
 				
-				string dataPath = "/api/v1/users/ticker";
+				string dataPath = "/v1/users/ticker";
 				bool retry = false;
 				try {
 					using (HttpRequest request = HttpRequestFactory.CreateApiGetRequest(dataPath)) {

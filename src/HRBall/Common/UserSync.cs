@@ -128,7 +128,7 @@ namespace HRBall.Common
 		{
 			layer.Loading = true;
 
-			string path = "/api/v1/users/home_app";
+			string path = "/v1/users/home_app";
 			try {
 				using (HttpRequest request = HttpRequestFactory.CreateApiGetRequest(path)) {
 					request.Timeout = 60000; // 60s
@@ -156,18 +156,18 @@ namespace HRBall.Common
 							}
 
 							if(data.team != null ){
-								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/api/v1/teams", data.team);
-								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/api/v1/teams", data.team);
+								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/team", data.team);
+								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/team", data.team);
 							}
 
 							if(data.players != null ){
-								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/api/v1/players", data.players);
-								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/api/v1/players", data.players);
+								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/players", data.players);
+								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/players", data.players);
 							}
 
 							if(data.user != null ){
-								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/api/v1/users/:id/basic", data.user);
-								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/api/v1/users/:id/basic", data.user);
+								SingletonMonoBehaviour<DataSource>.Instance.SetDataValue("/user", data.user);
+								SingletonMonoBehaviour<DataSource>.Instance.FireDataSync("/user", data.user);
 							}
 
 							if (onSuccess != null) {
@@ -260,11 +260,11 @@ namespace HRBall.Common
 					}
 					yield return new WaitForSeconds(delay);
 					
-					using (WWW www = CreateSyncWWW("/api/v1/users/:id/basic")) {
+					using (WWW www = CreateSyncWWW("/v1/users/:id/basic")) {
 						yield return www;
 						if (string.IsNullOrEmpty(www.error)) {
 							backoff.UpdatePrevTime();
-							ProcessSync<User>(www, "/api/v1/users/:id/basic");
+							ProcessSync<User>(www, "/user");
 							// Syncing again re-arms the ball countdown or refetch from the new
 							// user data.
 							OnSyncUser();
@@ -297,11 +297,11 @@ namespace HRBall.Common
 					}
 					yield return new WaitForSeconds(delay);
 					
-					using (WWW www = CreateSyncWWW("/api/v1/teams")) {
+					using (WWW www = CreateSyncWWW("/v1/teams")) {
 						yield return www;
 						if (string.IsNullOrEmpty(www.error)) {
 							backoff.UpdatePrevTime();
-							ProcessSync<Team>(www, "/api/v1/teams");
+							ProcessSync<Team>(www, "/team");
 							break;
 						} else {
 							if(HRBallUIManager.Instance.IsConfirmNetError) {
@@ -329,11 +329,11 @@ namespace HRBall.Common
 					}
 					yield return new WaitForSeconds(delay);
 					
-					using (WWW www = CreateSyncWWW("/api/v1/players")) {
+					using (WWW www = CreateSyncWWW("/v1/players")) {
 						yield return www;
 						if (string.IsNullOrEmpty(www.error)) {
 							backoff.UpdatePrevTime();
-							ProcessSync<System.Collections.Generic.List<Player>>(www, "/api/v1/players");
+							ProcessSync<System.Collections.Generic.List<Player>>(www, "/players");
 							break;
 						} else {
 							if(HRBallUIManager.Instance.IsConfirmNetError) {

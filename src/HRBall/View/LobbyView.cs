@@ -26,6 +26,14 @@ namespace HRBall.View
 		public bool friendNotify { get { return lobby != null && lobby.friendNotify; } }
 
 		/// <summary>
+		/// The lobby's first show brings the home data (user, team, players) from the server.
+		/// </summary>
+		protected override void OnFirstShow()
+		{
+			StartCoroutine(HRBall.Common.HRBallUIManager.SyncAll(this, null));
+		}
+
+		/// <summary>
 		/// Shows the lobby and fetches its status.
 		/// </summary>
 		public void Show()
