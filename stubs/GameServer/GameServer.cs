@@ -162,15 +162,11 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// "/api/initial/" is "/api/initial"; a path the client puts under the API root twice
-		/// ("/api" + "/api/v1/...", as CreateApiGetRequest is given whole paths) is taken once.
+		/// "/api/initial/" is "/api/initial".
 		/// </summary>
 		static string NormalizePath(string path)
 		{
 			path = WebUtility.UrlDecode(path);
-			if (path.StartsWith("/api/api/", StringComparison.Ordinal)) {
-				path = path.Substring(4);
-			}
 			return path.Length > 1 ? path.TrimEnd('/') : path;
 		}
 
