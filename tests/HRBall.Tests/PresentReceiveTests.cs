@@ -14,6 +14,7 @@ using Valvador.LitJson;
 using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.TeamNameChangeTests;
 
 namespace HRBall.Tests
 {
@@ -27,17 +28,6 @@ namespace HRBall.Tests
 		{
 			DataSync.ValueTypeDelegate = null;
 			PlayerLoop.Reset ();
-		}
-
-		static T Add<T> (Component parent, string path) where T : Component
-		{
-			Transform t = parent.transform;
-			foreach (var name in path.Split ('/')) {
-				Transform child = t.Find (name) ?? new GameObject (name).transform;
-				child.parent = t;
-				t = child;
-			}
-			return t.GetComponent<T> () ?? t.gameObject.AddComponent<T> ();
 		}
 
 		[Fact]

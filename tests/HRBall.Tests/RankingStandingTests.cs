@@ -6,6 +6,7 @@ using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.TeamNameChangeTests;
 
 namespace HRBall.Tests
 {
@@ -15,20 +16,6 @@ namespace HRBall.Tests
 	[Collection ("PlayerLoop")]
 	public class RankingStandingTests
 	{
-		static T Add<T> (Component parent, string path) where T : Component
-		{
-			Transform t = parent.transform;
-			foreach (var name in path.Split ('/')) {
-				Transform child = t.Find (name);
-				if (child == null) {
-					child = new GameObject (name).transform;
-					child.parent = t;
-				}
-				t = child;
-			}
-			return t.GetComponent<T> () ?? t.gameObject.AddComponent<T> ();
-		}
-
 		[Fact]
 		public void TheRepliedStandingsShowTheOwnRankAndStars ()
 		{
