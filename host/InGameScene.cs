@@ -9,15 +9,11 @@ namespace HRBall.Host
 	/// <summary>
 	/// Builds the root objects of the "InGame" scene, as the scene file would: the match managers the
 	/// code finds with FindObjectOfType or Instance, with their serialized references set before they
-	/// wake. Objects and components only, no art. With TutorialMatch set, the scene also holds the
-	/// runner that plays the tutorial match.
+	/// wake. Objects and components only, no art. The tutorial view's prefab is the host's TutorialMatch.
 	/// </summary>
 	public static class InGameScene
 	{
 		public const string Name = "InGame";
-
-		/// <summary>Set by --tutorial-match: the scene also plays SimpleIngame.CreateTutorial.</summary>
-		public static bool TutorialMatch;
 
 		public static void Build()
 		{
@@ -66,9 +62,9 @@ namespace HRBall.Host
 			Set(catcher, "ikControl", ikControl);
 			Root<Judgment>("Judgment", typeof(Animator));
 
-			if (TutorialMatch)
+			if (!Resources.Prefabs.ContainsKey("View/GameTacticsPlayView_Tutorial"))
 			{
-				new GameObject("TutorialMatch").AddComponent<TutorialMatch>();
+				TutorialMatch.Register();
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace HRBall.Host
 	/// <summary>
 	/// The start: does what Unity does when the game starts (loads the first scene, whose root objects
 	/// the scene builders make), then runs the player loop until Application.Quit or the time limit.
-	/// Usage: HRBall.Host [seconds of game time, default 5] [--realtime] [--tutorial-match]
+	/// Usage: HRBall.Host [seconds of game time, default 5] [--realtime]
 	/// </summary>
 	public static class Program
 	{
@@ -26,10 +26,9 @@ namespace HRBall.Host
 			foreach (string arg in args)
 			{
 				if (arg == "--realtime") realTime = true;
-				else if (arg == "--tutorial-match") InGameScene.TutorialMatch = true;
 				else if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
 				{
-					Console.Error.WriteLine("usage: HRBall.Host [seconds] [--realtime] [--tutorial-match]");
+					Console.Error.WriteLine("usage: HRBall.Host [seconds] [--realtime]");
 					return 2;
 				}
 			}
@@ -45,7 +44,7 @@ namespace HRBall.Host
 			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
 			Scenes[InGameScene.Name] = InGameScene.Build;
 			SceneManager.buildScene = BuildScene;
-			SceneManager.LoadScene(InGameScene.TutorialMatch ? InGameScene.Name : FirstScene);
+			SceneManager.LoadScene(FirstScene);
 			int frames = PlayerLoop.Run(seconds, PlayerLoop.DefaultDeltaTime, realTime);
 			GameServerStart.Stop();
 			Console.WriteLine("HRBall host: ran " + frames + " frames, " + Time.time.ToString("F1", CultureInfo.InvariantCulture)

@@ -1,23 +1,22 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
 using HRBall.DataModel;
 using HRBall.Simulation;
 using UnityEngine;
-using Valvador.LitJson;
+using Valvador.UI;
 
 namespace HRBall.Host
 {
 	/// <summary>
-	/// Plays the tutorial match in the InGame scene in place of GameTacticsPlayView_Tutorial and
-	/// MgrInGame_Tutorial, which need the in-game view (not joined yet): the same calls in the same
-	/// order, with the player's touches made at fixed points (the first offered tactic, a swing as
-	/// the pitch reaches the plate). IngameState and PaSimulator decide the swing, Simulator flies the
-	/// pitch and the batted ball, and the tutorial's rule (its swing always ends in a home run that
-	/// makes the score 6) ends the match.
+	/// The component of the host's "View/GameTacticsPlayView_Tutorial" prefab: plays the tutorial match in
+	/// place of GameTacticsPlayView_Tutorial and MgrInGame_Tutorial, whose prefab children and character
+	/// animations (the pitch starts from the pitcher clip's event) are art the engine stand-in does not
+	/// have. It makes their calls in their order, with the player's touches made at fixed points (the
+	/// first offered tactic, a swing as the pitch reaches the plate). IngameState and PaSimulator decide
+	/// the swing, Simulator flies the pitch and the batted ball, and the tutorial's rule (its swing always
+	/// ends in a home run that makes the score 6) ends the match; then, as the view's last step does, the
+	/// lobby is loaded.
 	/// </summary>
-	public class TutorialMatch : MonoBehaviour
+	public class TutorialMatch : UIView
 	{
 		/// <summary>The touch counts this long before the ball reaches the plate (MgrInGame.hitDelay).</summary>
 		const float HitDelay = 0.04f;
@@ -25,35 +24,24 @@ namespace HRBall.Host
 		public IngameState State { get; private set; }
 		public BattedBallPath BattedBallPath { get; private set; }
 
-		/// <summary>The user's team as the game server hands it over after team creation (TutorialTeam.json).</summary>
-		class TeamSeed
+		/// <summary>The prefab the InGame scene's UI root shows for the tutorial view.</summary>
+		public static void Register()
 		{
-			public Team team;
-			public List<PlayerOrigin> playerOrigins;
-			public List<Player> players;
+			var prefab = new GameObject("GameTacticsPlayView_Tutorial");
+			prefab.SetActive(false);
+			prefab.AddComponent<TutorialMatch>();
+			Object.DontDestroyOnLoad(prefab);
+			Resources.Prefabs["View/GameTacticsPlayView_Tutorial"] = prefab;
 		}
 
-		/// <summary>
-		/// Without a signed-in user (the program started straight in the match), the team comes from
-		/// TutorialTeam.json, in the shape of the server's reply.
-		/// </summary>
-		static void SeedTeam()
+		/// <summary>Shown as GameTacticsPlayView_Tutorial.Show is: the tutorial builds its own state, not from the game data.</summary>
+		protected override void OnShow()
 		{
-			if (CommonData.players != null)
-			{
-				return;
-			}
-			TeamSeed seed = JsonMapper.ToObject<TeamSeed>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "TutorialTeam.json")));
-			CommonData.team = seed.team;
-			CommonData.playerOrigins = new Dictionary<long, PlayerOrigin>();
-			seed.playerOrigins.ForEach(o => CommonData.playerOrigins[o.playerOriginId] = o);
-			CommonData.players = seed.players;
+			StartCoroutine(Play());
 		}
 
-		IEnumerator Start()
+		IEnumerator Play()
 		{
-			SeedTeam();
-
 			// GameTacticsPlayView_Tutorial.Show
 			State = new IngameState();
 			State.Initialize(SimpleIngame.CreateTutorial());
@@ -109,6 +97,9 @@ namespace HRBall.Host
 			IngameCaster.Instance.OnEndGame();
 			Debug.LogFormat("Tutorial match final score: away {0} - home {1} ({2}, home {3})",
 				State.AwayLineScore.r, State.HomeLineScore.r, State.IsWalkOffHit ? "walk-off" : "end", State.HomeLineup.Decision);
+
+			// GameTacticsPlayView_Tutorial.SetTutorial_BatterStep_3: batting ends the tutorial in the lobby.
+			UIManager.Instance.LoadLevel("Lobby", "LobbyView");
 		}
 	}
 }
