@@ -39,7 +39,9 @@ namespace GameServerStandIn
 			On("GET", "/auth/cyletix/team", SignedIn);
 			On("GET", "/auth/team", SignedIn);
 			// Dev sign-in (LoginPopup): HttpApi.Login(id), then the team creation data and the login notices.
-			On("POST", "/api/login", c => new JsonObject { ["user"] = Get("user"), ["team"] = Get("team") });
+			// An id's first sign-in answers the user without a team (a first login, which the client takes to
+			// the tutorial) and records the id in "logins"; later ones answer the user and team.
+			On("POST", "/api/login", DevLogin);
 			On("POST", "/api/user-team-creation-data", c => new JsonObject());
 			On("POST", "/api/request-login", c => Sync());
 			On("POST", "/api/request-launch-notify-event1", c => Sync());
@@ -109,6 +111,20 @@ namespace GameServerStandIn
 				["startTime"] = now,
 				["openTime"] = now,
 			};
+		}
+
+		/// <summary>HttpApi.Login(id)'s reply: the user, and the team once the id has signed in before.</summary>
+		JsonNode DevLogin(Call call)
+		{
+			var logins = State["logins"].AsArray();
+			string id = call.Value("id");
+			foreach (var login in logins) {
+				if (login.ToString() == id) {
+					return new JsonObject { ["user"] = Get("user"), ["team"] = Get("team") };
+				}
+			}
+			logins.Add(id);
+			return new JsonObject { ["user"] = Get("user") };
 		}
 
 		/// <summary>CommonData.playerOrigins is keyed by the origin's id ("poi").</summary>

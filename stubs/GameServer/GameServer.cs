@@ -48,7 +48,7 @@ namespace GameServerStandIn
 		readonly HttpListener listener = new HttpListener();
 		readonly Dictionary<string, Func<Call, JsonNode>> routes = new Dictionary<string, Func<Call, JsonNode>>();
 
-		/// <summary>The server's data: user, team, setting, tickers, players, playerOrigins (as in seed.json).</summary>
+		/// <summary>The server's data: user, team, setting, tickers, logins, players, playerOrigins (as in seed.json).</summary>
 		public readonly JsonObject State;
 
 		/// <summary>Where each call's log line goes (the console by default).</summary>

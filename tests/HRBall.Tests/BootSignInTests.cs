@@ -15,7 +15,7 @@ namespace HRBall.Tests
 	/// The program's boot and sign-in against the game server's stand-in on a free 127.0.0.1 port, up to the
 	/// home data: the server setting at the setting's initUrl path (read and applied by BuildPhaseSetting.ParseJson
 	/// as DownloadView does, which points CommonData's RestBind there), "initial/" into /hrballInit, the dev sign-in
-	/// (HttpApi.Login, as LoginPopup sends it), CommonData's paths and the lobby's first home sync (UserSync.SyncFirst).
+	/// (HttpApi.Login, as LoginPopup sends it; the first without a team, the next with it), CommonData's paths and the lobby's first home sync (UserSync.SyncFirst).
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class BootSignInTests
@@ -48,10 +48,16 @@ namespace HRBall.Tests
 				DataSource.Instance.SetDataValue("/hrballInit", init);
 				Assert.Equal("playerorigin", Assert.Single(CommonData.hrballInit.assets).bundleName);
 
+				// The id's first sign-in is a first login: the user comes without a team. The second brings the team.
 				UserData signedIn = null;
 				runner.StartCoroutine(HttpApi.Send<UserData>(HttpApi.Login("1"), r => signedIn = r));
 				DataSourceTests.RunUntil(() => signedIn != null);
 				Assert.Equal(1L, signedIn.user.userId);
+				Assert.Null(signedIn.team);
+				signedIn = null;
+				runner.StartCoroutine(HttpApi.Send<UserData>(HttpApi.Login("1"), r => signedIn = r));
+				DataSourceTests.RunUntil(() => signedIn != null);
+				Assert.Equal("Host Stars", signedIn.team.name);
 
 				DataSource.Instance.HttpGet(false, "/user", "/team", "/players", "/playerOrigins");
 				// Other tests leave CommonData filled: wait for this server's values.
