@@ -86,6 +86,7 @@ namespace HRBall.Popup
                         if ( team == null ) {
                             // 初ログイン
                             yield return HRBall.Common.HRBallUIManager.Instance.MessagePopup.Open( "login_ok_text" ).WaitForCompletion();
+                            yield return DataSource.Instance.HttpGet( false, "/team", "/players", "/playerOrigins" );
                             MoveIngameTutorial();
                         } else {
                             StartCoroutine( HttpApi.Send<HttpRequest>( HttpApi.Call( "RequestLaunchNotifyEvent1" ), null ) );
