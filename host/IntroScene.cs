@@ -65,6 +65,10 @@ namespace HRBall.Host
 			Child(Prefab("Popup/LoadingPopup", typeof(LoadingPopup)), "Loading/Label", typeof(UILabel));
 			Child(Prefab("View/LobbyView"), "EmblemBtn/Badge");
 
+			GameObject loading = Prefab("View/LoadingView");
+			Child(loading, "Per", typeof(UILabel));
+			Child(loading, "Tip", typeof(UILabel));
+
 			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
 			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
 		}
