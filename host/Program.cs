@@ -42,7 +42,7 @@ namespace HRBall.Host
 			Scenes[FirstScene] = IntroScene.Build;
 			Scenes["Lobby"] = IntroScene.BuildDataSource;
 			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
-			Scenes[InGameScene.Name] = InGameScene.Build;
+			Scenes[InGameScene.Name] = () => { IntroScene.BuildDataSource(); InGameScene.Build(); };
 			SceneManager.buildScene = BuildScene;
 			SceneManager.LoadScene(FirstScene);
 			int frames = PlayerLoop.Run(seconds, PlayerLoop.DefaultDeltaTime, realTime);
@@ -54,6 +54,7 @@ namespace HRBall.Host
 
 		static void BuildScene(string name)
 		{
+			Console.WriteLine("HRBall host: scene " + name);
 			Action build;
 			if (Scenes.TryGetValue(name, out build)) build();
 			UIRoots.Build(name);
