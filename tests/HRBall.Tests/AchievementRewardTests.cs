@@ -48,10 +48,7 @@ namespace HRBall.Tests
 			});
 			HttpApiTests.apiHost = new System.Uri (url).Authority;
 			PlayerLoop.Reset ();
-			var go = new GameObject ("DataSource");
-			go.SetActive (false);
-			typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), typeof (HttpApiTests.Root).AssemblyQualifiedName);
-			go.SetActive (true);
+			DataSourceTests.CreateDataSource (typeof (HttpApiTests.Root).AssemblyQualifiedName);
 			new GameObject ("UI Root").AddComponent<UIManager> ();
 			var view = UIManager.Instance.View<AchievementView> ();
 			foreach (var list in new[] { "TabList/Scroll/Data", "AchievementList/Scroll/Data" })

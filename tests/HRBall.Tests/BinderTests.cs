@@ -31,12 +31,7 @@ namespace HRBall.Tests
 		static DataSource MakeSource()
 		{
 			PlayerLoop.Reset();
-			var data = new GameObject("DataSource");
-			data.SetActive(false);
-			var source = data.AddComponent<DataSource>();
-			SetField(source, "typeName", typeof(Root).AssemblyQualifiedName);
-			data.SetActive(true);
-			return source;
+			return DataSourceTests.CreateDataSource(typeof(Root).AssemblyQualifiedName);
 		}
 
 		[Fact]

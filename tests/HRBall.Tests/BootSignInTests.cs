@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using GameServerStandIn;
 using HRBall.Common;
 using HRBall.DataModel;
@@ -36,10 +35,7 @@ namespace HRBall.Tests
 				Assert.False(forceUpdate);
 				Assert.Equal("127.0.0.1:" + server.Port, BuildPhaseSetting.ApiHttpHostAndPort);
 
-				var go = new GameObject("DataSource");
-				go.SetActive(false);
-				typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), "CommonData");
-				go.SetActive(true);
+				var go = DataSourceTests.CreateDataSource("CommonData").gameObject;
 				var runner = go.AddComponent<Runner>();
 
 				HrballInitData init = null;

@@ -29,13 +29,13 @@ namespace HRBall.Tests
 			public int level;
 		}
 
-		static DataSource CreateDataSource()
+		/// <summary>A DataSource root whose data type is typeName, set before it wakes as the scene file sets it.</summary>
+		public static DataSource CreateDataSource(string typeName)
 		{
-			PlayerLoop.Reset();
 			var go = new GameObject("DataSource");
 			go.SetActive(false);
 			var source = go.AddComponent<DataSource>();
-			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(source, typeof(Root).AssemblyQualifiedName);
+			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(source, typeName);
 			go.SetActive(true);
 			return source;
 		}
@@ -82,7 +82,8 @@ namespace HRBall.Tests
 			HttpListener listener;
 			var url = Serve(200, "{\"name\":\"Kim\",\"level\":3,\"snc\":[{\"pth\":\".\",\"mtd\":\"PUT\",\"val\":{\"name\":\"Lee\",\"level\":4}}]}", out listener);
 			using (listener) {
-				var source = CreateDataSource();
+				PlayerLoop.Reset();
+				var source = CreateDataSource(typeof(Root).AssemblyQualifiedName);
 				var syncs = new List<string>();
 				source.OnDataSync += sync => syncs.Add(sync.path + "=" + Valvador.LitJson.JsonMapper.ToJson(sync.value));
 
@@ -107,7 +108,8 @@ namespace HRBall.Tests
 			HttpListener listener;
 			var url = Serve(500, "{\"cod\":1}", out listener);
 			using (listener) {
-				var source = CreateDataSource();
+				PlayerLoop.Reset();
+				var source = CreateDataSource(typeof(Root).AssemblyQualifiedName);
 				HttpRequest failed = null;
 				source.OnHttpError += request => failed = request;
 				source.HttpGet(new Uri(url + "api/user"), "/user");

@@ -1,4 +1,3 @@
-using System.Reflection;
 using GameServerStandIn;
 using HRBall.DataModel;
 using UnityEngine;
@@ -38,11 +37,7 @@ namespace HRBall.Tests
 				server.Log = line => { };
 				apiHost = "127.0.0.1:" + server.Port;
 				PlayerLoop.Reset();
-				var go = new GameObject("DataSource");
-				go.SetActive(false);
-				var source = go.AddComponent<DataSource>();
-				typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(source, typeof(Root).AssemblyQualifiedName);
-				go.SetActive(true);
+				var source = DataSourceTests.CreateDataSource(typeof(Root).AssemblyQualifiedName);
 
 				source.HttpGet(false, "/user", "/team");
 				Root root = null;
@@ -61,7 +56,7 @@ namespace HRBall.Tests
 				Assert.Equal("Blue Waves", ((Root)source.Data).team.name);
 
 				SettingData setting = null;
-				go.AddComponent<Runner>().StartCoroutine(HttpApi.GetSetting(s => setting = s));
+				source.gameObject.AddComponent<Runner>().StartCoroutine(HttpApi.GetSetting(s => setting = s));
 				DataSourceTests.RunUntil(() => setting != null);
 				Assert.True(setting.pushOn);
 			}

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using HRBall.DataModel;
 using UnityEngine;
@@ -54,10 +53,7 @@ namespace HRBall.Tests
 			});
 			apiHost = "127.0.0.1:" + port;
 			PlayerLoop.Reset();
-			var go = new GameObject("DataSource");
-			go.SetActive(false);
-			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), typeof(Root).AssemblyQualifiedName);
-			go.SetActive(true);
+			DataSourceTests.CreateDataSource(typeof(Root).AssemblyQualifiedName);
 		}
 
 		public void Dispose()

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using HRBall.DataModel;
 using HRBall.Popup;
@@ -39,10 +38,7 @@ namespace HRBall.Tests
 			using (listener) {
 				HttpApiTests.apiHost = new System.Uri (url).Authority;
 				PlayerLoop.Reset ();
-				var go = new GameObject ("DataSource");
-				go.SetActive (false);
-				typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), typeof (HttpApiTests.Root).AssemblyQualifiedName);
-				go.SetActive (true);
+				DataSourceTests.CreateDataSource (typeof (HttpApiTests.Root).AssemblyQualifiedName);
 				new GameObject ("UI Root").AddComponent<UIManager> ();
 				var popup = UIManager.Instance.Popup<OptionSettingPopup> ();
 				foreach (var sound in new[] { "BGM", "SE", "SFX" }) {

@@ -52,10 +52,7 @@ namespace HRBall.Tests
 				}
 			});
 			PlayerLoop.Reset ();
-			var go = new GameObject ("DataSource");
-			go.SetActive (false);
-			typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), typeof (HomeDataSyncTests.Root).AssemblyQualifiedName);
-			go.SetActive (true);
+			DataSourceTests.CreateDataSource (typeof (HomeDataSyncTests.Root).AssemblyQualifiedName);
 			new GameObject ("UI Root").AddComponent<HRBallUIManager> ();
 			HRBallUIManager.Instance.FadePopup.Background = Add<UISprite> (HRBallUIManager.Instance.FadePopup, "Background");
 			Add<UILabel> (HRBallUIManager.Instance.LoadingPopup, "Loading/Label");

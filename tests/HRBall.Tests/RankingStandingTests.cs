@@ -1,4 +1,3 @@
-using System.Reflection;
 using HRBall.DataModel;
 using HRBall.Popup;
 using UnityEngine;
@@ -24,10 +23,7 @@ namespace HRBall.Tests
 			using (listener) {
 				HttpApiTests.apiHost = new System.Uri (url).Authority;
 				PlayerLoop.Reset ();
-				var go = new GameObject ("DataSource");
-				go.SetActive (false);
-				typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), typeof (HttpApiTests.Root).AssemblyQualifiedName);
-				go.SetActive (true);
+				DataSourceTests.CreateDataSource (typeof (HttpApiTests.Root).AssemblyQualifiedName);
 				new GameObject ("UI Root").AddComponent<UIManager> ();
 				var popup = UIManager.Instance.Popup<RankingStandingPopup> ();
 				foreach (var tab in new[] { "Top", "My", "Friend" }) {

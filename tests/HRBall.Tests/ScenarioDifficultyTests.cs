@@ -1,4 +1,3 @@
-using System.Reflection;
 using HRBall.DataModel;
 using HRBall.Popup;
 using UnityEngine;
@@ -27,10 +26,7 @@ namespace HRBall.Tests
 			using (listener) {
 				HttpApiTests.apiHost = new System.Uri (url).Authority;
 				PlayerLoop.Reset ();
-				var go = new GameObject ("DataSource");
-				go.SetActive (false);
-				typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), typeof (HttpApiTests.Root).AssemblyQualifiedName);
-				go.SetActive (true);
+				DataSourceTests.CreateDataSource (typeof (HttpApiTests.Root).AssemblyQualifiedName);
 				new GameObject ("UI Root").AddComponent<UIManager> ();
 				var popup = UIManager.Instance.Popup<ScenarioDifficultySelectPopup> ();
 				foreach (var difficulty in new[] { "EASY", "NORMAL", "HARD" }) {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using HRBall.Common;
 using HRBall.Popup;
@@ -55,10 +54,7 @@ namespace HRBall.Tests
 		static void StartUI()
 		{
 			PlayerLoop.Reset();
-			var go = new GameObject("DataSource");
-			go.SetActive(false);
-			typeof(DataSource).GetField("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go.AddComponent<DataSource>(), "CommonData");
-			go.SetActive(true);
+			DataSourceTests.CreateDataSource("CommonData");
 			new GameObject("UI Root").AddComponent<HRBallUIManager>();
 			// The fade overlay's background, which its prefab holds.
 			var fade = HRBallUIManager.Instance.FadePopup;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using HRBall.DataModel;
 using HRBall.Popup;
@@ -47,10 +46,7 @@ namespace HRBall.Tests
 			PlayerLoop.Reset ();
 			BuildPhaseSetting.ApiHttpHostAndPort = "127.0.0.1:" + port;
 			BuildPhaseSetting.ApiHttpsHostAndPort = null;
-			var go = new GameObject ("DataSource");
-			go.SetActive (false);
-			typeof (DataSource).GetField ("typeName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (go.AddComponent<DataSource> (), "CommonData");
-			go.SetActive (true);
+			DataSourceTests.CreateDataSource ("CommonData");
 			new GameObject ("UI Root").AddComponent<UIManager> ();
 			return new Server { listener = listener };
 		}
