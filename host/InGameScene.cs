@@ -115,7 +115,7 @@ namespace HRBall.Host
 		}
 
 		/// <summary>Sets a serialized field, as the scene file does.</summary>
-		static void Set(object target, string field, object value)
+		internal static void Set(object target, string field, object value)
 		{
 			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}

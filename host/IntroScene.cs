@@ -42,12 +42,12 @@ namespace HRBall.Host
 
 			GameObject message = Prefab("Popup/MessagePopup", typeof(MessagePopup));
 			var popup = message.GetComponent<MessagePopup>();
-			Set(popup, "messageLabel", Child(message, "Message", typeof(UILabel)).GetComponent<UILabel>());
-			Set(popup, "ok", Child(message, "OK", typeof(UIButton), typeof(EffectManager)));
-			Set(popup, "cancel", Child(message, "Cancel", typeof(UIButton)));
+			InGameScene.Set(popup, "messageLabel", Child(message, "Message", typeof(UILabel)).GetComponent<UILabel>());
+			InGameScene.Set(popup, "ok", Child(message, "OK", typeof(UIButton), typeof(EffectManager)));
+			InGameScene.Set(popup, "cancel", Child(message, "Cancel", typeof(UIButton)));
 			GameObject close = Child(message, "Close", typeof(UIButton));
 			Child(close, "Label", typeof(UILabel), typeof(UILocalize));
-			Set(popup, "close", close);
+			InGameScene.Set(popup, "close", close);
 			Serialized(message.transform.Find("OK").GetComponent<EffectManager>());
 
 			GameObject login = Prefab("View/LoginView");
@@ -85,7 +85,7 @@ namespace HRBall.Host
 		}
 
 		/// <summary>An inactive object registered at its Resources path; as an asset, it outlives scene loads.</summary>
-		static GameObject Prefab(string path, params Type[] components)
+		internal static GameObject Prefab(string path, params Type[] components)
 		{
 			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
 			go.SetActive(false);
@@ -109,11 +109,6 @@ namespace HRBall.Host
 			}
 			foreach (Type c in components) t.gameObject.AddComponent(c);
 			return t.gameObject;
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 	}
 }

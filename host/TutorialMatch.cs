@@ -27,11 +27,7 @@ namespace HRBall.Host
 		/// <summary>The prefab the InGame scene's UI root shows for the tutorial view.</summary>
 		public static void Register()
 		{
-			var prefab = new GameObject("GameTacticsPlayView_Tutorial");
-			prefab.SetActive(false);
-			prefab.AddComponent<TutorialMatch>();
-			Object.DontDestroyOnLoad(prefab);
-			Resources.Prefabs["View/GameTacticsPlayView_Tutorial"] = prefab;
+			IntroScene.Prefab("View/GameTacticsPlayView_Tutorial", typeof(TutorialMatch));
 		}
 
 		/// <summary>Shown as GameTacticsPlayView_Tutorial.Show is: the tutorial builds its own state, not from the game data.</summary>
