@@ -22,17 +22,11 @@ namespace HRBall.View
 		{
 			try
 			{
-				using (HttpRequest request = HttpApi.Call("GetTeamFacilitiesLobby", "userId", userId))
+				yield return HttpApi.Send<TeamFacilityLobby>(HttpApi.Call("GetTeamFacilitiesLobby", "userId", userId), lobby =>
 				{
-					yield return request.Send();
-					if (!request.IsSuccess)
-					{
-						HRBallUIManager.HandleHttpError(request);
-						yield break;
-					}
-					facilityData = request.ResponseJson<TeamFacilityLobby>();
+					facilityData = lobby;
 					UIManager.Instance.View<TeamFacilitiesMyView>().Show();
-				}
+				}, HRBallUIManager.HandleHttpError);
 			}
 			finally
 			{
@@ -48,16 +42,7 @@ namespace HRBall.View
 			Loading = true;
 			try
 			{
-				using (HttpRequest request = HttpApi.Call("GetTeamFacilitiesLobby", "userId", userId))
-				{
-					yield return request.Send();
-					if (!request.IsSuccess)
-					{
-						HRBallUIManager.HandleHttpError(request);
-						yield break;
-					}
-					Show(request.ResponseJson<TeamFacilityLobby>());
-				}
+				yield return HttpApi.Send<TeamFacilityLobby>(HttpApi.Call("GetTeamFacilitiesLobby", "userId", userId), lobby => Show(lobby), HRBallUIManager.HandleHttpError);
 			}
 			finally
 			{
@@ -73,16 +58,8 @@ namespace HRBall.View
 			Loading = true;
 			try
 			{
-				using (HttpRequest request = HttpApi.Call("GetFacilityAssist", "slot", (int)slot))
-				{
-					yield return request.Send();
-					if (!request.IsSuccess)
-					{
-						HRBallUIManager.HandleHttpError(request);
-						yield break;
-					}
-					UIManager.Instance.Popup<TFHelpCallPopup>().Open(slot, facility, request.DictPrm<List<BuildAssistProgress>>("facilityAssistProgress"), isBatter);
-				}
+				yield return HttpApi.Send<HttpRequest>(HttpApi.Call("GetFacilityAssist", "slot", (int)slot), request =>
+					UIManager.Instance.Popup<TFHelpCallPopup>().Open(slot, facility, request.DictPrm<List<BuildAssistProgress>>("facilityAssistProgress"), isBatter), HRBallUIManager.HandleHttpError);
 			}
 			finally
 			{
@@ -98,16 +75,7 @@ namespace HRBall.View
 			Loading = true;
 			try
 			{
-				using (HttpRequest request = HttpApi.Call("PostTeamFacilitiesBuildComplete", "slot", slot))
-				{
-					yield return request.Send();
-					if (!request.IsSuccess)
-					{
-						HRBallUIManager.HandleHttpError(request);
-						yield break;
-					}
-					RenderFacility(facilityObject, request.ResponseJson<TeamFacility>());
-				}
+				yield return HttpApi.Send<TeamFacility>(HttpApi.Call("PostTeamFacilitiesBuildComplete", "slot", slot), facility => RenderFacility(facilityObject, facility), HRBallUIManager.HandleHttpError);
 			}
 			finally
 			{
