@@ -64,7 +64,7 @@ namespace HRBall.Host
 
 			if (!Resources.Prefabs.ContainsKey("View/GameTacticsPlayView_Tutorial"))
 			{
-				TutorialMatch.Register();
+				IntroScene.Prefab("View/GameTacticsPlayView_Tutorial", typeof(TutorialMatch));
 			}
 		}
 

@@ -24,12 +24,6 @@ namespace HRBall.Host
 		public IngameState State { get; private set; }
 		public BattedBallPath BattedBallPath { get; private set; }
 
-		/// <summary>The prefab the InGame scene's UI root shows for the tutorial view.</summary>
-		public static void Register()
-		{
-			IntroScene.Prefab("View/GameTacticsPlayView_Tutorial", typeof(TutorialMatch));
-		}
-
 		/// <summary>Shown as GameTacticsPlayView_Tutorial.Show is: the tutorial builds its own state, not from the game data.</summary>
 		protected override void OnShow()
 		{
