@@ -8,7 +8,7 @@ namespace HRBall.Host
 	/// Starts the game server's stand-in (stubs/GameServer) where the client's setting points it: the port of
 	/// apiUrl in Resources "Setting/setting" (BuildPhaseSetting's file), when that host is 127.0.0.1.
 	/// </summary>
-	static class GameServerStart
+	public static class GameServerStart
 	{
 		static GameServer server;
 

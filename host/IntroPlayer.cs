@@ -1,7 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
 using Valvador.UI;
+using Object = UnityEngine.Object;
 
 namespace HRBall.Host
 {
@@ -9,19 +15,35 @@ namespace HRBall.Host
 	/// The player's taps on the start path, as a person at the device makes them: on the sign-in screen the
 	/// dev sign-in button (shown when the setting's display text holds "DEV"), then in LoginPopup an id typed
 	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text").
-	/// Each tap is logged; what follows is the game's own code.
+	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
+	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
+	/// type (or the UI manager), as a button's binding in the prefab would (a GameObject argument names the tapped
+	/// child); "--type Type/path=text" types the text
+	/// into the UIInput at the path of that screen. Each tap is logged; what follows is the game's own code.
 	/// </summary>
 	public class IntroPlayer : MonoBehaviour
 	{
 		/// <summary>The id typed into the dev sign-in.</summary>
 		public string DevLoginId = "dev";
 
+		/// <summary>The player's taps after the lobby, in order ("--tap Type.Method[:arg]" or "--type Type/path=text").</summary>
+		public static readonly List<string> Taps = new List<string>();
+
+		/// <summary>Set once the lobby has shown; the taps wait for it.</summary>
+		public static bool LobbyReached;
+
 		bool tappedDevLogin, tappedLogin, tappedLoginOk;
+		static float lastTap;
 
 		void Update()
 		{
 			var ui = UIManager.Instance;
 			if (ui == null) return;
+			if (ui.CurrentView is LobbyView && ui.CurrentView.IsActive) LobbyReached = true;
+			if (LobbyReached && Taps.Count > 0) {
+				TapNext(ui);
+				return;
+			}
 			var message = ui.FindPopup<MessagePopup>();
 			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Message").text == Localization.Get("login_ok_text")) {
 				// The message has no question mark, so MessagePopup shows only its Close (confirm) button.
@@ -44,6 +66,43 @@ namespace HRBall.Host
 					Tap(button);
 				}
 			}
+		}
+
+		/// <summary>Makes the first tap once its screen is up, nothing loads and the last tap's fades are over.</summary>
+		static void TapNext(UIManager ui)
+		{
+			string[] tap = Taps[0].Split(new[] { ' ' }, 2);
+			bool typing = tap[0] == "--type";
+			int dot = typing ? tap[1].IndexOf('/') : tap[1].IndexOf('.');
+			string typeName = tap[1].Substring(0, dot), rest = tap[1].Substring(dot + 1);
+			Type type = Array.Find(typeof(LobbyView).Assembly.GetTypes(), t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+			var loading = ui.FindPopup<LoadingPopup>();
+			Component target = type == null ? null : Object.FindObjectOfType(type) as Component;
+			if (target == null || Time.time - lastTap < 1f || (loading != null && loading.IsActive)) return;
+			Taps.RemoveAt(0);
+			lastTap = Time.time;
+			if (typing) {
+				int eq = rest.IndexOf('=');
+				Debug.Log("Player: types \"" + rest.Substring(eq + 1) + "\" into " + typeName + "/" + rest.Substring(0, eq));
+				UIUtils.Find<UIInput>(target.gameObject, rest.Substring(0, eq)).value = rest.Substring(eq + 1);
+				return;
+			}
+			int colon = rest.IndexOf(':');
+			string method = colon < 0 ? rest : rest.Substring(0, colon);
+			MethodInfo handler = Array.Find(type.GetMethods(), m => m.Name == method && m.GetParameters().Length == (colon < 0 ? 0 : 1));
+			Debug.Log("Player: taps " + typeName + "." + method + (colon < 0 ? "" : " " + rest.Substring(colon + 1)));
+			object[] args = colon < 0 ? null : new[] { Argument(target, handler.GetParameters()[0].ParameterType, rest.Substring(colon + 1)) };
+			object result = handler.Invoke(target, args);
+			if (result is IEnumerator routine) ((MonoBehaviour)target).StartCoroutine(routine);
+		}
+
+		/// <summary>The tap's argument: a value, or for a GameObject (the button tapped) the target's child of that name.</summary>
+		static object Argument(Component target, Type type, string text)
+		{
+			if (type == typeof(GameObject)) {
+				return Array.Find(target.GetComponentsInChildren<Transform>(), t => t.name == text).gameObject;
+			}
+			return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
 		static void Tap(UIButton button)

@@ -1,8 +1,9 @@
 using System;
-using System.Reflection;
+using System.Linq;
 using HRBall.Popup;
 using UnityEngine;
 using Valvador.Data;
+using Valvador.UI;
 
 namespace HRBall.Host
 {
@@ -10,8 +11,9 @@ namespace HRBall.Host
 	/// Builds the root objects of the first scene, "Intro", as the scene file would: the DataSource that
 	/// holds the game's data tree, with its serialized type name set before it wakes. The "UI Root"
 	/// (HRBallUIManager showing DownloadView) comes from UIRoots; the singletons the code reaches
-	/// through Instance make themselves. The prefabs the start path shows are registered once with the
-	/// children and serialized references their code finds (objects and components, no art).
+	/// through Instance make themselves. Prefabs are the engine stand-in's placeholders (Resources.Placeholder); the host
+	/// registers what a prefab sets and no code can look up: the views' header and footers, and MessagePopup's
+	/// buttons, which its code holds in fields and the player finds by name.
 	/// </summary>
 	public static class IntroScene
 	{
@@ -24,21 +26,32 @@ namespace HRBall.Host
 		public static void Build()
 		{
 			BuildDataSource();
-			new UnityEngine.GameObject("Player").AddComponent<IntroPlayer>();
-			if (Resources.Prefabs.Count == 0) {
-				RegisterPrefabs();
-			}
+			RegisterPrefabs();
 		}
+
+		/// <summary>
+		/// What a view's prefab sets and no code can look up: the header and footers it shows (UIView.header, footers).
+		/// The lobby's screens show the common header and, with their own footer, the common buttons.
+		/// </summary>
+		static readonly string[][] viewLayers = {
+			new[] { "LobbyView", "LobbyButtons" }, new[] { "InventoryView", "InventoryButtons" },
+			new[] { "InventoryLockerView", "InventoryLockerButtons" }, new[] { "LineupView", "LineupButtons" },
+			new[] { "ClanView", "ClanButtons" }, new[] { "FriendView", "FriendButtons" }, new[] { "GachaView", "GachaButtons" },
+			new[] { "GrowthLeagueView", "GrowthLeagueButtons" }, new[] { "RankingView", "RankingButtons" },
+			new[] { "ScenarioView", "ScenarioButtons" }, new[] { "SingleLeagueView", "SingleLeagueButtons" },
+			new[] { "AchievementView", "AchievementButtons" }, new[] { "TeamFacilitiesMyView", "FacilitiesButtons" },
+			new[] { "TeamFacilitiesFriendView", "FacilitiesFriendButtons" }, new[] { "ItemShopView" }, new[] { "TradeView" },
+			new[] { "MiniGameLobbyView" }, new[] { "OpinionBoxView" },
+		};
 
 		static void RegisterPrefabs()
 		{
-			GameObject download = Prefab("View/DownloadView");
-			Child(download, "Tip/Prev", typeof(UIButton));
-			Child(download, "Tip/Next", typeof(UIButton));
-			Child(download, "Tip/Texture", typeof(UITexture));
-			Child(download, "Version", typeof(UILabel));
-			Child(download, "ProgressBar/Label", typeof(UILabel));
-			Child(download, "ProgressBar/Message", typeof(UILabel));
+			foreach (string[] layers in viewLayers) {
+				Type type = Array.Find(typeof(LoginPopup).Assembly.GetTypes(), t => t.Name == layers[0] && typeof(UIView).IsAssignableFrom(t));
+				Component view = Prefab("View/" + layers[0], type).GetComponent(type);
+				InGameScene.Set(view, "header", "CommonHeader");
+				InGameScene.Set(view, "footers", new[] { layers.Length > 1 ? layers[1] : null, "CommonButtons" }.Where(f => f != null).ToArray());
+			}
 
 			GameObject message = Prefab("Popup/MessagePopup", typeof(MessagePopup));
 			var popup = message.GetComponent<MessagePopup>();
@@ -48,67 +61,22 @@ namespace HRBall.Host
 			GameObject close = Child(message, "Close", typeof(UIButton));
 			Child(close, "Label", typeof(UILabel), typeof(UILocalize));
 			InGameScene.Set(popup, "close", close);
-			Serialized(message.transform.Find("OK").GetComponent<EffectManager>());
-
-			GameObject login = Prefab("View/LoginView");
-			foreach (string button in new[] { "DevLoginBtn", "CyletixLoginBtn", "LoginBtn", "LogoutBtn", "UnregisterBtn" }) {
-				Child(login, button, typeof(UIButton));
-			}
-			Child(login, "Version", typeof(UILabel));
-			Child(login, "BuildPhase", typeof(UILabel));
-
-			GameObject loginPopup = Prefab("Popup/LoginPopup", typeof(LoginPopup));
-			Child(loginPopup, "LoginBtn", typeof(UIButton));
-			Child(loginPopup, "Id", typeof(UIInput));
-			Child(loginPopup, "Id/Label", typeof(UILabel));
-
-			Child(Prefab("Popup/LoadingPopup", typeof(LoadingPopup)), "Loading/Label", typeof(UILabel));
-			Child(Prefab("View/LobbyView"), "EmblemBtn/Badge");
-
-			GameObject loading = Prefab("View/LoadingView");
-			Child(loading, "Per", typeof(UILabel));
-			Child(loading, "Tip", typeof(UILabel));
-
-			GameObject fade = Prefab("Popup/FadePopup", typeof(FadePopup));
-			fade.GetComponent<FadePopup>().Background = Child(fade, "Background", typeof(UISprite)).GetComponent<UISprite>();
 		}
 
-		/// <summary>Serializable class fields hold an instance, as Unity's serializer gives them.</summary>
-		static void Serialized(Component component)
-		{
-			foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
-				if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.GetValue(component) == null
-					&& f.FieldType.GetConstructor(Type.EmptyTypes) != null) {
-					f.SetValue(component, Activator.CreateInstance(f.FieldType));
-				}
-			}
-		}
-
-		/// <summary>An inactive object registered at its Resources path; as an asset, it outlives scene loads.</summary>
+		/// <summary>The engine stand-in's placeholder prefab at its Resources path, with the components given.</summary>
 		internal static GameObject Prefab(string path, params Type[] components)
 		{
-			GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			go.SetActive(false);
+			GameObject go = Resources.Placeholder(path);
 			foreach (Type t in components) go.AddComponent(t);
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			Resources.Prefabs[path] = go;
 			return go;
 		}
 
-		/// <summary>The child at the path (made with its parents where missing), with the components given.</summary>
+		/// <summary>The child at the path (the placeholder makes it), with the components given.</summary>
 		static GameObject Child(GameObject parent, string path, params Type[] components)
 		{
-			Transform t = parent.transform;
-			foreach (string part in path.Split('/')) {
-				Transform next = t.Find(part);
-				if (next == null) {
-					next = new GameObject(part).transform;
-					next.parent = t;
-				}
-				t = next;
-			}
-			foreach (Type c in components) t.gameObject.AddComponent(c);
-			return t.gameObject;
+			GameObject child = parent.transform.Find(path).gameObject;
+			foreach (Type c in components) child.AddComponent(c);
+			return child;
 		}
 	}
 }

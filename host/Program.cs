@@ -9,7 +9,8 @@ namespace HRBall.Host
 	/// <summary>
 	/// The start: does what Unity does when the game starts (loads the first scene, whose root objects
 	/// the scene builders make), then runs the player loop until Application.Quit or the time limit.
-	/// Usage: HRBall.Host [seconds of game time, default 5] [--realtime]
+	/// Usage: HRBall.Host [seconds of game time, default 5] [--realtime] [--tap Type.Method[:arg]] [--type Type/path=text] ...
+	/// The taps and typing are the player's (IntroPlayer), in order, once the lobby shows.
 	/// </summary>
 	public static class Program
 	{
@@ -23,12 +24,13 @@ namespace HRBall.Host
 		{
 			float seconds = 5f;
 			bool realTime = false;
-			foreach (string arg in args)
+			for (int i = 0; i < args.Length; i++)
 			{
-				if (arg == "--realtime") realTime = true;
-				else if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				if (args[i] == "--realtime") realTime = true;
+				else if ((args[i] == "--tap" || args[i] == "--type") && i + 1 < args.Length) IntroPlayer.Taps.Add(args[i] + " " + args[++i]);
+				else if (!float.TryParse(args[i], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
 				{
-					Console.Error.WriteLine("usage: HRBall.Host [seconds] [--realtime]");
+					Console.Error.WriteLine("usage: HRBall.Host [seconds] [--realtime] [--tap Type.Method[:arg]] [--type Type/path=text] ...");
 					return 2;
 				}
 			}
@@ -38,13 +40,7 @@ namespace HRBall.Host
 				if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace))
 					Console.Error.WriteLine("  " + string.Join("\n  ", stackTrace.Trim().Split('\n'), 0, Math.Min(4, stackTrace.Trim().Split('\n').Length)));
 			};
-			GameServerStart.Start();
-			Scenes[FirstScene] = IntroScene.Build;
-			Scenes["Lobby"] = IntroScene.BuildDataSource;
-			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
-			Scenes[InGameScene.Name] = () => { IntroScene.BuildDataSource(); InGameScene.Build(); };
-			SceneManager.buildScene = BuildScene;
-			SceneManager.LoadScene(FirstScene);
+			Start();
 			int frames = PlayerLoop.Run(seconds, PlayerLoop.DefaultDeltaTime, realTime);
 			GameServerStart.Stop();
 			Console.WriteLine("HRBall host: ran " + frames + " frames, " + Time.time.ToString("F1", CultureInfo.InvariantCulture)
@@ -52,11 +48,24 @@ namespace HRBall.Host
 			return 0;
 		}
 
+		/// <summary>Starts the game-server stand-in and loads the first scene; the player loop then runs the game.</summary>
+		public static void Start()
+		{
+			GameServerStart.Start();
+			Scenes[FirstScene] = IntroScene.Build;
+			Scenes["Lobby"] = IntroScene.BuildDataSource;
+			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
+			Scenes[InGameScene.Name] = () => { IntroScene.BuildDataSource(); InGameScene.Build(); };
+			SceneManager.buildScene = BuildScene;
+			SceneManager.LoadScene(FirstScene);
+		}
+
 		static void BuildScene(string name)
 		{
 			Console.WriteLine("HRBall host: scene " + name);
 			Action build;
 			if (Scenes.TryGetValue(name, out build)) build();
+			new GameObject("Player").AddComponent<IntroPlayer>();
 			UIRoots.Build(name);
 		}
 	}

@@ -1,5 +1,5 @@
 // The calls the game server's stand-in answers, each worked out from the client code that sends and maps it
-// (see /work/notes/readme-server.md for the table). Data paths under /api are CommonData's RestBind members.
+// (README.md, "Stand-ins", names what it answers). Data paths under /api are CommonData's RestBind members.
 using System;
 using System.Text.Json.Nodes;
 
@@ -72,10 +72,10 @@ namespace GameServerStandIn
 			});
 			On("GET", "/api/ticker-notice", c => new JsonArray());
 
-			// Lobby's first screen and its setting popups: settings, menu, event banners, sub home; nothing held for the user yet.
+			// Lobby's first screen and its setting popups: settings, the menu (Lobby: banners, content locks), event banners, sub home.
 			On("GET", "/api/setting", c => Get("setting"));
 			On("GET", "/api/setting-data", c => Get("setting"));
-			On("GET", "/api/menu-button-popup-data", c => new JsonObject());
+			On("GET", "/api/menu-button-popup-data", c => Get("lobby"));
 			On("GET", "/api/event-banner-list", c => new JsonArray());
 			On("GET", "/api/sub-home-info", c => new JsonObject());
 

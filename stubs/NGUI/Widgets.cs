@@ -109,7 +109,7 @@ public partial class UIBasicSprite : UIWidget
 
 public partial class UISprite : UIBasicSprite
 {
-	public string spriteName;
+	public string spriteName = "";
 	public UIAtlas atlas;
 }
 

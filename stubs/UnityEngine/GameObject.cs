@@ -67,16 +67,18 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+					if (req != null && Existing(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			if (componentType == typeof(Transform)) return c;
+			if (placeholder) FillSerialized(c);
 			PlayerLoop.Added(c);
 			return c;
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		public Component GetComponent(Type type) { return Existing(type) ?? (placeholder ? AddMissing(type) : null); }
+		Component Existing(Type type)
 		{
 			foreach (Component c in components)
 				if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
@@ -95,7 +97,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+			return GetComponentsInChildren(type, includeInactive).FirstOrDefault() ?? (placeholder ? AddMissing(type) : null);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
@@ -219,6 +221,8 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(name);
 			copy.selfActive = selfActive;
+			copy.placeholder = placeholder;
+			copy.referenceDepth = referenceDepth;
 			copy.layer = layer;
 			copy.tag = tag;
 			map[this] = copy;

@@ -1,6 +1,6 @@
-// Stands in for the prefabs of a Unity project's Resources folders: none are written, so Resources.Load gives
-// null for them unless the start (host/) registers one here, as the scene's assets would hold it (objects and
-// components the code finds, no art).
+// Stands in for the prefabs of a Unity project's Resources folders: none are written. Resources.Load gives a blank
+// placeholder (Placeholder.cs) for a prefab; the start (host/) registers here what a prefab sets that no code can
+// look up, as the scene's assets would hold it (objects and components, no art).
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Resources and the assets it loads: TextAsset from the Resources folder next to
 // the assembly (src/Resources copied to the output), a blank placeholder for art (textures, sprites, sounds,
-// materials ...), null for prefabs (GameObject) and scripts, which are not written.
+// materials ...) and for prefabs (GameObject, Placeholder.cs), which are not written.
 using System;
 using System.IO;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			GameObject prefab;
-			if (Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
+			if (Prefabs.TryGetValue(path, out prefab) && prefab != null && systemTypeInstance.IsInstanceOfType(prefab)) return prefab;
 			string file = FindFile(path);
 			string name = Path.GetFileName(path);
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
@@ -40,6 +40,7 @@ namespace UnityEngine
 				so.name = name;
 				return so;
 			}
+			if (file == null && systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return Placeholder(path);
 			if (IsArt(systemTypeInstance))
 			{
 				var art = (Object)Activator.CreateInstance(systemTypeInstance, true);

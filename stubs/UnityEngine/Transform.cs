@@ -139,7 +139,7 @@ namespace UnityEngine
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-		/// <summary>Finds a child by name or by path ("a/b/c"); ".." goes up.</summary>
+		/// <summary>Finds a child by name or by path ("a/b/c"); ".." goes up. On a placeholder prefab, missing children are made.</summary>
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -149,8 +149,8 @@ namespace UnityEngine
 				if (part == "..") { t = t.parentTransform; if (t == null) return null; continue; }
 				Transform found = null;
 				foreach (Transform c in t.children) if (c.name == part) { found = c; break; }
-				if (found == null) return null;
-				t = found;
+				if (found == null && !t.go.placeholder) return null;
+				t = found ?? t.go.AddChild(part);
 			}
 			return t;
 		}

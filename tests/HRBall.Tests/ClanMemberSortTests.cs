@@ -40,9 +40,9 @@ namespace HRBall.Tests
 			}
 			Add<UIButton> (sort, "OK");
 			var members = new List<ClanMember> {
-				new ClanMember { name = "b", teamPower = 300, clanPosition = ClanPosition.MEMBER },
-				new ClanMember { name = "a", teamPower = 100, clanPosition = ClanPosition.MASTER },
-				new ClanMember { name = "c", teamPower = 200, clanPosition = ClanPosition.MEMBER },
+				new ClanMember { name = "b", teamPower = 300, clanPosition = ClanPosition.MEMBER, preferedTeam = TeamOrigin.YOMIURI_GIANTS },
+				new ClanMember { name = "a", teamPower = 100, clanPosition = ClanPosition.MASTER, preferedTeam = TeamOrigin.YOMIURI_GIANTS },
+				new ClanMember { name = "c", teamPower = 200, clanPosition = ClanPosition.MEMBER, preferedTeam = TeamOrigin.YOMIURI_GIANTS },
 			};
 
 			list.Open (members);

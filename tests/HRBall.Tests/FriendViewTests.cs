@@ -20,8 +20,8 @@ namespace HRBall.Tests
 		public void TheScreenCountsFriendsAndRequestsAndTheFriendTabReloadsTheList ()
 		{
 			var seen = new List<string> ();
-			string friends = "[{\"fid\":1,\"rel\":\"FRIEND\"}]";
-			string requests = "[{\"fid\":2,\"rel\":\"REQUEST\"},{\"fid\":3,\"rel\":\"REQUESTED\"},{\"fid\":4,\"rel\":\"REQUESTED\"}]";
+			string friends = "[{\"fid\":1,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"}]";
+			string requests = "[{\"fid\":2,\"rel\":\"REQUEST\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":3,\"rel\":\"REQUESTED\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":4,\"rel\":\"REQUESTED\",\"pft\":\"YOMIURI_GIANTS\"}]";
 			using (TeamNameChangeTests.Serve (path => path.StartsWith ("/api/request-friend") ? requests
 				: "{\"friends\":" + friends + ",\"recommend\":[],\"revokedFriends\":[]}", seen)) {
 				var view = UIManager.Instance.View<FriendView> ();
@@ -54,7 +54,7 @@ namespace HRBall.Tests
 				var requested = (List<Friend>)view.transform.Find ("Request/Scroll/Data").GetComponent<DataHolder> ().Data;
 				Assert.Equal (new long[] { 3, 4 }, requested.ConvertAll (f => f.friendId));
 
-				friends = "[{\"fid\":1,\"rel\":\"FRIEND\"},{\"fid\":2,\"rel\":\"FRIEND\"}]";
+				friends = "[{\"fid\":1,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":2,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"}]";
 				EventDelegate.Execute (view.transform.Find ("TabButtons/FriendList").GetComponent<UIButton> ().onClick);
 				DataSourceTests.RunUntil (() => count.text != "[00C8FF]1/30[-]");
 

@@ -33,7 +33,7 @@ namespace HRBall.Tests
 		[Fact]
 		public void ReceivingAGiftPatchesItAndShowsTheListLeft ()
 		{
-			string patched = null, gift = "{\"id\":2,\"msg\":\"Login bonus\",\"itm\":{\"ity\":\"ASSET\",\"amt\":100}}";
+			string patched = null, gift = "{\"id\":2,\"msg\":\"Login bonus\",\"itm\":{\"ity\":\"ASSET\",\"amt\":100,\"irs\":{}}}";
 			var probe = new TcpListener (IPAddress.Loopback, 0);
 			probe.Start ();
 			HomeDataSyncTests.apiHost = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -70,7 +70,7 @@ namespace HRBall.Tests
 				Add<UILabel> (popup, label);
 			foreach (var button in new[] { "ReceiveAllBtn", "Frame/SortBtn", "TabButtons/Item", "TabButtons/Cube" })
 				Add<UIButton> (popup, button);
-			var gifts = JsonMapper.ToObject<List<Gift>> ("[{\"id\":1,\"msg\":\"Welcome\",\"itm\":{\"ity\":\"ITEM\",\"amt\":3}}," + gift + "]");
+			var gifts = JsonMapper.ToObject<List<Gift>> ("[{\"id\":1,\"msg\":\"Welcome\",\"itm\":{\"ity\":\"ITEM\",\"amt\":3,\"irs\":{}}}," + gift + "]");
 			popup.Open (gifts);
 			var row = new GameObject ("row").AddComponent<DataHolder> ();
 			row.Data = gifts [0];

@@ -402,7 +402,7 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
-		/// Shows the header and footers the view names and hides the others.
+		/// Shows the header and footers the view names (made on first use) and hides the others.
 		/// </summary>
 		private void ShowViewLayers (UIView view)
 		{
@@ -415,17 +415,24 @@ namespace Valvador.UI
 				}
 			}
 			if (!string.IsNullOrEmpty (view.Header)) {
-				var header = FindLayer (typeof(UILayer), view.Header);
-				if (header != null) {
-					OnShowLayer (header);
-				}
+				OnShowLayer (GetNamedLayer (view.Header));
 			}
 			foreach (var name in view.Footers) {
-				var footer = FindLayer (typeof(UILayer), name);
-				if (footer != null) {
-					OnShowLayer (footer);
-				}
+				OnShowLayer (GetNamedLayer (name));
 			}
+		}
+
+		/// <summary>
+		/// The header or footer layer of that name, made from the layer folder on first use.
+		/// </summary>
+		private UILayer GetNamedLayer (string name)
+		{
+			var layer = FindLayer (typeof(UILayer), name);
+			if (layer != null) {
+				return layer;
+			}
+			var type = Array.Find (GetType ().Assembly.GetTypes (), t => t.Name == name && typeof(UILayer).IsAssignableFrom (t));
+			return GetLayer (type ?? typeof(UILayer), name, layerFolder, false);
 		}
 
 		/// <summary>

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using HRBall.Host;
+using UnityEngine;
+using Valvador.Data;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// Runs the program from its start as the host does (the game-server stand-in, the Intro scene, the dev sign-in and,
+	/// on the stand-in's first login, the tutorial) to the lobby, then the player's taps given (IntroPlayer's
+	/// "--tap Type.Method[:arg]" and "--type Type/path=text"), with frames in real time so that replies arrive.
+	/// </summary>
+	public sealed class ProgramStart : IDisposable
+	{
+		/// <summary>The exceptions the game logged while it ran.</summary>
+		public readonly List<string> Exceptions = new List<string>();
+
+		public ProgramStart(params string[] taps)
+		{
+			PlayerLoop.Reset();
+			DataSync.ValueTypeDelegate = null;
+			IntroPlayer.LobbyReached = false;
+			IntroPlayer.Taps.Clear();
+			IntroPlayer.Taps.AddRange(taps);
+			Application.logMessageReceived += OnLog;
+			Program.Start();
+		}
+
+		void OnLog(string message, string stackTrace, LogType type)
+		{
+			if (type == LogType.Exception) Exceptions.Add(message + "\n" + stackTrace);
+		}
+
+		/// <summary>Runs until the taps are made and done() holds, or maxSeconds of real time; gives done().</summary>
+		public bool RunUntil(Func<bool> done, float maxSeconds = 90f)
+		{
+			for (float t = 0f; t < maxSeconds; t += 0.5f) {
+				if (IntroPlayer.Taps.Count == 0 && done()) return true;
+				PlayerLoop.Run(0.5f, PlayerLoop.DefaultDeltaTime, true);
+			}
+			return IntroPlayer.Taps.Count == 0 && done();
+		}
+
+		public void Dispose()
+		{
+			Application.logMessageReceived -= OnLog;
+			IntroPlayer.Taps.Clear();
+			GameServerStart.Stop();
+			PlayerLoop.Reset();
+			DataSync.ValueTypeDelegate = null;
+			BuildPhaseSetting.Instance.Apply(null);
+			BuildPhaseSetting.Load(false);
+		}
+	}
+}
