@@ -161,6 +161,19 @@ public class HttpApiRequest : HttpRequest, IEnumerator
     {
         Body = body;
         SetHostHeaders();
+        OnStateChange += ApplyDataSync;
+    }
+
+    /// <summary>
+    /// A reply's sync records ("snc") reach the data tree, as DataSource's own requests apply theirs.
+    /// </summary>
+    static void ApplyDataSync(HttpRequest request)
+    {
+        if (request.State.IsFinal() && request.ResultState.IsOK() && DataSource.HasInstance
+            && request.ResponseText != null && request.ResponseText.TrimStart().StartsWith("{"))
+        {
+            DataSource.Instance.HandleDataSyncResponse(request.Url, null, request.ResponseJson<DataSyncResponse>());
+        }
     }
 
     protected void SetHostHeaders()

@@ -91,7 +91,25 @@ namespace GameServerStandIn
 			On("GET", "/api/team-create", TeamCreate);
 			On("GET", "/api/tutorial-team-create6", TeamCreate);
 			On("GET", "/api/tutorial-skip", TeamCreate);
+
+			// The jobs past the lobby, each area in its own file.
+			AddPlayerRoutes();
+			AddEconomyRoutes();
+			AddSocialRoutes();
+			AddGameModeRoutes();
 		}
+
+		/// <summary>Lineup, players and locker, limit break and skills, team info (GameServer.Players.cs).</summary>
+		partial void AddPlayerRoutes();
+
+		/// <summary>Trade, gacha, shops, attendance and presents, missions and achievements (GameServer.Economy.cs).</summary>
+		partial void AddEconomyRoutes();
+
+		/// <summary>Clan, friends, team facilities, settings, opinion box, closed beta, ticker (GameServer.Social.cs).</summary>
+		partial void AddSocialRoutes();
+
+		/// <summary>Scenario, single league, growth league, ranking, mini games (GameServer.GameModes.cs).</summary>
+		partial void AddGameModeRoutes();
 
 		string NewToken()
 		{

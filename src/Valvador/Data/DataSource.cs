@@ -228,7 +228,7 @@ public class DataSource : SingletonMonoBehaviour<DataSource> {
 		return dataPath;
 	}
 	
-	void HandleDataSyncResponse(string url, string baseDataPath, DataSyncResponse response) {
+	internal void HandleDataSyncResponse(string url, string baseDataPath, DataSyncResponse response) {
 		var uri = new Uri(url);
 		if(response != null && response.sync != null) {
 			foreach (var sync in response.sync) {
