@@ -244,6 +244,14 @@ public static class HttpApiUtils
         }
     }
 
+    /// <summary>
+    /// The error popup and the server's error action for a request that failed (HRBallUIManager.HandleHttpError).
+    /// </summary>
+    public static void ProcessError(this HttpRequest req)
+    {
+        HRBall.Common.HRBallUIManager.HandleHttpError(req);
+    }
+
     public static ErrorResult GetErrorResult(HttpRequest req)
     {
         try

@@ -56,6 +56,9 @@ namespace GameServerStandIn
 
 		public int Port { get; private set; }
 
+		/// <summary>The server started last (the one the host started for the program).</summary>
+		public static GameServer Current { get; private set; }
+
 		/// <summary>"http://127.0.0.1:port".</summary>
 		public string Url
 		{
@@ -76,6 +79,7 @@ namespace GameServerStandIn
 			listener.Prefixes.Add(Url + "/");
 			listener.Start();
 			new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start();
+			Current = this;
 		}
 
 		/// <summary>Starts the server on 127.0.0.1:port (0 = a free port), from seed (JSON) or seed.json.</summary>
@@ -145,7 +149,13 @@ namespace GameServerStandIn
 			JsonNode reply;
 			Func<Call, JsonNode> route;
 			lock (State) {
-				if (routes.TryGetValue(call.Method + " " + call.Path, out route)) {
+				// A call that State's "refusals" names ("METHOD path") gets that error reply ({"cod","msg","eac"},
+				// as the 404 below) with status 400: the server refusing the request, as the seed or a test says.
+				var refusal = State["refusals"] == null ? null : State["refusals"][call.Method + " " + call.Path];
+				if (refusal != null) {
+					status = 400;
+					reply = refusal.DeepClone();
+				} else if (routes.TryGetValue(call.Method + " " + call.Path, out route)) {
 					reply = route(call) ?? new JsonObject();
 				} else {
 					status = 404;

@@ -187,7 +187,7 @@ namespace HRBall.Popup
 
                     if (request.Error != null)
                     {
-                        HRBall.Common.HRBallUIManager.HandleHttpError(request);
+                        request.ProcessError();
                         yield break;
                     }
 

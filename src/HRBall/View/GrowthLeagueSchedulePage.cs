@@ -536,7 +536,7 @@ namespace HRBall.View
                     {
                         // Only this error code gets a popup that sends the player back to the
                         // lobby; any other failure is left with no message.
-                        if (HttpApiUtils.GetErrorResult(request).code == ((int)LobbyErrorCode.InvalidNormal))
+                        if (request.Error.code == ((int)LobbyErrorCode.InvalidNormal))
                         {
                             var popupState = UIManager.Instance.Popup<GoodsMessagePopup>().Open(Localization.Get("ActionError"), Localization.Get("common_popup_soldOut"), GoodsMessagePopup.MessagePopupSoundType.NEGATIVE, true);
 

@@ -120,7 +120,7 @@ namespace HRBall.View
 
 					}else if(r.IsError)
 					{
-						Debug.LogWarning(r.ResponseText);
+						Debug.LogWarning(r.Error.Message);
 						HRBallUIManager.OpenHttpErrorMessage(r);
 
 						base.Loading = false;
@@ -487,7 +487,7 @@ namespace HRBall.View
 
 						}else if(request.IsError){
 							
-							Debug.LogWarning(request.ResponseText);
+							Debug.LogWarning(request.Error.Message);
 							// If the name request fails, the popup callback moves on to the next
 							// page with Next disabled.
 							HRBallUIManager.OpenHttpErrorMessage(request).OnClose = (v)=>{ this.SetNextButton(false); this.OnClickNextBtn(); };

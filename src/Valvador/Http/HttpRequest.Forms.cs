@@ -15,6 +15,27 @@ namespace Valvador.Http
 	}
 
 	/// <summary>
+	/// How a request failed, as HttpRequest.Error gives it: for the server's error reply, the reply's error code and
+	/// message (ErrorResult's "cod" and "msg"; 0 and null when the reply holds none); for a request that got no reply,
+	/// code 0 and the transport's exception (InnerException) and its message.
+	/// </summary>
+	public class HttpRequestError : Exception
+	{
+		public readonly int code;
+		readonly string message;
+
+		public HttpRequestError(int code, string message, Exception transport) : base(message, transport)
+		{
+			this.code = code;
+			this.message = message;
+		}
+
+		public override string Message {
+			get { return message; }
+		}
+	}
+
+	/// <summary>
 	/// The shorter forms callers use, each onto the members in HttpRequest.cs.
 	/// </summary>
 	public partial class HttpRequest
@@ -88,9 +109,20 @@ namespace Valvador.Http
 		}
 
 		/// <summary>
-		/// Null unless the request failed without a reply (see ResultState for the status class).
+		/// Null unless the request failed (see ResultState for the status class; HttpRequestError for what it holds).
 		/// </summary>
-		public Exception Error { get { return Exception; } }
+		public HttpRequestError Error {
+			get {
+				if (Exception != null) {
+					return new HttpRequestError(0, Exception.Message, Exception);
+				}
+				if (!IsError) {
+					return null;
+				}
+				var result = HttpApiUtils.GetErrorResult(this);
+				return result == null ? new HttpRequestError(0, null, null) : new HttpRequestError(result.code, result.message, null);
+			}
+		}
 		public HttpStatusCode Status { get { return (HttpStatusCode)StatusCode; } }
 		public string Text { get { return ResponseText; } }
 		public bool IsError { get { return State.IsFinal() && !ResultState.IsOK(); } }
