@@ -233,7 +233,7 @@ public class HttpApiRequest<TResponse> : HttpApiRequest
         SetHostHeaders();
     }
 
-    public TResponse Response
+    public new TResponse Response
     {
         get { return ResponseJson<TResponse>(); }
     }

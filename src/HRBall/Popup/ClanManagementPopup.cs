@@ -1,7 +1,7 @@
 using HRBall.DataModel;
-using HRBall.Common;
 using Valvador;
 using Valvador.Data;
+using Valvador.Data.Json;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;
@@ -385,23 +385,24 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         // A missing result ends quietly with no message. The finally block still
                         // runs.
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
 
-                        clanMemberList = api.ResponseJson<ClanMemberList>();
+                        clanMemberList = json.Get<ClanMemberList>("data");
 
                         Find<DataHolder>("Confirm/List/Scroll/Data").Data = clanMemberList.requestJoinUsers;
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -426,14 +427,15 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
-                        clanMemberList = api.ResponseJson<ClanMemberList>();
+                        clanMemberList = json.Get<ClanMemberList>("data");
 
                         // Rebinding the list from the freshly fetched data redraws every row with
                         // the current ranks.
@@ -441,7 +443,7 @@ namespace HRBall.Popup
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -466,20 +468,21 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
-                        clanMemberList = api.ResponseJson<ClanMemberList>();
+                        clanMemberList = json.Get<ClanMemberList>("data");
 
                         Find<DataHolder>("Expulsion/List/Scroll/Data").Data = clanMemberList.joinedUsers;
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -510,19 +513,20 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
 
 
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -554,18 +558,19 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
                         DrawConfirmTab();
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -595,18 +600,19 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
 
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }
@@ -636,18 +642,19 @@ namespace HRBall.Popup
                         throw api.Exception;
                     }
 
-                    if (string.IsNullOrEmpty(api.ResponseText))
+                    if (api.result == null)
                     {
                         yield break;
                     }
+                    JObjectWrapper json = api.result;
 
-                    if (api.IsSuccess)
+                    if (json.GetInt("code") > 0)
                     {
                         DrawExpulsionTab();
                     }
                     else
                     {
-                        HRBallUIManager.OpenHttpErrorMessage(api);
+                        UIManager.Instance.Popup<MessagePopup>().Open(json.GetString("msg"));
                     }
                 }
             }

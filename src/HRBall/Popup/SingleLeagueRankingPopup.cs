@@ -848,6 +848,14 @@ namespace HRBall.Popup
 		}		
 		#region Web Request
 		
+		/// <summary>
+		/// True when the server's reply asks for the request to be sent again.
+		/// </summary>
+		bool enableRequestRetry<T>(APIResponse<T> response)
+		{
+			return response.retry;
+		}
+		
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType, PositionGroup positionGroup)        
 		{
 			using (HttpRequest req = HttpApi.Call("GetSingleLeagueStanding", "playerStatType", playerStatType))
@@ -857,27 +865,39 @@ namespace HRBall.Popup
 				
 				if (req.IsSucceeded)
 				{
-					List<SingleLeaguePlayerStats> response = req.ResponseJson<List<SingleLeaguePlayerStats>>();
+					APIResponse<List<SingleLeaguePlayerStats>> response = APIResponseParser.ParseList<SingleLeaguePlayerStats>(req.ResponseText);
 					
-					// Add requires that the key is absent. SortStandingData starts this
-					// request only when the key is missing.
-					sortStandData.Add(playerStatType, response);
-				
-					// Ranks are computed here only for batting average and ERA.
-					if (playerStatType == PlayerStatType.BA)
-						SetPlayerBatterRanking(playerStatType);
-					if (playerStatType == PlayerStatType.ERA)
-						SetPlayerPitcherRanking(playerStatType);		
-				
-					if (positionGroup == PositionGroup.BATTER)
-					{
-						clickBatterStatType = playerStatType;
-						Find<DataHolder>("Batter/Record/Scroll/Data").Data = sortStandData[playerStatType];
-					}
-					else
-					{
-						clickPitcherStatType = playerStatType;
-						Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
+					// A retry restarts the whole request in a nested coroutine, and this one waits
+					// for it to finish.
+					if (enableRequestRetry(response)) {
+						yield return StartCoroutine(GetSingleStandings(playerStatType, positionGroup));
+					} else {
+						if (!response.success) {
+							Loading = false;
+							HRBall.Common.HRBallUIManager.OpenApiErrorMessage(new ErrorResult { code = response.code, message = response.msg });
+
+						} else {
+							// Add requires that the key is absent. SortStandingData starts this
+							// request only when the key is missing.
+							sortStandData.Add(playerStatType, response.result);
+						
+							// Ranks are computed here only for batting average and ERA.
+							if (playerStatType == PlayerStatType.BA)
+								SetPlayerBatterRanking(playerStatType);
+							if (playerStatType == PlayerStatType.ERA)
+								SetPlayerPitcherRanking(playerStatType);		
+						
+							if (positionGroup == PositionGroup.BATTER)
+							{
+								clickBatterStatType = playerStatType;
+								Find<DataHolder>("Batter/Record/Scroll/Data").Data = sortStandData[playerStatType];
+							}
+							else
+							{
+								clickPitcherStatType = playerStatType;
+								Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
+							}
+						}
 					}
 					
 				} else {
@@ -885,7 +905,7 @@ namespace HRBall.Popup
 				}
 			}
 			
-			// Loading is cleared on every path, including errors.
+			// Loading is cleared on every path, including errors and retries.
 			Loading = false;
 		}
 		

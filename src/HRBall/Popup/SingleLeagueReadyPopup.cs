@@ -702,9 +702,9 @@ namespace HRBall.Popup
 
             // The popup is re-rendered only on success, so a failed refresh leaves the old view on
             // screen.
-            if (request.IsSucceeded)
+            if (request.Response.success)
             {
-                this.readyData = request.ResponseJson<SingleLeagueGameOverview>();
+                this.readyData = request.Response.getData<SingleLeagueGameOverview>();
                 RenderPopup();
             }
         }
@@ -747,10 +747,11 @@ namespace HRBall.Popup
             yield return request.Send();
 
             Loading = false;
+            var response = request.Response;
 
-            if (request.IsSucceeded)
+            if (response.success)
             {
-                LeagueStartData data = request.ResponseJson<LeagueStartData>();
+                LeagueStartData data = response.getData<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 // The user's own team is the one whose owner id matches the user. Otherwise the
@@ -876,10 +877,11 @@ namespace HRBall.Popup
             yield return request.Send();
 
             Loading = false;
+            var response = request.Response;
 
-            if (request.IsSucceeded)
+            if (response.success)
             {
-                LeagueStartData data = request.ResponseJson<LeagueStartData>();
+                LeagueStartData data = response.getData<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 data.myTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.awayGameTeam : game.homeGameTeam;
@@ -966,10 +968,11 @@ namespace HRBall.Popup
             yield return request.Send();
 
             Loading = false;
+            Response response = request.Response;
 
-            if (request.IsSucceeded)
+            if (response.success)
             {
-                LeagueStartData data = request.ResponseJson<LeagueStartData>();
+                LeagueStartData data = response.getData<LeagueStartData>();
                 LeagueGameData game = data.leagueGame;
 
                 data.myTeam = game.awayGameTeam.team.userId == CommonData.user.id ? game.awayGameTeam : game.homeGameTeam;

@@ -331,7 +331,9 @@ namespace HRBall.View
 								HRBallUIManager.OnGameDataLoad(); HRBallUIManager.Instance.GoToLogin();
 								//念のため、修正祭な時のエラーがでないように現在日時を申請して、メンテの時間のチェックでメンテ状態をチェックしておく。
 								// そしてスタンバイバージョンと現在のバージョンが一致するかをチェックしてダメならアプリ更新画面だす。
-								StartCoroutine(HttpApi.Send<SettingData>(HttpApi.GetSettingData(), null, HRBallUIManager.HandleHttpError));
+								ApiCommonParameters param = CreateParam();
+								param.currentDatetime = SystemTime.ApproximateNow;
+								MaintenanceChecker.UpdateCurrentTiming(param);
 								status = InitStatusCodes.Done;
 								yield break;
 							}
@@ -428,6 +430,14 @@ namespace HRBall.View
 			BuildPhaseSetting.Load(true);
 			SingletonMonoBehaviour<TextAssetLoader>.Instance.LoadGameData();
 			SingletonMonoBehaviour<SoundManager>.Instance.LoadSoundTable();
+		}
+
+		/// <summary>
+		/// The common parameters of the boot's server calls.
+		/// </summary>
+		private ApiCommonParameters CreateParam()
+		{
+			return new ApiCommonParameters();
 		}
 
 		/// <summary>

@@ -36,6 +36,60 @@ namespace Valvador.Http
 	}
 
 	/// <summary>
+	/// The game server's reply envelope {"success": bool, "code": int, "msg": string, "data": ..., "retry": bool}, as
+	/// HttpRequest.Response reads it: a reply that is no such object (or none) is no success; retry is set when the
+	/// server asks for the request to be sent again.
+	/// </summary>
+	public class Response
+	{
+		public bool success;
+		public int code;
+		public string msg;
+		public bool retry;
+		readonly string data;
+
+		public Response(string text)
+		{
+			if (string.IsNullOrEmpty(text)) {
+				return;
+			}
+			try {
+				using (var document = JsonDocument.Parse(text)) {
+					var root = document.RootElement;
+					JsonElement value;
+					if (root.ValueKind != JsonValueKind.Object) {
+						return;
+					}
+					if (root.TryGetProperty("success", out value) && value.ValueKind == JsonValueKind.True) {
+						success = true;
+					}
+					if (root.TryGetProperty("code", out value) && value.ValueKind == JsonValueKind.Number) {
+						code = value.GetInt32();
+					}
+					if (root.TryGetProperty("msg", out value) && value.ValueKind == JsonValueKind.String) {
+						msg = value.GetString();
+					}
+					if (root.TryGetProperty("retry", out value) && value.ValueKind == JsonValueKind.True) {
+						retry = true;
+					}
+					if (root.TryGetProperty("data", out value)) {
+						data = value.GetRawText();
+					}
+				}
+			} catch (JsonException) {
+			}
+		}
+
+		/// <summary>
+		/// The envelope's data as T (T's default when there is none).
+		/// </summary>
+		public T getData<T>()
+		{
+			return data == null ? default(T) : JsonMapper.ToObject<T>(data);
+		}
+	}
+
+	/// <summary>
 	/// The shorter forms callers use, each onto the members in HttpRequest.cs.
 	/// </summary>
 	public partial class HttpRequest
@@ -121,6 +175,22 @@ namespace Valvador.Http
 				}
 				var result = HttpApiUtils.GetErrorResult(this);
 				return result == null ? new HttpRequestError(0, null, null) : new HttpRequestError(result.code, result.message, null);
+			}
+		}
+		public Response Response { get { return new Response(State.IsFinal() ? ResponseText : null); } }
+
+		/// <summary>
+		/// The reply's JSON object, or null when there is none.
+		/// </summary>
+		public Valvador.Data.Json.JObjectWrapper result {
+			get {
+				try {
+					using (var document = JsonDocument.Parse(State.IsFinal() ? ResponseText : string.Empty)) {
+						return document.RootElement.ValueKind == JsonValueKind.Object ? new Valvador.Data.Json.JObjectWrapper(document.RootElement.Clone()) : null;
+					}
+				} catch (JsonException) {
+					return null;
+				}
 			}
 		}
 		public HttpStatusCode Status { get { return (HttpStatusCode)StatusCode; } }
