@@ -4,6 +4,7 @@ using GameServerStandIn;
 using HRBall.DataModel;
 using HRBall.View;
 using HRBall.Popup;
+using Valvador.Http;
 using Valvador.UI;
 using Xunit;
 
@@ -11,7 +12,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// A server's error reply reaches the first commit's `request.Error != null` branch: the stand-in refuses a growth
-	/// league training, GrowthLeagueTrainingPopup's request.ProcessError() shows the reply's message.
+	/// league training, GrowthLeagueTrainingPopup's request.ProcessError() shows the reply's message. The reply's
+	/// envelope (success, code, msg, retry, data) as the first commit's readers take it.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class ServerErrorTests
@@ -29,6 +31,14 @@ namespace HRBall.Tests
 				Assert.Contains(UIManager.Instance.FindPopup<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "training_closed");
 				Assert.Empty(start.Exceptions);
 			}
+		}
+
+		[Fact]
+		public void TheReplyEnvelopeGivesItsSuccessCodeDataAndRetry()
+		{
+			var response = APIResponseParser.ParseList<SingleLeaguePlayerStats>("{\"success\":false,\"code\":7,\"msg\":\"busy\",\"retry\":true,\"data\":[{},{}]}");
+			Assert.True(!response.success && response.code == 7 && response.msg == "busy" && response.retry && response.result.Count == 2);
+			Assert.Equal("Host Stars", new Response("{\"success\":true,\"data\":{\"nme\":\"Host Stars\"}}").getData<Team>().name);
 		}
 	}
 }
