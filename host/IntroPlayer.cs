@@ -18,7 +18,8 @@ namespace HRBall.Host
 	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
 	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
 	/// type (or the UI manager), as a button's binding in the prefab would (a GameObject argument names the tapped
-	/// child); "--type Type/path=text" types the text
+	/// child); "--tap Type/path" taps the button at that path of the shown screen, whose handler its code set;
+	/// "--type Type/path=text" types the text
 	/// into the UIInput at the path of that screen. Each tap is logged; what follows is the game's own code.
 	/// </summary>
 	public class IntroPlayer : MonoBehaviour
@@ -73,7 +74,9 @@ namespace HRBall.Host
 		{
 			string[] tap = Taps[0].Split(new[] { ' ' }, 2);
 			bool typing = tap[0] == "--type";
-			int dot = typing ? tap[1].IndexOf('/') : tap[1].IndexOf('.');
+			int slash = tap[1].IndexOf('/'), dot = tap[1].IndexOf('.');
+			bool button = !typing && slash >= 0 && (dot < 0 || slash < dot);
+			if (typing || button) dot = slash;
 			string typeName = tap[1].Substring(0, dot), rest = tap[1].Substring(dot + 1);
 			Type type = Array.Find(typeof(LobbyView).Assembly.GetTypes(), t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
 			var loading = ui.FindPopup<LoadingPopup>();
@@ -85,6 +88,10 @@ namespace HRBall.Host
 				int eq = rest.IndexOf('=');
 				Debug.Log("Player: types \"" + rest.Substring(eq + 1) + "\" into " + typeName + "/" + rest.Substring(0, eq));
 				UIUtils.Find<UIInput>(target.gameObject, rest.Substring(0, eq)).value = rest.Substring(eq + 1);
+				return;
+			}
+			if (button) {
+				Tap(UIUtils.Find<UIButton>(target.gameObject, rest));
 				return;
 			}
 			int colon = rest.IndexOf(':');

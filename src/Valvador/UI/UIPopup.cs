@@ -81,6 +81,29 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
+		/// The result buttons of a popup's prefab (OK, Cancel, Yes, No) are bound to these.
+		/// </summary>
+		public void OnClickOK ()
+		{
+			OnResult (PopupResults.OK);
+		}
+
+		public void OnClickCancel ()
+		{
+			OnResult (PopupResults.Cancel);
+		}
+
+		public void OnClickYes ()
+		{
+			OnResult (PopupResults.Yes);
+		}
+
+		public void OnClickNo ()
+		{
+			OnResult (PopupResults.No);
+		}
+
+		/// <summary>
 		/// The back key cancels the popup.
 		/// </summary>
 		internal override void OnEscapePressed ()
