@@ -2,7 +2,10 @@ using System;
 using System.Reflection;
 using HRBall.Game;
 using HRBall.Simulation;
+using HRBall.View;
 using UnityEngine;
+using Valvador.Data;
+using Valvador.NGUI;
 
 namespace HRBall.Host
 {
@@ -41,7 +44,21 @@ namespace HRBall.Host
 			Set(field.GetComponent<FieldPosition>(), "runnerPositions", runners);
 			field.gameObject.SetActive(true);
 
-			Root<CameraController>("CameraController", typeof(Camera));
+			// The match camera, whose rewind and pitch-zone tweens report their end to it (bound in the scene), and the
+			// UI's camera.
+			GameObject camera = Resources.PlaceholderObject("CameraController");
+			camera.SetActive(false);
+			camera.AddComponent<Camera>();
+			CameraController cameraController = camera.AddComponent<CameraController>();
+			camera.SetActive(true);
+			// The follow camera has no target until a batted ball gives it one.
+			camera.transform.Find("thirdPersonCamera").GetComponent<ThirdPersonCamera>().target = null;
+			TweenTransform rewind = camera.transform.Find("tween_Rewind").GetComponent<TweenTransform>();
+			EventDelegate.Add(rewind.onFinished, cameraController.TweenEnd_ReWind);
+			TweenTransform pitchZone = camera.transform.Find("tween_PitchZone").GetComponent<TweenTransform>();
+			EventDelegate.Add(pitchZone.onFinished, () => cameraController.TweenEnd_PitchZone(pitchZone));
+			Root<UICamera>("UICamera", typeof(Camera));
+			new GameObject("MatchLog").AddComponent<MatchLog>();
 
 			// The catcher holds the ball he shows in his mitt and the IK that turns his glove to the
 			// pitch; the umpire (Judgment) only animates.
@@ -62,9 +79,98 @@ namespace HRBall.Host
 			Set(catcher, "ikControl", ikControl);
 			Root<Judgment>("Judgment", typeof(Animator));
 
+			// The match managers (one per play mode; MgrInGameController wakes the one the view asks for),
+			// whose character prefabs hold the animator controllers (InGameAnimations).
+			MgrInGame_Tutorial tutorial = Manager<MgrInGame_Tutorial>("MgrInGame_Tutorial");
+			MgrInGameController controller = Root<MgrInGameController>("MgrInGameController");
+			Set(controller, "mgrIngameTutorial", tutorial);
+			Set(controller, "ingameObject", new GameObject("InGameObject"));
+			Set(controller, "background3D", new GameObject("Background3D"));
+			Set(controller, "prefab_HudFPS", Prefab("HUDFPS", typeof(HUDFPS)));
+			GameObject cutScene = Resources.PlaceholderObject("MgrIngGameCutScene");
+			cutScene.SetActive(false);
+			cutScene.AddComponent<Animator>().runtimeAnimatorController = InGameAnimations.CutSceneCamera();
+			cutScene.AddComponent<MgrIngGameCutScene>();
+			Characters(cutScene, "prefab_Fat", "prefab_Normal", "prefab_Catcher", "prefab_Judgment");
+			cutScene.SetActive(true);
+
 			if (!Resources.Prefabs.ContainsKey("View/GameTacticsPlayView_Tutorial"))
 			{
-				IntroScene.Prefab("View/GameTacticsPlayView_Tutorial", typeof(TutorialMatch));
+				PlayView("View/GameTacticsPlayView_Tutorial", typeof(GameTacticsPlayView_Tutorial));
+			}
+			// The tutorial's slates slide in.
+			GameObject popup = Resources.Prefabs.TryGetValue("Popup/TutorialPopup", out popup) ? popup : IntroScene.Prefab("Popup/TutorialPopup");
+			foreach (string child in new[] { "Ment/TopBlack", "Ment/BottomBlack" })
+			{
+				GameObject slate = popup.transform.Find(child).gameObject;
+				if (slate.GetComponent<UITweener>() == null) slate.AddComponent<TweenPosition>();
+			}
+		}
+
+		/// <summary>
+		/// A match view's prefab: the placeholder with the view, and the tweens its code finds by their base
+		/// class UITweener (the notice panels slide in, the result and home-run images scale, the cut-scene text fades).
+		/// </summary>
+		static void PlayView(string path, Type view)
+		{
+			GameObject prefab = IntroScene.Prefab(path, view);
+			foreach (string child in new[] { "StateNoticePannel", "DiffNoticePannel" }) prefab.transform.Find(child).gameObject.AddComponent<TweenPosition>();
+			foreach (string child in new[] { "ResultState", "HomerunImage" }) prefab.transform.Find(child).gameObject.AddComponent<TweenScale>();
+			prefab.transform.Find("CutSceneText").gameObject.AddComponent<TweenAlpha>();
+			// The tutorial's dim overlays start hidden; the tactics are buttons holding their tactic.
+			prefab.transform.Find("DimBatter").gameObject.SetActive(false);
+			prefab.transform.Find("DimPitcher").gameObject.SetActive(false);
+			GameObject tactic = prefab.transform.Find("BottomInfo/Tatics/Grid").gameObject.AddComponent<DataGridPanel>().ItemPrefab;
+			tactic.SetActive(false);
+			tactic.AddComponent<DataHolder>();
+			tactic.AddComponent<UIButton>();
+		}
+
+		/// <summary>The character model's parts that Customize dresses, found by name, and the sockets of the bat and the ball.</summary>
+		static readonly string[] rig = {
+			"common_cap", "common_glove", "common_glove002", "common_hand", "common_hand001", "common_hand_glove", "common_helmet",
+			"common_helmet_l", "common_helmet_r", "common_helmet_red", "common_helmet_white", "common_helmet_emblem", "common_wristlet",
+			"numberpannel_a", "numberpannel_b", "numberpannel_c", "numberpannel_d", "numberpannel_e", "numberpannel_f", "numberpannel_g",
+			"numberpannel_h", "numberpannel_i", "numberpannel_j", "numberpannel_k", "numberpannel_l", "player_normal_arm", "player_normal_set",
+			"skin_white_normal_arm", "skin_white_normal_face", "skin_yellow_normal_face", "skin_black_normal_face", "skin_white_fat_face",
+			"skin_yellow_fat_face", "skin_black_fat_face", "Bat_L_Socket", "Bat_R_Socket",
+		};
+
+		/// <summary>
+		/// A match manager as the scene holds it: its serialized references are the placeholder's children, and
+		/// its character prefabs (the two body types, fielder, runner) hold Customize with the characters'
+		/// animator controllers.
+		/// </summary>
+		static T Manager<T>(string name) where T : MgrInGame
+		{
+			GameObject go = Resources.PlaceholderObject(name);
+			go.SetActive(false);
+			T manager = go.AddComponent<T>();
+			Characters(go, "prefab_Fat", "prefab_Normal", "prefab_Defender", "prefab_Runner");
+			manager.mainCam.tag = "MainCamera";
+			go.SetActive(true);
+			return manager;
+		}
+
+		/// <summary>The character prefabs at the object's fields (its placeholder children), dressed as the art holds them.</summary>
+		static void Characters(GameObject go, params string[] prefabs)
+		{
+			foreach (string prefab in prefabs)
+			{
+				GameObject character = go.transform.Find(prefab).gameObject;
+				character.SetActive(false);
+				Customize customize = character.AddComponent<Customize>();
+				customize.batter = InGameAnimations.Batter();
+				customize.pitcher = InGameAnimations.Pitcher();
+				Set(customize, "prefabBats", new[] { Prefab("Bat") });
+				foreach (string skins in new[] { "matGloves", "matNormalSkins", "matFatSkins" })
+				{
+					Set(customize, skins, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });
+				}
+				foreach (string part in rig)
+				{
+					character.transform.Find(part).gameObject.AddComponent<SkinnedMeshRenderer>();
+				}
 			}
 		}
 

@@ -33,6 +33,7 @@ namespace HRBall.Host
 		public static bool LobbyReached;
 
 		bool tappedDevLogin, tappedLogin, tappedLoginOk;
+		float lastTutorialTap;
 		static float lastTap;
 
 		void Update()
@@ -44,6 +45,7 @@ namespace HRBall.Host
 				TapNext(ui);
 				return;
 			}
+			if (TapTutorial(ui)) return;
 			var message = ui.FindPopup<MessagePopup>();
 			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Message").text == Localization.Get("login_ok_text")) {
 				// The message has no question mark, so MessagePopup shows only its Close (confirm) button.
@@ -66,6 +68,42 @@ namespace HRBall.Host
 					Tap(button);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped away once
+		/// it is written out, a touch or press step is a tap on the popup's touch widget over its control (which the
+		/// popup hands on to the control: the tactic, the swing), and the dimmed batter tutorial's overlay is tapped
+		/// once the popup is closed. One tap every 0.3 s at most.
+		/// </summary>
+		bool TapTutorial(UIManager ui)
+		{
+			if (Time.time - lastTutorialTap < 0.3f) return false;
+			var popup = ui.FindPopup<TutorialPopup>();
+			var view = ui.CurrentView as GameTacticsPlayView_Tutorial;
+			if (popup != null && TutorialPopup.IsActive) {
+				GameObject touch = popup.Find("Touch/Widget");
+				if (touch.activeInHierarchy) {
+					lastTutorialTap = Time.time;
+					Debug.Log("Player: taps TutorialPopup/Touch over its control");
+					touch.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					touch.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					touch.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					return true;
+				}
+				if (popup.Find("Ment/Label/Skip2").activeInHierarchy) {
+					lastTutorialTap = Time.time;
+					Debug.Log("Player: taps TutorialPopup/Dim (" + popup.Find<UILabel>("Ment/Label").text + ")");
+					EventDelegate.Execute(popup.Find<UIButton>("Dim").onClick);
+					return true;
+				}
+			}
+			else if (view != null && view.Find("DimBatter").activeInHierarchy) {
+				lastTutorialTap = Time.time;
+				Tap(view.Find<UIButton>("DimBatter"));
+				return true;
+			}
+			return false;
 		}
 
 		/// <summary>Makes the first tap once its screen is up, nothing loads and the last tap's fades are over.</summary>

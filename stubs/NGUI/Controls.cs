@@ -132,6 +132,12 @@ public partial class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onPress = new List<EventDelegate>();
 
+	/// <summary>A press on the object (UICamera's message) runs onPress.</summary>
+	void OnPress(bool pressed)
+	{
+		if (pressed) EventDelegate.Execute(onPress);
+	}
+
 	internal override Object CloneObject()
 	{
 		UIEventTrigger copy = (UIEventTrigger)base.CloneObject();

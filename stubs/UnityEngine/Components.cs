@@ -1,68 +1,10 @@
-// Stands in for Unity's built-in components that the game only sets and reads: Animator, Animation,
+// Stands in for Unity's built-in components that the game only sets and reads: Animation,
 // AudioSource, AudioListener, Camera, Renderer, MeshRenderer, Collider, BoxCollider, Rigidbody, LineRenderer,
 // ParticleSystem. They hold their values and do nothing else.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public partial struct AnimatorStateInfo
-	{
-		public int fullPathHash { get; internal set; }
-		public int shortNameHash { get; internal set; }
-		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool IsName(string name) { return Animator.StringToHash(name) == fullPathHash || Animator.StringToHash(name) == shortNameHash; }
-	}
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-	public partial class AnimatorControllerParameter
-	{
-		public string name { get; set; }
-		public AnimatorControllerParameterType type { get; set; }
-	}
-	public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-
-	public partial class Animator : Behaviour
-	{
-		readonly Dictionary<int, object> values = new Dictionary<int, object>();
-		int stateHash;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
-		public AnimatorControllerParameter[] parameters { get { return new AnimatorControllerParameter[0]; } }
-		public static int StringToHash(string name) { unchecked { int h = 0; foreach (char c in name ?? "") h = h * 31 + c; return h; } }
-		public void SetTrigger(string name) { values[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { values.Remove(StringToHash(name)); }
-		public void SetBool(string name, bool value) { values[StringToHash(name)] = value; }
-		public bool GetBool(string name) { return values.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
-		public void SetInteger(string name, int value) { values[StringToHash(name)] = value; }
-		public int GetInteger(string name) { return values.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { values[StringToHash(name)] = value; }
-		public float GetFloat(string name) { return values.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f; }
-		public void Play(string stateName) { stateHash = StringToHash(stateName); }
-		public void Play(string stateName, int layer) { Play(stateName); }
-		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
-		public void Play(int stateNameHash, int layer, float normalizedTime) { stateHash = stateNameHash; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { fullPathHash = stateHash, shortNameHash = stateHash, normalizedTime = 1f }; }
-		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
-		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-		public void SetLookAtPosition(Vector3 lookAtPosition) { }
-		public void SetLookAtWeight(float weight) { }
-	}
-
-	public partial class StateMachineBehaviour : ScriptableObject
-	{
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-	}
-
-	public partial class AnimationEvent
-	{
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public string functionName { get; set; }
-	}
-
 	public partial class AnimationState
 	{
 		public string name { get; set; }

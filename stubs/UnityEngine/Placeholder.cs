@@ -22,6 +22,12 @@ namespace UnityEngine
 			Prefabs[path] = go;
 			return go;
 		}
+
+		/// <summary>A blank placeholder object of a scene (not an asset): its look-ups make what they ask for, as the scene file's object holds it.</summary>
+		public static GameObject PlaceholderObject(string name)
+		{
+			return new GameObject(name) { placeholder = true };
+		}
 	}
 
 	public partial class GameObject

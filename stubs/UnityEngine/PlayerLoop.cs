@@ -1,5 +1,5 @@
 // Stands in for Unity's player loop: calls the MonoBehaviour messages (Awake, OnEnable, Start, Update,
-// LateUpdate, OnDisable, OnDestroy), resumes coroutines, runs Invoke, deferred Destroy and scene loads,
+// LateUpdate, OnDisable, OnDestroy), resumes coroutines, advances the Animators, runs Invoke, deferred Destroy and scene loads,
 // and keeps the clock (Time). The host and tests drive it with Step, Run or RunUntil.
 using System;
 using System.Collections;
@@ -59,6 +59,7 @@ namespace UnityEngine
 					if (mb.started && mb.isActiveAndEnabled && !mb.isDestroyed) Call(mb, "Update", null);
 				RunInvokes();
 				ResumeCoroutines(false);
+				Animator.UpdateAll(Time.deltaTime);
 				foreach (MonoBehaviour mb in behaviours.ToArray())
 					if (mb.started && mb.isActiveAndEnabled && !mb.isDestroyed) Call(mb, "LateUpdate", null);
 				ResumeCoroutines(true);
@@ -335,7 +336,14 @@ namespace UnityEngine
 				return;
 			}
 		}
-		static void Finish(Coroutine co) { co.done = true; coroutines.Remove(co); }
+		/// <summary>Ends the coroutine; those waiting on it (yield return StartCoroutine(...)) go on at once, in the same frame, as in Unity.</summary>
+		static void Finish(Coroutine co)
+		{
+			co.done = true;
+			coroutines.Remove(co);
+			foreach (Coroutine waiting in coroutines.ToArray())
+				if (!waiting.done && waiting.waitFor == (object)co) Advance(waiting);
+		}
 
 		// ---- Invoke ----
 

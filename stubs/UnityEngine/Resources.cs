@@ -133,11 +133,6 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 	public partial class Font : Object { }
-	public partial class AnimationClip : Object
-	{
-		public float length { get; set; }
-	}
-	public partial class RuntimeAnimatorController : Object { }
 	public partial class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }

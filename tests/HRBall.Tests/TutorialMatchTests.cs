@@ -1,10 +1,6 @@
-using System.Collections.Generic;
-using GameServerStandIn;
-using HRBall.DataModel;
-using HRBall.Host;
+using HRBall.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Valvador.LitJson;
 using Valvador.UI;
 using Xunit;
 
@@ -14,44 +10,30 @@ using Xunit;
 
 namespace HRBall.Tests
 {
+	[Collection("PlayerLoop")]
 	public class TutorialMatchTests
 	{
+		/// <summary>
+		/// A first login plays the tutorial through GameTacticsPlayView_Tutorial and MgrInGame_Tutorial, the
+		/// player making the touches it asks for: the home run makes it 5-6 on the match view's top bar, then the lobby loads.
+		/// </summary>
 		[Fact]
-		public void TutorialMatchPlaysToAFinalScoreAndLoadsTheLobby()
+		public void TutorialPlaysToItsFinalScoreAndLoadsTheLobby()
 		{
-			var before = new HashSet<GameObject>(SceneManager.GetActiveScene().GetRootGameObjects());
-			// The signed-in team and players, as the game server's stand-in holds them.
-			using (var server = GameServer.Start(0))
+			using (var start = new ProgramStart())
 			{
-				server.Log = line => { };
-				CommonData.team = JsonMapper.ToObject<Team>(server.State["team"].ToJsonString());
-				CommonData.players = JsonMapper.ToObject<List<Player>>(server.State["players"].ToJsonString());
-				CommonData.playerOrigins = new Dictionary<long, PlayerOrigin>();
-				JsonMapper.ToObject<List<PlayerOrigin>>(server.State["playerOrigins"].ToJsonString()).ForEach(o => CommonData.playerOrigins[o.playerOriginId] = o);
+				UILabel away = null, home = null;
+				Assert.True(start.RunUntil(() => {
+					if (UIManager.Instance != null && UIManager.Instance.CurrentView is GameTacticsPlayView_Tutorial view && home == null) {
+						away = view.Find<UILabel>("TopInfo/Away/Score");
+						home = view.Find<UILabel>("TopInfo/Home/Score");
+					}
+					return SceneManager.GetActiveScene().name == "Lobby" && UIManager.Instance.CurrentView is LobbyView;
+				}, 120f));
+				Assert.Equal("5", away.text);
+				Assert.Equal("6", home.text);
+				Assert.Empty(start.Exceptions);
 			}
-			Random.InitState(3);
-
-			// As LoadingView's LoadLevelAsync("InGame", "GameTacticsPlayView_Tutorial", ...) does.
-			InGameScene.Build();
-			new GameObject("UI Root").AddComponent<UIManager>().StartView = "GameTacticsPlayView_Tutorial";
-			TutorialMatch match = null;
-			PlayerLoop.RunUntil(() => (match = match ?? Object.FindObjectOfType<TutorialMatch>()) != null && match.State != null && match.State.IsEndOfGame, 60f);
-
-			IngameState state = match.State;
-			Assert.True(state.IsEndOfGame);
-			Assert.True(match.BattedBallPath.IsHR);
-			Assert.Equal(5, state.AwayLineScore.r);
-			Assert.Equal(6, state.HomeLineScore.r);
-			Assert.Equal(GameDecision.WIN, state.HomeLineup.Decision);
-			Assert.True(state.IsWalkOffHit);
-			PlayerLoop.Step();
-			Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-
-			foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
-			{
-				if (!before.Contains(root)) Object.DestroyImmediate(root);
-			}
-			CommonData.players = null;
 		}
 	}
 }
