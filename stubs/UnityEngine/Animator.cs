@@ -3,8 +3,8 @@
 // length whose events (function name and time) are sent to the object's components as Unity's AnimationEvent is, the
 // state the clip goes on to when it ends (none: it holds), and transitions to a state, from any state or from one, taken
 // when their trigger is set (which they use up) or their bool is true. A trigger, Play or SetBool moves the Animator to
-// the state the controller gives; the player loop advances every active Animator once a frame, after Update and the
-// coroutines, by Time.deltaTime times its speed. An Animator without a controller holds its values only.
+// the state the controller gives at its next update: the player loop advances every active Animator once a frame, after
+// Update and the coroutines, by Time.deltaTime times its speed. An Animator without a controller holds its values only.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -113,9 +113,9 @@ namespace UnityEngine
 			}
 		}
 		public static int StringToHash(string name) { unchecked { int h = 0; foreach (char c in name ?? "") h = h * 31 + c; return h; } }
-		public void SetTrigger(string name) { triggers.Add(StringToHash(name)); TakeTransition(); }
+		public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
 		public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
-		public void SetBool(string name, bool value) { values[StringToHash(name)] = value; TakeTransition(); }
+		public void SetBool(string name, bool value) { values[StringToHash(name)] = value; }
 		public bool GetBool(string name) { return values.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
 		public void SetInteger(string name, int value) { values[StringToHash(name)] = value; }
 		public int GetInteger(string name) { return values.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
@@ -172,10 +172,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>One frame: the clip runs on by deltaTime times speed, its events due in that time are sent, and at its end the state goes on.</summary>
+		/// <summary>One frame: a transition whose condition holds is taken, the clip runs on by deltaTime times speed, its
+		/// events due in that time are sent, and at its end the state goes on.</summary>
 		void Advance(float deltaTime)
 		{
-			if (controller == null || state == null) return;
+			if (controller == null) return;
+			TakeTransition();
+			if (state == null) return;
 			time += deltaTime * speed;
 			var s = state;
 			foreach (AnimationEvent e in s.clip.events)
@@ -193,7 +196,6 @@ namespace UnityEngine
 				var next = controller.Find(s.next);
 				if (next != null) Enter(next);
 			}
-			TakeTransition();
 		}
 
 		/// <summary>Advances every active Animator by one frame (the player loop calls this once a frame).</summary>
