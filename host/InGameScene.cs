@@ -62,7 +62,12 @@ namespace HRBall.Host
 
 			// The catcher holds the ball he shows in his mitt and the IK that turns his glove to the
 			// pitch; the umpire (Judgment) only animates.
-			Catcher catcher = Root<Catcher>("Catcher", typeof(Animator));
+			GameObject catcherModel = Resources.PlaceholderObject("Catcher");
+			catcherModel.SetActive(false);
+			Dress(catcherModel);
+			catcherModel.AddComponent<Animator>();
+			Catcher catcher = catcherModel.AddComponent<Catcher>();
+			catcherModel.SetActive(true);
 			GameObject mitt = new GameObject("Ball");
 			mitt.transform.parent = catcher.transform;
 			GameObject ik = new GameObject("IK");
@@ -81,9 +86,10 @@ namespace HRBall.Host
 
 			// The match managers (one per play mode; MgrInGameController wakes the one the view asks for),
 			// whose character prefabs hold the animator controllers (InGameAnimations).
-			MgrInGame_Tutorial tutorial = Manager<MgrInGame_Tutorial>("MgrInGame_Tutorial");
 			MgrInGameController controller = Root<MgrInGameController>("MgrInGameController");
-			Set(controller, "mgrIngameTutorial", tutorial);
+			Set(controller, "mgrIngame", Manager<MgrInGame>("MgrInGame"));
+			Set(controller, "mgrIngameScenario", Manager<MgrInGame_Scenario>("MgrInGame_Scenario"));
+			Set(controller, "mgrIngameTutorial", Manager<MgrInGame_Tutorial>("MgrInGame_Tutorial"));
 			Set(controller, "ingameObject", new GameObject("InGameObject"));
 			Set(controller, "background3D", new GameObject("Background3D"));
 			Set(controller, "prefab_HudFPS", Prefab("HUDFPS", typeof(HUDFPS)));
@@ -94,9 +100,9 @@ namespace HRBall.Host
 			Characters(cutScene, "prefab_Fat", "prefab_Normal", "prefab_Catcher", "prefab_Judgment");
 			cutScene.SetActive(true);
 
-			if (!Resources.Prefabs.ContainsKey("View/GameTacticsPlayView_Tutorial"))
+			foreach (Type view in new[] { typeof(GameTacticsPlayView_Tutorial), typeof(GameTacticsScenarioPlayView), typeof(GameTacticsPlayView) })
 			{
-				PlayView("View/GameTacticsPlayView_Tutorial", typeof(GameTacticsPlayView_Tutorial));
+				if (!Resources.Prefabs.ContainsKey("View/" + view.Name)) PlayView("View/" + view.Name, view);
 			}
 			// The tutorial's slates slide in.
 			GameObject popup = Resources.Prefabs.TryGetValue("Popup/TutorialPopup", out popup) ? popup : IntroScene.Prefab("Popup/TutorialPopup");
@@ -159,18 +165,24 @@ namespace HRBall.Host
 			{
 				GameObject character = go.transform.Find(prefab).gameObject;
 				character.SetActive(false);
-				Customize customize = character.AddComponent<Customize>();
-				customize.batter = InGameAnimations.Batter();
-				customize.pitcher = InGameAnimations.Pitcher();
-				Set(customize, "prefabBats", new[] { Prefab("Bat") });
-				foreach (string skins in new[] { "matGloves", "matNormalSkins", "matFatSkins" })
-				{
-					Set(customize, skins, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });
-				}
-				foreach (string part in rig)
-				{
-					character.transform.Find(part).gameObject.AddComponent<SkinnedMeshRenderer>();
-				}
+				Dress(character);
+			}
+		}
+
+		/// <summary>A character model: Customize with the animator controllers, bats and skins, and the model's parts.</summary>
+		static void Dress(GameObject character)
+		{
+			Customize customize = character.AddComponent<Customize>();
+			customize.batter = InGameAnimations.Batter();
+			customize.pitcher = InGameAnimations.Pitcher();
+			Set(customize, "prefabBats", new[] { Prefab("Bat") });
+			foreach (string skins in new[] { "matGloves", "matNormalSkins", "matFatSkins" })
+			{
+				Set(customize, skins, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });
+			}
+			foreach (string part in rig)
+			{
+				character.transform.Find(part).gameObject.AddComponent<SkinnedMeshRenderer>();
 			}
 		}
 

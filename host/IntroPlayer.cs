@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using HRBall.Components;
 using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
@@ -45,7 +46,7 @@ namespace HRBall.Host
 				TapNext(ui);
 				return;
 			}
-			if (TapTutorial(ui)) return;
+			if (TapMatch(ui)) return;
 			var message = ui.FindPopup<MessagePopup>();
 			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Message").text == Localization.Get("login_ok_text")) {
 				// The message has no question mark, so MessagePopup shows only its Close (confirm) button.
@@ -74,9 +75,9 @@ namespace HRBall.Host
 		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped away once
 		/// it is written out, a touch or press step is a tap on the popup's touch widget over its control (which the
 		/// popup hands on to the control: the tactic, the swing), and the dimmed batter tutorial's overlay is tapped
-		/// once the popup is closed. One tap every 0.3 s at most.
+		/// once the popup is closed. In another match, the match-up's next button and the AUTO tactic for each pitch. One tap every 0.3 s at most.
 		/// </summary>
-		bool TapTutorial(UIManager ui)
+		bool TapMatch(UIManager ui)
 		{
 			if (Time.time - lastTutorialTap < 0.3f) return false;
 			var popup = ui.FindPopup<TutorialPopup>();
@@ -102,6 +103,25 @@ namespace HRBall.Host
 				lastTutorialTap = Time.time;
 				Tap(view.Find<UIButton>("DimBatter"));
 				return true;
+			}
+			var battle = Object.FindObjectOfType<CurrentBattleController>();
+			var next = battle == null ? null : battle.transform.Find("nextBtn");
+			if (view == null && next != null && next.gameObject.activeInHierarchy && next.GetComponent<UIButton>().isEnabled) {
+				// The match-up before a plate appearance: the next button, once it is enabled.
+				lastTutorialTap = Time.time;
+				Tap(next.GetComponent<UIButton>());
+				return true;
+			}
+			if (view == null && ui.CurrentView is GameTacticsPlayView match && !match.Find("Loading").activeSelf && match.Find("BottomInfo").activeInHierarchy) {
+				// In a match the player leaves each pitch to the team: the AUTO tactic of the side he plays.
+				foreach (string auto in new[] { "BottomInfo/Offensive_AUTO", "BottomInfo/Defensive_AUTO" }) {
+					var button = match.Find<UIButton>(auto);
+					if (button.gameObject.activeInHierarchy && button.isEnabled) {
+						lastTutorialTap = Time.time;
+						Tap(button);
+						return true;
+					}
+				}
 			}
 			return false;
 		}

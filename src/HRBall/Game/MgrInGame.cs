@@ -1498,7 +1498,8 @@ namespace HRBall.Game
         }
 
         /// <summary>
-        /// The success flag is set but not read; DoPA does not wait on this upload.
+        /// Uploads the tactics; a successful reply holds the plate appearances that follow them,
+        /// the tacticResponse DoPA waits for.
         /// </summary>
         protected IEnumerator DoSendResult()
         {
@@ -1512,6 +1513,11 @@ namespace HRBall.Game
                 };
 
                 yield return http.Send();
+
+                if (succeeded)
+                {
+                    tacticResponse = http.ResponseJson<List<PlateAppearance>>();
+                }
             }
         }
 

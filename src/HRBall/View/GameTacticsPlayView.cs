@@ -142,6 +142,7 @@ namespace HRBall.View
 			this.simpleIngame = leagueGameData.leagueStartData.ingame;
 			this.leagueGameData = leagueGameData;
 			this.ingameState = ingameState;
+			SingletonMonoBehaviour<IngameCaster>.Instance.Init(ingameState, this.myTeam);
 			this.Find("Loading").SetActive(true);
 			this.ShowLayer();
 			if (this.mgrInGameController == null)

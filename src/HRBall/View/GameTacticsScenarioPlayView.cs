@@ -39,6 +39,7 @@ namespace HRBall.View
             simpleIngame = scenarioGameData.ingame;
             this.scenarioGameData = scenarioGameData;
             this.ingameState = ingameState;
+            IngameCaster.Instance.Init(ingameState, myTeam);
             
             SoundManager.Instance.PlayBgm(BgmKey);
 
