@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using HRBall.DataModel;
 using HRBall.Game;
 using HRBall.Simulation;
 using HRBall.View;
@@ -12,7 +13,9 @@ namespace HRBall.Host
 	/// <summary>
 	/// Builds the root objects of the "InGame" scene, as the scene file would: the match managers the
 	/// code finds with FindObjectOfType or Instance, with their serialized references set before they
-	/// wake. Objects and components only, no art. The tutorial view's prefab is the host's TutorialMatch.
+	/// wake (placeholder objects give the references the code only passes on), the characters' models
+	/// with their animator controllers (InGameAnimations), and registers the match views' prefabs with what
+	/// they set that no code can look up. Objects and components only, no art.
 	/// </summary>
 	public static class InGameScene
 	{
@@ -58,6 +61,27 @@ namespace HRBall.Host
 			TweenTransform pitchZone = camera.transform.Find("tween_PitchZone").GetComponent<TweenTransform>();
 			EventDelegate.Add(pitchZone.onFinished, () => cameraController.TweenEnd_PitchZone(pitchZone));
 			Root<UICamera>("UICamera", typeof(Camera));
+
+			// Where the catcher takes the ball (CatchZoneControl, one zone per CatchLocation): anywhere in the pitch
+			// locations' box is a plain catch (S); the zones of the misplays hold nothing.
+			float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
+			foreach (PitchLocation location in Enum.GetValues(typeof(PitchLocation)))
+			{
+				Rect r = location.GetRect();
+				xMin = Mathf.Min(xMin, r.xMin); yMin = Mathf.Min(yMin, r.yMin); xMax = Mathf.Max(xMax, r.xMax); yMax = Mathf.Max(yMax, r.yMax);
+			}
+			var zones = new CatchZoneRectDraw[Enum.GetValues(typeof(CatchLocation)).Length];
+			for (int i = 0; i < zones.Length; i++)
+			{
+				GameObject zone = new GameObject(((CatchLocation)i).ToString());
+				zone.SetActive(false);
+				zones[i] = zone.AddComponent<CatchZoneRectDraw>();
+				zones[i].pos = i == (int)CatchLocation.S
+					? Points(zone.transform, "Corner", new Vector3(xMin, yMin), new Vector3(xMax, yMin), new Vector3(xMin, yMax))
+					: Points(zone.transform, "Corner", Vector3.zero, Vector3.zero, Vector3.zero);
+				zone.SetActive(true);
+			}
+			Root<CatchZoneControl>("CatchZoneControl", null, "zones", zones);
 			new GameObject("MatchLog").AddComponent<MatchLog>();
 
 			// The catcher holds the ball he shows in his mitt and the IK that turns his glove to the

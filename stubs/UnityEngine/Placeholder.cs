@@ -4,7 +4,7 @@
 // the children: the asset's root holds only the components given to it), and a component added to it
 // has its unset serialized fields set as the prefab would set them: Component and GameObject references (public or
 // [SerializeField]) hold placeholder children named after the field, arrays and lists are empty, serializable classes
-// hold an instance. No art, no layout.
+// hold an instance. No art, no layout. A scene's object may be such a placeholder too (PlaceholderObject).
 using System;
 using System.Collections;
 using System.Reflection;
