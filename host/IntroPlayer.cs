@@ -15,7 +15,8 @@ namespace HRBall.Host
 	/// <summary>
 	/// The player's taps on the start path, as a person at the device makes them: on the sign-in screen the
 	/// dev sign-in button (shown when the setting's display text holds "DEV"), then in LoginPopup an id typed
-	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text").
+	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text"), then
+	/// the touches the tutorial match asks for (TapMatch; in another match, the match-up's next button and AUTO tactics).
 	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
 	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
 	/// type (or the UI manager), as a button's binding in the prefab would (a GameObject argument names the tapped
@@ -34,7 +35,7 @@ namespace HRBall.Host
 		public static bool LobbyReached;
 
 		bool tappedDevLogin, tappedLogin, tappedLoginOk;
-		float lastTutorialTap;
+		float lastMatchTap;
 		static float lastTap;
 
 		void Update()
@@ -79,13 +80,13 @@ namespace HRBall.Host
 		/// </summary>
 		bool TapMatch(UIManager ui)
 		{
-			if (Time.time - lastTutorialTap < 0.3f) return false;
+			if (Time.time - lastMatchTap < 0.3f) return false;
 			var popup = ui.FindPopup<TutorialPopup>();
 			var view = ui.CurrentView as GameTacticsPlayView_Tutorial;
 			if (popup != null && TutorialPopup.IsActive) {
 				GameObject touch = popup.Find("Touch/Widget");
 				if (touch.activeInHierarchy) {
-					lastTutorialTap = Time.time;
+					lastMatchTap = Time.time;
 					Debug.Log("Player: taps TutorialPopup/Touch over its control");
 					touch.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 					touch.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -93,14 +94,14 @@ namespace HRBall.Host
 					return true;
 				}
 				if (popup.Find("Ment/Label/Skip2").activeInHierarchy) {
-					lastTutorialTap = Time.time;
+					lastMatchTap = Time.time;
 					Debug.Log("Player: taps TutorialPopup/Dim (" + popup.Find<UILabel>("Ment/Label").text + ")");
 					EventDelegate.Execute(popup.Find<UIButton>("Dim").onClick);
 					return true;
 				}
 			}
 			else if (view != null && view.Find("DimBatter").activeInHierarchy) {
-				lastTutorialTap = Time.time;
+				lastMatchTap = Time.time;
 				Tap(view.Find<UIButton>("DimBatter"));
 				return true;
 			}
@@ -108,7 +109,7 @@ namespace HRBall.Host
 			var next = battle == null ? null : battle.transform.Find("nextBtn");
 			if (view == null && next != null && next.gameObject.activeInHierarchy && next.GetComponent<UIButton>().isEnabled) {
 				// The match-up before a plate appearance: the next button, once it is enabled.
-				lastTutorialTap = Time.time;
+				lastMatchTap = Time.time;
 				Tap(next.GetComponent<UIButton>());
 				return true;
 			}
@@ -117,7 +118,7 @@ namespace HRBall.Host
 				foreach (string auto in new[] { "BottomInfo/Offensive_AUTO", "BottomInfo/Defensive_AUTO" }) {
 					var button = match.Find<UIButton>(auto);
 					if (button.gameObject.activeInHierarchy && button.isEnabled) {
-						lastTutorialTap = Time.time;
+						lastMatchTap = Time.time;
 						Tap(button);
 						return true;
 					}
