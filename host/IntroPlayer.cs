@@ -73,10 +73,11 @@ namespace HRBall.Host
 		}
 
 		/// <summary>
-		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped away once
-		/// it is written out, a touch or press step is a tap on the popup's touch widget over its control (which the
-		/// popup hands on to the control: the tactic, the swing), and the dimmed batter tutorial's overlay is tapped
-		/// once the popup is closed. In another match, the match-up's next button and the AUTO tactic for each pitch. One tap every 0.3 s at most.
+		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped whole,
+		/// then away; a touch or press step is a tap on the popup's touch widget over its control (which the popup
+		/// hands on to the control: the tactic, the swing); the dimmed batter tutorial's overlay is tapped once the
+		/// popup is closed. In another match, the match-up's next button and the AUTO tactic for each pitch. One tap
+		/// every 0.3 s at most.
 		/// </summary>
 		bool TapMatch(UIManager ui)
 		{
@@ -93,9 +94,11 @@ namespace HRBall.Host
 					touch.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					return true;
 				}
-				if (popup.Find("Ment/Label/Skip2").activeInHierarchy) {
+				if (popup.Find("Ment").activeInHierarchy) {
+					// A tap while the message is being written out shows it whole; the next one closes it.
 					lastMatchTap = Time.time;
-					Debug.Log("Player: taps TutorialPopup/Dim (" + popup.Find<UILabel>("Ment/Label").text + ")");
+					bool written = popup.Find("Ment/Label/Skip2").activeInHierarchy;
+					Debug.Log("Player: taps TutorialPopup/Dim" + (written ? " (" + popup.Find<UILabel>("Ment/Label").text + ")" : ""));
 					EventDelegate.Execute(popup.Find<UIButton>("Dim").onClick);
 					return true;
 				}
