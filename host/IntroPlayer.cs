@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using HRBall.Components;
 using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
@@ -14,7 +15,8 @@ namespace HRBall.Host
 	/// <summary>
 	/// The player's taps on the start path, as a person at the device makes them: on the sign-in screen the
 	/// dev sign-in button (shown when the setting's display text holds "DEV"), then in LoginPopup an id typed
-	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text").
+	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text"), then
+	/// the touches the tutorial match asks for (TapMatch; in another match, the match-up's next button and AUTO tactics).
 	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
 	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
 	/// type (or the UI manager), as a button's binding in the prefab would (a GameObject argument names the tapped
@@ -34,6 +36,7 @@ namespace HRBall.Host
 		public static bool LobbyReached;
 
 		bool tappedDevLogin, tappedLogin, tappedLoginOk;
+		float lastMatchTap;
 		static float lastTap;
 
 		void Update()
@@ -45,6 +48,7 @@ namespace HRBall.Host
 				TapNext(ui);
 				return;
 			}
+			if (TapMatch(ui)) return;
 			var message = ui.FindPopup<MessagePopup>();
 			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Message").text == Localization.Get("login_ok_text")) {
 				// The message has no question mark, so MessagePopup shows only its Close (confirm) button.
@@ -67,6 +71,64 @@ namespace HRBall.Host
 					Tap(button);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped whole,
+		/// then away; a touch or press step is a tap on the popup's touch widget over its control (which the popup
+		/// hands on to the control: the tactic, the swing); the dimmed batter tutorial's overlay is tapped once the
+		/// popup is closed. In another match, the match-up's next button and the AUTO tactic for each pitch. One tap
+		/// every 0.3 s at most.
+		/// </summary>
+		bool TapMatch(UIManager ui)
+		{
+			if (Time.time - lastMatchTap < 0.3f) return false;
+			var popup = ui.FindPopup<TutorialPopup>();
+			var view = ui.CurrentView as GameTacticsPlayView_Tutorial;
+			if (popup != null && TutorialPopup.IsActive) {
+				GameObject touch = popup.Find("Touch/Widget");
+				if (touch.activeInHierarchy) {
+					lastMatchTap = Time.time;
+					Debug.Log("Player: taps TutorialPopup/Touch over its control");
+					touch.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					touch.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					touch.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					return true;
+				}
+				if (popup.Find("Ment").activeInHierarchy) {
+					// A tap while the message is being written out shows it whole; the next one closes it.
+					lastMatchTap = Time.time;
+					bool written = popup.Find("Ment/Label/Skip2").activeInHierarchy;
+					Debug.Log("Player: taps TutorialPopup/Dim" + (written ? " (" + popup.Find<UILabel>("Ment/Label").text + ")" : ""));
+					EventDelegate.Execute(popup.Find<UIButton>("Dim").onClick);
+					return true;
+				}
+			}
+			else if (view != null && view.Find("DimBatter").activeInHierarchy) {
+				lastMatchTap = Time.time;
+				Tap(view.Find<UIButton>("DimBatter"));
+				return true;
+			}
+			var battle = Object.FindObjectOfType<CurrentBattleController>();
+			var next = battle == null ? null : battle.transform.Find("nextBtn");
+			if (view == null && next != null && next.gameObject.activeInHierarchy && next.GetComponent<UIButton>().isEnabled) {
+				// The match-up before a plate appearance: the next button, once it is enabled.
+				lastMatchTap = Time.time;
+				Tap(next.GetComponent<UIButton>());
+				return true;
+			}
+			if (view == null && ui.CurrentView is GameTacticsPlayView match && !match.Find("Loading").activeSelf && match.Find("BottomInfo").activeInHierarchy) {
+				// In a match the player leaves each pitch to the team: the AUTO tactic of the side he plays.
+				foreach (string auto in new[] { "BottomInfo/Offensive_AUTO", "BottomInfo/Defensive_AUTO" }) {
+					var button = match.Find<UIButton>(auto);
+					if (button.gameObject.activeInHierarchy && button.isEnabled) {
+						lastMatchTap = Time.time;
+						Tap(button);
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		/// <summary>Makes the first tap once its screen is up, nothing loads and the last tap's fades are over.</summary>

@@ -4,7 +4,7 @@
 // the children: the asset's root holds only the components given to it), and a component added to it
 // has its unset serialized fields set as the prefab would set them: Component and GameObject references (public or
 // [SerializeField]) hold placeholder children named after the field, arrays and lists are empty, serializable classes
-// hold an instance. No art, no layout.
+// hold an instance. No art, no layout. A scene's object may be such a placeholder too (PlaceholderObject).
 using System;
 using System.Collections;
 using System.Reflection;
@@ -21,6 +21,12 @@ namespace UnityEngine
 			Object.DontDestroyOnLoad(go);
 			Prefabs[path] = go;
 			return go;
+		}
+
+		/// <summary>A blank placeholder object of a scene (not an asset): its look-ups make what they ask for, as the scene file's object holds it.</summary>
+		public static GameObject PlaceholderObject(string name)
+		{
+			return new GameObject(name) { placeholder = true };
 		}
 	}
 
