@@ -1,38 +1,46 @@
+using System.Collections.Generic;
+using HRBall.DataModel;
 using HRBall.Layer;
-using UnityEngine;
+using HRBall.Popup;
+using HRBall.View;
+using Valvador.Data;
+using Valvador.NGUI;
+using Valvador.UI;
 using Xunit;
 
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// The gacha footer's ticket badges: a count over 99 reads "99+", none hides the badge.
+	/// Gacha from the lobby through the game-server stand-in: the view lists the campaigns and the footer the tickets, a
+	/// draw spends the price and opens the drawn cards, which join the players; a draw the diamonds don't cover says so.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class GachaButtonsTests
 	{
-		static UILabel Badge (Component layer, string button)
-		{
-			var badge = new GameObject ("CountNotice");
-			badge.transform.parent = new GameObject (button).transform;
-			badge.transform.parent.parent = layer.transform;
-			var label = new GameObject ("Label");
-			label.transform.parent = badge.transform;
-			return label.AddComponent<UILabel> ();
-		}
-
 		[Fact]
-		public void CountsOverNinetyNineReadNinetyNinePlusAndZeroHidesTheBadge ()
+		public void ADrawSpendsTheGoldAndShowsTheCardsAndTooFewDiamondsSaySo ()
 		{
-			PlayerLoop.Reset ();
-			var buttons = new GameObject ("GachaButtons").AddComponent<GachaButtons> ();
-			var ticket = Badge (buttons, "TicketGachaBtn");
-			var exchange = Badge (buttons, "TicketGachaExchangeBtn");
+			using (var start = TradeRegisterTests.StartWithOrigins ("--tap CommonButtons.OnClickGacha")) {
+				GachaView view = null;
+				Assert.True (start.RunUntil (() => (view = UIManager.Instance.CurrentView as GachaView) != null && view.Find<DataHolder> ("Gacha/Scroll/Data").Data != null));
+				Assert.Equal (2, (view.Find<DataHolder> ("Gacha/Scroll/Data").Data as List<Campaign>).Count);
+				Assert.Equal ("3", UIManager.Instance.Footer<GachaButtons> ().Find<UILabel> ("TicketGachaBtn/CountNotice/Label").text);
 
-			buttons.ShowNotice (120, 0);
+				var items = view.Find<DataScrollPanel> ("Gacha/Scroll/Data");
+				EventDelegate.Execute (items.GetChild (0).Find<UIButton> ("OnceBtn").onClick);
+				var buy = UIManager.Instance.FindPopup<GachaBuyPopup> ();
+				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
+				Assert.True (start.RunUntil (() => CommonData.players.Count == 21));
+				buy.Close ();
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> () != null && UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
+				Assert.Equal (700, CommonData.user.gold);
+				Assert.Equal (110, CommonData.players[20].playerOriginId);
 
-			Assert.Equal ("99+", ticket.text);
-			Assert.True (ticket.transform.parent.gameObject.activeSelf);
-			Assert.False (exchange.transform.parent.gameObject.activeSelf);
+				UIManager.Instance.FindPopup<CardOpenPopup> ().Close ();
+				EventDelegate.Execute (items.GetChild (1).Find<UIButton> ("OnceBtn").onClick);
+				Assert.Equal (Localization.Get ("gacha_buyPopup_title02"), buy.Find<UILabel> ("Normal/Info/Title").text);
+				Assert.Empty (start.Exceptions);
+			}
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using HRBall.DataModel;
+using HRBall.Host;
 using HRBall.Popup;
+using HRBall.View;
 using Valvador.Data;
 using Valvador.UI;
 using Xunit;
@@ -8,32 +10,61 @@ using Xunit;
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// Registering a trade sends the player let go and the wanted players, then closes the popup.
+	/// Trade from the lobby through the game-server stand-in: the shop lists the trades, registering and unregistering
+	/// change the user's listings, a wish takes a listing off the shop and adds a record.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class TradeRegisterTests
 	{
-		[Fact]
-		public void RegisterSendsThePlayerAndTheWantedPlayers ()
+		/// <summary>
+		/// The program from its start to the lobby, with the player origins loaded as a first login loads them (a
+		/// later sign-in in the same process takes them from the bundle, which holds none), then the taps.
+		/// </summary>
+		internal static ProgramStart StartWithOrigins (params string[] taps)
 		{
-			var seen = new List<string> ();
-			using (TeamNameChangeTests.Serve (path => "{}", seen)) {
-				DataSource.Instance.SetDataValue ("/players", new List<Player> { new Player { id = 7 } });
-				DataSource.Instance.SetDataValue ("/playerOrigins", new Dictionary<long, PlayerOrigin> ());
-				var popup = UIManager.Instance.Popup<TradeRegisterPopup> ();
-				var register = TeamNameChangeTests.Add<UIButton> (popup, "RegisterBtn");
-				TeamNameChangeTests.Add<UIButton> (popup, "UnRegisterBtn");
-				TeamNameChangeTests.Add<UIButton> (popup, "WithdrawalBtn");
-				TeamNameChangeTests.Add<DataHolder> (popup, "Info/Card");
-				var trade = new Trade { sellerReleasePlayerId = 7, sellerReleasePlayerOriginId = 70, wishPlayerOriginIds = new long[] { 31, 32 } };
+			var start = new ProgramStart ();
+			Assert.True (start.RunUntil (() => IntroPlayer.LobbyReached && UIManager.Instance.CurrentView.IsActive));
+			DataSource.Instance.HttpGet (false, "/playerOrigins");
+			Assert.True (start.RunUntil (() => CommonData.playerOrigins.Count > 0));
+			IntroPlayer.Taps.AddRange (taps);
+			return start;
+		}
 
-				popup.Open (trade, TradeRegisterPopupType.Register);
-				EventDelegate.Execute (register.onClick);
-				DataSourceTests.RunUntil (() => !popup.gameObject.activeSelf);
+		[Fact]
+		public void TheTradeListsFollowRegisterUnregisterAndWish ()
+		{
+			using (var start = StartWithOrigins ("--tap LobbyButtons.OnClickTrade")) {
+				TradeView view = null;
+				System.Func<string, bool> shows = path => view.Find (path).activeSelf;
+				System.Action<UnityEngine.Component, string> tap = (on, path) => EventDelegate.Execute (UIUtils.Find<UIButton> (on, path).onClick);
+				System.Func<int> shopCount = () => (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>).Count;
+				Assert.True (start.RunUntil (() => (view = UIManager.Instance.CurrentView as TradeView) != null && view.Find<DataHolder> ("Shop/Scroll/Data").Data != null));
+				Assert.Equal (2, shopCount ());
 
-				Assert.Same (CommonData.players [0], popup.transform.Find ("Info/Card").GetComponent<DataHolder> ().Data);
-				Assert.Equal (new[] { "POST /api/trade-register {\"rpi\":7,\"wpo\":[31,32]}" }, seen);
-				Assert.False (popup.gameObject.activeSelf);
+				tap (view, "TabButtons/Register");
+				Assert.True (start.RunUntil (() => shows ("Register/RegisterItem_1/EnableState") && shows ("Register/RegisterItem_2/EmptySate")));
+				UIManager.Instance.Popup<TradeRegisterPopup> ().Open (new Trade { sellerReleasePlayerId = 5, sellerReleasePlayerOriginId = 105, wishPlayerOriginIds = new long[] { 112 } }, TradeRegisterPopupType.Register);
+				tap (UIManager.Instance.FindPopup<TradeRegisterPopup> (), "RegisterBtn");
+				Assert.True (start.RunUntil (() => !UIManager.Instance.FindPopup<TradeRegisterPopup> ().IsActive));
+				tap (view, "TabButtons/Register");
+				Assert.True (start.RunUntil (() => shows ("Register/RegisterItem_2/EnableState")));
+
+				tap (view, "Register/RegisterItem_0/EnableState/UnRegisterBtn");
+				tap (UIManager.Instance.FindPopup<TradeRegisterPopup> (), "UnRegisterBtn");
+				Assert.True (start.RunUntil (() => !UIManager.Instance.FindPopup<TradeRegisterPopup> ().IsActive));
+				tap (view, "TabButtons/Register");
+				Assert.True (start.RunUntil (() => shows ("Register/RegisterItem_2/EmptySate")));
+
+				tap (view, "TabButtons/Shop");
+				Assert.True (start.RunUntil (() => shopCount () == 2));
+				var listing = (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>)[0];
+				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Trade, listing, CommonData.players[2], CommonData.players[3]);
+				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "BuyBtn");
+				Assert.True (start.RunUntil (() => shopCount () == 1));
+				tap (view, "TabButtons/Record");
+				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Record").Data is List<TradeRecord> records && records.Count == 3));
+				Assert.Empty (start.Exceptions);
+				Assert.Equal ("2", view.Find<UILabel> ("Record/T_Ticket/Count").text);
 			}
 		}
 	}

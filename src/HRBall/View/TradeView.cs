@@ -71,6 +71,7 @@ namespace HRBall.View
         public void Show(TradeListInfo tradeListInfo)
         {
             this.tradeListInfo = tradeListInfo;
+            SetTicketInfo(tradeListInfo.tradeTickets);
 
             LayerUtils.SelectTab(this, Tabs.Shop);
             ShowLayer();
@@ -770,6 +771,7 @@ namespace HRBall.View
                     yield return StartCoroutine(HttpApi.Send(request, (TradeListInfo res) =>
                     {
                         tradeListInfo = res;
+                        SetTicketInfo(tradeListInfo.tradeTickets);
                         this.tradeShopInfos = tradeListInfo.trades;
                         Find<DataHolder>("Shop/Scroll/Data").Data = this.tradeShopInfos;
                         Find("Shop/Empty").SetActive(this.tradeShopInfos.Count <= 0);

@@ -1,0 +1,136 @@
+// The game server stand-in's economy calls: trade, gacha, shops and purchase, attendance and presents, missions and
+// achievements, each in the shape the client's screens map, from the seed's "trade", "gacha", "shop", "attendance",
+// "gifts", "missions" and "achievements". What the server would decide (a draw's cards, prices, rewards) is the seed's.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		partial void AddEconomyRoutes()
+		{
+			// Every player card draws its origin's season ("ssn"), which the seed's origins do not hold: the economy
+			// screens' cards (trade, gacha, records) take the seed's "originSeason" for those without one.
+			foreach (var origin in State["playerOrigins"].AsArray().Where(o => o["ssn"] == null)) {
+				origin["ssn"] = State["originSeason"].DeepClone();
+			}
+			// Trade (TradeView, Trade*Popup): the shop's listings and tickets, the user's own listings, the records.
+			On("GET", "/api/trade-list", c => new JsonObject { ["trs"] = Part("trade", "trs"), ["ttk"] = Part("trade", "ttk"), ["ntd"] = false });
+			On("POST", "/api/trade-register-list", c => new JsonObject { ["trs"] = Part("trade", "mine") });
+			On("POST", "/api/trade-record", c => new JsonObject { ["trs"] = Part("trade", "records"), ["ntd"] = false });
+			// A listing's seller player (from the seed's "sellers") and the user's players it wishes for.
+			On("GET", "/api/wish-player-list", c => {
+				var trade = FindTrade(c.Value("tradeId"));
+				var wished = trade == null ? new long[0] : trade["spo"].AsArray().Select(o => (long)o).ToArray();
+				return new JsonObject {
+					["sellerPlayer"] = trade == null ? null : State["trade"]["sellers"].AsArray().FirstOrDefault(p => (long)p["id"] == (long)trade["sri"])?.DeepClone(),
+					["wishPlayers"] = new JsonArray(State["players"].AsArray().Where(p => wished.Contains((long)p["poi"])).Select(p => p.DeepClone()).ToArray()),
+				};
+			});
+			// Registering lists the player with the wished origins among the user's listings; unregistering and
+			// cancelling take the listing off.
+			On("POST", "/api/trade-register", c => {
+				var player = State["players"].AsArray().FirstOrDefault(p => p["id"].ToString() == c.Value("rpi"));
+				var trade = State["trade"];
+				trade["mine"].AsArray().Add(new JsonObject {
+					["id"] = (long)trade["next"], ["stt"] = "REGISTER", ["stn"] = State["team"]["nme"].DeepClone(), ["sri"] = JsonNode.Parse(c.Value("rpi")),
+					["sro"] = player == null ? null : player["poi"].DeepClone(), ["spo"] = c.Body["wpo"].DeepClone(), ["rms"] = trade["rms"].DeepClone(), ["tvl"] = "MIDDLE",
+				});
+				trade["next"] = (long)trade["next"] + 1;
+				return Sync();
+			});
+			On("POST", "/api/trade-un-register", c => { RemoveTrades("mine", "sri", c.Value("sellerReleaseId")); return Sync(); });
+			On("POST", "/api/trade-register-cancel", c => { RemoveTrades("mine", "id", c.Value("tradeId")); return Sync(); });
+			// A wish (a trade for a ticket) or a scout takes the listing off the shop, records the trade and takes the
+			// tickets paid.
+			On("POST", "/api/trade-wish", TradeDone);
+			On("POST", "/api/trade-scout", TradeDone);
+
+			// Gacha (GachaView, GachaBuyPopup): the campaigns, a draw (the seed's cards for the campaign and kind, BUCK
+			// or BUCKS, at the campaign's price), the chance list and the point rewards.
+			On("GET", "/api/gacha-info", c => Get("gacha")["info"].DeepClone());
+			On("POST", "/api/buy-campaign", c => Draw(c, false));
+			On("POST", "/api/buy-ticket-campaign", c => Draw(c, true));
+			On("GET", "/api/gasha-player-chance-list", c => Part("gacha", "chances"));
+			On("GET", "/api/point-gacha-rewawrd-list", c => Part("gacha", "pointRewards"));
+		}
+
+		/// <summary>
+		/// A draw: the seed's cards for the kind ("BUCK" or "BUCKS") join the players under new ids (a sync of each), the campaign's price
+		/// for that kind comes off the user's gold or diamonds (or the tickets off the campaign's), and the campaign's
+		/// draw count goes up by the cards drawn.
+		/// </summary>
+		JsonNode Draw(Call call, bool tickets)
+		{
+			var campaign = State["gacha"]["info"]["campaigns"].AsArray().First(k => k["id"].ToString() == call.Value("campaignId"));
+			var players = State["players"].AsArray();
+			long id = players.Max(p => (long)p["id"]);
+			var drawn = new JsonArray();
+			foreach (var card in State["gacha"]["draws"][call.Value("type")].AsArray()) {
+				var player = card.DeepClone();
+				player["id"] = ++id;
+				players.Add(player.DeepClone());
+				drawn.Add(player);
+			}
+			var config = campaign["ucc"];
+			config["cnt"] = (int)config["cnt"] + drawn.Count;
+			var reply = Sync(drawn.SelectMany(p => new object[] { "/players/" + p["id"], p.DeepClone() }).ToArray());
+			if (tickets) {
+				campaign["tkc"] = (int)campaign["tkc"] - drawn.Count;
+				State["gacha"]["info"]["totalTicketCount"] = (int)State["gacha"]["info"]["totalTicketCount"] - drawn.Count;
+				reply["ticketCount"] = drawn.Count;
+				reply["totalTicketCount"] = State["gacha"]["info"]["totalTicketCount"].DeepClone();
+			} else {
+				var paid = campaign["cps"].AsArray().First(k => k["pt"].ToString() == call.Value("type"));
+				string currency = campaign["cdp"]["crt"].ToString() == "DIAMOND" ? "dmd" : "gld";
+				State["user"][currency] = (int)State["user"][currency] - (int)paid["pc"];
+				reply["snc"].AsArray().Add(Sync("/user", Get("user"))["snc"][0].DeepClone());
+			}
+			reply["players"] = drawn;
+			reply["campaignConfig"] = config.DeepClone();
+			return reply;
+		}
+
+		/// <summary>A copy of State[name][key].</summary>
+		JsonNode Part(string name, string key)
+		{
+			return State[name][key] == null ? null : State[name][key].DeepClone();
+		}
+
+		JsonNode FindTrade(string id)
+		{
+			var trade = State["trade"];
+			return trade["trs"].AsArray().Concat(trade["mine"].AsArray()).FirstOrDefault(t => t["id"].ToString() == id);
+		}
+
+		void RemoveTrades(string list, string key, string value)
+		{
+			var trades = State["trade"][list].AsArray();
+			foreach (var trade in trades.Where(t => t[key] != null && t[key].ToString() == value).ToList()) {
+				trades.Remove(trade);
+			}
+		}
+
+		JsonNode TradeDone(Call call)
+		{
+			var trade = State["trade"];
+			var listing = trade["trs"].AsArray().FirstOrDefault(t => t["sri"].ToString() == call.Value("sellerReleaseId"));
+			var paid = call.Body["param"]?["wrd"];
+			var mine = paid == null ? null : State["players"].AsArray().FirstOrDefault(p => p["id"].ToString() == paid["rpi"]?.ToString());
+			if (listing != null) {
+				trade["records"].AsArray().Add(new JsonObject {
+					["poi"] = mine == null ? null : mine["poi"].DeepClone(), ["pto"] = listing["sro"].DeepClone(), ["plc"] = 0, ["slc"] = listing["slp"]?.DeepClone(),
+					["ptn"] = listing["stn"].DeepClone(), ["cdt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+				});
+				trade["trs"].AsArray().Remove(listing);
+			}
+			var ticket = trade["ttk"].AsArray().FirstOrDefault(t => paid != null && t["ttk"].ToString() == paid["ttk"]?.ToString());
+			if (ticket != null) {
+				ticket["amt"] = (int)ticket["amt"] - (int)paid["ptn"];
+			}
+			return Sync();
+		}
+	}
+}
