@@ -55,6 +55,34 @@ namespace GameServerStandIn
 			On("POST", "/api/buy-ticket-campaign", c => Draw(c, true));
 			On("GET", "/api/gasha-player-chance-list", c => Part("gacha", "chances"));
 			On("GET", "/api/point-gacha-rewawrd-list", c => Part("gacha", "pointRewards"));
+
+			// Shops (ItemShopView, GoodsShop*Popup): the product groups by shop type; a product bought with game
+			// currency changes the user as the seed's "effects" for it say (a ball product answers with its group,
+			// which the ball shop maps); the rating and the parents' agreement are kept; a payment is prepared,
+			// and the store stand-in, not this server, answers the money part (unpaid).
+			On("GET", "/api/product-group", c => Part("shop", c.Value("shopType")));
+			On("GET", "/api/diamond", c => Part("shop", "DIAMOND"));
+			On("POST", "/api/products", c => {
+				var reply = Effect(c.Value("productId"));
+				var group = State["shop"].AsObject().FirstOrDefault(g => g.Value is JsonArray && g.Value.AsArray().Any(p => p["id"].ToString() == c.Value("productId")));
+				return group.Key == "BALL_CHARGE" ? group.Value.DeepClone() : reply;
+			});
+			On("POST", "/api/my-page-goods", c => Effect(c.Value("id")));
+			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });
+			On("POST", "/api/purchase", c => { State["user"]["pcr"] = c.Value("purchaseRated"); return Sync("/user", Get("user")); });
+			On("POST", "/api/agreement", c => { State["shop"]["agreement"] = c.Value("agreement"); return Sync(); });
+		}
+
+		/// <summary>The seed's effect of a product on the user's values (e.g. {"dmd":-30,"mpl":10}), as a sync of the user.</summary>
+		JsonNode Effect(string productId)
+		{
+			var effect = State["shop"]["effects"][productId];
+			if (effect != null) {
+				foreach (var change in effect.AsObject()) {
+					State["user"][change.Key] = (int)State["user"][change.Key] + (int)change.Value;
+				}
+			}
+			return Sync("/user", Get("user"));
 		}
 
 		/// <summary>

@@ -90,10 +90,11 @@ namespace HRBall.Popup
 		/// <param name="purchaseRated">Purchase rated.</param>
 		private IEnumerator PostPurchaseRated(PurchaseRated purchaseRated)
 		{
-			// Each age button shares this request; only the rating value differs (G, R19 or R20).
+			// Each age button shares this request; only the rating value differs (G, R19 or R20). Once it is
+			// posted the popup closes with OK, on which the shop that opened it goes on.
 			try
 			{
-				yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("PostPurchase", "purchaseRated", purchaseRated), null, HRBallUIManager.HandleHttpError));
+				yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("PostPurchase", "purchaseRated", purchaseRated), r => OnResult(PopupResults.OK), HRBallUIManager.HandleHttpError));
 			}
 			finally
 			{

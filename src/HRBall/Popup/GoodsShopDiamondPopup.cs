@@ -88,6 +88,7 @@ namespace HRBall.Popup
         {
             // Unfinished store receipts are handled before the product list is requested.
             SingletonMonoBehaviour<StoreManager>.Instance.CheckIncompletedReceipt(() => {
+                ShowPopup();
                 UIManager.Instance.StartCoroutine(GetDiamond());
             });
         }
