@@ -71,12 +71,57 @@ namespace GameServerStandIn
 			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });
 			On("POST", "/api/purchase", c => { State["user"]["pcr"] = c.Value("purchaseRated"); return Sync("/user", Get("user")); });
 			On("POST", "/api/agreement", c => { State["shop"]["agreement"] = c.Value("agreement"); return Sync(); });
+
+			// Attendance (AttendancePopup, AttendanceSpecial*Popup): the month's days with today's, and the special
+			// attendance, whose cards the player opens, holds, changes (to an origin of the seed's) or looks at.
+			On("GET", "/api/attendance", c => Part("attendance", "daily"));
+			On("POST", "/api/get/com.rennoto.hrb.sydaza.jp", c => Part("attendance", "special"));
+			foreach (var card in State["attendance"]["special"]["sap"].AsArray()) {
+				int day = (int)card["day"];
+				string path = "/api/dailySpecialAttendance/";
+				On("POST", path + "nextPlayer/day/" + day, c => SpecialCard(day, "stt", "OPEN"));
+				On("POST", path + "hold/day/" + day, c => SpecialCard(day, "stt", "HOLD"));
+				On("GET", path + "bigCard/day/" + day, c => Part("attendance", "special"));
+				foreach (var origin in State["attendance"]["changes"].AsArray()) {
+					long poi = (long)origin;
+					On("POST", path + "changeChance/day/" + day + "/playerOriginId/" + poi, c => SpecialCard(day, "poi", poi));
+				}
+			}
+
+			// Presents (PresentPopup): the gift list; receiving one or all (of a kind) takes them off the list and gives
+			// the user what the seed's "effects" for each say. The reply is the user (with its sync, for the header).
+			On("GET", "/api/gift-list", c => Part("gifts", "list"));
+			On("GET", "/api/sub-home-info", c => new JsonObject { ["me"] = Get("user") });
+			On("PATCH", "/api/gift", c => Receive(g => g["id"].ToString() == c.Value("giftId")));
+			On("PATCH", "/api/gift-all", c => Receive(g => (g["itm"]["ity"].ToString() == "CUBE") == (c.Value("itemType") == "CUBE")));
+		}
+
+		JsonNode SpecialCard(int day, string key, JsonNode value)
+		{
+			State["attendance"]["special"]["sap"].AsArray().First(p => (int)p["day"] == day)[key] = value;
+			return Part("attendance", "special");
+		}
+
+		JsonNode Receive(Func<JsonNode, bool> which)
+		{
+			var gifts = State["gifts"]["list"].AsArray();
+			foreach (var gift in gifts.Where(which).ToList()) {
+				Effect(State["gifts"]["effects"][gift["id"].ToString()]);
+				gifts.Remove(gift);
+			}
+			var user = Get("user").AsObject();
+			user["snc"] = Sync("/user", Get("user"))["snc"].DeepClone();
+			return user;
 		}
 
 		/// <summary>The seed's effect of a product on the user's values (e.g. {"dmd":-30,"mpl":10}), as a sync of the user.</summary>
 		JsonNode Effect(string productId)
 		{
-			var effect = State["shop"]["effects"][productId];
+			return Effect(State["shop"]["effects"][productId]);
+		}
+
+		JsonNode Effect(JsonNode effect)
+		{
 			if (effect != null) {
 				foreach (var change in effect.AsObject()) {
 					State["user"][change.Key] = (int)State["user"][change.Key] + (int)change.Value;

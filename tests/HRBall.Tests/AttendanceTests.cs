@@ -1,43 +1,29 @@
+using System.Collections.Generic;
 using HRBall.DataModel;
 using HRBall.Popup;
-using UnityEngine;
-using Valvador.LitJson;
 using Valvador.Data;
-using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
-using static HRBall.Tests.TeamNameChangeTests;
 
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// The daily attendance popup shows the reward of the day the server's reply marks as today.
+	/// Attendance from the lobby through the game-server stand-in: the daily popup shows the month's days and today's
+	/// reward.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class AttendanceTests
 	{
 		[Fact]
-		public void TheReplysTodayPicksTheRewardShown ()
+		public void TheDailyAttendanceShowsTheDaysAndTodaysReward ()
 		{
-			PlayerLoop.Reset ();
-			new GameObject ("UI Root").AddComponent<UIManager> ();
-			var popup = UIManager.Instance.Popup<AttendancePopup> ();
-			Add<UIPanel> (popup, "List/Scroll/Data");
-			Add<UIScrollView> (popup, "List/Scroll/Data");
-			Add<DataHolder> (popup, "List/Scroll/Data");
-			Add<DataScrollPanel> (popup, "List/Scroll/Data");
-			Add<UILabel> (popup, "Title");
-			Add<UILabel> (popup, "Now");
-			var reward = Add<UILabel> (popup, "Reward");
-			var reply = JsonMapper.ToObject<DailyAttendanceRewards> (
-				"{\"tdr\":2,\"mon\":5,\"rws\":[" +
-				"{\"day\":1,\"ity\":\"ASSET\",\"amt\":100,\"irs\":{\"nmj\":\"Ball\"}}," +
-				"{\"day\":2,\"ity\":\"ITEM\",\"amt\":3,\"irs\":{\"nmj\":\"Ticket\"}}," +
-				"{\"day\":3,\"ity\":\"ASSET\",\"amt\":500,\"irs\":{\"nmj\":\"Diamond\"}}]}");
-
-			popup.Open (reply);
-
-			Assert.Equal ("Ticket x3", reward.text);
+			using (var start = new ProgramStart ("--tap HRBallUIManager.MoveLinkTarget:DAILY_ATTENDANCE")) {
+				AttendancePopup daily = null;
+				Assert.True (start.RunUntil (() => (daily = UIManager.Instance.FindPopup<AttendancePopup> ()) != null && daily.IsActive));
+				Assert.Equal (3, (daily.Find<DataHolder> ("List/Scroll/Data").Data as List<DailyAttendanceReward>).Count);
+				Assert.Equal ("Ticket x3", daily.Find<UILabel> ("Reward").text);
+				Assert.Empty (start.Exceptions);
+			}
 		}
 	}
 }
