@@ -94,6 +94,41 @@ namespace GameServerStandIn
 			On("GET", "/api/sub-home-info", c => new JsonObject { ["me"] = Get("user") });
 			On("PATCH", "/api/gift", c => Receive(g => g["id"].ToString() == c.Value("giftId")));
 			On("PATCH", "/api/gift-all", c => Receive(g => (g["itm"]["ity"].ToString() == "CUBE") == (c.Value("itemType") == "CUBE")));
+
+			// Missions (MissionPopup): the daily and weekly missions; a finished one's reward is marked received and
+			// gives the user the seed's effect for it; a weekly reward counts as received and answers the week.
+			On("GET", "/api/mission-data", c => Get("missions")["data"].DeepClone());
+			On("POST", "/api/mission-reward", c => {
+				string id = c.Body["mission"]?["mid"]?.ToString();
+				var mission = State["missions"]["data"]["dailyMissionStates"].AsArray().FirstOrDefault(m => m["mid"].ToString() == id);
+				if (mission != null) {
+					mission["rcr"] = true;
+				}
+				return Effect(State["missions"]["effects"][id ?? string.Empty]);
+			});
+			On("POST", "/api/weekly-mission-reward", c => {
+				var week = State["missions"]["data"]["weeklyMissionStateData"];
+				var reward = week["mwr"].AsArray().FirstOrDefault(r => r["typ"].ToString() == c.Value("type"));
+				if (reward != null) {
+					reward["trc"] = (int)reward["trc"] + 1;
+				}
+				var reply = Effect(State["missions"]["effects"][c.Value("type")]);
+				reply["rst"] = week.DeepClone();
+				return reply;
+			});
+
+			// Achievements (AchievementView): the categories, a category's achievements, and claiming an achieved
+			// one's reward (marked with the time, the user given the seed's effect for it).
+			On("GET", "/api/user/achievement", c => new JsonObject { ["userAchievementCategory"] = Part("achievements", "categories") });
+			On("GET", "/api/user/achievement/sub", c => new JsonObject {
+				["userAchievement"] = new JsonArray(State["achievements"]["list"].AsArray().Where(a => a["ach"]["ac"]["nm"].ToString() == c.Value("category")).Select(a => a.DeepClone()).ToArray()) });
+			On("POST", "/api/user/achievement/reward", c => {
+				var achieved = State["achievements"]["list"].AsArray().First(a => a["ach"]["id"].ToString() == c.Value("achievement_id"));
+				achieved["rdt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				var reply = Effect(State["achievements"]["effects"][c.Value("achievement_id")]);
+				reply["userAchievement"] = achieved.DeepClone();
+				return reply;
+			});
 		}
 
 		JsonNode SpecialCard(int day, string key, JsonNode value)
