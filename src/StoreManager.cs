@@ -296,7 +296,6 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 			{
 				request.SetHeader ("api", "repairPurchase");
 				request.SetHeader ("userId", CommonData.user.id.ToString());
-				request.AddParam ("market", MarketType.IOS.ToString());
 				
 				List< IapPaymentRepairResult > iapPaymentRepairResults = new List<IapPaymentRepairResult>();
 
@@ -306,7 +305,8 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 				for (int i = indexResend; i >= 0 ; i--)
 				{
 					Dictionary< string, string > receiptData = receiptsData[i];
-					// One request object is reused and gets a new body for each entry.
+					// One request object is reused and gets a new body for each entry, the market with it.
+					request.AddParam ("market", MarketType.IOS.ToString());
 					receiptData.Add ("storeType", receiptData["productId"] [9].ToString ());
 					foreach (var pair in receiptData) request.AddParam(pair.Key, pair.Value);
 					
@@ -331,11 +331,11 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 							// code.
 							if (resultCode == "202")
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.ResponseText);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(iapPaymentResult.resultMessage);
 							}
 							else if (int.Parse(resultCode) > 300)
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.ResponseText);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(iapPaymentResult.resultMessage);
 							}
 						}
 						else

@@ -190,6 +190,7 @@ namespace GameServerStandIn
 				State["gacha"]["info"]["totalTicketCount"] = (int)State["gacha"]["info"]["totalTicketCount"] - drawn.Count;
 				reply["ticketCount"] = drawn.Count;
 				reply["totalTicketCount"] = State["gacha"]["info"]["totalTicketCount"].DeepClone();
+				reply["campaignInfo"] = campaign.DeepClone();
 			} else {
 				var paid = campaign["cps"].AsArray().First(k => k["pt"].ToString() == call.Value("type"));
 				string currency = campaign["cdp"]["crt"].ToString() == "DIAMOND" ? "dmd" : "gld";

@@ -39,6 +39,16 @@ namespace HRBall.Tests
 				UIManager.Instance.FindPopup<CardOpenPopup> ().Close ();
 				EventDelegate.Execute (items.GetChild (1).Find<UIButton> ("OnceBtn").onClick);
 				Assert.Equal (Localization.Get ("gacha_buyPopup_title02"), buy.Find<UILabel> ("Normal/Info/Title").text);
+				buy.Close ();
+
+				// A ticket draw (a "BIG" pack) from the footer's ticket page.
+				UIManager.Instance.Footer<GachaButtons> ().OnClickTicketGacha ();
+				Assert.True (start.RunUntil (() => view.Find ("TicketGacha").activeSelf && view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0) != null));
+				EventDelegate.Execute (view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0).Find<UIButton> ("OnceBtn").onClick);
+				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
+				Assert.True (start.RunUntil (() => CommonData.players.Count == 22));
+				buy.Close ();
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
 				Assert.Empty (start.Exceptions);
 			}
 		}

@@ -687,6 +687,8 @@ namespace HRBall.DataModel{
 		public UserCampaignConfig 		campaignConfig;
 		public int						totalTicketCount;
 		public int						ticketCount;
+		/// The campaign drawn from (its pack type: "BIG" packs reveal as big cards).
+		public Campaign					campaignInfo;
 	}
 
 	/// <summary>
@@ -799,6 +801,8 @@ namespace HRBall.DataModel{
 		/// 뽑기 라인업 구성 확률
 		[JsonProperty("pgc")]
 		public List<CardpackPlayerGradeChance> 	cardpackPlayerGradeChances;
+		/// 카드팩 유형 ("BIG" ...)
+		public string				cardpackType;
 	}
 	/// <summary>
 	/// Bonus reward given when a campaign's draw count reaches goal.

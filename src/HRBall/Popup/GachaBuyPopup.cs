@@ -293,12 +293,12 @@ namespace HRBall.Popup
 				TicketGachaBuyInfo buyInfo = request.ResponseJson<TicketGachaBuyInfo>();
 
 				// Campaigns with a "BUCK" entry continue through AfterGacha, others through
-				// AfterTicketGacha. Single draws pass true as the first flag.
+				// AfterTicketGacha. "BIG" packs pass true as the first flag.
 				if (info.campaignPaids.Find((p) => p.paidType == "BUCK") != null) {
 					state.OnClose = (p) => {
 						OnResult (PopupResults.OK);
 						if (parentState != null) {
-							if (isOnce) {
+							if (buyInfo.campaignInfo.cardpackType == "BIG") {
 								parentState.AfterGacha (info, buyInfo, true, true);
 							} else {
 								parentState.AfterGacha (info, buyInfo, false, true);
@@ -311,7 +311,7 @@ namespace HRBall.Popup
 					state.OnClose = (p) => {
 						OnResult (PopupResults.OK);
 						if (parentState != null) {
-							if (isOnce) {
+							if (buyInfo.campaignInfo.cardpackType == "BIG") {
 								parentState.AfterTicketGacha (info, buyInfo, true, true);
 							} else {
 								parentState.AfterTicketGacha (info, buyInfo, false, true);
