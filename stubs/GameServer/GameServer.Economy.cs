@@ -20,12 +20,12 @@ namespace GameServerStandIn
 			On("GET", "/api/trade-list", c => new JsonObject { ["trs"] = Part("trade", "trs"), ["ttk"] = Part("trade", "ttk"), ["ntd"] = false });
 			On("POST", "/api/trade-register-list", c => new JsonObject { ["trs"] = Part("trade", "mine") });
 			On("POST", "/api/trade-record", c => new JsonObject { ["trs"] = Part("trade", "records"), ["ntd"] = false });
-			// A listing's seller player (from the seed's "sellers") and the user's players it wishes for.
+			// A listing's seller player (the seed's "sellers", or the user's own) and the user's players it wishes for.
 			On("GET", "/api/wish-player-list", c => {
 				var trade = FindTrade(c.Value("tradeId"));
 				var wished = trade == null ? new long[0] : trade["spo"].AsArray().Select(o => (long)o).ToArray();
 				return new JsonObject {
-					["sellerPlayer"] = trade == null ? null : State["trade"]["sellers"].AsArray().FirstOrDefault(p => (long)p["id"] == (long)trade["sri"])?.DeepClone(),
+					["sellerPlayer"] = trade == null ? null : State["trade"]["sellers"].AsArray().Concat(State["players"].AsArray()).FirstOrDefault(p => (long)p["id"] == (long)trade["sri"])?.DeepClone(),
 					["wishPlayers"] = new JsonArray(State["players"].AsArray().Where(p => wished.Contains((long)p["poi"])).Select(p => p.DeepClone()).ToArray()),
 				};
 			});

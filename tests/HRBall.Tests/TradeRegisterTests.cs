@@ -4,13 +4,15 @@ using HRBall.Host;
 using HRBall.Popup;
 using HRBall.View;
 using Valvador.Data;
+using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
 
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// Trade from the lobby through the game-server stand-in: the shop lists the trades, registering and unregistering
+	/// Trade from the lobby through the game-server stand-in: the shop lists the trades (a listing shows the players it
+	/// wishes for, a taken one of the user's the players wished), registering and unregistering
 	/// change the user's listings, a wish takes a listing off the shop and adds a record.
 	/// </summary>
 	[Collection ("PlayerLoop")]
@@ -40,9 +42,17 @@ namespace HRBall.Tests
 				System.Func<int> shopCount = () => (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>).Count;
 				Assert.True (start.RunUntil (() => (view = UIManager.Instance.CurrentView as TradeView) != null && view.Find<DataHolder> ("Shop/Scroll/Data").Data != null));
 				Assert.Equal (2, shopCount ());
+				EventDelegate.Execute (view.Find<DataScrollPanel> ("Shop/Scroll/Data").GetChild (0).GetComponent<UIButton> ().onClick);
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<TradePlayerWantCardListPopup> ()?.IsActive == true));
+				Assert.Equal (2, (UIManager.Instance.FindPopup<TradePlayerWantCardListPopup> ().Find<DataHolder> ("WantList/Scroll/Data").Data as List<Player>).Count);
+				UIManager.Instance.FindPopup<TradePlayerWantCardListPopup> ().Close ();
 
 				tap (view, "TabButtons/Register");
-				Assert.True (start.RunUntil (() => shows ("Register/RegisterItem_1/EnableState") && shows ("Register/RegisterItem_2/EmptySate")));
+				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Register/RegisterItem_1").Data != null && shows ("Register/RegisterItem_2/EmptySate")));
+				tap (view, "Register/RegisterItem_1/EnableState/GetBtn");
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<TradeClosePopup> ()?.IsActive == true));
+				Assert.Single (UIManager.Instance.FindPopup<TradeClosePopup> ().Find<DataHolder> ("WishPlayerList/Scroll/Data").Data as List<Player>);
+				UIManager.Instance.FindPopup<TradeClosePopup> ().Close ();
 				UIManager.Instance.Popup<TradeRegisterPopup> ().Open (new Trade { sellerReleasePlayerId = 5, sellerReleasePlayerOriginId = 105, wishPlayerOriginIds = new long[] { 112 } }, TradeRegisterPopupType.Register);
 				tap (UIManager.Instance.FindPopup<TradeRegisterPopup> (), "RegisterBtn");
 				Assert.True (start.RunUntil (() => !UIManager.Instance.FindPopup<TradeRegisterPopup> ().IsActive));

@@ -606,7 +606,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradeResultPopup>().Open(TradeResultPopupType.Success, CommonData.FindPlayerOrigin(tradeInfo.buyerReleasePlayerOriginId).DisplayName, tradeInfo.buyerTeamName);
+                        UIManager.Instance.Popup<TradeClosePopup>().Open(tradeInfo, res.sellerPlayer, res.wishPlayers, TradeClosePopupState.WishPlayerList);
                     }));
                 }
             }
@@ -629,7 +629,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (HttpRequest res) =>
                      {
-                         UIManager.Instance.Popup<TradeResultPopup>().Open(status == TradeStatus.CANCELED_AFTER_CLOSE ? TradeResultPopupType.TradeEnd : TradeResultPopupType.UnRegist, CommonData.FindPlayerOrigin(tradeMyRegisterInfos.trades[index].sellerReleasePlayerOriginId).DisplayName, tradeMyRegisterInfos.trades[index].sellerTeamName);
+                         UIManager.Instance.Popup<TradeClosePopup>().Open(tradeMyRegisterInfos.trades[index], status);
                      }));
                 }
             }
@@ -794,7 +794,7 @@ namespace HRBall.View
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (TradeWishPlayerList res) =>
                     {
-                        UIManager.Instance.Popup<TradePlayerBigCardPopup>().Open(tradeInfo, res.sellerPlayer);
+                        UIManager.Instance.Popup<TradePlayerWantCardListPopup>().Open(res.sellerPlayer, res.wishPlayers, tradeInfo);
                     }));
                 }
             }
