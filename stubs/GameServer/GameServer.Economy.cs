@@ -71,6 +71,12 @@ namespace GameServerStandIn
 			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });
 			On("POST", "/api/purchase", c => { State["user"]["pcr"] = c.Value("purchaseRated"); return Sync("/user", Get("user")); });
 			On("POST", "/api/agreement", c => { State["shop"]["agreement"] = c.Value("agreement"); return Sync(); });
+			// The scenario-point and ranking-coin shops: their goods and points; a purchase takes the seed's price off
+			// the points and counts the good bought, as the shops' replies say.
+			On("GET", "/api/shop/scenario", c => Get("shop")["scenario"]);
+			On("POST", "/api/shop/scenario", c => PointPurchase("scenario", "scenarioPointMarkets", "scenarioShopPoint", c.Value("itemId")));
+			On("GET", "/api/shop/ranking", c => Get("shop")["ranking"]);
+			On("POST", "/api/shop/ranking", c => PointPurchase("ranking", "rankingCoinMarket", "rankingCoin", c.Value("itemId")));
 
 			// Attendance (AttendancePopup, AttendanceSpecial*Popup): the month's days with today's, and the special
 			// attendance, whose cards the player opens, holds, changes (to an origin of the seed's) or looks at.
@@ -147,6 +153,15 @@ namespace GameServerStandIn
 			var user = Get("user").AsObject();
 			user["snc"] = Sync("/user", Get("user"))["snc"].DeepClone();
 			return user;
+		}
+
+		JsonNode PointPurchase(string shop, string goods, string points, string itemId)
+		{
+			var market = State["shop"][shop];
+			var good = market[goods].AsArray().First(g => g["id"].ToString() == itemId);
+			good["pcc"] = (int)good["pcc"] + 1;
+			market[points] = (int)market[points] - (int)good["prc"];
+			return new JsonObject { [points] = market[points].DeepClone(), ["purchaseCount"] = good["pcc"].DeepClone() };
 		}
 
 		/// <summary>The seed's effect of a product on the user's values (e.g. {"dmd":-30,"mpl":10}), as a sync of the user.</summary>

@@ -13,7 +13,7 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Shops from the lobby through the game-server stand-in: the item shop lists its products and one bought with
-	/// diamonds changes the header; the ball shop lists its goods; the diamond shop asks the
+	/// diamonds changes the header; the ball, ranking-coin and scenario-point shops list their goods; the diamond shop asks the
 	/// age first, then lists.
 	/// </summary>
 	[Collection ("PlayerLoop")]
@@ -53,6 +53,14 @@ namespace HRBall.Tests
 				Assert.Equal (2, (Shown<GoodsShopBallPopup> ().Find<DataHolder> ("List/Scroll/Data").Data as List<Product>).Count);
 				Shown<GoodsShopBallPopup> ().Close ();
 
+				RankingCoinShopPopup.Open ();
+				Assert.True (start.RunUntil (() => Shown<RankingCoinShopPopup> () != null));
+				Assert.Equal (2, (Shown<RankingCoinShopPopup> ().Find<DataHolder> ("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
+				Shown<RankingCoinShopPopup> ().Close ();
+				UIManager.Instance.Popup<ScenarioPointShopPopup> ().Open ();
+				Assert.True (start.RunUntil (() => Shown<ScenarioPointShopPopup> () != null));
+				Assert.Equal (2, (Shown<ScenarioPointShopPopup> ().Find<DataHolder> ("ShopList/ScrollView/Data").Data as List<ScenarioPointMarket>).Count);
+				Shown<ScenarioPointShopPopup> ().Close ();
 				Assert.Empty (start.Exceptions);
 
 				// The store's retry check after the list (AOSStoreBinding) calls the Android activity, which a desktop
