@@ -126,10 +126,10 @@ namespace HRBall.Host
 
 			foreach (Type view in new[] { typeof(GameTacticsPlayView_Tutorial), typeof(GameTacticsScenarioPlayView), typeof(GameTacticsPlayView) })
 			{
-				if (!Resources.Prefabs.ContainsKey("View/" + view.Name)) PlayView("View/" + view.Name, view);
+				PlayView("View/" + view.Name, view);
 			}
 			// The tutorial's slates slide in.
-			GameObject popup = Resources.Prefabs.TryGetValue("Popup/TutorialPopup", out popup) ? popup : IntroScene.Prefab("Popup/TutorialPopup");
+			GameObject popup = Resources.Load<GameObject>("Popup/TutorialPopup");
 			foreach (string child in new[] { "Ment/TopBlack", "Ment/BottomBlack" })
 			{
 				GameObject slate = popup.transform.Find(child).gameObject;

@@ -72,12 +72,11 @@ namespace GameServerStandIn
 			});
 			On("GET", "/api/ticker-notice", c => new JsonArray());
 
-			// Lobby's first screen and its setting popups: settings, the menu (Lobby: banners, content locks), event banners, sub home.
+			// Lobby's first screen and its setting popups: settings, the menu (Lobby: banners, content locks), event banners.
 			On("GET", "/api/setting", c => Get("setting"));
 			On("GET", "/api/setting-data", c => Get("setting"));
 			On("GET", "/api/menu-button-popup-data", c => Get("lobby"));
 			On("GET", "/api/event-banner-list", c => new JsonArray());
-			On("GET", "/api/sub-home-info", c => new JsonObject());
 
 			// Tutorial and team creation (TeamCreationView, HttpApi.PostTutorial): the step and the team name
 			// as sent are kept; the reply syncs the user and team.

@@ -48,8 +48,6 @@ namespace HRBall.Tests
 			IntroPlayer.Taps.Clear();
 			GameServerStart.Stop();
 			PlayerLoop.Reset();
-			// The prefabs the host registered and the reset destroyed are registered again by the next start.
-			foreach (var path in new List<string>(Resources.Prefabs.Keys)) if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
 			DataSync.ValueTypeDelegate = null;
 			BuildPhaseSetting.Instance.Apply(null);
 			BuildPhaseSetting.Load(false);
