@@ -1,67 +1,61 @@
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
-using HRBall.DataModel;
+using HRBall.Host;
 using HRBall.Popup;
-using UnityEngine;
-using Valvador.Data;
+using HRBall.View;
 using Valvador.UI;
 using Xunit;
-using static HRBall.Tests.TeamNameChangeTests;
 
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// Settings: tapping a push option in the option popup flips it and posts the settings with the new value.
+	/// Settings and account from the program's start: the menu's settings, a push option saved through the server and
+	/// shown again on the next open, the user info, logout back to the sign-in screen and a second sign-in with the same
+	/// id straight to the lobby.
 	/// </summary>
-	[Collection ("PlayerLoop")]
+	[Collection("PlayerLoop")]
 	public class OptionSettingTests
 	{
-		[Fact]
-		public void FriendPushTapPostsTheSettingsWithFriendPushOn ()
+		static bool Shown<T>() where T : UIPopup
 		{
-			string seen = null;
-			var listener = new HttpListener ();
-			var probe = new TcpListener (IPAddress.Loopback, 0);
-			probe.Start ();
-			var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop ();
-			listener.Prefixes.Add (url);
-			listener.Start ();
-			Task.Run (async () => {
-				var context = await listener.GetContextAsync ();
-				string body = new StreamReader (context.Request.InputStream).ReadToEnd ();
-				context.Response.Close ();
-				seen = context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body;
-			});
-			using (listener) {
-				HttpApiTests.apiHost = new System.Uri (url).Authority;
-				PlayerLoop.Reset ();
-				DataSourceTests.CreateDataSource (typeof (HttpApiTests.Root).AssemblyQualifiedName);
-				new GameObject ("UI Root").AddComponent<UIManager> ();
-				var popup = UIManager.Instance.Popup<OptionSettingPopup> ();
-				foreach (var sound in new[] { "BGM", "SE", "SFX" }) {
-					Add<UISlider> (popup, "Sound/" + sound + "Gauge");
-					Add<BoxCollider> (popup, "Sound/" + sound + "Gauge");
-					Add<UISprite> (popup, "Sound/" + sound + "Gauge/Gauge");
-					Add<Transform> (popup, "Sound/" + sound + "Check/On");
-					Add<Transform> (popup, "Sound/" + sound + "Check/Off");
-				}
-				foreach (var push in new[] { "PushCheck", "Friend", "Clan", "Ranking", "Trade", "Ball", "TeamFacility", "Col" }) {
-					Add<Transform> (popup, "Push/" + push + "/On");
-					Add<Transform> (popup, "Push/" + push + "/Off");
-				}
-				var setting = new SettingData { pushOn = true, pushType = 1 };
-				popup.Open (setting);
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive && !popup.Loading;
+		}
 
-				popup.OnClickPushOption (popup.transform.Find ("Push/Friend").gameObject);
+		static T Tap<T>(ProgramStart start, string button) where T : UIPopup
+		{
+			Assert.True(start.RunUntil(() => Shown<SettingPopup>()));
+			var setting = UIManager.Instance.FindPopup<SettingPopup>();
+			EventDelegate.Execute(setting.Find<UIButton>("Buttons/" + button).onClick);
+			Assert.True(start.RunUntil(() => Shown<T>()));
+			return UIManager.Instance.FindPopup<T>();
+		}
 
-				DataSourceTests.RunUntil (() => seen != null);
-				Assert.True (popup.transform.Find ("Push/Friend/On").gameObject.activeSelf);
-				Assert.StartsWith ("POST /api/user/setting {", seen);
-				Assert.Contains ("\"push_friend\":\"True\"", seen);
-				Assert.Contains ("\"push_clan\":\"False\"", seen);
+		[Fact]
+		public void PushSettingStandsAndLogoutSignsInAgainToTheLobby()
+		{
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickSettingBtn")) {
+				var option = Tap<OptionSettingPopup>(start, "SettingBtn");
+				Assert.True(option.Find("Push/Friend/On").activeSelf);
+				IntroPlayer.Taps.Add("--tap OptionSettingPopup.OnClickPushOption:Friend");
+				Assert.True(start.RunUntil(() => !option.Find("Push/Friend/On").activeSelf && !option.Loading));
+				option.Close();
+				UIManager.Instance.FindPopup<SettingPopup>().Close();
+				IntroPlayer.Taps.Add("--tap MenuButtonPopup.OnClickSettingBtn");
+				option = Tap<OptionSettingPopup>(start, "SettingBtn");
+				Assert.False(option.Find("Push/Friend/On").activeSelf);
+				option.Close();
+
+				var info = Tap<UserInfoPopup>(start, "UserInfoBtn");
+				Assert.Equal("1", info.Find<UILabel>("Frame/UserNum").text);
+				IntroPlayer.Taps.Add("--tap UserInfoPopup.OnClickLogout");
+				Assert.True(start.RunUntil(() => Shown<LogoutPopup>()));
+				// The prefab's OK button reports OK.
+				typeof(UIPopup).GetMethod("OnResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(UIManager.Instance.FindPopup<LogoutPopup>(), new object[] { PopupResults.OK });
+				// The sign-in screen's scene, its dev sign-in again and the lobby (a new UI manager) without the tutorial.
+				var before = UIManager.Instance;
+				Assert.True(start.RunUntil(() => UIManager.Instance != before && UIManager.Instance.CurrentView is LobbyView && UIManager.Instance.CurrentView.IsActive));
+				Assert.Equal("Lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+				Assert.Empty(start.Exceptions);
 			}
 		}
 	}

@@ -58,11 +58,11 @@ namespace HRBall.Popup
 		{
 			try
 			{
-				using (HttpRequest req = new HttpRequest(HttpApi.ApiUrl + "/questionnaire/submission"))
+				using (HttpRequest req = HttpApi.Post("/questionnaire/submission", "message", msg))
 				{
 					Loading = true;
 
-					yield return 0;
+					yield return req.Send();
 				}
 			}
 			finally
