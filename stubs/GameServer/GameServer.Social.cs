@@ -23,6 +23,91 @@ namespace GameServerStandIn
 				State["opinions"].AsArray().Add(c.Value("message"));
 				return Sync();
 			});
+
+			// FriendView: "friends" holds the teams the user knows, each with its relation to the user (FRIEND, REQUEST:
+			// the user asked, REQUESTED: they asked, NONE: recommended); the calls change the relation.
+			On("GET", "/api/friend-list", c => new JsonObject {
+				["friends"] = Friends("FRIEND"), ["recommend"] = Friends("NONE"), ["revokedFriends"] = new JsonArray() });
+			On("GET", "/api/request-friend", c => Friends("REQUEST", "REQUESTED"));
+			On("GET", "/api/friend", c => Friend(c.Value("friendId")).DeepClone());
+			On("GET", "/api/friend-search", c => {
+				var found = new JsonArray();
+				foreach (var friend in Friends("NONE", "REQUESTED")) {
+					string value = c.Value("searchValue") ?? string.Empty;
+					if (c.Value("searchOption") == "ID" ? friend["fid"].ToString() == value : friend["tnm"].ToString().Contains(value)) {
+						found.Add(friend.DeepClone());
+					}
+				}
+				return new JsonObject { ["fds"] = found, ["fsl"] = found.Count };
+			});
+			On("POST", "/api/friend", c => Relate(c.Value("friendId"), "REQUEST"));
+			On("PUT", "/api/friend", c => Relate(c.Value("friendId"), "FRIEND"));
+			On("DELETE", "/api/friend", c => Relate(c.Value("friendId"), "NONE"));
+			On("POST", "/api/breach-friend", c => Relate(c.Value("friendUserId"), "NONE"));
+			On("POST", "/api/friend-revoke", c => Relate(c.Value("friendUserId"), "NONE"));
+			// A stamp message marks the friend stamped (sst) and is kept with it.
+			On("POST", "/api/stamp-message", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				friend["sst"] = friend["sst"].ToString() == "BE_STAMPED" ? "BOTH" : "STAMPED";
+				friend["msg"] = c.Value("message");
+				return Sync();
+			});
+
+			// TeamFacilitiesMyView: the lobby ("facilities": slots btf/ptf, training centre, veterans); a finished building
+			// is NORMAL at its level once its completion is told.
+			On("GET", "/api/team-facilities-lobby", c => Get("facilities"));
+			On("POST", "/api/team-facilities-build-complete", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["bst"] = "NORMAL";
+				return facility.DeepClone();
+			});
+			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
+			On("GET", "/api/team-facility-lobby-v2", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				var lobby = Get("friendFacilities");
+				lobby["tnm"] = friend["tnm"].DeepClone();
+				lobby["fpt"] = friend["pft"].DeepClone();
+				lobby["fst"] = friend["sst"].ToString() == "STAMPED" || friend["sst"].ToString() == "BOTH";
+				return lobby;
+			});
+		}
+
+		/// <summary>The facility in a slot ("BATTER2" or its number) of the user's lobby, under btf or ptf.</summary>
+		JsonNode Slot(string slot)
+		{
+			int number;
+			if (int.TryParse(slot, out number)) {
+				slot = (number > 2000 ? "PITCHER" + (number - 2000) : "BATTER" + (number - 1000));
+			}
+			return State["facilities"][slot.StartsWith("B") ? "btf" : "ptf"][slot];
+		}
+
+		/// <summary>Copies of the known teams with one of these relations.</summary>
+		JsonArray Friends(params string[] relations)
+		{
+			var list = new JsonArray();
+			foreach (var friend in State["friends"].AsArray()) {
+				if (Array.IndexOf(relations, friend["rel"].ToString()) >= 0) {
+					list.Add(friend.DeepClone());
+				}
+			}
+			return list;
+		}
+
+		JsonNode Friend(string id)
+		{
+			foreach (var friend in State["friends"].AsArray()) {
+				if (friend["fid"].ToString() == id) {
+					return friend;
+				}
+			}
+			return null;
+		}
+
+		JsonNode Relate(string id, string relation)
+		{
+			Friend(id)["rel"] = relation;
+			return Sync();
 		}
 	}
 }

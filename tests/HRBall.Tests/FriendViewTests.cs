@@ -1,65 +1,95 @@
 using System.Collections.Generic;
 using HRBall.DataModel;
+using HRBall.Host;
+using HRBall.Popup;
+using HRBall.View;
 using TelreLor.View;
 using UnityEngine;
 using Valvador.Data;
-using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
 
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// The friend screen loads the friend list and the requests, splits the requests by direction, and its friend tab
-	/// takes the server's list again.
+	/// Friends from the program's start: the friend screen lists the stand-in's friends and requests; accepting a request,
+	/// a search and a request sent, and deleting a request change the lists the screen shows next.
 	/// </summary>
-	[Collection ("PlayerLoop")]
+	[Collection("PlayerLoop")]
 	public class FriendViewTests
 	{
-		[Fact]
-		public void TheScreenCountsFriendsAndRequestsAndTheFriendTabReloadsTheList ()
+		static FriendView View { get { return Object.FindObjectOfType<FriendView>(); } }
+
+		static void Click(string path, GameObject go = null)
 		{
-			var seen = new List<string> ();
-			string friends = "[{\"fid\":1,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"}]";
-			string requests = "[{\"fid\":2,\"rel\":\"REQUEST\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":3,\"rel\":\"REQUESTED\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":4,\"rel\":\"REQUESTED\",\"pft\":\"YOMIURI_GIANTS\"}]";
-			using (TeamNameChangeTests.Serve (path => path.StartsWith ("/api/request-friend") ? requests
-				: "{\"friends\":" + friends + ",\"recommend\":[],\"revokedFriends\":[]}", seen)) {
-				var view = UIManager.Instance.View<FriendView> ();
-				foreach (var path in new[] { "TabButtons/FriendList", "TabButtons/Friending", "TabButtons/Request", "Friending/Search/TeamBtn",
-					"Friending/Search/IdBtn", "Friending/Search/SearchBtn", "Friending/SearchResult/CancelBtn", "Request/RequestedBtn", "Request/RequestBtn" })
-					TeamNameChangeTests.Add<UIButton> (view, path);
-				foreach (var path in new[] { "FriendList/Scroll/Data", "Friending/List/Scroll/Data", "Friending/SearchResult/List/SearchScroll/Data", "Request/Scroll/Data" }) {
-					TeamNameChangeTests.Add<UIPanel> (view, path);
-					TeamNameChangeTests.Add<UIScrollView> (view, path);
-					TeamNameChangeTests.Add<DataHolder> (view, path);
-					TeamNameChangeTests.Add<DataScrollPanel> (view, path);
+			EventDelegate.Execute(UIUtils.Find<UIButton>(go ?? View.gameObject, path).onClick);
+		}
+
+		/// <summary>Taps the cell of a list that holds the team of that id.</summary>
+		static void TapCell(string list, long friendId)
+		{
+			foreach (var holder in View.Find(list).GetComponentsInChildren<DataHolder>()) {
+				if (holder.Data is Friend && ((Friend)holder.Data).friendId == friendId) EventDelegate.Execute(holder.GetComponent<UIButton>().onClick);
+			}
+		}
+
+		static int Count(string list) { return ((List<Friend>)View.Find<DataHolder>(list).Data).Count; }
+
+		[Fact]
+		public void RequestsAcceptedSentAndDeletedChangeTheLists()
+		{
+			using (var start = new ProgramStart("--tap LobbyButtons.OnClickFriend")) {
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>()));
+				Assert.Equal("[00C8FF]2/30[-]", View.Find<UILabel>("TabButtons/FriendLabel/Count").text);
+				Assert.Equal("2", View.Find<UILabel>("Request/RequestedBtn/Count/Label").text);
+				Assert.Equal("1", View.Find<UILabel>("Request/RequestBtn/Count/Label").text);
+
+				// A request from River Foxes (13) accepted: the approval goes home; the friend screen again lists three friends.
+				Click("TabButtons/Request");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>() && Count("Request/Scroll/Data") == 2));
+				TapCell("Request/Scroll/Data", 13);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendPopup>()));
+				SocialTests.Result(UIManager.Instance.FindPopup<FriendPopup>(), PopupResults.OK);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is LobbyView));
+				UIManager.Instance.FindPopup<FriendPopup>().Close();
+				IntroPlayer.Taps.Add("--tap LobbyButtons.OnClickFriend");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>() && UIManager.Instance.CurrentView is FriendView));
+				Assert.Equal("[00C8FF]3/30[-]", View.Find<UILabel>("TabButtons/FriendLabel/Count").text);
+				Assert.Equal("1", View.Find<UILabel>("Request/RequestedBtn/Count/Label").text);
+
+				// A search by team name and a request to Star Lions (17): two requests sent.
+				Click("TabButtons/Friending");
+				View.Find<UIInput>("Friending/Search/TeamBtn/Search/TextBox").value = "Star";
+				Click("Friending/Search/SearchBtn");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>() && View.Find<DataHolder>("Friending/SearchResult/List/SearchScroll/Data").Data != null));
+				Assert.Equal(2, Count("Friending/SearchResult/List/SearchScroll/Data"));
+				TapCell("Friending/SearchResult/List/SearchScroll/Data", 17);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendPopup>()));
+				SocialTests.Result(UIManager.Instance.FindPopup<FriendPopup>(), PopupResults.OK);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendPopup>()));
+				Click("TabButtons/Request");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>() && View.Find<UILabel>("Request/RequestBtn/Count/Label").text == "2"));
+
+				// The last request from Hill Hawks (14) deleted: none is left.
+				TapCell("Request/Scroll/Data", 14);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendPopup>()));
+				SocialTests.Result(UIManager.Instance.FindPopup<FriendPopup>(), PopupResults.Cancel);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendPopup>()));
+				Click("TabButtons/Request");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>() && View.Find<UILabel>("Request/RequestedBtn/Count/Label").text == "0"));
+
+				// A friend's facilities: Bay Comets' team and its three buildings.
+				Click("TabButtons/FriendList");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>()));
+				foreach (var holder in View.Find("FriendList/Scroll/Data").GetComponentsInChildren<DataHolder>()) {
+					if (holder.Data is Friend && ((Friend)holder.Data).friendId == 11) Click("On/VisitBtn", holder.gameObject);
 				}
-				TeamNameChangeTests.Add<UIScrollView> (view, "Friending/SearchResult/List/SearchScroll");
-				foreach (var path in new[] { "TabButtons/FriendList", "TabButtons/Friending", "TabButtons/Request" })
-					TeamNameChangeTests.Add<UISprite> (view, path);
-				foreach (var path in new[] { "Friending/Search/TeamBtn/Search/TextBox", "Friending/Search/IdBtn/Search/TextBox" })
-					TeamNameChangeTests.Add<UIInput> (view, path);
-				foreach (var path in new[] { "TabButtons/FriendLabel/Count", "Request/RequestedBtn/Count/Label", "Request/RequestBtn/Count/Label",
-					"Friending/Search/TeamBtn/Label", "Friending/Search/IdBtn/Label", "Request/RequestedBtn/Label", "Request/RequestBtn/Label", "Request/Empty", "FriendList/Empty", "TabButtons/Request/Count" })
-					TeamNameChangeTests.Add<UILabel> (view, path);
-				var count = view.transform.Find ("TabButtons/FriendLabel/Count").GetComponent<UILabel> ();
-
-				view.Show ();
-				DataSourceTests.RunUntil (() => UIManager.Instance.CurrentView == view);
-
-				Assert.Equal ("[00C8FF]1/30[-]", count.text);
-				Assert.Equal ("1", view.transform.Find ("Request/RequestBtn/Count/Label").GetComponent<UILabel> ().text);
-				Assert.Equal ("2", view.transform.Find ("Request/RequestedBtn/Count/Label").GetComponent<UILabel> ().text);
-				EventDelegate.Execute (view.transform.Find ("Request/RequestedBtn").GetComponent<UIButton> ().onClick);
-				var requested = (List<Friend>)view.transform.Find ("Request/Scroll/Data").GetComponent<DataHolder> ().Data;
-				Assert.Equal (new long[] { 3, 4 }, requested.ConvertAll (f => f.friendId));
-
-				friends = "[{\"fid\":1,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"},{\"fid\":2,\"rel\":\"FRIEND\",\"pft\":\"YOMIURI_GIANTS\"}]";
-				EventDelegate.Execute (view.transform.Find ("TabButtons/FriendList").GetComponent<UIButton> ().onClick);
-				DataSourceTests.RunUntil (() => count.text != "[00C8FF]1/30[-]");
-
-				Assert.Equal ("[00C8FF]2/30[-]", count.text);
-				Assert.Equal (2, seen.FindAll (s => s.StartsWith ("GET /api/friend-list")).Count);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesFriendView>()));
+				var facilities = Object.FindObjectOfType<TeamFacilitiesFriendView>();
+				Assert.Equal("Bay Comets", facilities.Find<UILabel>("NoneScroll/Emblem/TeamName").text);
+				Assert.True(facilities.Find("Scroll/Batter_2/Facility/Enable").activeSelf);
+				Assert.False(facilities.Find("Scroll/Batter_3/Facility/Enable").activeSelf);
+				Assert.Empty(start.Exceptions);
 			}
 		}
 	}

@@ -49,8 +49,7 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.Add("--tap UserInfoPopup.OnClickLogout");
 				Assert.True(start.RunUntil(() => Shown<LogoutPopup>()));
 				// The prefab's OK button reports OK.
-				typeof(UIPopup).GetMethod("OnResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-					.Invoke(UIManager.Instance.FindPopup<LogoutPopup>(), new object[] { PopupResults.OK });
+				SocialTests.Result(UIManager.Instance.FindPopup<LogoutPopup>(), PopupResults.OK);
 				// The sign-in screen's scene, its dev sign-in again and the lobby (a new UI manager) without the tutorial.
 				var before = UIManager.Instance;
 				Assert.True(start.RunUntil(() => UIManager.Instance != before && UIManager.Instance.CurrentView is LobbyView && UIManager.Instance.CurrentView.IsActive));

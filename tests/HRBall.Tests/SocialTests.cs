@@ -20,6 +20,12 @@ namespace HRBall.Tests
 			return layer != null && layer.IsActive && !layer.Loading && !UIManager.Instance.FindPopup<LoadingPopup>().IsActive;
 		}
 
+		/// <summary>What the popup's prefab button of that result (OK, Cancel ...) reports.</summary>
+		internal static void Result(UIPopup popup, PopupResults result)
+		{
+			typeof(UIPopup).GetMethod("OnResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(popup, new object[] { result });
+		}
+
 		/// <summary>The console (where the stand-in logs each call) from now on, written on to the former one too.</summary>
 		internal static System.IO.StringWriter Log()
 		{
@@ -55,6 +61,27 @@ namespace HRBall.Tests
 				EventDelegate.Execute(popup.Find<UIButton>("SendBtn").onClick);
 				Assert.True(start.RunUntil(() => !popup.IsActive && view.Find<UIInput>("Text").value == ""));
 				Assert.Contains("POST /api/questionnaire/submission -> 200", log.ToString());
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	
+		[Fact]
+		public void TeamFacilitiesShowTheSlotsAndAFinishedBuilding()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY")) {
+				Assert.True(start.RunUntil(() => Shown<TeamFacilitiesMyView>()));
+				var view = Object.FindObjectOfType<TeamFacilitiesMyView>();
+				Assert.Equal(1L, CommonData.user.userId);
+				Assert.Equal("[00B0FFFF]([-]1[00B0FFFF]/2)", view.Find<UILabel>("Scroll/Batter/Count/Count").text);
+				Assert.True(view.Find("Scroll/Batter_1/Facility/Enable/Sprite").activeSelf);
+				Assert.True(view.Find("Scroll/Batter_3/Facility/work").activeSelf);
+				Assert.True(view.Find("Scroll/Pitcher_2/Facility/build").activeSelf);
+				Assert.True(view.Find("Scroll/Batter_4/Facility/Empty").activeSelf);
+				// The finished building (slot 2) told to the server: no longer waiting for completion.
+				Assert.True(view.Find("Scroll/Batter_2/Facility/Enable/CompleteBtn").activeSelf);
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickFacilities:Batter_2");
+				Assert.True(start.RunUntil(() => Shown<TeamFacilitiesMyView>() && !view.Find("Scroll/Batter_2/Facility/Enable/CompleteBtn").activeSelf));
+				Assert.True(view.Find("Scroll/Batter_2/Facility/Enable/Sprite").activeSelf);
 				Assert.Empty(start.Exceptions);
 			}
 		}
