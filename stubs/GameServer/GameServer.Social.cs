@@ -70,6 +70,63 @@ namespace GameServerStandIn
 				lobby["fst"] = friend["sst"].ToString() == "STAMPED" || friend["sst"].ToString() == "BOTH";
 				return lobby;
 			});
+
+			// ClanView and its popups: the user's clan ("clan"), its members and join requests ("clanMembers",
+			// "clanRequests"); accepting, appointing, auto join and expelling change them.
+			On("GET", "/api/clan-home", c => Get("clan"));
+			On("POST", "/api/clan-home-summary", c => new JsonObject { ["clanHomeSummary"] = Get("clan") });
+			On("GET", "/api/clan/clan-members", ClanMembers);
+			On("GET", "/api/getClanMemberList", ClanMembers);
+			On("POST", "/api/setClanAutoJoin", c => {
+				State["clan"]["ajt"] = c.Value("isAuto") == "True" || c.Value("isAuto") == "true";
+				return Sync();
+			});
+			On("POST", "/api/saveClanJoinAccept", c => {
+				var request = Take(State["clanRequests"].AsArray(), "id", c.Value("targetUserId"));
+				if (c.Value("isAccepted") == "True" || c.Value("isAccepted") == "true") {
+					State["clanMembers"].AsArray().Add(new JsonObject {
+						["uid"] = request["id"].DeepClone(), ["nme"] = request["nme"].DeepClone(), ["cpt"] = "MEMBER", ["pft"] = request["pft"].DeepClone(),
+						["tlv"] = request["tlv"].DeepClone(), ["tpw"] = request["tpw"].DeepClone(), ["tad"] = 0, ["jnd"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+				}
+				return ClanCount();
+			});
+			On("POST", "/api/saveClanJoinAppoint", c => {
+				foreach (var member in State["clanMembers"].AsArray()) {
+					if (member["uid"].ToString() == c.Value("targetUserId")) {
+						member["cpt"] = c.Value("newPosition");
+					}
+				}
+				return Sync();
+			});
+			On("DELETE", "/api/deleteClanJoin", c => {
+				Take(State["clanMembers"].AsArray(), "uid", c.Value("memberId"));
+				return ClanCount();
+			});
+		}
+
+		/// <summary>ClanMemberList: the clan, its members and the join requests.</summary>
+		JsonNode ClanMembers(Call call)
+		{
+			return new JsonObject { ["cln"] = Get("clan"), ["jus"] = Get("clanMembers"), ["rju"] = Get("clanRequests") };
+		}
+
+		/// <summary>The clan's member count follows its member list.</summary>
+		JsonNode ClanCount()
+		{
+			State["clan"]["mct"] = State["clanMembers"].AsArray().Count;
+			return Sync();
+		}
+
+		/// <summary>Removes and gives the item of the list whose key has that value.</summary>
+		static JsonNode Take(JsonArray list, string key, string value)
+		{
+			foreach (var item in list) {
+				if (item[key].ToString() == value) {
+					list.Remove(item);
+					return item;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>The facility in a slot ("BATTER2" or its number) of the user's lobby, under btf or ptf.</summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using HRBall.DataModel;
 using HRBall.Host;
 using HRBall.Popup;
 using HRBall.View;
@@ -82,6 +83,47 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickFacilities:Batter_2");
 				Assert.True(start.RunUntil(() => Shown<TeamFacilitiesMyView>() && !view.Find("Scroll/Batter_2/Facility/Enable/CompleteBtn").activeSelf));
 				Assert.True(view.Find("Scroll/Batter_2/Facility/Enable/Sprite").activeSelf);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	
+		static void ClickCell<T>(UILayer layer, string list, System.Func<T, bool> data, string button)
+		{
+			foreach (var holder in layer.Find(list).GetComponentsInChildren<Valvador.Data.DataHolder>()) {
+				if (holder.Data is T && data((T)holder.Data)) EventDelegate.Execute(UIUtils.Find<UIButton>(holder.gameObject, button).onClick);
+			}
+		}
+
+		static int Count(UILayer layer, string list) { return ((System.Collections.IList)layer.Find<Valvador.Data.DataHolder>(list).Data).Count; }
+
+		[Fact]
+		public void ClanHomeMembersAndManagementChangeTheNextList()
+		{
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickClanBtn", "--tap ClanButtons.OnClickManagementButton")) {
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>()));
+				var view = Object.FindObjectOfType<ClanView>();
+				Assert.Equal("Night Owls", view.Find<UILabel>("Home/Info/ClanName").text);
+				Assert.Equal("3/30", view.Find<UILabel>("Home/Info/Count").text);
+				var popup = UIManager.Instance.FindPopup<ClanManagementPopup>();
+				Assert.Equal(2, Count(popup, "Confirm/List/Scroll/Data"));
+				// Star Herons' join request accepted, auto join set, Star Herons expelled again.
+				ClickCell<RequestedJoinUser>(popup, "Confirm/List/Scroll/Data", d => d.id == 16, "Confirm/ConfirmBtn");
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Confirm/List/Scroll/Data") == 1));
+				EventDelegate.Execute(popup.Find<UIButton>("Confirm/Auto/On").onClick);
+				EventDelegate.Execute(popup.Find<UIButton>("TabButtons/Expulsion").onClick);
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Expulsion/List/Scroll/Data") == 4));
+				ClickCell<ClanMember>(popup, "Expulsion/List/Scroll/Data", d => d.userId == 16, "Expulsion/ExpulsionBtn");
+				Assert.True(start.RunUntil(() => Shown<ClanExpulsionPopup>()));
+				Result(UIManager.Instance.FindPopup<ClanExpulsionPopup>(), PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Expulsion/List/Scroll/Data") == 3));
+				popup.Close();
+				IntroPlayer.Taps.Add("--tap ClanButtons.OnClickMemberButton");
+				Assert.True(start.RunUntil(() => Shown<ClanMemeberPopup>()));
+				var members = (System.Collections.Generic.List<ClanMember>)UIManager.Instance.FindPopup<ClanMemeberPopup>().Find<Valvador.Data.DataHolder>("List/Scroll/Data").Data;
+				Assert.Equal(new[] { "Host Stars", "Bay Comets", "Harbor Owls" }, members.ConvertAll(m => m.name));
+				UIManager.Instance.FindPopup<ClanMemeberPopup>().Close();
+				IntroPlayer.Taps.Add("--tap ClanButtons.OnClickManagementButton");
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && !popup.Find<UIButton>("Confirm/Auto/On").isEnabled));
 				Assert.Empty(start.Exceptions);
 			}
 		}
