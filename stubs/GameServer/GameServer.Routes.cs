@@ -70,7 +70,7 @@ namespace GameServerStandIn
 				State["tickers"] = new JsonArray();
 				return new JsonObject { ["tks"] = tickers };
 			});
-			On("GET", "/api/ticker-notice", c => new JsonArray());
+			On("GET", "/api/ticker-notice", c => Get("tickerNotices"));
 
 			// Lobby's first screen and its setting popups: settings, the menu (Lobby: banners, content locks), event banners, sub home.
 			On("GET", "/api/setting", c => Get("setting"));

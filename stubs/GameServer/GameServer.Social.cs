@@ -9,6 +9,12 @@ namespace GameServerStandIn
 	{
 		partial void AddSocialRoutes()
 		{
+			// The tickers the server holds at its start ("heldTickers") go to the first ticker poll; TickerPopup's
+			// notices are "tickerNotices".
+			foreach (var ticker in State["heldTickers"].AsArray()) {
+				State["tickers"].AsArray().Add(ticker.DeepClone());
+			}
+
 			// OptionSettingPopup posts the push settings (values as "True"/"False"); the next GET /api/setting-data gives them.
 			On("POST", "/api/user/setting", c => {
 				var setting = State["setting"];

@@ -1,6 +1,7 @@
 using System.Linq;
 using HRBall.DataModel;
 using HRBall.Host;
+using HRBall.Layer;
 using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
@@ -124,6 +125,20 @@ namespace HRBall.Tests
 				UIManager.Instance.FindPopup<ClanMemeberPopup>().Close();
 				IntroPlayer.Taps.Add("--tap ClanButtons.OnClickManagementButton");
 				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && !popup.Find<UIButton>("Confirm/Auto/On").isEnabled));
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	
+		[Fact]
+		public void TheServersTickersReachTheHeaderAndTheTickerButtonShowsTheNotices()
+		{
+			using (var start = new ProgramStart()) {
+				var header = (System.Func<CommonHeader>)(() => Object.FindObjectOfType<CommonHeader>());
+				Assert.True(start.RunUntil(() => header() != null && header().Find<UILabel>("Ticker/Text").text == "Harbor Owls traded a pitcher"));
+				EventDelegate.Execute(header().Find<UIButton>("Ticker/Arrow").onClick);
+				Assert.True(start.RunUntil(() => Shown<TickerPopup>()));
+				var tickers = (System.Collections.Generic.List<Ticker>)UIManager.Instance.FindPopup<TickerPopup>().Find<Valvador.Data.DataHolder>("List/Scroll/Data").Data;
+				Assert.Equal(new[] { "Maintenance on Monday 3:00", "Night Owls meet tonight", "Harbor Owls traded a pitcher", "Bay Comets signed a legend" }, tickers.ConvertAll(t => t.message));
 				Assert.Empty(start.Exceptions);
 			}
 		}
