@@ -67,6 +67,8 @@ namespace GameServerStandIn
 				facility["bst"] = "NORMAL";
 				return facility.DeepClone();
 			});
+			// A building's assist: the friends asked to help ("facilityAssists").
+			On("GET", "/api/facility-assist", c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
 			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
 			On("GET", "/api/team-facility-lobby-v2", c => {
 				var friend = Friend(c.Value("friendUserId"));

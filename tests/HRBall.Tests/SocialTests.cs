@@ -84,6 +84,12 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickFacilities:Batter_2");
 				Assert.True(start.RunUntil(() => Shown<TeamFacilitiesMyView>() && !view.Find("Scroll/Batter_2/Facility/Enable/CompleteBtn").activeSelf));
 				Assert.True(view.Find("Scroll/Batter_2/Facility/Enable/Sprite").activeSelf);
+				// The building under way (pitcher slot 2): the friends asked to help it.
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickFacilities:Pitcher_2");
+				Assert.True(start.RunUntil(() => Shown<TFHelpCallPopup>()));
+				var help = UIManager.Instance.FindPopup<TFHelpCallPopup>();
+				Assert.Equal("Bay Comets", help.Find<UILabel>("RequestList/Friend1/Label").text);
+				Assert.Equal("Harbor Owls", help.Find<UILabel>("RequestList/Friend2/Label").text);
 				Assert.Empty(start.Exceptions);
 			}
 		}
