@@ -51,6 +51,26 @@ namespace GameServerStandIn
 			On("DELETE", "/api/friend", c => Relate(c.Value("friendId"), "NONE"));
 			On("POST", "/api/breach-friend", c => Relate(c.Value("friendUserId"), "NONE"));
 			On("POST", "/api/friend-revoke", c => Relate(c.Value("friendUserId"), "NONE"));
+			// Training at friends' centres: the friends training a player of the user (tpi), and the finished trainings
+			// returned with the experience the seed gives each (tex), after which the friend trains no one.
+			On("GET", "/api/friend-training-status", c => {
+				var training = new JsonArray();
+				foreach (var friend in Friends("FRIEND")) {
+					if (friend["tpi"] != null) training.Add(friend.DeepClone());
+				}
+				return training;
+			});
+			On("POST", "/api/team-facilities-return-all-training", c => {
+				var rewards = new JsonArray();
+				foreach (var friend in State["friends"].AsArray()) {
+					if (friend["rel"].ToString() == "FRIEND" && friend["tst"].ToString() == "FINISHED") {
+						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone() });
+						friend["tst"] = "NONE";
+						friend.AsObject().Remove("tpi");
+					}
+				}
+				return rewards;
+			});
 			// A stamp message marks the friend stamped (sst) and is kept with it.
 			On("POST", "/api/stamp-message", c => {
 				var friend = Friend(c.Value("friendUserId"));
