@@ -113,10 +113,24 @@ namespace HRBall.Tests
 				Assert.Equal("3/30", view.Find<UILabel>("Home/Info/Count").text);
 				var popup = UIManager.Instance.FindPopup<ClanManagementPopup>();
 				Assert.Equal(2, Count(popup, "Confirm/List/Scroll/Data"));
-				// Star Herons' join request accepted, auto join set, Star Herons expelled again.
+				// Star Herons' join request accepted.
 				ClickCell<RequestedJoinUser>(popup, "Confirm/List/Scroll/Data", d => d.id == 16, "Confirm/ConfirmBtn");
 				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Confirm/List/Scroll/Data") == 1));
+				// Star Herons appointed sub master: the next position list has it so.
+				EventDelegate.Execute(popup.Find<UIButton>("TabButtons/Position").onClick);
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Position/List/Scroll/Data") == 4));
+				ClickCell<ClanMember>(popup, "Position/List/Scroll/Data", d => d.userId == 16, "Position/PositionBtn");
+				Assert.True(start.RunUntil(() => Shown<ClanPositionChangePopup>()));
+				var change = UIManager.Instance.FindPopup<ClanPositionChangePopup>();
+				EventDelegate.Execute(change.Find<UIButton>("Position/SubMaster").onClick);
+				Result(change, PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>()));
+				var positions = popup.Find<Valvador.Data.DataHolder>("Position/List/Scroll/Data").Data;
+				EventDelegate.Execute(popup.Find<UIButton>("TabButtons/Position").onClick);
+				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && popup.Find<Valvador.Data.DataHolder>("Position/List/Scroll/Data").Data != positions));
+				Assert.Equal(ClanPosition.SUB_MASTER, ((System.Collections.Generic.List<ClanMember>)popup.Find<Valvador.Data.DataHolder>("Position/List/Scroll/Data").Data).Find(m => m.userId == 16).clanPosition);
 				EventDelegate.Execute(popup.Find<UIButton>("Confirm/Auto/On").onClick);
+				// Auto join set, Star Herons expelled again.
 				EventDelegate.Execute(popup.Find<UIButton>("TabButtons/Expulsion").onClick);
 				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && Count(popup, "Expulsion/List/Scroll/Data") == 4));
 				ClickCell<ClanMember>(popup, "Expulsion/List/Scroll/Data", d => d.userId == 16, "Expulsion/ExpulsionBtn");
@@ -128,7 +142,17 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => Shown<ClanMemeberPopup>()));
 				var members = (System.Collections.Generic.List<ClanMember>)UIManager.Instance.FindPopup<ClanMemeberPopup>().Find<Valvador.Data.DataHolder>("List/Scroll/Data").Data;
 				Assert.Equal(new[] { "Host Stars", "Bay Comets", "Harbor Owls" }, members.ConvertAll(m => m.name));
-				UIManager.Instance.FindPopup<ClanMemeberPopup>().Close();
+				// The members sorted by team power, ascending.
+				var memberPopup = UIManager.Instance.FindPopup<ClanMemeberPopup>();
+				EventDelegate.Execute(memberPopup.Find<UIButton>("Frame/SortBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<ClanMemeberSortPopup>()));
+				var sort = UIManager.Instance.FindPopup<ClanMemeberSortPopup>();
+				EventDelegate.Execute(sort.Find<UIButton>("SortBy/TP").onClick);
+				EventDelegate.Execute(sort.Find<UIButton>("Order/Ascending").onClick);
+				Result(sort, PopupResults.OK);
+				members = (System.Collections.Generic.List<ClanMember>)memberPopup.Find<Valvador.Data.DataHolder>("List/Scroll/Data").Data;
+				Assert.Equal(new[] { "Host Stars", "Harbor Owls", "Bay Comets" }, members.ConvertAll(m => m.name));
+				memberPopup.Close();
 				IntroPlayer.Taps.Add("--tap ClanButtons.OnClickManagementButton");
 				Assert.True(start.RunUntil(() => Shown<ClanManagementPopup>() && !popup.Find<UIButton>("Confirm/Auto/On").isEnabled));
 				Assert.Empty(start.Exceptions);
