@@ -7,7 +7,7 @@ using Xunit;
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// Settings and account from the program's start: the menu's settings, a push option saved through the server and
+	/// Settings and account from the program's start: the menu's settings, a push option saved through the server and the BGM switch
 	/// shown again on the next open, the user info, logout back to the sign-in screen and a second sign-in with the same
 	/// id straight to the lobby.
 	/// </summary>
@@ -36,12 +36,15 @@ namespace HRBall.Tests
 				var option = Tap<OptionSettingPopup>(start, "SettingBtn");
 				Assert.True(option.Find("Push/Friend/On").activeSelf);
 				IntroPlayer.Taps.Add("--tap OptionSettingPopup.OnClickPushOption:Friend");
+				IntroPlayer.Taps.Add("--tap OptionSettingPopup.OnClickBGMState:BGMCheck");
 				Assert.True(start.RunUntil(() => !option.Find("Push/Friend/On").activeSelf && !option.Loading));
 				option.Close();
 				UIManager.Instance.FindPopup<SettingPopup>().Close();
 				IntroPlayer.Taps.Add("--tap MenuButtonPopup.OnClickSettingBtn");
 				option = Tap<OptionSettingPopup>(start, "SettingBtn");
 				Assert.False(option.Find("Push/Friend/On").activeSelf);
+				Assert.False(option.Find("Sound/BGMCheck/On").activeSelf);
+				option.OnClickBGMState(null);
 				option.Close();
 
 				var info = Tap<UserInfoPopup>(start, "UserInfoBtn");
