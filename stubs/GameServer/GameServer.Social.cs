@@ -1,0 +1,198 @@
+// The game server's stand-in, social and account jobs: settings, opinion box, friends, team facilities, clan,
+// ticker and closed beta. Each reply is in the shape the client's own code maps; what changes is kept in State.
+using System;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		partial void AddSocialRoutes()
+		{
+			// The tickers the server holds at its start ("heldTickers") go to the first ticker poll; TickerPopup's
+			// notices are "tickerNotices".
+			foreach (var ticker in State["heldTickers"].AsArray()) {
+				State["tickers"].AsArray().Add(ticker.DeepClone());
+			}
+
+			// OptionSettingPopup posts the push settings (values as "True"/"False"); the next GET /api/setting-data gives them.
+			On("POST", "/api/user/setting", c => {
+				var setting = State["setting"];
+				setting["pfr"] = c.Value("push_friend") == "True";
+				setting["pcl"] = c.Value("push_clan") == "True";
+				setting["prk"] = c.Value("push_ranking") == "True";
+				setting["ptr"] = c.Value("push_trade") == "True";
+				return Sync();
+			});
+			// OpinionBoxPopup sends the typed opinion; it is kept in "opinions".
+			On("POST", "/api/questionnaire/submission", c => {
+				State["opinions"].AsArray().Add(c.Value("message"));
+				return Sync();
+			});
+
+			// FriendView: "friends" holds the teams the user knows, each with its relation to the user (FRIEND, REQUEST:
+			// the user asked, REQUESTED: they asked, NONE: recommended); the calls change the relation.
+			On("GET", "/api/friend-list", c => new JsonObject {
+				["friends"] = Friends("FRIEND"), ["recommend"] = Friends("NONE"), ["revokedFriends"] = new JsonArray() });
+			On("GET", "/api/request-friend", c => Friends("REQUEST", "REQUESTED"));
+			On("GET", "/api/friend", c => Friend(c.Value("friendId")).DeepClone());
+			On("GET", "/api/friend-search", c => {
+				var found = new JsonArray();
+				foreach (var friend in Friends("NONE", "REQUESTED")) {
+					string value = c.Value("searchValue") ?? string.Empty;
+					if (c.Value("searchOption") == "ID" ? friend["fid"].ToString() == value : friend["tnm"].ToString().Contains(value)) {
+						found.Add(friend.DeepClone());
+					}
+				}
+				return new JsonObject { ["fds"] = found, ["fsl"] = found.Count };
+			});
+			On("POST", "/api/friend", c => Relate(c.Value("friendId"), "REQUEST"));
+			On("PUT", "/api/friend", c => Relate(c.Value("friendId"), "FRIEND"));
+			On("DELETE", "/api/friend", c => Relate(c.Value("friendId"), "NONE"));
+			On("POST", "/api/breach-friend", c => Relate(c.Value("friendUserId"), "NONE"));
+			On("POST", "/api/friend-revoke", c => Relate(c.Value("friendUserId"), "NONE"));
+			// Training at friends' centres: the friends training a player of the user (tpi), and the finished trainings
+			// returned with the experience the seed gives each (tex), after which the friend trains no one.
+			On("GET", "/api/friend-training-status", c => {
+				var training = new JsonArray();
+				foreach (var friend in Friends("FRIEND")) {
+					if (friend["tpi"] != null) training.Add(friend.DeepClone());
+				}
+				return training;
+			});
+			On("POST", "/api/team-facilities-return-all-training", c => {
+				var rewards = new JsonArray();
+				foreach (var friend in State["friends"].AsArray()) {
+					if (friend["rel"].ToString() == "FRIEND" && friend["tst"].ToString() == "FINISHED") {
+						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone() });
+						friend["tst"] = "NONE";
+						friend.AsObject().Remove("tpi");
+					}
+				}
+				return rewards;
+			});
+			// A stamp message marks the friend stamped (sst) and is kept with it.
+			On("POST", "/api/stamp-message", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				friend["sst"] = friend["sst"].ToString() == "BE_STAMPED" ? "BOTH" : "STAMPED";
+				friend["msg"] = c.Value("message");
+				return Sync();
+			});
+
+			// TeamFacilitiesMyView: the lobby ("facilities": slots btf/ptf, training centre, veterans); a finished building
+			// is NORMAL at its level once its completion is told.
+			On("GET", "/api/team-facilities-lobby", c => Get("facilities"));
+			On("POST", "/api/team-facilities-build-complete", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["bst"] = "NORMAL";
+				return facility.DeepClone();
+			});
+			// A building's assist: the friends asked to help ("facilityAssists").
+			On("GET", "/api/facility-assist", c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
+			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
+			On("GET", "/api/team-facility-lobby-v2", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				var lobby = Get("friendFacilities");
+				lobby["tnm"] = friend["tnm"].DeepClone();
+				lobby["fpt"] = friend["pft"].DeepClone();
+				lobby["fst"] = friend["sst"].ToString() == "STAMPED" || friend["sst"].ToString() == "BOTH";
+				return lobby;
+			});
+
+			// ClanView and its popups: the user's clan ("clan"), its members and join requests ("clanMembers",
+			// "clanRequests"); accepting, appointing, auto join and expelling change them.
+			On("GET", "/api/clan-home", c => Get("clan"));
+			On("POST", "/api/clan-home-summary", c => new JsonObject { ["clanHomeSummary"] = Get("clan") });
+			On("GET", "/api/clan/clan-members", ClanMembers);
+			On("GET", "/api/getClanMemberList", ClanMembers);
+			On("POST", "/api/setClanAutoJoin", c => {
+				State["clan"]["ajt"] = c.Value("isAuto") == "True" || c.Value("isAuto") == "true";
+				return Sync();
+			});
+			On("POST", "/api/saveClanJoinAccept", c => {
+				var request = Take(State["clanRequests"].AsArray(), "id", c.Value("targetUserId"));
+				if (c.Value("isAccepted") == "True" || c.Value("isAccepted") == "true") {
+					State["clanMembers"].AsArray().Add(new JsonObject {
+						["uid"] = request["id"].DeepClone(), ["nme"] = request["nme"].DeepClone(), ["cpt"] = "MEMBER", ["pft"] = request["pft"].DeepClone(),
+						["tlv"] = request["tlv"].DeepClone(), ["tpw"] = request["tpw"].DeepClone(), ["tad"] = 0, ["jnd"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+				}
+				return ClanCount();
+			});
+			On("POST", "/api/saveClanJoinAppoint", c => {
+				foreach (var member in State["clanMembers"].AsArray()) {
+					if (member["uid"].ToString() == c.Value("targetUserId")) {
+						member["cpt"] = c.Value("newPosition");
+					}
+				}
+				return Sync();
+			});
+			On("DELETE", "/api/deleteClanJoin", c => {
+				Take(State["clanMembers"].AsArray(), "uid", c.Value("memberId"));
+				return ClanCount();
+			});
+		}
+
+		/// <summary>ClanMemberList: the clan, its members and the join requests.</summary>
+		JsonNode ClanMembers(Call call)
+		{
+			return new JsonObject { ["cln"] = Get("clan"), ["jus"] = Get("clanMembers"), ["rju"] = Get("clanRequests") };
+		}
+
+		/// <summary>The clan's member count follows its member list.</summary>
+		JsonNode ClanCount()
+		{
+			State["clan"]["mct"] = State["clanMembers"].AsArray().Count;
+			return Sync();
+		}
+
+		/// <summary>Removes and gives the item of the list whose key has that value.</summary>
+		static JsonNode Take(JsonArray list, string key, string value)
+		{
+			foreach (var item in list) {
+				if (item[key].ToString() == value) {
+					list.Remove(item);
+					return item;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The facility in a slot ("BATTER2" or its number) of the user's lobby, under btf or ptf.</summary>
+		JsonNode Slot(string slot)
+		{
+			int number;
+			if (int.TryParse(slot, out number)) {
+				slot = (number > 2000 ? "PITCHER" + (number - 2000) : "BATTER" + (number - 1000));
+			}
+			return State["facilities"][slot.StartsWith("B") ? "btf" : "ptf"][slot];
+		}
+
+		/// <summary>Copies of the known teams with one of these relations.</summary>
+		JsonArray Friends(params string[] relations)
+		{
+			var list = new JsonArray();
+			foreach (var friend in State["friends"].AsArray()) {
+				if (Array.IndexOf(relations, friend["rel"].ToString()) >= 0) {
+					list.Add(friend.DeepClone());
+				}
+			}
+			return list;
+		}
+
+		JsonNode Friend(string id)
+		{
+			foreach (var friend in State["friends"].AsArray()) {
+				if (friend["fid"].ToString() == id) {
+					return friend;
+				}
+			}
+			return null;
+		}
+
+		JsonNode Relate(string id, string relation)
+		{
+			Friend(id)["rel"] = relation;
+			return Sync();
+		}
+	}
+}
