@@ -104,10 +104,11 @@ namespace GameServerStandIn
 			On("GET", "/api/clan-home", c => Get("clan"));
 			On("POST", "/api/clan-home-summary", c => new JsonObject { ["clanHomeSummary"] = Get("clan") });
 			On("GET", "/api/clan/clan-members", ClanMembers);
-			On("GET", "/api/getClanMemberList", ClanMembers);
+			// ClanManagementPopup reads these replies in the envelope (code above 0, data).
+			On("GET", "/api/getClanMemberList", c => Envelope(ClanMembers(c)));
 			On("POST", "/api/setClanAutoJoin", c => {
 				State["clan"]["ajt"] = c.Value("isAuto") == "True" || c.Value("isAuto") == "true";
-				return Sync();
+				return Envelope(null);
 			});
 			On("POST", "/api/saveClanJoinAccept", c => {
 				var request = Take(State["clanRequests"].AsArray(), "id", c.Value("targetUserId"));
@@ -116,7 +117,8 @@ namespace GameServerStandIn
 						["uid"] = request["id"].DeepClone(), ["nme"] = request["nme"].DeepClone(), ["cpt"] = "MEMBER", ["pft"] = request["pft"].DeepClone(),
 						["tlv"] = request["tlv"].DeepClone(), ["tpw"] = request["tpw"].DeepClone(), ["tad"] = 0, ["jnd"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
 				}
-				return ClanCount();
+				ClanCount();
+				return Envelope(null);
 			});
 			On("POST", "/api/saveClanJoinAppoint", c => {
 				foreach (var member in State["clanMembers"].AsArray()) {
@@ -124,11 +126,12 @@ namespace GameServerStandIn
 						member["cpt"] = c.Value("newPosition");
 					}
 				}
-				return Sync();
+				return Envelope(null);
 			});
 			On("DELETE", "/api/deleteClanJoin", c => {
 				Take(State["clanMembers"].AsArray(), "uid", c.Value("memberId"));
-				return ClanCount();
+				ClanCount();
+				return Envelope(null);
 			});
 		}
 

@@ -191,6 +191,12 @@ namespace GameServerStandIn
 			return State[name] == null ? null : State[name].DeepClone();
 		}
 
+		/// <summary>The reply envelope the client reads for some calls (HttpRequest.Response, .result): success, a code above 0, data.</summary>
+		static JsonObject Envelope(JsonNode data)
+		{
+			return new JsonObject { ["success"] = true, ["code"] = 1, ["msg"] = string.Empty, ["data"] = data };
+		}
+
 		/// <summary>A DataSource sync reply: {"snc":[{"pth":path,"mtd":"PUT","val":value}, ...]}.</summary>
 		static JsonObject Sync(params object[] pathsAndValues)
 		{
