@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Valvador.UI;
 using HRBall.DataModel;
+using HRBall.Popup;
 
 namespace HRBall.View
 {
@@ -27,7 +29,28 @@ namespace HRBall.View
 		{
 			SoundManager.Instance.PlayBgm(BgmKey);
 			ShowLayer();
-			UIManager.Instance.WaitForResponse<ScenarioMap>(HttpApi.Call("GetScenarioMap", "difficulty", difficulty), m => map = m);
+			UIManager.Instance.WaitForResponse<ScenarioMap>(HttpApi.Call("GetScenarioMap", "difficulty", difficulty), SetMap);
+		}
+
+		/// <summary>
+		/// Shows the board: its stage and points, and each slot (named by its number) with its scenario's name.
+		/// </summary>
+		private void SetMap(ScenarioMap map)
+		{
+			this.map = map;
+			Find<UILabel>("Stage").text = map.stage.ToString();
+			Find<UILabel>("StagePoint").text = map.stagePoint.ToString();
+			Find<UILabel>("ShopPoint").text = map.shopPoint.ToString();
+			foreach (ScenarioSlot slot in map.slots)
+				Find<UILabel>("Slots/{0}/Name", slot.slotNum).text = slot.scenarioDatas[0].name;
+		}
+
+		/// <summary>
+		/// A slot of the board tapped: its difficulty select popup.
+		/// </summary>
+		public void OnClickSlot(GameObject sender)
+		{
+			UIManager.Instance.Popup<ScenarioDifficultySelectPopup>().Open(map.slots.Find(s => s.slotNum.ToString() == sender.name));
 		}
 
 		public List<ScenarioSlot> SlotsData()

@@ -1,0 +1,59 @@
+using System.Reflection;
+using HRBall;
+using HRBall.Popup;
+using HRBall.View;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The game modes from the lobby, from the program's start, through the game-server stand-in.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class GameModeTests
+	{
+		static T Popup<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		static string Label(Component layer, string path)
+		{
+			return layer.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>A popup's button named after a result (OK, Cancel) as NGUIPopup binds it.</summary>
+		static void Result(UIPopup popup, PopupResults result)
+		{
+			typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { result });
+		}
+
+		[Fact]
+		public void ScenarioShowsTheBoardASlotsDifficultiesAndStartsTheGame()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SCENARIO_EVENT", "--tap ScenarioView.OnClickSlot:2")) {
+				Assert.True(start.RunUntil(() => Popup<ScenarioDifficultySelectPopup>() != null));
+				var view = (ScenarioView)UIManager.Instance.CurrentView;
+				Assert.Equal("30", Label(view, "StagePoint"));
+				Assert.Equal("Walk-off in the Ninth", Label(view, "Slots/2/Name"));
+				var popup = Popup<ScenarioDifficultySelectPopup>();
+				Assert.Equal("Walk-off in the Ninth (EASY)", Label(popup, "TopUI/Name"));
+				Assert.Empty(start.Exceptions);
+
+				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing), and the match is
+				// issue 21's: only the start's reply and the load of the InGame scene are checked here.
+
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/PlayerSelectBtn").onClick);
+				var select = Popup<SelectScenarioPlayerPopup>();
+				var list = (HRBall.Components.PlayerCardList)typeof(SelectScenarioPlayerPopup).GetField("inventoryList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(select);
+				list.Selections.Add(CommonData.players[1]);
+				Result(select, PopupResults.OK);
+				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "InGame"));
+			}
+		}
+	}
+}
