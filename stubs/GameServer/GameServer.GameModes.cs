@@ -44,6 +44,63 @@ namespace GameServerStandIn
 				State["user"]["bal"] = (int)State["user"]["bal"] - (int)State["scenarioResult"]["bcs"];
 				return Sync("/user", Get("user"));
 			});
+
+			// Single league (SingleLeagueView, SingleLeagueReadyPopup, SingleLeagueSchedulePopup): the schedule, a
+			// game's ready overview, its start (LeagueStartData: the game's teams, the balls left after the
+			// overview's cost) and its end, which records the seed's outcome of that game in the schedule and
+			// moves the schedule on to the next game.
+			On("GET", "/api/single-league-schedule", c => Get("singleLeague"));
+			foreach (var game in State["singleLeague"]["rgs"].AsArray()) {
+				string id = game["gid"].ToString();
+				On("GET", "/api/league/single/game/" + id + "/ready/overview", c => Get("singleLeagueOverview"));
+				On("PUT", "/api/league/game/" + id + "/start", c => LeagueStart(State["singleLeague"], id, (int)State["singleLeagueOverview"]["bcs"]));
+				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
+			}
+			On("POST", "/api/single-league-tactics", c => Sync());
+		}
+
+		/// <summary>A league game's start: the game with its two teams from the schedule, the cost taken off the user's balls.</summary>
+		JsonNode LeagueStart(JsonNode schedule, string gameId, int ballCost)
+		{
+			var game = Find(schedule["rgs"], "gid", gameId);
+			State["user"]["bal"] = (int)State["user"]["bal"] - ballCost;
+			return new JsonObject {
+				["lgm"] = new JsonObject {
+					["gid"] = long.Parse(gameId),
+					["agt"] = Find(schedule["gts"], null, game["aid"].ToString()).DeepClone(),
+					["hgt"] = Find(schedule["gts"], null, game["hid"].ToString()).DeepClone(),
+					["bco"] = ballCost, ["rbl"] = State["user"]["bal"].DeepClone(), ["bct"] = State["user"]["bct"].DeepClone(), ["nbc"] = false,
+				},
+				["gld"] = State["user"]["gld"].DeepClone(),
+			};
+		}
+
+		JsonNode SingleLeagueEnd(string gameId)
+		{
+			var schedule = State["singleLeague"];
+			var game = Find(schedule["rgs"], "gid", gameId);
+			var outcome = State["singleLeagueOutcomes"][gameId];
+			foreach (var key in new[] { "asc", "hsc", "wpn", "lpn" }) game[key] = outcome[key].DeepClone();
+			game["end"] = true;
+			string record = outcome["res"].ToString() == "win" ? "win" : outcome["res"].ToString() == "loss" ? "los" : "tie";
+			schedule[record] = (int)schedule[record] + 1;
+			foreach (var next in schedule["rgs"].AsArray()) {
+				if (!(bool)next["end"]) {
+					schedule["pgi"] = next["gid"].DeepClone();
+					schedule["crd"] = next["rnd"].DeepClone();
+					break;
+				}
+			}
+			return Sync("/user", Get("user"));
+		}
+
+		/// <summary>The item of list whose key is value (a game team by its team's uid when key is null).</summary>
+		static JsonNode Find(JsonNode list, string key, string value)
+		{
+			foreach (var item in list.AsArray()) {
+				if ((key == null ? item["tem"]["uid"] : item[key]).ToString() == value) return item;
+			}
+			return null;
 		}
 	}
 }

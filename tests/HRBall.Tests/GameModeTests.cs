@@ -1,5 +1,6 @@
 using System.Reflection;
 using HRBall;
+using HRBall.Host;
 using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
@@ -53,6 +54,28 @@ namespace HRBall.Tests
 				list.Selections.Add(CommonData.players[1]);
 				Result(select, PopupResults.OK);
 				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "InGame"));
+			}
+		}
+
+		[Fact]
+		public void SingleLeagueShowsTheScheduleAndAGamesOutcomeFromTheServer()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueView.OnClickPlay")) {
+				Assert.True(start.RunUntil(() => Popup<SingleLeagueReadyPopup>() != null));
+				Assert.Equal("1-0-0", Label(UIManager.Instance.CurrentView, "Record"));
+				var popup = Popup<SingleLeagueReadyPopup>();
+				Assert.Equal("River Dragons", Label(popup, "Data/HomeTeamName"));
+				Assert.Equal("100~150", Label(popup, "Data/Exp/Value"));
+
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is LobbyView));
+				Assert.Equal(4, CommonData.user.ball);
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE");
+				IntroPlayer.Taps.Add("--tap SingleLeagueButtons.OnClickSchedule");
+				Assert.True(start.RunUntil(() => Popup<SingleLeagueSchedulePopup>() != null));
+				Assert.Equal("2-0-0", Label(UIManager.Instance.CurrentView, "Record"));
+				Assert.Equal("3/3", Label(UIManager.Instance.CurrentView, "Round"));
+				Assert.Empty(start.Exceptions);
 			}
 		}
 	}

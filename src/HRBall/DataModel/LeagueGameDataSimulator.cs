@@ -19,6 +19,7 @@ namespace HRBall.DataModel
 			game.type = LeagueType.Ranking;
 			game.myTeam = myAway ? HomeAway.AWAY : HomeAway.HOME;
 			game.leagueStartData = data;
+			game.viewName = "GameTacticsPlayView";
 			return game;
 		}
 	}

@@ -32,6 +32,22 @@ namespace HRBall.View
 			if (schedule.gameTeams != null)
 				foreach (GameTeam gameTeam in schedule.gameTeams)
 					gameTeamDic[gameTeam.team.userId] = gameTeam;
+			Find<UILabel>("Rank").text = schedule.rank.ToString();
+			Find<UILabel>("Record").text = string.Format("{0}-{1}-{2}", schedule.win, schedule.lose, schedule.tie);
+			Find<UILabel>("Round").text = string.Format("{0}/{1}", schedule.currentRound, schedule.totalRound);
+		}
+
+		/// <summary>
+		/// The game in progress tapped: its ready popup, with its round and both teams.
+		/// </summary>
+		public void OnClickPlay()
+		{
+			SingleLeagueGame game = schedule.regularGames.Find(g => g.gameId == schedule.progressGameId);
+			SingleLeagueReadyPopup popup = UIManager.Instance.Popup<SingleLeagueReadyPopup>();
+			// Open(param) keeps the game and refreshes the overview; Open(overview) shows the popup with it.
+			popup.Open(new SingleLeagueReadyPopupParam {
+				gameId = game.gameId, round = game.round, awayGameTeam = gameTeamDic[game.awayId], homeGameTeam = gameTeamDic[game.homeId] });
+			UIManager.Instance.WaitForResponse<SingleLeagueGameOverview>(HttpApi.Request("GET", string.Format("/league/single/game/{0}/ready/overview", game.gameId)), popup.Open);
 		}
 
 		public Dictionary<long, GameTeam> GetGameTeamDic()
