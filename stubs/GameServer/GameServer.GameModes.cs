@@ -57,6 +57,64 @@ namespace GameServerStandIn
 				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
 			}
 			On("POST", "/api/single-league-tactics", c => Sync());
+
+			// Growth league (GrowthLeagueView, GrowthLeagueSchedulePage, GrowthLeagueReadyPopup): the schedule; a
+			// round's start (balls taken; the server plays up to the game the seed's round stops at for the user,
+			// GrowthLeagueStageStartData), the stopped game's overview and play (its score), the rest of the round
+			// (the other scores, the seed's round result) and its finish (the next round, scores cleared).
+			On("GET", "/api/growth-league-schedule", c => Get("growthLeague"));
+			On("POST", "/api/growth-league-start-round", c => {
+				var league = State["growthLeague"];
+				var round = State["growthLeagueRound"];
+				State["user"]["bal"] = (int)State["user"]["bal"] - (int)league["bcs"];
+				league["rsd"] = true;
+				foreach (var game in league["gsm"].AsArray()) {
+					game["iig"] = game["gid"].ToString() == round["interrupt"].ToString();
+					if ((long)game["gid"] < (long)round["interrupt"]) GrowthScore(game);
+				}
+				var start = Get("growthLeague").AsObject();
+				foreach (var key in new[] { "eft", "cmc", "nsc" }) start[key] = round[key].DeepClone();
+				start["snc"] = Sync("/user", Get("user"))["snc"].DeepClone();
+				return start;
+			});
+			On("GET", "/api/growth-league-game-overview", c => Get("growthLeagueOverview"));
+			On("POST", "/api/play-growth-league", c => {
+				GrowthScore(Find(State["growthLeague"]["gsm"], "gid", c.Value("gid") ?? State["growthLeagueRound"]["interrupt"].ToString()));
+				return Sync("/user", Get("user"));
+			});
+			On("POST", "/api/growth-league-play-remain-game", c => {
+				foreach (var game in State["growthLeague"]["gsm"].AsArray()) GrowthScore(game);
+				return GrowthRoundResult();
+			});
+			On("POST", "/api/growth-league-finish-round", c => {
+				var result = GrowthRoundResult();
+				var league = State["growthLeague"];
+				league["rnd"] = (int)league["rnd"] + 1;
+				league["rsd"] = false;
+				foreach (var game in league["gsm"].AsArray()) {
+					game["asc"] = -1;
+					game["hsc"] = -1;
+					game["iig"] = false;
+				}
+				return result;
+			});
+			On("POST", "/api/growth-league-tactics", c => Sync());
+		}
+
+		/// <summary>A growth league game played: its score from the seed's round.</summary>
+		void GrowthScore(JsonNode game)
+		{
+			var score = State["growthLeagueRound"]["scores"][game["gid"].ToString()];
+			game["asc"] = score[0].DeepClone();
+			game["hsc"] = score[1].DeepClone();
+		}
+
+		/// <summary>GrowthLeagueRoundResult: the seed's, with the growth player as the schedule holds it.</summary>
+		JsonNode GrowthRoundResult()
+		{
+			var result = State["growthLeagueRound"]["result"].DeepClone();
+			result["gpl"] = State["growthLeague"]["gpl"].DeepClone();
+			return result;
 		}
 
 		/// <summary>A league game's start: the game with its two teams from the schedule, the cost taken off the user's balls.</summary>

@@ -78,5 +78,25 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void GrowthLeagueStartsARoundPlaysItsGameAndShowsTheRoundResult()
+		{
+			const string link = "--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE";
+			using (var start = new ProgramStart(link, "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn")) {
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageStartPopup>() != null));
+				Assert.Equal(4, CommonData.user.ball);
+				// Back to the league: the round stopped at the user's game, whose ready popup the state button opens.
+				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueStageStartPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueReadyPopup>() != null));
+				Assert.Equal("River Dragons", Label(Popup<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
+				EventDelegate.Execute(Popup<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueReadyPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
+				Assert.Equal("Lv.1", Label(Popup<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
+				Assert.Equal("5-3", Label(((GrowthLeagueView)UIManager.Instance.CurrentView).schedulePage, "MidUI/ScheduleList/Game1/Score"));
+				Assert.Empty(start.Exceptions);
+			}
+		}
 	}
 }
