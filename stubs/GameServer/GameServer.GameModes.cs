@@ -99,6 +99,28 @@ namespace GameServerStandIn
 				return result;
 			});
 			On("POST", "/api/growth-league-tactics", c => Sync());
+
+			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
+			// next game's overview and its start (LeagueStartData with the seed's teams) and end, tactics, the
+			// standings, and the coin shop, whose purchase takes the seed's price off the coins and counts the buy.
+			On("GET", "/api/ranking-overview", c => Get("ranking"));
+			On("GET", "/api/ranking-game-overview", c => Get("rankingGame"));
+			string rankingGame = State["rankingGame"]["gid"].ToString();
+			On("PUT", "/api/league/game/" + rankingGame + "/start", c => {
+				var ranking = new JsonObject { ["gts"] = Get("rankingTeams"), ["rgs"] = new JsonArray(new JsonObject { ["gid"] = long.Parse(rankingGame), ["aid"] = 1, ["hid"] = 2001 }) };
+				return LeagueStart(ranking, rankingGame, 0);
+			});
+			On("POST", "/api/league/game/" + rankingGame + "/end", c => Sync());
+			On("POST", "/api/ranking-tactics", c => Sync());
+			On("GET", "/api/ranking-standing", c => Get("rankingStanding"));
+			On("GET", "/api/shop/ranking", c => Get("rankingShop"));
+			On("POST", "/api/shop/ranking", c => {
+				var shop = State["rankingShop"];
+				var item = Find(shop["rankingCoinMarket"], "id", c.Value("itemId"));
+				shop["rankingCoin"] = (int)shop["rankingCoin"] - (int)item["prc"];
+				item["pcc"] = (int)item["pcc"] + 1;
+				return new JsonObject { ["rankingCoin"] = shop["rankingCoin"].DeepClone(), ["purchaseCount"] = item["pcc"].DeepClone() };
+			});
 		}
 
 		/// <summary>A growth league game played: its score from the seed's round.</summary>

@@ -98,5 +98,24 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void RankingShowsTheOverviewStandingsAndStartsAGame()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickStanding")) {
+				Assert.True(start.RunUntil(() => Popup<RankingStandingPopup>() != null));
+				Assert.Equal("2-0-1", Label(UIManager.Instance.CurrentView, "Record"));
+				Assert.Equal("3", Label(Popup<RankingStandingPopup>(), "Common/Star"));
+				Assert.False(Popup<RankingStandingPopup>().Find("Top/Empty").activeSelf);
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
+				Assert.True(start.RunUntil(() => Popup<RankingReadyPopup>() != null));
+				Assert.Equal("Bay Stars", Label(Popup<RankingReadyPopup>(), "Data/HomeTeamName"));
+				Assert.Empty(start.Exceptions);
+
+				// The game's start loads the match (issue 21's) on the view LeagueGameDataSimulator names.
+				EventDelegate.Execute(Popup<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+			}
+		}
 	}
 }

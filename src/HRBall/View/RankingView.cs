@@ -1,6 +1,7 @@
 using UnityEngine;
 using Valvador.UI;
 using HRBall.DataModel;
+using HRBall.Popup;
 
 namespace HRBall.View
 {
@@ -29,7 +30,27 @@ namespace HRBall.View
 		{
 			SoundManager.Instance.PlayBgm(BgmKey);
 			ShowLayer();
-			UIManager.Instance.WaitForResponse<RankingOverview>(HttpApi.Call("GetRankingOverview"), o => overview = o);
+			UIManager.Instance.WaitForResponse<RankingOverview>(HttpApi.Call("GetRankingOverview"), SetOverview);
+		}
+
+		/// <summary>
+		/// Shows the overview: the team's rank, stars and record, and the games left today.
+		/// </summary>
+		private void SetOverview(RankingOverview overview)
+		{
+			this.overview = overview;
+			Find<UILabel>("Rank").text = overview.rankingTeam.rank.ToString();
+			Find<UILabel>("Star").text = overview.rankingTeam.star.ToString();
+			Find<UILabel>("Record").text = string.Format("{0}-{1}-{2}", overview.rankingTeam.win, overview.rankingTeam.draw, overview.rankingTeam.lose);
+			Find<UILabel>("RemainGame").text = overview.remainGameCount.ToString();
+		}
+
+		/// <summary>
+		/// The play button: the next ranking game's overview (a reply key this screen chose), in its ready popup.
+		/// </summary>
+		public void OnClickPlay()
+		{
+			UIManager.Instance.WaitForResponse<RankingGameOverview>(HttpApi.Call("GetRankingGameOverview"), o => UIManager.Instance.Popup<RankingReadyPopup>().Open(o));
 		}
 	}
 }
