@@ -121,6 +121,34 @@ namespace GameServerStandIn
 				item["pcc"] = (int)item["pcc"] + 1;
 				return new JsonObject { ["rankingCoin"] = shop["rankingCoin"].DeepClone(), ["purchaseCount"] = item["pcc"].DeepClone() };
 			});
+
+			// Mini games (MiniGameLobbyView, MiniGameReadyPopup, MiniGameView): the modes (MiniGameModes), each mode's
+			// stages, a stage's start (the seed's start data), the derby results (the seed's score; the stage played
+			// with it, the next one opened) and the derby tutorials' ends.
+			On("GET", "/api/mini-game", c => Get("miniGame"));
+			On("GET", "/api/home-run-derby", c => Get("miniGame")["homerun"]);
+			On("GET", "/api/strike-derby", c => Get("miniGame")["strikeout"]);
+			On("POST", "/api/mini-game-start", c => Get("miniGameStart"));
+			On("POST", "/api/homerun-derby-result", c => MiniGameResult("homerun"));
+			On("POST", "/api/strike-derby-result", c => MiniGameResult("strikeout"));
+			On("POST", "/api/homerun-derby-tutorial-end", c => Sync());
+			On("POST", "/api/strike-derby-tutorial-end", c => Sync());
+		}
+
+		/// <summary>A derby's result: the seed's score on the stage in progress, which is played; the next stage opens.</summary>
+		JsonNode MiniGameResult(string mode)
+		{
+			var game = State["miniGame"][mode];
+			var result = Get("miniGameResult");
+			var stage = Find(game["stg"], "sgn", game["psn"].ToString());
+			stage["ply"] = true;
+			stage["scr"] = result["score"].DeepClone();
+			var next = Find(game["stg"], "sgn", ((int)game["psn"] + 1).ToString());
+			if (next != null) {
+				next["opd"] = true;
+				game["psn"] = next["sgn"].DeepClone();
+			}
+			return result;
 		}
 
 		/// <summary>A growth league game played: its score from the seed's round.</summary>

@@ -33,6 +33,21 @@ namespace HRBall.Tests
 			typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { result });
 		}
 
+		/// <summary>
+		/// The lobby, with the player origins the growth league and mini games read: only a first sign-in's
+		/// tutorial path loads them (the stand-in's playerorigin bundle holds none), and a later start in the
+		/// same process signs in again; they are loaded here as LoginPopup loads them.
+		/// </summary>
+		static ProgramStart StartWithOrigins(params string[] taps)
+		{
+			var start = new ProgramStart();
+			Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+			Valvador.Data.DataSource.Instance.HttpGet(false, "/playerOrigins");
+			Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
+			IntroPlayer.Taps.AddRange(taps);
+			return start;
+		}
+
 		[Fact]
 		public void ScenarioShowsTheBoardASlotsDifficultiesAndStartsTheGame()
 		{
@@ -83,7 +98,7 @@ namespace HRBall.Tests
 		public void GrowthLeagueStartsARoundPlaysItsGameAndShowsTheRoundResult()
 		{
 			const string link = "--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE";
-			using (var start = new ProgramStart(link, "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn")) {
+			using (var start = StartWithOrigins(link, "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn")) {
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageStartPopup>() != null));
 				Assert.Equal(4, CommonData.user.ball);
 				// Back to the league: the round stopped at the user's game, whose ready popup the state button opens.
@@ -115,6 +130,28 @@ namespace HRBall.Tests
 				// The game's start loads the match (issue 21's) on the view LeagueGameDataSimulator names.
 				EventDelegate.Execute(Popup<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+			}
+		}
+
+		[Fact]
+		public void MiniGameShowsTheModesStagesAndStartsAStage()
+		{
+			using (var start = StartWithOrigins("--tap HRBallUIManager.MoveLinkTarget:MINI_GAME")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameLobbyView && UIManager.Instance.CurrentView.Find("Stage").activeSelf));
+				var view = UIManager.Instance.CurrentView;
+				Assert.Equal("2[00C5FE]/2[-]", Label(view, "Stage/Count"));
+				var list = view.transform.Find("Stage/StageList/Scroll/Data_B");
+				var stage = (HRBall.DataModel.MiniGameStage)System.Array.Find(list.GetComponentsInChildren<Valvador.Data.DataHolder>(), h => h.Data is HRBall.DataModel.MiniGameStage s && s.stageNumber == 1).Data;
+				Assert.Equal(1, stage.stageNumber);
+				Assert.Empty(start.Exceptions);
+
+				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing): the player picked,
+				// the select popup's Next opens the ready popup with him.
+				var selectData = new HRBall.DataModel.MiniGameSelectLobbyData { mode = HRBall.DataModel.MiniGameMode.BATTER, stage = stage, myPlayer = CommonData.players[1] };
+				UIManager.Instance.Popup<MiniGameReadyPopup>().Open(selectData, (HRBall.DataModel.MiniGameData)typeof(MiniGameLobbyView).GetField("miniGameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
+				EventDelegate.Execute(Popup<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "MiniGame"));
+				Assert.Equal(2, ((HRBall.DataModel.MiniGameStartRespone_B)selectData.respone).goldenBallPitchings.Count);
 			}
 		}
 	}
