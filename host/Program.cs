@@ -56,6 +56,7 @@ namespace HRBall.Host
 			Scenes["Lobby"] = IntroScene.BuildDataSource;
 			Scenes["LoadingScene"] = IntroScene.BuildDataSource;
 			Scenes[InGameScene.Name] = () => { IntroScene.BuildDataSource(); InGameScene.Build(); };
+			Scenes[MiniGameScene.Name] = () => { IntroScene.BuildDataSource(); MiniGameScene.Build(); };
 			SceneManager.buildScene = BuildScene;
 			SceneManager.LoadScene(FirstScene);
 		}

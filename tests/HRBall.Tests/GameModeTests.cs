@@ -14,8 +14,18 @@ namespace HRBall.Tests
 	/// The game modes from the lobby, from the program's start, through the game-server stand-in.
 	/// </summary>
 	[Collection("PlayerLoop")]
-	public class GameModeTests
+	public class GameModeTests : System.IDisposable
 	{
+		/// <summary>
+		/// The InGame and MiniGame scene builders register their views' prefabs once; the end of a run destroys
+		/// them, so they are dropped here for the next build to register again.
+		/// </summary>
+		public void Dispose()
+		{
+			foreach (var path in new System.Collections.Generic.List<string>(Resources.Prefabs.Keys))
+				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
+		}
+
 		static T Popup<T>() where T : UIPopup
 		{
 			var popup = UIManager.Instance.FindPopup<T>();
@@ -150,8 +160,10 @@ namespace HRBall.Tests
 				var selectData = new HRBall.DataModel.MiniGameSelectLobbyData { mode = HRBall.DataModel.MiniGameMode.BATTER, stage = stage, myPlayer = CommonData.players[1] };
 				UIManager.Instance.Popup<MiniGameReadyPopup>().Open(selectData, (HRBall.DataModel.MiniGameData)typeof(MiniGameLobbyView).GetField("miniGameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
 				EventDelegate.Execute(Popup<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "MiniGame"));
+				// The MiniGame scene (host/MiniGameScene.cs) shows the stage; its play needs the derby's tables (not in src/Resources).
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameView));
 				Assert.Equal(2, ((HRBall.DataModel.MiniGameStartRespone_B)selectData.respone).goldenBallPitchings.Count);
+				Assert.EndsWith("1", Label(UIManager.Instance.CurrentView, "ScoreBoard/Stage"));
 			}
 		}
 	}
