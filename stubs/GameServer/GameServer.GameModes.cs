@@ -82,6 +82,12 @@ namespace GameServerStandIn
 				GrowthScore(Find(State["growthLeague"]["gsm"], "gid", c.Value("gid") ?? State["growthLeagueRound"]["interrupt"].ToString()));
 				return Sync("/user", Get("user"));
 			});
+			// A released build plays the stopped game as the server decides it: its score, the seed's play result.
+			On("GET", "/api/growth-dev-play-result-schedule", c => {
+				GrowthScore(Find(State["growthLeague"]["gsm"], "gid", c.Value("gameId")));
+				return new JsonObject { ["playResultSchedule"] = Get("growthLeaguePlayResult") };
+			});
+			On("POST", "/api/end-growth-league", c => Sync());
 			On("POST", "/api/growth-league-play-remain-game", c => {
 				foreach (var game in State["growthLeague"]["gsm"].AsArray()) GrowthScore(game);
 				return GrowthRoundResult();

@@ -115,8 +115,12 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueStageStartPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueReadyPopup>() != null));
 				Assert.Equal("River Dragons", Label(Popup<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
+				// A released build's start: the server's play result in its popup, over the lobby.
+				BuildPhaseSetting.Instance.phase = "REAL";
 				EventDelegate.Execute(Popup<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueReadyPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
+				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayResultPopup>() != null && UIManager.Instance.CurrentView is LobbyView));
+				Assert.Equal("GOOD", Label(Popup<GrowthLeaguePlayResultPopup>(), "Result/Grade"));
+				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeaguePlayResultPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
 				Assert.Equal("Lv.1", Label(Popup<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
 				Assert.Equal("5-3", Label(((GrowthLeagueView)UIManager.Instance.CurrentView).schedulePage, "MidUI/ScheduleList/Game1/Score"));

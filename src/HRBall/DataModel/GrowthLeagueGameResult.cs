@@ -51,5 +51,11 @@ namespace HRBall.DataModel
 		[JsonProperty("gep")]
 		public int evaluationPoint;
 		#endregion
+
+		/// <summary>
+		/// The start data of the game played (its in-game items), attached by the ready popup.
+		/// </summary>
+		[JsonIgnore]
+		public LeagueStartData leagueStartData;
 	}
 }

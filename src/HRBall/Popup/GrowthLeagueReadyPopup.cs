@@ -618,11 +618,13 @@ namespace HRBall.Popup {
 			// request succeeded.
 			playResult = request.DictPrm<GrowthLeagueGameResult>("playResultSchedule");
 
+			playResult.leagueStartData = startData;
+
 #endregion
 
 			// The result popup opens before the home transition, so it is shown over the home
 			// screen.
-			UIManager.Instance.Popup<GrowthEventCardPopup>().Open(playResult, null);
+			UIManager.Instance.Popup<GrowthLeaguePlayResultPopup>().Open(playResult);
 			HRBallUIManager.Instance.GoToHome();
 			yield break;
 		}
