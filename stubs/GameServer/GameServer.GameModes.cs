@@ -52,7 +52,11 @@ namespace GameServerStandIn
 			On("GET", "/api/single-league-schedule", c => Get("singleLeague"));
 			foreach (var game in State["singleLeague"]["rgs"].AsArray()) {
 				string id = game["gid"].ToString();
-				On("GET", "/api/league/single/game/" + id + "/ready/overview", c => Get("singleLeagueOverview"));
+				On("GET", "/api/league/single/game/" + id + "/ready/overview", c => {
+					var overview = Get("singleLeagueOverview");
+					overview["gid"] = long.Parse(id);
+					return overview;
+				});
 				On("PUT", "/api/league/game/" + id + "/start", c => LeagueStart(State["singleLeague"], id, (int)State["singleLeagueOverview"]["bcs"]));
 				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
 			}

@@ -224,6 +224,8 @@ namespace HRBall.DataModel
 
     public partial class SingleLeagueGameOverview
     {
+        [JsonProperty("gid")]
+        public long gameId;
         [JsonProperty("iis")]
         public List<IngameItem> ingameItems;
         [JsonProperty("tgb")]

@@ -738,11 +738,11 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.readyData.gameId), param.ToJson());
 
             yield return request.Send();
 
@@ -816,7 +816,7 @@ namespace HRBall.Popup
         /// </summary>
         private IEnumerator EndGame()
         {
-            HttpRequest request = HttpApi.Request("POST", string.Format("/league/single/game/{0}/end", this.param.gameId));
+            HttpRequest request = HttpApi.Request("POST", string.Format("/league/single/game/{0}/end", this.readyData.gameId));
 
             yield return request.Send();
             HRBallUIManager.Instance.GoToHome();
@@ -867,11 +867,11 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.readyData.gameId), param.ToJson());
 
             yield return request.Send();
 
@@ -955,13 +955,13 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items,
                 gameDecision = gameDecision,
                 selects = selects
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start/decision/{1}", this.param.gameId, gameDecision), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start/decision/{1}", this.readyData.gameId, gameDecision), param.ToJson());
 
             yield return request.Send();
 

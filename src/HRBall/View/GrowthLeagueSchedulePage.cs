@@ -797,7 +797,7 @@ namespace HRBall.View
             {
                 SetIngLabel(false);
 
-                var popupState = UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("instructiveLeague_intervene_start01"));
+                var popupState = UIManager.Instance.Popup<GrowthLeagueIngameMovePopup>().Open(Localization.Get("instructiveLeague_intervene_start01"), "GROWTH_CHANGE_PHASE");
                 popupState.OnClose = p =>
                 {
                     OpenReadyPopup(param);

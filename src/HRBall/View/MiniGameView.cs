@@ -1045,7 +1045,10 @@ namespace HRBall.View
         {
             // The result carries every swing of the stage and the start time of the start reply.
             var param = new HomerunDerbyResultParam();
-            param.homerunDerbyHitParams = mgrGame.BatterResultParam;
+            if (mgrGame != null)
+            {
+                param.homerunDerbyHitParams = mgrGame.BatterResultParam;
+            }
             param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
 
             yield return StartCoroutine(PostMiniGameResult(new HomerunDerbyResultRequest { Body = param }));
@@ -1593,7 +1596,10 @@ namespace HRBall.View
         {
             // This mirrors PostMiniGameBatterEnd with the strike derby's plate appearances.
             var param = new StrikeDerbyResultParam();
-            param.strikeDerbyPaResult = mgrGame.PitcherResultParam;
+            if (mgrGame != null)
+            {
+                param.strikeDerbyPaResult = mgrGame.PitcherResultParam;
+            }
             param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
 
             yield return StartCoroutine(PostMiniGameResult(new StrikeDerbyResultRequest { Body = param }));
