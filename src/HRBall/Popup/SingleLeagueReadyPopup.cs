@@ -738,11 +738,11 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.readyData.gameId), param.ToJson());
 
             yield return request.Send();
 
@@ -817,7 +817,7 @@ namespace HRBall.Popup
         /// </summary>
         private IEnumerator EndGame()
         {
-            HttpRequest request = HttpApi.Request("POST", string.Format("/league/single/game/{0}/end", this.param.gameId));
+            HttpRequest request = HttpApi.Request("POST", string.Format("/league/single/game/{0}/end", this.readyData.gameId));
 
             yield return request.Send();
             HRBallUIManager.Instance.GoToHome();
@@ -868,11 +868,11 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.param.gameId), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start", this.readyData.gameId), param.ToJson());
 
             yield return request.Send();
 
@@ -957,13 +957,13 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam()
             {
-                gameId = this.param.gameId,
+                gameId = this.readyData.gameId,
                 items = items,
                 gameDecision = gameDecision,
                 selects = selects
             };
 
-            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start/decision/{1}", this.param.gameId, gameDecision), param.ToJson());
+            HttpRequest request = HttpApi.Request("PUT", string.Format("/league/game/{0}/start/decision/{1}", this.readyData.gameId, gameDecision), param.ToJson());
 
             yield return request.Send();
 

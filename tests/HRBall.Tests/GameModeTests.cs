@@ -1,0 +1,174 @@
+using System.Reflection;
+using HRBall;
+using HRBall.Host;
+using HRBall.Popup;
+using HRBall.View;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The game modes from the lobby, from the program's start, through the game-server stand-in.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class GameModeTests : System.IDisposable
+	{
+		/// <summary>
+		/// The InGame and MiniGame scene builders register their views' prefabs once; the end of a run destroys
+		/// them, so they are dropped here for the next build to register again.
+		/// </summary>
+		public void Dispose()
+		{
+			foreach (var path in new System.Collections.Generic.List<string>(Resources.Prefabs.Keys))
+				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
+		}
+
+		static T Popup<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		static string Label(Component layer, string path)
+		{
+			return layer.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>A popup's button named after a result (OK, Cancel) as NGUIPopup binds it.</summary>
+		static void Result(UIPopup popup, PopupResults result)
+		{
+			typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(popup, new object[] { result });
+		}
+
+		/// <summary>
+		/// The lobby, with the player origins the growth league and mini games read: only a first sign-in's
+		/// tutorial path loads them (the stand-in's playerorigin bundle holds none), and a later start in the
+		/// same process signs in again; they are loaded here as LoginPopup loads them.
+		/// </summary>
+		static ProgramStart StartWithOrigins(params string[] taps)
+		{
+			var start = new ProgramStart();
+			Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+			Valvador.Data.DataSource.Instance.HttpGet(false, "/playerOrigins");
+			Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
+			IntroPlayer.Taps.AddRange(taps);
+			return start;
+		}
+
+		[Fact]
+		public void ScenarioShowsTheBoardASlotsDifficultiesAndStartsTheGame()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SCENARIO_EVENT", "--tap ScenarioView.OnClickSlot:2")) {
+				Assert.True(start.RunUntil(() => Popup<ScenarioDifficultySelectPopup>() != null));
+				var view = (ScenarioView)UIManager.Instance.CurrentView;
+				Assert.Equal("30", Label(view, "StagePoint"));
+				Assert.Equal("Walk-off in the Ninth", Label(view, "Slots/2/Name"));
+				var popup = Popup<ScenarioDifficultySelectPopup>();
+				Assert.Equal("Walk-off in the Ninth (EASY)", Label(popup, "TopUI/Name"));
+				Assert.Empty(start.Exceptions);
+
+				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing), and the match is
+				// issue 21's: only the start's reply and the load of the InGame scene are checked here.
+
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/PlayerSelectBtn").onClick);
+				var select = Popup<SelectScenarioPlayerPopup>();
+				var list = (HRBall.Components.PlayerCardList)typeof(SelectScenarioPlayerPopup).GetField("inventoryList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(select);
+				list.Selections.Add(CommonData.players[1]);
+				Result(select, PopupResults.OK);
+				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "InGame"));
+			}
+		}
+
+		[Fact]
+		public void SingleLeagueShowsTheScheduleAndAGamesOutcomeFromTheServer()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueView.OnClickPlay")) {
+				Assert.True(start.RunUntil(() => Popup<SingleLeagueReadyPopup>() != null));
+				Assert.Equal("1-0-0", Label(UIManager.Instance.CurrentView, "Record"));
+				var popup = Popup<SingleLeagueReadyPopup>();
+				Assert.Equal("River Dragons", Label(popup, "Data/HomeTeamName"));
+				Assert.Equal("100~150", Label(popup, "Data/Exp/Value"));
+
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is LobbyView));
+				Assert.Equal(4, CommonData.user.ball);
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE");
+				IntroPlayer.Taps.Add("--tap SingleLeagueButtons.OnClickSchedule");
+				Assert.True(start.RunUntil(() => Popup<SingleLeagueSchedulePopup>() != null));
+				Assert.Equal("2-0-0", Label(UIManager.Instance.CurrentView, "Record"));
+				Assert.Equal("3/3", Label(UIManager.Instance.CurrentView, "Round"));
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void GrowthLeagueStartsARoundPlaysItsGameAndShowsTheRoundResult()
+		{
+			const string link = "--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE";
+			using (var start = StartWithOrigins(link, "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn")) {
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageStartPopup>() != null));
+				Assert.Equal(4, CommonData.user.ball);
+				// Back to the league: the round stopped at the user's game, whose ready popup the state button opens.
+				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueStageStartPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueReadyPopup>() != null));
+				Assert.Equal("River Dragons", Label(Popup<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
+				// A released build's start: the server's play result in its popup, over the lobby.
+				BuildPhaseSetting.Instance.phase = "REAL";
+				EventDelegate.Execute(Popup<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayResultPopup>() != null && UIManager.Instance.CurrentView is LobbyView));
+				Assert.Equal("GOOD", Label(Popup<GrowthLeaguePlayResultPopup>(), "Result/Grade"));
+				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeaguePlayResultPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
+				Assert.Equal("Lv.1", Label(Popup<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
+				Assert.Equal("5-3", Label(((GrowthLeagueView)UIManager.Instance.CurrentView).schedulePage, "MidUI/ScheduleList/Game1/Score"));
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void RankingShowsTheOverviewStandingsAndStartsAGame()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickStanding")) {
+				Assert.True(start.RunUntil(() => Popup<RankingStandingPopup>() != null));
+				Assert.Equal("2-0-1", Label(UIManager.Instance.CurrentView, "Record"));
+				Assert.Equal("3", Label(Popup<RankingStandingPopup>(), "Common/Star"));
+				Assert.False(Popup<RankingStandingPopup>().Find("Top/Empty").activeSelf);
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
+				Assert.True(start.RunUntil(() => Popup<RankingReadyPopup>() != null));
+				Assert.Equal("Bay Stars", Label(Popup<RankingReadyPopup>(), "Data/HomeTeamName"));
+				Assert.Empty(start.Exceptions);
+
+				// The game's start loads the match (issue 21's) on the view LeagueGameDataSimulator names.
+				EventDelegate.Execute(Popup<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+			}
+		}
+
+		[Fact]
+		public void MiniGameShowsTheModesStagesAndStartsAStage()
+		{
+			using (var start = StartWithOrigins("--tap HRBallUIManager.MoveLinkTarget:MINI_GAME")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameLobbyView && UIManager.Instance.CurrentView.Find("Stage").activeSelf));
+				var view = UIManager.Instance.CurrentView;
+				Assert.Equal("2[00C5FE]/2[-]", Label(view, "Stage/Count"));
+				var list = view.transform.Find("Stage/StageList/Scroll/Data_B");
+				var stage = (HRBall.DataModel.MiniGameStage)System.Array.Find(list.GetComponentsInChildren<Valvador.Data.DataHolder>(), h => h.Data is HRBall.DataModel.MiniGameStage s && s.stageNumber == 1).Data;
+				Assert.Equal(1, stage.stageNumber);
+				Assert.Empty(start.Exceptions);
+
+				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing): the player picked,
+				// the select popup's Next opens the ready popup with him.
+				var selectData = new HRBall.DataModel.MiniGameSelectLobbyData { mode = HRBall.DataModel.MiniGameMode.BATTER, stage = stage, myPlayer = CommonData.players[1] };
+				UIManager.Instance.Popup<MiniGameReadyPopup>().Open(selectData, (HRBall.DataModel.MiniGameData)typeof(MiniGameLobbyView).GetField("miniGameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
+				EventDelegate.Execute(Popup<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				// The MiniGame scene (host/MiniGameScene.cs) shows the stage; its play needs the derby's tables (not in src/Resources).
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameView));
+				Assert.Equal(2, ((HRBall.DataModel.MiniGameStartRespone_B)selectData.respone).goldenBallPitchings.Count);
+				Assert.EndsWith("1", Label(UIManager.Instance.CurrentView, "ScoreBoard/Stage"));
+			}
+		}
+	}
+}
