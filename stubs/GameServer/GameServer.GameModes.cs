@@ -46,8 +46,8 @@ namespace GameServerStandIn
 			});
 
 			// Single league (SingleLeagueView, SingleLeagueReadyPopup, SingleLeagueSchedulePopup): the schedule, a
-			// game's ready overview, its start (LeagueStartData: the game's teams, the balls left after the
-			// overview's cost) and its end, which records the seed's outcome of that game in the schedule and
+			// game's ready overview, its start (LeagueStartData: the game's teams, the balls left after the overview's
+			// cost; these two in the reply envelope SingleLeagueReadyPopup reads) and its end, which records the seed's outcome of that game in the schedule and
 			// moves the schedule on to the next game.
 			On("GET", "/api/single-league-schedule", c => Get("singleLeague"));
 			foreach (var game in State["singleLeague"]["rgs"].AsArray()) {
@@ -55,9 +55,9 @@ namespace GameServerStandIn
 				On("GET", "/api/league/single/game/" + id + "/ready/overview", c => {
 					var overview = Get("singleLeagueOverview");
 					overview["gid"] = long.Parse(id);
-					return overview;
+					return Envelope(overview);
 				});
-				On("PUT", "/api/league/game/" + id + "/start", c => LeagueStart(State["singleLeague"], id, (int)State["singleLeagueOverview"]["bcs"]));
+				On("PUT", "/api/league/game/" + id + "/start", c => Envelope(LeagueStart(State["singleLeague"], id, (int)State["singleLeagueOverview"]["bcs"])));
 				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
 			}
 			On("POST", "/api/single-league-tactics", c => Sync());

@@ -47,7 +47,8 @@ namespace HRBall.View
 			// Open(param) keeps the game and refreshes the overview; Open(overview) shows the popup with it.
 			popup.Open(new SingleLeagueReadyPopupParam {
 				gameId = game.gameId, round = game.round, awayGameTeam = gameTeamDic[game.awayId], homeGameTeam = gameTeamDic[game.homeId] });
-			UIManager.Instance.WaitForResponse<SingleLeagueGameOverview>(HttpApi.Request("GET", string.Format("/league/single/game/{0}/ready/overview", game.gameId)), popup.Open);
+			StartCoroutine(HttpApi.Send<Valvador.Http.HttpRequest>(HttpApi.Request("GET", string.Format("/league/single/game/{0}/ready/overview", game.gameId)),
+				request => popup.Open(request.Response.getData<SingleLeagueGameOverview>())));
 		}
 
 		public Dictionary<long, GameTeam> GetGameTeamDic()
