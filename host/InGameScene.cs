@@ -62,7 +62,8 @@ namespace HRBall.Host
 			Set(catcher, "ikControl", ikControl);
 			Root<Judgment>("Judgment", typeof(Animator));
 
-			if (!Resources.Prefabs.ContainsKey("View/GameTacticsPlayView_Tutorial"))
+			GameObject tutorialView;
+			if (!Resources.Prefabs.TryGetValue("View/GameTacticsPlayView_Tutorial", out tutorialView) || !tutorialView || tutorialView.GetComponent<TutorialMatch>() == null)
 			{
 				IntroScene.Prefab("View/GameTacticsPlayView_Tutorial", typeof(TutorialMatch));
 			}

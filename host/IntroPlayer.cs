@@ -78,6 +78,7 @@ namespace HRBall.Host
 			Type type = Array.Find(typeof(LobbyView).Assembly.GetTypes(), t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
 			var loading = ui.FindPopup<LoadingPopup>();
 			Component target = type == null ? null : Object.FindObjectOfType(type) as Component;
+			if (Time.time < lastTap) lastTap = 0f; // the loop's clock restarted (a new start): no tap yet
 			if (target == null || Time.time - lastTap < 1f || (loading != null && loading.IsActive)) return;
 			Taps.RemoveAt(0);
 			lastTap = Time.time;

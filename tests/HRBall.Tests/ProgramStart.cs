@@ -20,6 +20,7 @@ namespace HRBall.Tests
 		{
 			PlayerLoop.Reset();
 			DataSync.ValueTypeDelegate = null;
+			CommonData.team = null; // as in a new process: the stand-in's first sign-in is a first login
 			IntroPlayer.LobbyReached = false;
 			IntroPlayer.Taps.Clear();
 			IntroPlayer.Taps.AddRange(taps);

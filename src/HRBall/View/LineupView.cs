@@ -132,9 +132,10 @@ namespace HRBall.View {
     }
 
     static private IEnumerator LoadLineup(LineupType lineupType) {
-      // Loading is set on the view that is current before navigation and cleared on whatever view
-      // is current afterwards, even if the request throws.
-      UIManager.Instance.CurrentView.Loading = true;
+      // Loading is set on the view that is current before navigation and cleared on that same view,
+      // even if the request throws.
+      UIView view = UIManager.Instance.CurrentView;
+      view.Loading = true;
       try {
         using (HttpRequest r = HttpApi.Call("LineupIndex", "lineupType", lineupType)) {
           yield return r.Send();
@@ -149,7 +150,7 @@ namespace HRBall.View {
         }
       }
       finally {
-        UIManager.Instance.CurrentView.Loading = false;
+        view.Loading = false;
       }
     }
 

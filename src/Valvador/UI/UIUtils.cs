@@ -49,9 +49,10 @@ namespace Valvador.UI
 		public static T FindInParents<T> (GameObject go) where T : Component
 		{
 			for (var t = go != null ? go.transform : null; t != null; t = t.parent) {
-				var found = t.GetComponent<T> ();
-				if (found != null) {
-					return found;
+				// GetComponents finds only what is there (on a placeholder, GetComponent would add it).
+				var found = t.GetComponents<T> ();
+				if (found.Length > 0) {
+					return found [0];
 				}
 			}
 			return null;

@@ -1,0 +1,104 @@
+// The game server stand-in's calls for the player jobs: lineup, players and locker, limit break and skills, team
+// info. Each is worked out from the client code that sends and maps it; what the server would decide (the auto
+// lineup, a sale's gold, a limit break's result, a skill book combine) comes from the seed.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		partial void AddPlayerRoutes()
+		{
+			// The seed's players and origins lack what the player screens read: "playerDefaults" and
+			// "playerOriginDefaults" fill it in, and an origin without a person code is a person of its own (its id).
+			FillIn("players", "playerDefaults");
+			FillIn("playerOrigins", "playerOriginDefaults");
+			foreach (var origin in State["playerOrigins"].AsArray()) {
+				if (origin["psc"] == null) origin["psc"] = origin["poi"].DeepClone();
+			}
+			// The seed's lineups say which players are in which lineup (a player's "lut").
+			MarkLineupPlayers();
+			// "initial/" as the boot answers it, with the seed's property data (the master tables the player screens read).
+			var initial = routes["GET /api/initial"];
+			On("GET", "/api/initial", c => {
+				var reply = initial(c);
+				reply["propertyData"] = Get("propertyData");
+				return reply;
+			});
+
+			// LineupView, LineupSubstitutionPopup, LineupPopup: the user and the lineup of the type asked for.
+			On("POST", "/api/lineup-index", c => new JsonObject { ["user"] = Get("user"), ["lineup"] = Lineup(c.Value("lineupType")) });
+			On("POST", "/api/indx", c => Sync());
+			On("POST", "/api/indx-event", c => Sync());
+			// The lineup as sent (Lineup's keys) is kept for its type; the players' lineups follow it.
+			On("POST", "/api/lineup-registration", c => {
+				State["lineups"][LineupType(c.Value("lut"))] = c.Body.DeepClone();
+				MarkLineupPlayers();
+				var reply = PlayerSyncs(null);
+				reply["user"] = Get("user");
+				reply["lineup"] = Lineup(c.Value("lut"));
+				return reply;
+			});
+			// AutoLineupPlayersPopup: the lineup the server would make, from the seed.
+			On("POST", "/api/check-auto-lineup", c => Get("autoLineup"));
+		}
+
+		void FillIn(string list, string defaults)
+		{
+			foreach (var item in State[list].AsArray()) {
+				foreach (var value in State[defaults].AsObject()) {
+					if (item[value.Key] == null) item[value.Key] = value.Value.DeepClone();
+				}
+			}
+		}
+
+		/// <summary>
+		/// The sync records of the players with these ids ("/players/ID", as HRBallUIManager types them): PUT for one
+		/// the state holds, DELETE for one it no longer holds; null: every player in the state.
+		/// </summary>
+		JsonObject PlayerSyncs(IEnumerable<string> ids)
+		{
+			var syncs = new JsonArray();
+			var players = new Dictionary<string, JsonNode>();
+			foreach (var player in State["players"].AsArray()) players[player["id"].ToString()] = player;
+			foreach (var id in ids ?? players.Keys) {
+				JsonNode player;
+				syncs.Add(players.TryGetValue(id, out player)
+					? new JsonObject { ["pth"] = "/players/" + id, ["mtd"] = "PUT", ["val"] = player.DeepClone() }
+					: new JsonObject { ["pth"] = "/players/" + id, ["mtd"] = "DELETE" });
+			}
+			return new JsonObject { ["snc"] = syncs };
+		}
+
+		/// <summary>"MAIN" for a lineup type sent as a name or as its number (LineupType: NONE, MAIN, EVENT, ALL).</summary>
+		static string LineupType(string type)
+		{
+			return type == "2" || type == "EVENT" ? "EVENT" : "MAIN";
+		}
+
+		JsonNode Lineup(string type)
+		{
+			return State["lineups"][LineupType(type)].DeepClone();
+		}
+
+		/// <summary>Each player's "lut": MAIN or EVENT for a player in that lineup, ALL in both, none in neither.</summary>
+		void MarkLineupPlayers()
+		{
+			var types = new Dictionary<string, string>();
+			foreach (var type in new[] { "MAIN", "EVENT" }) {
+				foreach (var lp in State["lineups"][type]["lps"].AsArray()) {
+					string id = lp["pid"].ToString();
+					types[id] = types.ContainsKey(id) && types[id] != type ? "ALL" : type;
+				}
+			}
+			foreach (var player in State["players"].AsArray()) {
+				string type;
+				player.AsObject().Remove("lut");
+				if (types.TryGetValue(player["id"].ToString(), out type)) {
+					player["lut"] = type;
+				}
+			}
+		}
+	}
+}
