@@ -1,4 +1,5 @@
 using Valvador;
+using Valvador.Data;
 using Valvador.Http;
 using Valvador.NGUI;
 using Valvador.UI;
@@ -243,8 +244,9 @@ namespace HRBall
                     // sale prices of the players the server returns and adds that sum to the local
                     // gold, so the gained amount comes from the server's list, not from the
                     // preview total.
-                    using (HttpRequest http = HttpApi.OnResponse<List<Player>>(HttpApi.Call("SellingPlayers", "playerIds", this.idList, "gold", CommonData.user.gold), (list) =>
+                    using (HttpRequest http = HttpApi.OnResponse<DataSyncResponse<List<Player>>>(HttpApi.Call("SellingPlayers", "playerIds", this.idList, "gold", CommonData.user.gold), (reply) =>
                     {
+                        List<Player> list = reply.result;
                         int releaseGold = 0;
                         list.ForEach(p => { releaseGold += p.releaseGoldAmount; });
                         CommonData.user.gold += releaseGold;

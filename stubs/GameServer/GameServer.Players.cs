@@ -42,6 +42,52 @@ namespace GameServerStandIn
 			});
 			// AutoLineupPlayersPopup: the lineup the server would make, from the seed.
 			On("POST", "/api/check-auto-lineup", c => Get("autoLineup"));
+
+			// InventoryView: the user's locker limits (PlayerLockerCountReply).
+			On("GET", "/api/player-locker-count", c => new JsonObject {
+				["error"] = false, ["maxPlayerLocker"] = State["user"]["mpl"].DeepClone(), ["maxChangeLocker"] = State["user"]["mcl"].DeepClone(),
+				["playerLockerCount"] = State["playerLocker"].AsArray().Count });
+			// InventoryPlayerPopup: selling gives the sold players (each with the gold the seed gives it, "rga") and
+			// drops them; the user's gold grows by it (the client adds it itself, so the user is not synced).
+			On("POST", "/api/selling-players", c => {
+				var sold = new JsonArray();
+				var ids = Ids(c.Value("playerIds"));
+				foreach (var player in Players(ids)) {
+					sold.Add(player.DeepClone());
+					State["user"]["gld"] = (int)State["user"]["gld"] + (int)player["rga"];
+					State["players"].AsArray().Remove(player);
+				}
+				var reply = PlayerSyncs(ids);
+				reply["rst"] = sold;
+				return reply;
+			});
+			// Lock and unlock ("lck"), then the players' lock states again.
+			On("POST", "/api/lock-players", c => {
+				var ids = Ids(c.Value("playerIds"));
+				foreach (var player in Players(ids)) player["lck"] = c.Value("isLock") == "true";
+				return PlayerSyncs(ids);
+			});
+			On("POST", "/api/update-player-locks", c => PlayerSyncs(null));
+		}
+
+		/// <summary>The ids of a list sent as JSON ("[1,2]") or joined by commas.</summary>
+		static List<string> Ids(string list)
+		{
+			var ids = new List<string>();
+			foreach (var id in (list ?? string.Empty).Trim('[', ']').Split(',')) {
+				if (id.Trim().Length > 0) ids.Add(id.Trim().Trim('"'));
+			}
+			return ids;
+		}
+
+		/// <summary>The state's players with these ids.</summary>
+		List<JsonNode> Players(List<string> ids)
+		{
+			var found = new List<JsonNode>();
+			foreach (var player in State["players"].AsArray()) {
+				if (ids.Contains(player["id"].ToString())) found.Add(player);
+			}
+			return found;
 		}
 
 		void FillIn(string list, string defaults)

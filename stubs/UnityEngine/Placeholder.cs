@@ -3,10 +3,11 @@
 // children on the path, GetComponent and GetComponentInChildren add the missing component (on a copy of the asset and on
 // the children: the asset's root holds only the components given to it), and a component added to it
 // has its unset serialized fields set as the prefab would set them: Component and GameObject references (public or
-// [SerializeField]) hold placeholder children named after the field, arrays and lists are empty, serializable classes
+// [SerializeField]) hold placeholder children named after the field (an abstract type: its first kind by name), arrays and lists are empty, serializable classes
 // hold an instance. No art, no layout.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -61,6 +62,8 @@ namespace UnityEngine
 						if (referenceDepth >= filledDepth) continue;
 						Transform child = transform.Find(f.Name);
 						child.gameObject.referenceDepth = referenceDepth + 1;
+						// An abstract type is set in the prefab as one of its kinds: the first by name (e.g. DataPanel: DataGridPanel).
+						if (ft.IsAbstract) ft = ft.Assembly.GetTypes().Where(t => ft.IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).OrderBy(t => t.FullName).FirstOrDefault() ?? ft;
 						object value = ft == typeof(GameObject) ? child.gameObject : child.gameObject.GetComponent(ft);
 						if (value != null) f.SetValue(c, value);
 					}

@@ -214,6 +214,7 @@ namespace HRBall.View
                                 {
                                     CommonData.user.maxPlayerLocker = output.maxPlayerLocker;
                                     CommonData.user.maxChangeLocker = output.maxChangeLocker;
+                                    Show(output.playerLockerCount);
                                     
                                     switch (currentTab)
                                     {

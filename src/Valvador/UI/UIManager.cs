@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Valvador.Data;
 using UnityEngine.SceneManagement;
 using Valvador.Http;
 
@@ -85,7 +86,30 @@ namespace Valvador.UI
 		void Awake ()
 		{
 			instance = this;
+			if (DataSource.HasInstance) {
+				DataSource.Instance.OnEndDataSync += OnEndDataSync;
+			}
 			OnAwakeUI ();
+		}
+
+		/// <summary>
+		/// After a reply's sync records, this root and the shown layers get "OnSync" and the synced data's name, once
+		/// each: "/players/21" sends OnSyncPlayers, "/user" OnSyncUser.
+		/// </summary>
+		void OnEndDataSync (List<DataSync> syncs)
+		{
+			var names = new List<string> ();
+			foreach (var sync in syncs) {
+				var name = (sync.path ?? string.Empty).TrimStart ('/').Split ('/') [0];
+				if (name.Length > 0 && !names.Contains (name)) {
+					names.Add (name);
+				}
+			}
+			foreach (var name in names) {
+				var message = "OnSync" + char.ToUpperInvariant (name [0]) + name.Substring (1);
+				SendMessage (message, SendMessageOptions.DontRequireReceiver);
+				SendMessageToLayers (message, null, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		void Start ()
@@ -111,6 +135,9 @@ namespace Valvador.UI
 
 		void OnDestroy ()
 		{
+			if (DataSource.HasInstance) {
+				DataSource.Instance.OnEndDataSync -= OnEndDataSync;
+			}
 			OnDestroyUI ();
 			if (instance == this) {
 				instance = null;
