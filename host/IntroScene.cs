@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using HRBall.Components;
 using HRBall.Popup;
 using UnityEngine;
 using Valvador.Data;
@@ -61,6 +62,13 @@ namespace HRBall.Host
 			GameObject close = Child(message, "Close", typeof(UIButton));
 			Child(close, "Label", typeof(UILabel), typeof(UILocalize));
 			InGameScene.Set(popup, "close", close);
+
+			// The player info that the limit-break and main-skill material pickers give their own message to holds one
+			// default message line (PlayerInfoRenderer.defaultMessages).
+			foreach (Type picker in new[] { typeof(LimitBreakPopup), typeof(MainSkillMaterialPopup) }) {
+				GameObject info = Child(Prefab("Popup/" + picker.Name, picker), "Selection/Info/PlayerInfo(Clone)", typeof(PlayerInfoRenderer));
+				InGameScene.Set(info.GetComponent<PlayerInfoRenderer>(), "defaultMessages", new string[1]);
+			}
 		}
 
 		/// <summary>The engine stand-in's placeholder prefab at its Resources path, with the components given.</summary>

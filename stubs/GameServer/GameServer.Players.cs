@@ -68,6 +68,17 @@ namespace GameServerStandIn
 				return PlayerSyncs(ids);
 			});
 			On("POST", "/api/update-player-locks", c => PlayerSyncs(null));
+
+			// LimitBreakPopup: the player after the break takes the seed's "limitBreakResult" (count, points, level),
+			// the material is gone; the reply's "playerResult" is that player.
+			On("POST", "/api/req-limit-break", c => {
+				var player = Players(Ids(c.Value("playerId")))[0];
+				foreach (var value in State["limitBreakResult"].AsObject()) player[value.Key] = value.Value.DeepClone();
+				foreach (var material in Players(Ids(c.Value("materialId")))) State["players"].AsArray().Remove(material);
+				var reply = PlayerSyncs(new[] { c.Value("playerId") });
+				reply["playerResult"] = player.DeepClone();
+				return reply;
+			});
 		}
 
 		/// <summary>The ids of a list sent as JSON ("[1,2]") or joined by commas.</summary>

@@ -1,31 +1,37 @@
-using System.Collections.Generic;
-using HRBall.DataModel;
+using HRBall.Components;
+using HRBall.Host;
+using HRBall.Popup;
+using HRBall.View;
+using Valvador.UI;
 using Xunit;
 
 namespace HRBall.Tests
 {
-	/// <summary>Limit-break materials: two or more named cards of one person, not yet created ones left out.</summary>
+	/// <summary>
+	/// Limit break from the program's start (the menu's limit-break button): the two cards of one person are listed; a
+	/// break of one with the other as material takes the server's result and removes the material.
+	/// </summary>
 	[Collection("PlayerLoop")]
 	public class LimitBreakTests
 	{
 		[Fact]
-		public void OnlyNamedCardsOfAPersonWithAnotherSuchCardCanBreakTheLimit()
+		public void ALimitBreakWithACardOfTheSamePersonRaisesTheLevelAndRemovesTheMaterial()
 		{
-			CommonData.playerOrigins = new Dictionary<long, PlayerOrigin> {
-				{ 100, new PlayerOrigin { playerOriginId = 100, personCode = 11 } },
-				{ 101, new PlayerOrigin { playerOriginId = 101, personCode = 11, alias = "Masked" } },
-				{ 102, new PlayerOrigin { playerOriginId = 102, personCode = 11 } },
-				{ 200, new PlayerOrigin { playerOriginId = 200, personCode = 22 } },
-				{ 201, new PlayerOrigin { playerOriginId = 201, personCode = 22 } },
-			};
-			CommonData.players = new List<Player> {
-				new Player { id = 1, playerOriginId = 100 }, new Player { id = 2, playerOriginId = 101 },
-				new Player { id = 3, playerOriginId = 102 }, new Player { id = 4, playerOriginId = 200 },
-				new Player { id = 5, playerOriginId = 201, status = PlayerStatus.BEFORE_CREATED },
-			};
-			List<long> ids = CommonData.GetAllLimitBreakablePlayers().ConvertAll(p => p.id);
-			ids.Sort();
-			Assert.Equal(new List<long> { 1, 3 }, ids);
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickLimitBreakBtn")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is InventoryView), string.Join("\n", start.Exceptions));
+				var view = (InventoryView)UIManager.Instance.CurrentView;
+				Assert.Equal(new long[] { 1, 22 }, view.Find<PlayerCardList>("limitbreakList").Players.ConvertAll(p => p.id).ToArray());
+
+				view.Find<PlayerCardList>("limitbreakList").SelectPlayer(1);
+				IntroPlayer.Taps.Add("--tap InventoryView.OnClickLimitBreakBtn");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<LimitBreakPopup>() != null), string.Join("\n", start.Exceptions));
+				UIManager.Instance.FindPopup<LimitBreakPopup>().Find<PlayerCardList>("limitbreakMaterialList").SelectPlayer(22);
+				IntroPlayer.Taps.Add("--tap LimitBreakPopup.OnClickLimitBreakBtn");
+				Assert.True(start.RunUntil(() => CommonData.FindPlayer(1).limitPassCount == 1), string.Join("\n", start.Exceptions));
+				Assert.Equal(5, CommonData.FindPlayer(1).level);
+				Assert.Null(CommonData.FindPlayer(22));
+				Assert.Empty(start.Exceptions);
+			}
 		}
 	}
 }
