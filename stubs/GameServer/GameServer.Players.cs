@@ -69,6 +69,21 @@ namespace GameServerStandIn
 			});
 			On("POST", "/api/update-player-locks", c => PlayerSyncs(null));
 
+			// TeamInfoPopup: the user's own team (the team, its main player and the seed's "teamInfo") or another
+			// team of the seed's "otherTeams".
+			On("GET", "/api/team-info", c => {
+				string teamId = c.Value("teamId");
+				if (teamId != State["team"]["uid"].ToString()) {
+					return State["otherTeams"][teamId] == null ? new JsonObject() : State["otherTeams"][teamId].DeepClone();
+				}
+				var info = Get("team").AsObject();
+				foreach (var value in State["teamInfo"].AsObject()) info[value.Key] = value.Value.DeepClone();
+				foreach (var player in State["players"].AsArray()) {
+					if ((bool)player["mpl"]) info["mpl"] = player.DeepClone();
+				}
+				return info;
+			});
+
 			// LimitBreakPopup: the player after the break takes the seed's "limitBreakResult" (count, points, level),
 			// the material is gone; the reply's "playerResult" is that player.
 			On("POST", "/api/req-limit-break", c => {

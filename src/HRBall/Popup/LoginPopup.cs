@@ -36,7 +36,8 @@ namespace HRBall.Popup
 
         private void OnClickLogin() {
             string id = Find<UIInput>( "Id" ).value;
-            StartCoroutine( Login( id ) );
+            // On the UI manager: the sign-in closes this popup halfway, and its fade-out would stop a coroutine of its own.
+            UIManager.Instance.StartCoroutine( Login( id ) );
         }
 
         IEnumerator Login( string id ) {
