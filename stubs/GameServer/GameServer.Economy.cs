@@ -11,11 +11,6 @@ namespace GameServerStandIn
 	{
 		partial void AddEconomyRoutes()
 		{
-			// Every player card draws its origin's season ("ssn"), which the seed's origins do not hold: the economy
-			// screens' cards (trade, gacha, records) take the seed's "originSeason" for those without one.
-			foreach (var origin in State["playerOrigins"].AsArray().Where(o => o["ssn"] == null)) {
-				origin["ssn"] = State["originSeason"].DeepClone();
-			}
 			// Trade (TradeView, Trade*Popup): the shop's listings and tickets, the user's own listings, the records.
 			On("GET", "/api/trade-list", c => new JsonObject { ["trs"] = Part("trade", "trs"), ["ttk"] = Part("trade", "ttk"), ["ntd"] = false });
 			On("POST", "/api/trade-register-list", c => new JsonObject { ["trs"] = Part("trade", "mine") });

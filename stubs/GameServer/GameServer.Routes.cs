@@ -28,9 +28,10 @@ namespace GameServerStandIn
 			});
 			// "initial/" under the API root: HrballInitData listing the one bundle DownloadView opens itself
 			// (playerorigin), served from /cdn. A stand-in bundle's bytes are a placeholder and it holds no
-			// assets; the client's own download, MD5 check and record code run on it.
+			// assets; the client's own download, MD5 check and record code run on it. The seed's property data are the
+			// master tables the player screens read.
 			On("GET", "/api/initial", c => new JsonObject {
-				["assets"] = new JsonArray(Bundle("playerorigin")), ["assetHash"] = string.Empty, ["propertyData"] = new JsonObject() });
+				["assets"] = new JsonArray(Bundle("playerorigin")), ["assetHash"] = string.Empty, ["propertyData"] = Get("propertyData") });
 			On("GET", "/cdn/aos/playerorigin", c => JsonValue.Create("playerorigin"));
 
 			// Sign-in (LoginView): POST {"type","authBody"} to the server root gives the ticket's secret and
