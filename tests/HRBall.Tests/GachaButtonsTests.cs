@@ -29,12 +29,13 @@ namespace HRBall.Tests
 				var items = view.Find<DataScrollPanel> ("Gacha/Scroll/Data");
 				EventDelegate.Execute (items.GetChild (0).Find<UIButton> ("OnceBtn").onClick);
 				var buy = UIManager.Instance.FindPopup<GachaBuyPopup> ();
+				int before = CommonData.players.Count;
 				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
-				Assert.True (start.RunUntil (() => CommonData.players.Count == 21));
+				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 1));
 				buy.Close ();
 				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> () != null && UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
 				Assert.Equal (700, CommonData.user.gold);
-				Assert.Equal (110, CommonData.players[20].playerOriginId);
+				Assert.Equal (110, CommonData.players[before].playerOriginId);
 
 				UIManager.Instance.FindPopup<CardOpenPopup> ().Close ();
 				EventDelegate.Execute (items.GetChild (1).Find<UIButton> ("OnceBtn").onClick);
@@ -46,7 +47,7 @@ namespace HRBall.Tests
 				Assert.True (start.RunUntil (() => view.Find ("TicketGacha").activeSelf && view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0) != null));
 				EventDelegate.Execute (view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0).Find<UIButton> ("OnceBtn").onClick);
 				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
-				Assert.True (start.RunUntil (() => CommonData.players.Count == 22));
+				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 2));
 				buy.Close ();
 				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
 				Assert.Empty (start.Exceptions);

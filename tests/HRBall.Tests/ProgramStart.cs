@@ -9,7 +9,8 @@ namespace HRBall.Tests
 	/// <summary>
 	/// Runs the program from its start as the host does (the game-server stand-in, the Intro scene, the dev sign-in and,
 	/// on the stand-in's first login, the tutorial) to the lobby, then the player's taps given (IntroPlayer's
-	/// "--tap Type.Method[:arg]" and "--type Type/path=text"), with frames in real time so that replies arrive.
+	/// "--tap Type.Method[:arg]" and "--type Type/path=text"). Game time runs Speed times faster than real time: loopback
+	/// replies arrive within the frames a reply is waited for, and the tutorial's waits take less of the test's time.
 	/// </summary>
 	public sealed class ProgramStart : IDisposable
 	{
@@ -33,12 +34,15 @@ namespace HRBall.Tests
 			if (type == LogType.Exception) Exceptions.Add(message + "\n" + stackTrace);
 		}
 
-		/// <summary>Runs until the taps are made and done() holds, or maxSeconds of real time; gives done().</summary>
+		const int Speed = 4;
+
+		/// <summary>Runs until the taps are made and done() holds, or maxSeconds of game time; gives done().</summary>
 		public bool RunUntil(Func<bool> done, float maxSeconds = 90f)
 		{
 			for (float t = 0f; t < maxSeconds; t += 0.5f) {
 				if (IntroPlayer.Taps.Count == 0 && done()) return true;
-				PlayerLoop.Run(0.5f, PlayerLoop.DefaultDeltaTime, true);
+				PlayerLoop.Run(0.5f, PlayerLoop.DefaultDeltaTime, false);
+				System.Threading.Thread.Sleep(500 / Speed);
 			}
 			return IntroPlayer.Taps.Count == 0 && done();
 		}

@@ -57,20 +57,10 @@ namespace HRBall.Common
       return null;
     }
 
-    /// <summary>"/players/21" is "Players".</summary>
-    static string SyncName(string path)
-    {
-      string name = path.TrimStart('/').Split('/')[0];
-      return name.Length == 0 ? name : char.ToUpperInvariant(name[0]) + name.Substring(1);
-    }
-
     protected override void OnAwakeUI()
     {
       // Hooked up before base.OnAwakeUI so sync data can be typed from the very first response.
       DataSync.ValueTypeDelegate = GetSyncValueType;
-      // The shown layers hear of a synced /user, /team or /players as OnSyncUser, OnSyncTeam, OnSyncPlayers.
-      if (DataSource.HasInstance)
-        DataSource.Instance.OnDataSync += sync => SendMessageToLayers("OnSync" + SyncName(sync.path), null, SendMessageOptions.DontRequireReceiver);
 
       Debug.logger.filterLogType = BuildPhaseSetting.Instance.filterLogType;
 
