@@ -151,7 +151,8 @@ namespace HRBall.Tests
 		public void MiniGameShowsTheModesStagesAndStartsAStage()
 		{
 			using (var start = StartWithOrigins("--tap HRBallUIManager.MoveLinkTarget:MINI_GAME")) {
-				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameLobbyView && UIManager.Instance.CurrentView.Find("Stage").activeSelf));
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameLobbyView && UIManager.Instance.CurrentView.Find("Stage").activeSelf
+					&& Label(UIManager.Instance.CurrentView, "Stage/Count") != ""));
 				var view = UIManager.Instance.CurrentView;
 				Assert.Equal("2[00C5FE]/2[-]", Label(view, "Stage/Count"));
 				var list = view.transform.Find("Stage/StageList/Scroll/Data_B");
