@@ -1,7 +1,8 @@
 // Stands in for the prefabs of the project's Resources folders that the host does not register (engine art, not
 // written): a blank placeholder per path. Its look-ups give what the code asks for: Transform.Find makes the missing
-// children on the path, GetComponent and GetComponentInChildren add the missing component (on a copy of the asset and on
-// the children: the asset's root holds only the components given to it), and a component added to it
+// children on the path (GetChild(index) the children up to the index), GetComponent and GetComponentInChildren add the
+// missing component (on a copy of the asset and on the children: the asset's root holds only the components given to
+// it), and a component added to it
 // has its unset serialized fields set as the prefab would set them: Component and GameObject references (public or
 // [SerializeField]) hold placeholder children named after the field (an abstract type: its first kind by name), arrays
 // and lists are empty, serializable classes hold an instance. No art, no layout. A scene's object may be such a
