@@ -151,13 +151,9 @@ namespace GameServerStandIn
 		/// <summary>Removes and gives the item of the list whose key has that value.</summary>
 		static JsonNode Take(JsonArray list, string key, string value)
 		{
-			foreach (var item in list) {
-				if (item[key].ToString() == value) {
-					list.Remove(item);
-					return item;
-				}
-			}
-			return null;
+			var item = Find(list, key, value);
+			list.Remove(item);
+			return item;
 		}
 
 		/// <summary>The facility in a slot ("BATTER2" or its number) of the user's lobby, under btf or ptf.</summary>

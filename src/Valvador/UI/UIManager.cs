@@ -343,12 +343,15 @@ namespace Valvador.UI
 			if (prefab != null && prefab.GetComponent<UIView> () != null) {
 				return prefab.GetComponent<UIView> ().GetType ();
 			}
-			foreach (var type in GetType ().Assembly.GetTypes ()) {
-				if (type.Name == viewName && typeof(UIView).IsAssignableFrom (type)) {
-					return type;
-				}
-			}
-			return null;
+			return FindLayerType (viewName, typeof(UIView));
+		}
+
+		/// <summary>
+		/// The game's layer type of that name deriving from baseType, or null.
+		/// </summary>
+		private Type FindLayerType (string name, Type baseType)
+		{
+			return Array.Find (GetType ().Assembly.GetTypes (), t => t.Name == name && baseType.IsAssignableFrom (t));
 		}
 
 		internal void ShowLayer (UILayer layer)
@@ -458,8 +461,7 @@ namespace Valvador.UI
 			if (layer != null) {
 				return layer;
 			}
-			var type = Array.Find (GetType ().Assembly.GetTypes (), t => t.Name == name && typeof(UILayer).IsAssignableFrom (t));
-			return GetLayer (type ?? typeof(UILayer), name, layerFolder, false);
+			return GetLayer (FindLayerType (name, typeof(UILayer)) ?? typeof(UILayer), name, layerFolder, false);
 		}
 
 		/// <summary>
