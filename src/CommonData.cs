@@ -36,6 +36,10 @@ public partial class CommonData
   public static GameData gameData;
   public static PropertyData propertyData;
   public static Lineup lineup;
+  /// <summary>The single league the user plays in: the schedule SingleLeagueView shows last.</summary>
+  public static SingleLeagueSchedule singleLeagueInfo;
+  /// <summary>The growth league standings fetched last for a stat.</summary>
+  public static LeagueRankingStandingData leagueRankingStandingData;
   static HrballInitData hrballInitData;
 
   /// <summary>

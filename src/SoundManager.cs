@@ -386,6 +386,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     }
 
     #region API
+    /// <summary>A sound effect by its type: the sound of the key of the same name.</summary>
+    public void PlaySe(SE_TYPE type)
+    {
+        PlaySoundByKey(type.ToString());
+    }
     public void PlaySoundByKey(string key)
     {
         PlaySoundByKey(key, 1f, 1f, false);

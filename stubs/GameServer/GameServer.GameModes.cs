@@ -61,11 +61,20 @@ namespace GameServerStandIn
 				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
 			}
 			On("POST", "/api/single-league-tactics", c => Sync());
+			// Its standings (StandingData; a stat's order by the user's league id and the stat's number, in the reply
+			// envelope), its season rewards and a team's info, as the seed has them.
+			On("GET", "/api/single-standings", c => new JsonObject { ["standingData"] = Get("singleLeagueStanding") });
+			foreach (var stat in State["singleLeagueStatStandings"].AsObject()) {
+				string path = "/api/single-league-standing/" + State["singleLeague"]["uli"] + "/" + stat.Key;
+				On("GET", path, c => Envelope(stat.Value.DeepClone()));
+			}
+			On("POST", "/api/get-singleleague-reward-info", c => new JsonObject { ["data"] = Get("singleLeagueRewardInfo") });
+			On("GET", "/api/single-league-team-info", c => LeagueTeam(c.Value("teamId"), "singleLeagueTeam"));
 
 			// Growth league (GrowthLeagueView, GrowthLeagueSchedulePage, GrowthLeagueReadyPopup): the schedule; a
 			// round's start (balls taken; the server plays up to the game the seed's round stops at for the user,
 			// GrowthLeagueStageStartData), the stopped game's overview and play (its score), the rest of the round
-			// (the other scores, the seed's round result) and its finish (the next round, scores cleared).
+			// (the other scores) and its finish (the seed's round result, with its stage's end; the next round, scores cleared).
 			On("GET", "/api/growth-league-schedule", c => Get("growthLeague"));
 			On("POST", "/api/growth-league-start-round", c => {
 				var league = State["growthLeague"];
@@ -81,7 +90,11 @@ namespace GameServerStandIn
 				start["snc"] = Sync("/user", Get("user"))["snc"].DeepClone();
 				return start;
 			});
-			On("GET", "/api/growth-league-game-overview", c => Get("growthLeagueOverview"));
+			On("GET", "/api/growth-league-game-overview", c => {
+				var overview = Get("growthLeagueOverview");
+				overview["gid"] = long.Parse(c.Value("gameId") ?? State["growthLeagueRound"]["interrupt"].ToString());
+				return overview;
+			});
 			On("POST", "/api/play-growth-league", c => {
 				GrowthScore(Find(State["growthLeague"]["gsm"], "gid", c.Value("gid") ?? State["growthLeagueRound"]["interrupt"].ToString()));
 				return Sync("/user", Get("user"));
@@ -94,7 +107,11 @@ namespace GameServerStandIn
 			On("POST", "/api/end-growth-league", c => Sync());
 			On("POST", "/api/growth-league-play-remain-game", c => {
 				foreach (var game in State["growthLeague"]["gsm"].AsArray()) GrowthScore(game);
-				return GrowthRoundResult();
+				// The round's games played: the stage's and league's results come with the round's finish.
+				var result = GrowthRoundResult();
+				result["srs"] = null;
+				result["lrs"] = null;
+				return result;
 			});
 			On("POST", "/api/growth-league-finish-round", c => {
 				var result = GrowthRoundResult();
@@ -109,6 +126,15 @@ namespace GameServerStandIn
 				return result;
 			});
 			On("POST", "/api/growth-league-tactics", c => Sync());
+			// The stage's end (GrowthLeagueStageEndPopup, GrowthLeagueTrainingPopup, GrowthLeagueRewardPopup): a
+			// training (the seed's reward, the league then finished), the reward picked (a player of that origin
+			// joins the user's players), the abandon (the seed's summary; the league starts over); its standings
+			// and a team's info, as the seed has them.
+			On("POST", "/api/growth-league-training", c => GrowthTraining());
+			On("POST", "/api/growth-league-reward", c => GrowthReward(c.Value("playerOriginId")));
+			On("POST", "/api/growth-league-abandon", c => GrowthAbandon());
+			On("GET", "/api/growth-league-standing", c => Get("growthLeagueStanding"));
+			On("GET", "/api/growth-league-team-info", c => LeagueTeam(c.Value("teamId"), "growthLeagueTeam"));
 
 			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
 			// next game's overview and its start (LeagueStartData with the seed's teams) and end, tactics, the
@@ -174,6 +200,7 @@ namespace GameServerStandIn
 		{
 			var result = State["growthLeagueRound"]["result"].DeepClone();
 			result["gpl"] = State["growthLeague"]["gpl"].DeepClone();
+			if (result["srs"] != null) result["srs"]["gpl"] = State["growthLeague"]["gpl"].DeepClone();
 			return result;
 		}
 

@@ -12,6 +12,12 @@ namespace HRBall.DataModel
 		[JsonProperty("its")]
 		public List<IngameItem> ingameItems;
 
+		[JsonProperty("sid")]
+		public long seasonId;
+
+		[JsonProperty("gid")]
+		public long gameId;
+
 		[JsonProperty("tgb")]
 		public List<PlayerAbilityBuff> todayGrowthTypeBuff;
 

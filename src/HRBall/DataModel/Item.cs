@@ -22,5 +22,12 @@ namespace HRBall.DataModel
 
 		[JsonProperty("irs")]
 		public ItemResourceInfo resourceInfo;
+
+		/// <summary>A start param's item slot ({data, index}): the item chosen, and its index.</summary>
+		[JsonProperty("data")]
+		public Item data;
+
+		[JsonProperty("index")]
+		public int index;
 	}
 }

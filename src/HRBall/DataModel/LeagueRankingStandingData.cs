@@ -23,5 +23,12 @@ namespace HRBall.DataModel
 
 		[JsonProperty("ssn")]
 		public int seasonNo;
+
+		/// <summary>A growth league's players ordered by the stat asked for, and the user's own row for it.</summary>
+		[JsonProperty("lstGrowthStat")]
+		public List<SingleLeaguePlayerStats> lstGrowthStat;
+
+		[JsonProperty("myStat")]
+		public List<SingleLeaguePlayerStats> myStat;
 	}
 }

@@ -67,6 +67,8 @@ namespace HRBall.DataModel
         public List<SingleLeagueTopPlayer> mySingleLeagueTopPitchers;
         [JsonProperty("lsv")]
         public string lastView;
+        [JsonProperty("uli")]
+        public long userLeagueId;
         [JsonProperty("fif")]
         public SingleLeagueFinishInfo finishInfo;
         /// <summary>

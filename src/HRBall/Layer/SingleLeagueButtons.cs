@@ -45,8 +45,8 @@ namespace HRBall.Layer
 
 
 		/// <summary>
-		/// Fetches standings, then opens the standing popup on the current single league's
-		/// schedule: on the batter tab (isMain) for the six stat types listed, else on the pitcher tab.
+		/// Fetches standings, then opens the standing popup for the stat type. isMain is
+		/// true only for the six stat types listed.
 		/// </summary>
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType)
 		{
@@ -77,7 +77,7 @@ namespace HRBall.Layer
 						break;
 				}
 				// Waits for the popup while the request is still open and loading is still set.
-				yield return StartCoroutine(UIManager.Instance.Popup<SingleLeagueRankingPopup>().Open(standingData, (UIManager.Instance.CurrentView as SingleLeagueView).GetSchedule(), isMain ? SingleLeagueRankingPopup.Tabs.Batter : SingleLeagueRankingPopup.Tabs.Pitcher).WaitForCompletion());
+				yield return StartCoroutine(SingleStandingPopup.Open(playerStatType, standingData, isMain));
 			}
 			Loading = false;
 			yield return null;

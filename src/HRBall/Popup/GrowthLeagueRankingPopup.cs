@@ -1119,11 +1119,11 @@ namespace HRBall.Popup
 
                         if (positionGroup == PositionGroup.BATTER)
                         {
-                            sortBatterStats = standingData.batterStats;
+                            sortBatterStats = refreshedData.lstGrowthStat;
                             // The player's own record is placed at row 0, ahead of the server's
                             // ranking list. Ranking then runs over this combined list, so row 0
                             // also takes part in the tie comparisons.
-                            sortBatterStats.Insert(0, growthPlayer.playerStats);     //0번에 내 기록을 넣는다.
+                            sortBatterStats.Insert(0, refreshedData.myStat[0]);     //0번에 내 기록을 넣는다.
                             sortStandData[playerStatType] = sortBatterStats;
                             SetPlayerBatterRanking(playerStatType);
                             clickBatterStatType = playerStatType;
@@ -1131,15 +1131,15 @@ namespace HRBall.Popup
                         }
                         else
                         {
-                            sortPitcherStats = standingData.pitcherStats;
-                            sortPitcherStats.Insert(0, growthPlayer.playerStats);    //0번에 내 기록을 넣는다.
+                            sortPitcherStats = refreshedData.lstGrowthStat;
+                            sortPitcherStats.Insert(0, refreshedData.myStat[0]);    //0번에 내 기록을 넣는다.
                             sortStandData[playerStatType] = sortPitcherStats;
                             SetPlayerPitcherRanking(playerStatType);
                             clickPitcherStatType = playerStatType;
                             Find<DataHolder>("Pitcher/Record/Scroll/Data").Data = sortStandData[playerStatType];
                         }
 
-                        growthLeagueStandingData = refreshedData;
+                        CommonData.leagueRankingStandingData = refreshedData;
                     }
                 }
             }

@@ -586,7 +586,7 @@ namespace HRBall.Popup {
 				yield break;
 			}
 
-			SoundManager.Instance.PlaySoundByKey("COMMON_BTN_02");
+			SoundManager.Instance.PlaySe(SE_TYPE.MENU_INFO_007);
 
 			GrowthLeagueGameResult playResult = new GrowthLeagueGameResult();
 
@@ -612,7 +612,7 @@ namespace HRBall.Popup {
 
 			yield return StartCoroutine(HttpApi.GetGrowthDevPlayResultSchedule((res) => {
 				request = res;
-			}, false, null, this.param.gameId, itemIDList));
+			}, false, readyData.seasonId, readyData.gameId, itemIDList));
 
 			// Replaces playResult with the schedule result from the server. This assumes the
 			// request succeeded.

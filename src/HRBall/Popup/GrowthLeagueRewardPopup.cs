@@ -146,7 +146,7 @@ namespace HRBall.Popup
                 // before the summary popup opens so the bag already holds it.
                 using (var api = HttpApi.Call("PostGrowthLeagueReward", "playerOriginId", playerOriginId))
                 {
-                    yield return api;
+                    yield return api.Send();
                     var growthLeagueRewardResult = api.DictPrm<GrowthLeagueRewardResult>("growthLeagueRewardResult");
 			
                     CommonData.players.Add(growthLeagueRewardResult.player);

@@ -94,7 +94,7 @@ namespace HRBall.Popup
             {
                 using (var api = HttpApi.Call("PostGrowthLeagueAbandon"))
                 {
-                    yield return api;
+                    yield return api.Send();
 			
                     var growthLeagueSummaryResult = api.DictPrm<GrowthLeagueRoundResult>("growthLeagueSummaryResult");
                     // The summary popup is opened before this one closes; the scene change waits

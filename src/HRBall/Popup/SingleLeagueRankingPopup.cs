@@ -698,7 +698,7 @@ namespace HRBall.Popup
 		/// A stat order already in sortStandData is shown at once. Otherwise it is requested, and
 		/// the request shows it when it arrives.
 		/// </summary>
-		private void SortStandingData(PlayerStatType playerStatType, PositionGroup positionGroup)
+		public void SortStandingData(PlayerStatType playerStatType, PositionGroup positionGroup)
 		{
 			if (!sortStandData.ContainsKey(playerStatType))
 			{
@@ -858,7 +858,7 @@ namespace HRBall.Popup
 		
 		IEnumerator GetSingleStandings(PlayerStatType playerStatType, PositionGroup positionGroup)        
 		{
-			using (HttpRequest req = HttpApi.Call("GetSingleLeagueStanding", "playerStatType", playerStatType))
+			using (HttpRequest req = HttpApi.Request("GET", string.Format(HttpUrl.SINGLE_LEAGUE_STANDING, CommonData.singleLeagueInfo.userLeagueId, (int)playerStatType)))
 			{
 				Loading = true;
 				yield return req.Send();

@@ -720,12 +720,20 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = selectIngameItem1;
+                firstItem = new Item
+                {
+                    data = selectIngameItem1,
+                    index = 0
+                };
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = selectIngameItem2;
+                secondItem = new Item
+                {
+                    data = selectIngameItem2,
+                    index = 0
+                };
             }
 
             if (firstItem != null || secondItem != null)
@@ -850,12 +858,20 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = selectIngameItem1;
+                firstItem = new Item
+                {
+                    data = selectIngameItem1,
+                    index = 0
+                };
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = selectIngameItem2;
+                secondItem = new Item
+                {
+                    data = selectIngameItem2,
+                    index = 0
+                };
             }
 
             if (firstItem != null || secondItem != null)
@@ -940,12 +956,20 @@ namespace HRBall.Popup
 
             if (selectIngameItem1 != null)
             {
-                firstItem = selectIngameItem1;
+                firstItem = new Item
+                {
+                    data = selectIngameItem1,
+                    index = 0
+                };
             }
 
             if (selectIngameItem2 != null)
             {
-                secondItem = selectIngameItem2;
+                secondItem = new Item
+                {
+                    data = selectIngameItem2,
+                    index = 0
+                };
             }
 
             if (firstItem != null || secondItem != null)

@@ -28,6 +28,7 @@ namespace HRBall.View
 		public void SetSchedule(SingleLeagueSchedule schedule)
 		{
 			this.schedule = schedule;
+			CommonData.singleLeagueInfo = schedule;
 			gameTeamDic.Clear();
 			if (schedule.gameTeams != null)
 				foreach (GameTeam gameTeam in schedule.gameTeams)

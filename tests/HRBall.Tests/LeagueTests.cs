@@ -1,0 +1,169 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GameServerStandIn;
+using HRBall;
+using HRBall.DataModel;
+using HRBall.Host;
+using HRBall.Layer;
+using HRBall.Popup;
+using UnityEngine;
+using Valvador.Data;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The single and growth leagues' standings, rewards, team info and stage end, from the program's start,
+	/// through the game-server stand-in.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class LeagueTests
+	{
+		static T Popup<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		static string Label(Component layer, string path)
+		{
+			return layer.transform.Find(path).GetComponent<UILabel>().text;
+		}
+
+		static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+		}
+
+		static void Tap(UIPopup popup, string button)
+		{
+			EventDelegate.Execute(popup.Find<UIButton>(button).onClick);
+		}
+
+		/// <summary>
+		/// The standings popups' pages (Page1.. holding a header per stat) are prefab art that no code looks up by path
+		/// and the host does not register: on the blank placeholder their OnShow parses the tab's other children
+		/// ("Frame") as stats and throws. That is the only exception these runs may log.
+		/// </summary>
+		static void OnlyPagesMissing(ProgramStart start)
+		{
+			Assert.All(start.Exceptions, e => Assert.StartsWith("ArgumentException: Requested value 'Frame' was not found.", e));
+		}
+
+		/// <summary>The lobby with the player origins loaded (only a first sign-in's tutorial path loads them).</summary>
+		static ProgramStart Start(params string[] taps)
+		{
+			var start = new ProgramStart();
+			Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+			DataSource.Instance.HttpGet(false, "/playerOrigins");
+			Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
+			IntroPlayer.Taps.AddRange(taps);
+			return start;
+		}
+
+		[Fact]
+		public void SingleLeagueShowsTheSeasonRewardsAStatsStandingsAndATeam()
+		{
+			using (var start = Start("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueButtons.OnClickReward")) {
+				Assert.True(start.RunUntil(() => Popup<SingleLeaguePreviewRewardPopup>() != null));
+				Assert.Equal("Gold x500", Label(Popup<SingleLeaguePreviewRewardPopup>(), "Page_0/Round/RewardDesc_0"));
+				Popup<SingleLeaguePreviewRewardPopup>().Close();
+
+				// The home-run standings (no handler of the layer starts them), then the stat's order from the server, as
+				// SingleStandingPopup asks for it (its OnShow throws first here, see OnlyPagesMissing).
+				Object.FindObjectOfType<SingleLeagueButtons>().StartCoroutine("GetSingleStandings", PlayerStatType.HR);
+				Assert.True(start.RunUntil(() => Popup<SingleLeagueRankingPopup>() != null));
+				var popup = Popup<SingleLeagueRankingPopup>();
+				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
+				popup.SortStandingData(PlayerStatType.HR, PositionGroup.BATTER);
+				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats[0].teamId == 1001));
+
+				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);
+				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
+				Assert.Equal("River Dragons", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
+				OnlyPagesMissing(start);
+			}
+		}
+
+		[Fact]
+		public void GrowthLeagueShowsTheStandingsAStatsOrderAndATeam()
+		{
+			using (var start = Start("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE", "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn",
+				"--tap GrowthLeagueStageStartPopup.Close", "--tap GrowthLeagueButtons.GrowthLeagueRankingPopup")) {
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRankingPopup>() != null));
+				var popup = Popup<GrowthLeagueRankingPopup>();
+				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
+				// A stat's order: the server's list, the user's own row first.
+				Call(popup, "SortStandingData", PlayerStatType.HR, PositionGroup.BATTER);
+				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats.Count == 2 && stats[1].teamId == 1001));
+				Assert.Equal(3, CommonData.leagueRankingStandingData.seasonNo);
+
+				LeagueTeamInfoPopup.OpenGrowthLeagueTeam(1001);
+				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
+				Assert.Equal("Harbor Tigers", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
+				OnlyPagesMissing(start);
+			}
+		}
+
+		/// <summary>The seed's round played to its end on the server, as after the round's games.</summary>
+		static void RoundPlayed()
+		{
+			var state = GameServer.Current.State;
+			lock (state) {
+				state["growthLeague"]["rsd"] = true;
+				foreach (var game in state["growthLeague"]["gsm"].AsArray()) {
+					var score = state["growthLeagueRound"]["scores"][game["gid"].ToString()];
+					game["asc"] = score[0].DeepClone();
+					game["hsc"] = score[1].DeepClone();
+				}
+			}
+		}
+
+		[Fact]
+		public void GrowthLeagueStageEndTrainsAndGivesTheRewardPicked()
+		{
+			using (var start = Start()) {
+				RoundPlayed();
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE");
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
+				// The seed's players hold no max level, so the stop popup asks first each time (its OK goes on).
+				Tap(Popup<GrowthLeagueRoundResultPopup>(), "Frame/Next");
+				Call(Popup<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageEndPopup>() != null));
+				Tap(Popup<GrowthLeagueStageEndPopup>(), "Frame/Next");
+				Call(Popup<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingPopup>() != null));
+				// The training list's DataScrollPanel draws nothing here: the training is picked as its OK would.
+				Call(Popup<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingResultPopup>() != null));
+				Popup<GrowthLeagueTrainingResultPopup>().Close();
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingPopup>() == null));
+				Tap(Popup<GrowthLeagueStageEndPopup>(), "Frame/Next");
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRewardPopup>() != null));
+				int count = CommonData.players.Count;
+				Call(Popup<GrowthLeagueRewardPopup>(), "OnClickRewardBtn", 103L);
+				Assert.True(start.RunUntil(() => Popup<PlayerBigCardPopup>() != null));
+				Assert.Equal(count + 1, CommonData.players.Count);
+				Assert.Equal(103, CommonData.players[count].playerOriginId);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void GrowthLeagueAbandonShowsTheSummaryAndStartsOver()
+		{
+			using (var start = Start()) {
+				RoundPlayed();
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE");
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
+				Tap(Popup<GrowthLeagueRoundResultPopup>(), "Frame/Stop");
+				Call(Popup<MessagePopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageEndPopup>() != null));
+				Assert.False(Popup<GrowthLeagueStageEndPopup>().Find<UIButton>("Frame/Stop").isEnabled);
+				Assert.False((bool)GameServer.Current.State["growthLeague"]["rsd"]);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	}
+}
