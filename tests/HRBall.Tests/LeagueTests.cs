@@ -134,7 +134,15 @@ namespace HRBall.Tests
 				Tap(Popup<GrowthLeagueStageEndPopup>(), "Frame/Next");
 				Call(Popup<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingPopup>() != null));
-				// The training list's DataScrollPanel draws nothing here: the training is picked as its OK would.
+				// The training list's DataScrollPanel draws nothing here: the training is picked as its OK would. Refused
+				// first: the server's message shows and the training stays open.
+				var refusals = GameServer.Current.State["refusals"];
+				refusals["POST /api/growth-league-training"] = System.Text.Json.Nodes.JsonNode.Parse("{\"cod\":300,\"msg\":\"training_closed\",\"eac\":\"NONE\"}");
+				Call(Popup<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
+				Assert.True(start.RunUntil(() => Popup<MessagePopup>() != null && Popup<GrowthLeagueTrainingPopup>() != null));
+				Assert.Contains(Popup<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "training_closed");
+				refusals.AsObject().Remove("POST /api/growth-league-training");
+				Call(Popup<MessagePopup>(), "OnResult", PopupResults.OK);
 				Call(Popup<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingResultPopup>() != null));
 				Popup<GrowthLeagueTrainingResultPopup>().Close();
