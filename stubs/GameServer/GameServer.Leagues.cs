@@ -16,6 +16,14 @@ namespace GameServerStandIn
 			return team;
 		}
 
+		/// <summary>A growth league player's detail (PlayerDetailInfo's reply): the growth player under key, the seed's health and season.</summary>
+		JsonNode GrowthPlayerDetail(string key, JsonNode growthPlayer)
+		{
+			var detail = Get("growthLeaguePlayerDetail").AsObject();
+			detail[key] = growthPlayer.DeepClone();
+			return detail;
+		}
+
 		/// <summary>A training: the seed's reward; its league result finishes the league.</summary>
 		JsonNode GrowthTraining()
 		{

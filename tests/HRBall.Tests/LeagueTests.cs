@@ -102,6 +102,12 @@ namespace HRBall.Tests
 				LeagueTeamInfoPopup.OpenGrowthLeagueTeam(1001);
 				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
 				Assert.Equal("Harbor Tigers", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
+
+				// The user's own top player's card held long: his growth player's view, from the server's reply.
+				var card = new GameObject("Card").AddComponent<DataHolder>();
+				card.Data = new SingleLeagueStatTopPlayer { teamId = CommonData.team.userId, playerId = 2 };
+				Call(popup, "OnLongPressCard", card);
+				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayerInfo>() != null && Label(Popup<GrowthLeaguePlayerInfo>(), "Value") == "1,250"));
 				OnlyPagesMissing(start);
 			}
 		}

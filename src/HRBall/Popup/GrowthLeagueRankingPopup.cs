@@ -1164,7 +1164,13 @@ namespace HRBall.Popup
 
                     if (httpReq.IsSucceeded)
                     {
-                        UIManager.Instance.Popup<PlayerBigCardPopup>().Open(httpReq.ResponseJson<PlayerDetailData>().player);
+                        PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
+
+                        playerDetailInfo.UpdateFrom(httpReq.DictPrm<GrowthPlayer>("GrowthPlayer"));
+                        playerDetailInfo.healthFreeUtc = httpReq.DictPrm<long>("healthFreeUtc");
+                        playerDetailInfo.healthReward = httpReq.DictPrm<int>("healthReward");
+
+                        UIManager.Instance.Popup<LeagueTeamInfoPopup>().OpenGrowthLeaguePlayer(userId, playerDetailInfo, httpReq.DictPrm<int>("seasonNo"), false);
                     }
                 }
             }

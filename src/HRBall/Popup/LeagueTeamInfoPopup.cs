@@ -41,6 +41,12 @@ namespace HRBall.Popup
 			});
 		}
 
+		/// <summary>The user's growth league player (of the team of userId), in the growth player's view.</summary>
+		public PopupState OpenGrowthLeaguePlayer (long userId, PlayerDetailInfo playerDetailInfo, int seasonNo, bool isAi)
+		{
+			return UIManager.Instance.Popup<GrowthLeaguePlayerInfo>().Open (playerDetailInfo.growthPlayer);
+		}
+
 		LeagueTeam team;
 		List<LineupPlayer> lineupPlayers;
 		int teamPower;
