@@ -135,8 +135,10 @@ namespace GameServerStandIn
 			On("POST", "/api/growth-league-abandon", c => GrowthAbandon());
 			On("GET", "/api/growth-league-standing", c => Get("growthLeagueStanding"));
 			On("GET", "/api/growth-league-team-info", c => LeagueTeam(c.Value("teamId"), "growthLeagueTeam"));
-			// A top player's detail: the user's own growth player (the schedule's), with the seed's health and season.
+			// A top player's detail: the user's own growth player (the schedule's) or an AI team's (the seed's), with
+			// the seed's health and season.
 			On("GET", "/api/player-detail-info", c => GrowthPlayerDetail("GrowthPlayer", State["growthLeague"]["gpl"]));
+			On("POST", "/api/growth-league-ai-player", c => GrowthPlayerDetail("growthPlayer", State["growthLeagueAiPlayers"][c.Value("playerId")]));
 
 			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
 			// next game's overview and its start (LeagueStartData with the seed's teams) and end, tactics, the

@@ -108,6 +108,11 @@ namespace HRBall.Tests
 				card.Data = new SingleLeagueStatTopPlayer { teamId = CommonData.team.userId, playerId = 2 };
 				Call(popup, "OnLongPressCard", card);
 				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayerInfo>() != null && Label(Popup<GrowthLeaguePlayerInfo>(), "Value") == "1,250"));
+				// An AI team's: the big card of his origin.
+				card.Data = new SingleLeagueStatTopPlayer { teamId = 1001, playerId = 31 };
+				Call(popup, "OnLongPressCard", card);
+				Assert.True(start.RunUntil(() => Popup<AiPlayerInfoPopup>() != null));
+				Assert.Equal(103, ((PlayerOrigin)typeof(PlayerBigCardPopup).GetField("origin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Popup<AiPlayerInfoPopup>())).playerOriginId);
 				OnlyPagesMissing(start);
 			}
 		}

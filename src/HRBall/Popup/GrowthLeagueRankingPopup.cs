@@ -1191,7 +1191,12 @@ namespace HRBall.Popup
 
                     if (httpReq.IsSucceeded)
                     {
-                        UIManager.Instance.Popup<PlayerBigCardPopup>().Open(httpReq.DictPrm<Player>("growthPlayer"));
+                        PlayerDetailInfo playerDetailInfo = new PlayerDetailInfo();
+
+                        playerDetailInfo.UpdateFrom(httpReq.DictPrm<GrowthPlayer>("growthPlayer"));
+                        playerDetailInfo.healthFreeUtc = httpReq.DictPrm<long>("healthFreeUtc");
+                        playerDetailInfo.healthReward = httpReq.DictPrm<int>("healthReward");
+                        UIManager.Instance.Popup<AiPlayerInfoPopup>().Open(playerDetailInfo, httpReq.DictPrm<int>("seasonNo"), true, aiTeamId);
                     }
                 }
             }
