@@ -69,6 +69,27 @@ namespace HRBall.Host
 				GameObject info = Child(Prefab("Popup/" + picker.Name, picker), "Selection/Info/PlayerInfo(Clone)", typeof(PlayerInfoRenderer));
 				InGameScene.Set(info.GetComponent<PlayerInfoRenderer>(), "defaultMessages", new string[1]);
 			}
+			RegisterStatPages(Prefab("Popup/SingleLeagueRankingPopup", typeof(SingleLeagueRankingPopup)));
+			RegisterStatPages(Prefab("Popup/GrowthLeagueRankingPopup", typeof(GrowthLeagueRankingPopup)));
+		}
+
+		/// <summary>
+		/// The league standings popups' stat pages: Batter/ and Pitcher/ hold Page1..4, one header per stat column (named
+		/// after the stat, in the order the rows fill Data1..5), with the first page shown.
+		/// </summary>
+		static readonly string[][] statPages = {
+			new[] { "BA", "B_G", "PA", "AB", "H" }, new[] { "H2", "H3", "HR", "R", "RBI" }, new[] { "B_SO", "BB", "B_HBP", "SH", "SB" },
+			new[] { "OBP", "SLG", "RISP", "DP", "E" }, new[] { "ERA", "P_G", "W", "L", "WR" }, new[] { "HLD", "HLDP", "SV", "CG", "SHO" },
+			new[] { "NBBW", "IP", "P_H", "P_HR", "SO" }, new[] { "P_BB", "P_HBP", "WP", "P_R", "ER" },
+		};
+
+		static void RegisterStatPages(GameObject popup)
+		{
+			for (int i = 0; i < statPages.Length; i++) {
+				GameObject page = Child(popup, (i < 4 ? "Batter" : "Pitcher") + "/Page" + (i % 4 + 1));
+				foreach (string stat in statPages[i]) Child(page, stat);
+				page.SetActive(i % 4 == 0);
+			}
 		}
 
 		/// <summary>The engine stand-in's placeholder prefab at its Resources path, with the components given.</summary>

@@ -41,16 +41,6 @@ namespace HRBall.Tests
 			EventDelegate.Execute(popup.Find<UIButton>(button).onClick);
 		}
 
-		/// <summary>
-		/// The standings popups' pages (Page1.. holding a header per stat) are prefab art that no code looks up by path
-		/// and the host does not register: on the blank placeholder their OnShow parses the tab's other children
-		/// ("Frame") as stats and throws. That is the only exception these runs may log.
-		/// </summary>
-		static void OnlyPagesMissing(ProgramStart start)
-		{
-			Assert.All(start.Exceptions, e => Assert.StartsWith("ArgumentException: Requested value 'Frame' was not found.", e));
-		}
-
 		/// <summary>The lobby with the player origins loaded (only a first sign-in's tutorial path loads them).</summary>
 		static ProgramStart Start(params string[] taps)
 		{
@@ -71,18 +61,18 @@ namespace HRBall.Tests
 				Popup<SingleLeaguePreviewRewardPopup>().Close();
 
 				// The home-run standings (no handler of the layer starts them), then the stat's order from the server, as
-				// SingleStandingPopup asks for it (its OnShow throws first here, see OnlyPagesMissing).
+				// SingleStandingPopup asks for it, by a tap on the stat's header.
 				Object.FindObjectOfType<SingleLeagueButtons>().StartCoroutine("GetSingleStandings", PlayerStatType.HR);
 				Assert.True(start.RunUntil(() => Popup<SingleLeagueRankingPopup>() != null));
 				var popup = Popup<SingleLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
-				popup.SortStandingData(PlayerStatType.HR, PositionGroup.BATTER);
+				Tap(popup, "Batter/Page2/HR");
 				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats[0].teamId == 1001));
 
 				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);
 				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
 				Assert.Equal("River Dragons", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
-				OnlyPagesMissing(start);
+				Assert.Empty(start.Exceptions);
 			}
 		}
 
@@ -95,8 +85,8 @@ namespace HRBall.Tests
 				var popup = Popup<GrowthLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
 				// A stat's order: the server's list, the user's own row first.
-				Call(popup, "SortStandingData", PlayerStatType.HR, PositionGroup.BATTER);
-				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats.Count == 2 && stats[1].teamId == 1001));
+				Tap(popup, "Batter/Page2/HR");
+				Assert.True(start.RunUntil(() => CommonData.leagueRankingStandingData != null && popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats.Count == 2 && stats[1].teamId == 1001));
 				Assert.Equal(3, CommonData.leagueRankingStandingData.seasonNo);
 
 				LeagueTeamInfoPopup.OpenGrowthLeagueTeam(1001);
@@ -113,7 +103,7 @@ namespace HRBall.Tests
 				Call(popup, "OnLongPressCard", card);
 				Assert.True(start.RunUntil(() => Popup<AiPlayerInfoPopup>() != null));
 				Assert.Equal(103, ((PlayerOrigin)typeof(PlayerBigCardPopup).GetField("origin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Popup<AiPlayerInfoPopup>())).playerOriginId);
-				OnlyPagesMissing(start);
+				Assert.Empty(start.Exceptions);
 			}
 		}
 
