@@ -1,7 +1,10 @@
 using System;
+using System.Reflection;
+using HRBall.Components;
 using HRBall.Game;
 using HRBall.View;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace HRBall.Host
 {
@@ -19,15 +22,17 @@ namespace HRBall.Host
 		public static void Build()
 		{
 			InGameScene.Build();
-			GameObject body = Prefab("Character", typeof(Customize), typeof(Batter), typeof(Pitcher), typeof(Animator));
+			// The bodies are the match's, dressed with the characters' animator controllers (InGameAnimations).
+			MgrInGame match = Object.FindObjectOfType<MgrInGame>();
+			GameObject fat = Field<GameObject>(match, "prefab_Fat"), normal = Field<GameObject>(match, "prefab_Normal");
 
 			// The cut scene's camera and the bodies, ball, catcher and umpire it clones.
 			GameObject scene = new GameObject("MgrMiniGameCutScene");
 			scene.SetActive(false);
-			scene.AddComponent<Animator>();
+			scene.AddComponent<Animator>().runtimeAnimatorController = InGameAnimations.CutSceneCamera();
 			MgrMiniGameCutScene cutScene = scene.AddComponent<MgrMiniGameCutScene>();
-			InGameScene.Set(cutScene, "prefab_Fat", body);
-			InGameScene.Set(cutScene, "prefab_Normal", body);
+			InGameScene.Set(cutScene, "prefab_Fat", fat);
+			InGameScene.Set(cutScene, "prefab_Normal", normal);
 			InGameScene.Set(cutScene, "prefab_Catcher", Prefab("Catcher", typeof(Catcher), typeof(Animator)));
 			InGameScene.Set(cutScene, "prefab_Judgment", Prefab("Judgment", typeof(Judgment), typeof(Animator)));
 			InGameScene.Set(cutScene, "prefabBall", Prefab("CutSceneBall"));
@@ -36,20 +41,20 @@ namespace HRBall.Host
 			GameObject manager = new GameObject("MgrMiniInGame");
 			manager.SetActive(false);
 			MgrMiniInGame mgr = manager.AddComponent<MgrMiniInGame>();
-			InGameScene.Set(mgr, "prefab_Fat", body);
-			InGameScene.Set(mgr, "prefab_Normal", body);
-			InGameScene.Set(mgr, "prefab_NormalLow", body);
+			InGameScene.Set(mgr, "prefab_Fat", fat);
+			InGameScene.Set(mgr, "prefab_Normal", normal);
+			InGameScene.Set(mgr, "prefab_NormalLow", normal);
 			InGameScene.Set(mgr, "prefab_HitEffect", Prefab("HitEffect"));
 			InGameScene.Set(mgr, "prefab_HitHomerunEffect", Prefab("HitHomerunEffect"));
 			InGameScene.Set(mgr, "batterSettings", Child(manager, "BatterSettings"));
 			InGameScene.Set(mgr, "pitcherSettings", Child(manager, "PitcherSettings"));
 			foreach (string point in new[] { "leftBatterPosition", "rightBatterTransform", "leftBatterCamTransform", "rightBatterCamTransform", "pitcherCamTransform" })
 				InGameScene.Set(mgr, point, Child(manager, point).transform);
-			MgrInGameController controller = InGameScene.Root<MgrInGameController>("MgrInGameController", null, "mgrMiniInGame", mgr);
-			InGameScene.Set(controller, "ingameObject", Child(controller.gameObject, "Ingame"));
-			InGameScene.Set(controller, "background3D", Child(controller.gameObject, "Background3D"));
-			InGameScene.Set(controller, "prefab_HudFPS", Prefab("HudFPS", typeof(HUDFPS)));
+			mgr.mainCam = match.mainCam;
+			// The scene's one MgrInGameController (the InGame scene's) wakes the mini game's manager.
+			InGameScene.Set(Object.FindObjectOfType<MgrInGameController>(), "mgrMiniInGame", mgr);
 			manager.SetActive(true);
+			new GameObject("MiniGamePlayer").AddComponent<MiniGamePlayer>();
 
 			GameObject registered;
 			if (!Resources.Prefabs.TryGetValue("View/MiniGameView", out registered) || registered == null)
@@ -60,6 +65,8 @@ namespace HRBall.Host
 					"BatterState/BatterHandTypePositions/FlightDistance", "BatterState/BonusBall", "BatterState/DefaultBall", "HomerunImage",
 					"PitcherState/BallSpeed", "PitcherState/BatterPlayer" })
 					view.transform.Find(tween).gameObject.AddComponent<TweenScale>();
+				// The batter's hit circle, which the view finds by its type.
+				view.transform.Find("BatterState/HitCircle").gameObject.AddComponent<Hitcircle_N>();
 			}
 		}
 
@@ -71,11 +78,43 @@ namespace HRBall.Host
 			return go;
 		}
 
+		static T Field<T>(object target, string field)
+		{
+			Type type = target.GetType();
+			while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) == null) type = type.BaseType;
+			return (T)type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).GetValue(target);
+		}
+
 		static GameObject Child(GameObject parent, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.transform.parent = parent.transform;
 			return go;
+		}
+	}
+
+	/// <summary>
+	/// The player's touches in the MiniGame scene, as a person at the device makes them: in the home-run derby, a
+	/// touch on the view's TouchBtn as the hit circle's approach ring (Hitcircle_N) closes on its ring, which marks
+	/// where the ball meets the bat, early by the swing's time to meet the ball (InGameAnimations: 0.2 s), judged
+	/// from how fast the ring closes.
+	/// </summary>
+	public class MiniGamePlayer : MonoBehaviour
+	{
+		const float SwingToMeet = 0.2f;
+		float lastRing;
+
+		void Update()
+		{
+			Hitcircle_N circle = Object.FindObjectOfType<Hitcircle_N>();
+			MiniGameView view = Object.FindObjectOfType<MiniGameView>();
+			if (circle == null || view == null || !circle.Play || !view.Find("BatterState/TouchBtn").activeInHierarchy) return;
+			float ring = circle.transform.Find("approchCircle").localScale.x, target = circle.transform.Find("bg").localScale.x;
+			float closing = (lastRing - ring) / Time.deltaTime;
+			lastRing = ring;
+			if (closing <= 0f || (ring - target) / closing > SwingToMeet + Time.deltaTime) return;
+			Debug.Log("Player: touches MiniGameView/BatterState/TouchBtn (circle " + ring.ToString("0.00") + ", ring " + target.ToString("0.00") + ")");
+			view.Find("BatterState/TouchBtn").SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -71,6 +71,8 @@ public partial class CommonData
   public static PlayerCharacter player;
   public static Dictionary<int, CharacterBase> characterBaseDic = new Dictionary<int, CharacterBase>();
   public static TacticsInfo tacticsInfo;
+  /// <summary>The items the client holds: those a mini game's result unlocks (MiniGameUnlockInfo).</summary>
+  public static ItemList item = new ItemList();
 
   /// <summary>
   /// Takes the "data" part of the sign-in team reply: "player", "characterBases" (a list) and

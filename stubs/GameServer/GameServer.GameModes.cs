@@ -133,19 +133,21 @@ namespace GameServerStandIn
 			});
 
 			// Mini games (MiniGameLobbyView, MiniGameReadyPopup, MiniGameView): the modes (MiniGameModes), each mode's
-			// stages, a stage's start (the seed's start data), the derby results (the seed's score; the stage played
-			// with it, the next one opened) and the derby tutorials' ends.
+			// stages, a stage's start (the seed's start data), the derby results (the seed's score and unlocks; the stage
+			// played with it, the next one opened, the unlocked player held) and the derby tutorials' ends. The derby's
+			// batter takes his stance by his origin's hit form, which the seed's origins lack: "miniGameOriginDefaults".
+			FillIn("playerOrigins", "miniGameOriginDefaults");
 			On("GET", "/api/mini-game", c => Get("miniGame"));
 			On("GET", "/api/home-run-derby", c => Get("miniGame")["homerun"]);
 			On("GET", "/api/strike-derby", c => Get("miniGame")["strikeout"]);
 			On("POST", "/api/mini-game-start", c => Get("miniGameStart"));
 			On("POST", "/api/homerun-derby-result", c => MiniGameResult("homerun"));
 			On("POST", "/api/strike-derby-result", c => MiniGameResult("strikeout"));
-			On("POST", "/api/homerun-derby-tutorial-end", c => Sync());
-			On("POST", "/api/strike-derby-tutorial-end", c => Sync());
+			On("POST", "/api/homerun-derby-tutorial-end", c => MiniGameTutorialEnd("MINI_GAME_HOMERUN_DERBY_INGAME_GUIDE"));
+			On("POST", "/api/strike-derby-tutorial-end", c => MiniGameTutorialEnd("MINI_GAME_STRIKE_DERBY_INGAME_GUIDE"));
 		}
 
-		/// <summary>A derby's result: the seed's score on the stage in progress, which is played; the next stage opens.</summary>
+		/// <summary>A derby's result: the seed's score on the stage in progress, which is played; the next stage opens; its unlocks are held.</summary>
 		JsonNode MiniGameResult(string mode)
 		{
 			var game = State["miniGame"][mode];
@@ -158,6 +160,7 @@ namespace GameServerStandIn
 				next["opd"] = true;
 				game["psn"] = next["sgn"].DeepClone();
 			}
+			MiniGameUnlocks(result);
 			return result;
 		}
 

@@ -160,12 +160,11 @@ namespace HRBall.Tests
 				Assert.Equal(1, stage.stageNumber);
 				Assert.Empty(start.Exceptions);
 
-				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing): the player picked,
-				// the select popup's Next opens the ready popup with him.
+				// The player picked, the select popup's Next opens the ready popup with him (MiniGameTests taps them).
 				var selectData = new HRBall.DataModel.MiniGameSelectLobbyData { mode = HRBall.DataModel.MiniGameMode.BATTER, stage = stage, myPlayer = CommonData.players[1] };
 				UIManager.Instance.Popup<MiniGameReadyPopup>().Open(selectData, (HRBall.DataModel.MiniGameData)typeof(MiniGameLobbyView).GetField("miniGameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
 				EventDelegate.Execute(Popup<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				// The MiniGame scene (host/MiniGameScene.cs) shows the stage; its play needs the derby's tables (not in src/Resources).
+				// The MiniGame scene (host/MiniGameScene.cs) shows the stage (MiniGameTests plays it).
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameView));
 				Assert.Equal(2, ((HRBall.DataModel.MiniGameStartRespone_B)selectData.respone).goldenBallPitchings.Count);
 				Assert.EndsWith("1", Label(UIManager.Instance.CurrentView, "ScoreBoard/Stage"));

@@ -240,6 +240,16 @@ namespace HRBall.DataModel{
 		// 게임 시작 시각
 		[JsonProperty("gsd")]
 		public long								gameStartDtm;
+		public List<MiniGameMode>				modes;
+		public MiniGameMode						selectMode;
+		public HomerunDerbyGameStage			stageInfo;
+		public Player							myPlayer;
+		public int								stageCount;
+		public MiniGameUnlockInfo				unlockInfos;
+		public List<GameResult>					stageScores = new List<GameResult>();
+		public List<HomerunDerbyHitParam>		curGameResult;
+		public bool								isFinish;
+		public bool								isClear;
 	}
 
 	/// <summary>
@@ -395,6 +405,10 @@ namespace HRBall.DataModel{
 		public int 								score;
 		public int? 							extraScoreByIngameItem;
 		public List<MinigameReward> 			rewards;
+		/// The stage cleared: MiniGameView's local verdict (MgrMiniInGame.GetGameResult).
+		public bool								success;
+		/// What the result unlocks.
+		public MiniGameUnlockInfo				unlockInfos;
 	}
 		
 	/// <summary>
@@ -513,6 +527,16 @@ namespace HRBall.DataModel{
 		// 게임 시작 시각
 		[JsonProperty("gsd")]
 		public long								gameStartDtm;
+		public List<MiniGameMode>				modes;
+		public MiniGameMode						selectMode;
+		public StrikeDerbyGameStage				stageInfo;
+		public Player							myPlayer;
+		public int								stageCount;
+		public MiniGameUnlockInfo				unlockInfos;
+		public List<GameResult>					stageScores = new List<GameResult>();
+		public List<StrikeDerbyPaResult>		curGameResult;
+		public bool								isFinish;
+		public bool								isClear;
 	}
 	/// <summary>
 	/// One plate appearance in the strike derby, identified by batting order.

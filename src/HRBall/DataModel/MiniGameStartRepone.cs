@@ -14,6 +14,8 @@ namespace HRBall.DataModel
 		#region 게임 진행
 		public long gameStartDtm;       // long 게임 시작 시간 *
 		#endregion
+		/// <summary>What the stage played unlocks, when the start reply holds it (null otherwise).</summary>
+		public MiniGameUnlockInfo unlockInfos;
 	}
 
 	#region B type 미니게임 시작 반환 클래스

@@ -186,6 +186,23 @@ namespace HRBall.Game{
 
 		public List<HomerunDerbyHitParam> BatterResultParam { get { return batterResultParam; } }
 
+		public List<HomerunDerbyHitParam> HomerunDerbyGameResult { get { return batterResultParam; } }
+
+		public List<StrikeDerbyPaResult> StrikeDerbyGameResult { get { return PitcherResultParam; } }
+
+		/// <summary>
+		/// The stage's verdict: SUCCESS once the score reaches a target score of the stage's rewards, FAIL
+		/// otherwise; NONE without stage data, and while the game runs unless bEnd is false.
+		/// </summary>
+		public GameResult GetGameResult(bool bEnd = true) {
+			if(stageData == null || (bEnd && !bGameEnd)) {
+				return GameResult.NONE;
+			}
+
+			List<MinigameReward> rewards = mode == MiniGameMode.BATTER ? (stageData.stage as HomerunDerbyGameStage).minigameRewards : (stageData.stage as StrikeDerbyGameStage).minigameRewards;
+			return rewards.Exists(r => info_game.score >= r.targetScore) ? GameResult.SUCCESS : GameResult.FAIL;
+		}
+
 		void Start () {		
 		}
 

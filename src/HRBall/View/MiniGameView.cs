@@ -1043,23 +1043,45 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGameBatterEnd()
         {
-            // The result carries every swing of the stage and the start time of the start reply.
+            // The result param covers one stage: every swing, the start time of the start reply, and the
+            // unlocks of the start reply (the play response) copied into it.
             var param = new HomerunDerbyResultParam();
+            param.modes = stageData.modes;
+            param.selectMode = stageData.mode;
+            param.stageInfo = stageData.stage as HomerunDerbyGameStage;
+            param.myPlayer = stageData.myPlayer;
+            param.stageCount = 1;
+
+            if (stageData.respone != null)
+            {
+                param.unlockInfos = (stageData.respone as MiniGameStartRespone_B).unlockInfos;
+                param.gameStartDtm = stageData.respone.gameStartDtm;
+            }
+
+            var gameResult = GameResult.NONE;
             if (mgrGame != null)
             {
+                // GetGameResult() gives the pass or fail used below; GetGameResult(false) is added
+                // as the stage score.
+                gameResult = mgrGame.GetGameResult();
+                param.stageScores.Add(mgrGame.GetGameResult(false));
+                param.curGameResult = mgrGame.HomerunDerbyGameResult;
                 param.homerunDerbyHitParams = mgrGame.BatterResultParam;
             }
-            param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
+            param.isFinish = true;
+            param.isClear = (gameResult == GameResult.SUCCESS);
 
-            yield return StartCoroutine(PostMiniGameResult(new HomerunDerbyResultRequest { Body = param }));
+            yield return StartCoroutine(PostMiniGameResult(new HomerunDerbyResultRequest { Body = param }, gameResult));
         }
 
         /// <summary>
-        /// Sends a derby result and shows the reply in MiniGameResultPopup, whose confirm goes back to
-        /// the mini-game lobby. If the request fails, a toast with the code is shown and the screen
-        /// stays as it is.
+        /// Sends a derby result. If the request fails, the code is shown and the screen stays as it is. On
+        /// success the local verdict is written onto the reply, its unlocks into the shared client data, and
+        /// the first unlocked player and the first unlocked item each get a popup which, when closed, shows the
+        /// reply in MiniGameResultPopup (whose confirm goes back to the mini-game lobby); with no popup the
+        /// result shows at once.
         /// </summary>
-        private IEnumerator PostMiniGameResult(HttpApiRequest<MiniGameResultRespone> req)
+        private IEnumerator PostMiniGameResult(HttpApiRequest<MiniGameResultRespone> req, GameResult gameResult)
         {
             using (req)
             {
@@ -1076,7 +1098,55 @@ namespace HRBall.View
                     yield break;
                 }
 
-                UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, req.Response, mgrGame.InfoGame);
+                // 성공시
+                var result = req.Response;
+                result.success = (gameResult == GameResult.SUCCESS);
+                var info = mgrGame != null ? mgrGame.InfoGame : null;
+
+                if (result.unlockInfos != null)
+                {
+                    // Unlocks are written into the shared client data before any popup reads players
+                    // or items from it.
+                    result.unlockInfos.UpdateCommonData();
+                    bool bProcessPopUp = false;
+
+                    if (result.unlockInfos.unlockPlayers.Count > 0)
+                    {
+                        var unlock = result.unlockInfos.unlockPlayers[0];
+                        var player = CommonData.FindPlayer(unlock.unlockPlayerID);
+                        if (player != null)
+                        {
+                            UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(player.PlayerOrigin, () => {
+                                UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, result, info);
+                            });
+                            bProcessPopUp = true;
+                        }
+                    }
+
+                    if (result.unlockInfos.unlockItems.Count > 0)
+                    {
+                        var unlock = result.unlockInfos.unlockItems[0];
+                        var item = CommonData.item.FindItem(unlock.unlockItemID);
+                        if (item != null)
+                        {
+                            UIManager.Instance.Popup<HRBall.Popup.MiniGameUnlockPopup>().Open(item, () => {
+                                UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, result, info);
+                            });
+                            bProcessPopUp = true;
+                        }
+                    }
+
+                    // With no popup shown, including when the unlocked IDs are not found locally, the
+                    // result shows directly.
+                    if (!bProcessPopUp)
+                    {
+                        UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, result, info);
+                    }
+                }
+                else
+                {
+                    UIManager.Instance.Popup<HRBall.Popup.MiniGameResultPopup>().Open(stageData, result, info);
+                }
             }
         }
 
@@ -1594,15 +1664,32 @@ namespace HRBall.View
         /// <returns></returns>
         private IEnumerator PostMiniGamePitcherEnd()
         {
-            // This mirrors PostMiniGameBatterEnd with the strike derby's plate appearances.
+            // This mirrors PostMiniGameBatterEnd, using strike derby types.
             var param = new StrikeDerbyResultParam();
+            param.modes = stageData.modes;
+            param.selectMode = stageData.mode;
+            param.stageInfo = stageData.stage as StrikeDerbyGameStage;
+            param.myPlayer = stageData.myPlayer;
+            param.stageCount = 1;
+
+            if (stageData.respone != null)
+            {
+                param.unlockInfos = (stageData.respone as MiniGameStartRespone_P).unlockInfos;
+                param.gameStartDtm = stageData.respone.gameStartDtm;
+            }
+
+            var gameResult = GameResult.NONE;
             if (mgrGame != null)
             {
+                gameResult = mgrGame.GetGameResult();
+                param.stageScores.Add(mgrGame.GetGameResult(false));
+                param.curGameResult = mgrGame.StrikeDerbyGameResult;
                 param.strikeDerbyPaResult = mgrGame.PitcherResultParam;
             }
-            param.gameStartDtm = stageData.respone != null ? stageData.respone.gameStartDtm : 0;
+            param.isFinish = true;
+            param.isClear = (gameResult == GameResult.SUCCESS);
 
-            yield return StartCoroutine(PostMiniGameResult(new StrikeDerbyResultRequest { Body = param }));
+            yield return StartCoroutine(PostMiniGameResult(new StrikeDerbyResultRequest { Body = param }, gameResult));
         }
 
         private void TweenEnd_BallSpeed()

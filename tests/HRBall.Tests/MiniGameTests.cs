@@ -1,0 +1,49 @@
+using HRBall.Game;
+using HRBall.Host;
+using HRBall.Popup;
+using UnityEngine;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The home-run derby from the program's start: the lobby's mini games, a stage, a batter and the start; the
+	/// MiniGame scene plays the stage's bats with the player's touches (host/MiniGameScene.cs), sends the result,
+	/// and shows the player it unlocks, then the result.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class MiniGameTests
+	{
+		static T Popup<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		[Fact]
+		public void HomerunDerbyPlaysTheStageAndShowsTheUnlockAndTheResult()
+		{
+			using (var start = new ProgramStart()) {
+				Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+				// The origins the player list reads (only a first sign-in's tutorial loads them, as GameModeTests notes).
+				Valvador.Data.DataSource.Instance.HttpGet(false, "/playerOrigins");
+				Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
+				IntroPlayer.Taps.AddRange(new[] { "--tap HRBallUIManager.MoveLinkTarget:MINI_GAME",
+					"--tap MiniGameLobbyView/Stage/StageList/Scroll/Data_B/ItemPrefab-0/SelectBtn", "--tap PlayerCardList.SelectPlayer:2",
+					"--tap MiniGameSelectPlayerPopup/NextBtn", "--tap MiniGameReadyPopup/Frame/StartBtn" });
+
+				Assert.True(start.RunUntil(() => Popup<MiniGameUnlockPopup>() != null, 240f));
+				// The seed's stage has three bats, each swung; the seed's result unlocks player 30 (Sho Imai).
+				Assert.Equal(3, Object.FindObjectOfType<MgrMiniInGame>().BatterResultParam.Count);
+				Assert.Equal("Sho Imai", Popup<MiniGameUnlockPopup>().Find<UILabel>("Player/Name").text);
+				Assert.NotNull(CommonData.FindPlayer(30));
+
+				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
+				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
+				Assert.Equal("240", Popup<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	}
+}
