@@ -2,8 +2,10 @@ using System;
 using System.Reflection;
 using HRBall.Components;
 using HRBall.Game;
+using HRBall.Popup;
 using HRBall.View;
 using UnityEngine;
+using Valvador.UI;
 using Object = UnityEngine.Object;
 
 namespace HRBall.Host
@@ -94,18 +96,28 @@ namespace HRBall.Host
 	}
 
 	/// <summary>
-	/// The player's touches in the MiniGame scene, as a person at the device makes them: in the home-run derby, a
-	/// touch on the view's TouchBtn as the hit circle's approach ring (Hitcircle_N) closes on its ring, which marks
-	/// where the ball meets the bat, early by the swing's time to meet the ball (InGameAnimations: 0.2 s), judged
-	/// from how fast the ring closes.
+	/// The player's touches in the MiniGame scene, as a person at the device makes them: the derby's guide is closed;
+	/// in the home-run derby, a touch on the view's TouchBtn as the hit circle's approach ring (Hitcircle_N) closes on
+	/// its ring, which marks where the ball meets the bat, early by the swing's time to meet the ball
+	/// (InGameAnimations: 0.2 s), judged from how fast the ring closes.
 	/// </summary>
 	public class MiniGamePlayer : MonoBehaviour
 	{
 		const float SwingToMeet = 0.2f;
 		float lastRing;
+		bool guideClosed;
 
 		void Update()
 		{
+			var guide = UIManager.Instance == null ? null : UIManager.Instance.FindPopup<GuidePopup>();
+			bool guideShown = guide != null && guide.IsActive && Object.FindObjectOfType<MiniGameView>() != null;
+			if (guideShown && !guideClosed) {
+				// The derby's guide, shown at its first play (while the user holds its tutorial trigger), read and closed.
+				Debug.Log("Player: taps GuidePopup OK");
+				guide.OnClickOK();
+			}
+			guideClosed = guideShown;
+			if (guideShown) return;
 			Hitcircle_N circle = Object.FindObjectOfType<Hitcircle_N>();
 			MiniGameView view = Object.FindObjectOfType<MiniGameView>();
 			if (circle == null || view == null || !circle.Play || !view.Find("BatterState/TouchBtn").activeInHierarchy) return;

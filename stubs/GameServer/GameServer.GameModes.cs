@@ -135,8 +135,10 @@ namespace GameServerStandIn
 			// Mini games (MiniGameLobbyView, MiniGameReadyPopup, MiniGameView): the modes (MiniGameModes), each mode's
 			// stages, a stage's start (the seed's start data), the derby results (the seed's score and unlocks; the stage
 			// played with it, the next one opened, the unlocked player held) and the derby tutorials' ends. The derby's
-			// batter takes his stance by his origin's hit form, which the seed's origins lack: "miniGameOriginDefaults".
+			// batter takes his stance by his origin's hit form, which the seed's origins lack: "miniGameOriginDefaults". The
+			// user holds the derbies' in-game guide triggers ("miniGameTutorialTriggers") until their tutorial ends.
 			FillIn("playerOrigins", "miniGameOriginDefaults");
+			foreach (var trigger in State["miniGameTutorialTriggers"].AsArray()) State["user"]["ttg"].AsArray().Add(trigger.DeepClone());
 			On("GET", "/api/mini-game", c => Get("miniGame"));
 			On("GET", "/api/home-run-derby", c => Get("miniGame")["homerun"]);
 			On("GET", "/api/strike-derby", c => Get("miniGame")["strikeout"]);

@@ -1,3 +1,4 @@
+using HRBall.DataModel;
 using HRBall.Game;
 using HRBall.Host;
 using HRBall.Popup;
@@ -9,8 +10,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// The home-run derby from the program's start: the lobby's mini games, a stage, a batter and the start; the
-	/// MiniGame scene plays the stage's bats with the player's touches (host/MiniGameScene.cs), sends the result,
-	/// and shows the player it unlocks, then the result.
+	/// MiniGame scene shows the derby's guide (its tutorial ends when closed), plays the stage's bats with the player's
+	/// touches (host/MiniGameScene.cs), sends the result, and shows the player it unlocks, then the result.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class MiniGameTests
@@ -38,6 +39,9 @@ namespace HRBall.Tests
 				Assert.Equal(3, Object.FindObjectOfType<MgrMiniInGame>().BatterResultParam.Count);
 				Assert.Equal("Sho Imai", Popup<MiniGameUnlockPopup>().Find<UILabel>("Player/Name").text);
 				Assert.NotNull(CommonData.FindPlayer(30));
+				// The derby's guide, shown at its first play, was closed: its tutorial ended on the server, whose user sync took the trigger off.
+				Assert.DoesNotContain(TutorialTrigger.MINI_GAME_HOMERUN_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
+				Assert.Contains(TutorialTrigger.MINI_GAME_STRIKE_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 
 				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
 				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
