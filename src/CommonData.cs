@@ -36,6 +36,11 @@ public partial class CommonData
   public static GameData gameData;
   public static PropertyData propertyData;
   public static Lineup lineup;
+
+  /// <summary>
+  /// The players of the limit-break tutorial, as the server gives them (InventoryView.GetLimitBreakTutorialData).
+  /// </summary>
+  public static List<Player> limitBreakTutorialData;
   static HrballInitData hrballInitData;
 
   /// <summary>

@@ -2,6 +2,7 @@
 // info. Each is worked out from the client code that sends and maps it; what the server would decide (the auto
 // lineup, a sale's gold, a limit break's result, a skill book combine) comes from the seed.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -19,6 +20,12 @@ namespace GameServerStandIn
 			}
 			// The seed's lineups say which players are in which lineup (a player's "lut").
 			MarkLineupPlayers();
+			// The players' main skills ("msk") from "mainSkills" by player id, and the skills' property data
+			// ("skillPropertyData": msd, msg, mse) beside the seed's other property data.
+			foreach (var skills in State["mainSkills"].AsObject()) {
+				foreach (var player in Players(Ids(skills.Key))) player["msk"] = skills.Value.DeepClone();
+			}
+			foreach (var value in State["skillPropertyData"].AsObject()) State["propertyData"][value.Key] = value.Value.DeepClone();
 
 			// LineupView, LineupSubstitutionPopup, LineupPopup: the user and the lineup of the type asked for.
 			On("POST", "/api/lineup-index", c => new JsonObject { ["user"] = Get("user"), ["lineup"] = Lineup(c.Value("lineupType")) });
@@ -77,6 +84,58 @@ namespace GameServerStandIn
 				return info;
 			});
 
+			// PlayerBigCardPopup's lock button: the player's lock as sent.
+			On("POST", "/api/lock-player", c => {
+				foreach (var player in Players(Ids(c.Value("id")))) player["lck"] = string.Equals(c.Value("locked"), "true", System.StringComparison.OrdinalIgnoreCase);
+				return PlayerSyncs(new[] { c.Value("id") });
+			});
+			// ChangeMainPlayerPopup: the player sent is the main player ("mpl"), no other.
+			On("POST", "/api/change-main-player", c => {
+				foreach (var player in State["players"].AsArray()) player["mpl"] = player["id"].ToString() == c.Value("mainPlayerId");
+				return PlayerSyncs(null);
+			});
+
+			// InventoryView's skill tab: the seed's "subSkillBook" (books by grade, each grade's combine material
+			// count and gold, the books each result gives, the grade last combined).
+			On("GET", "/api/sub-skill-book", c => new JsonObject { ["error"] = false, ["data"] = Get("subSkillBook") });
+			// SkillCombinePopup: a combine takes the grade's material count of books and its gold and gives the next
+			// grade the books of the seed's result ("subSkillBookCombineResult"); the combine tutorial
+			// (PostFinishCombineTutorial) combines the grade last chosen without gold and ends its trigger.
+			On("POST", "/api/sub-skill-book-combine", c => CombineSubSkillBooks(c.Value("subSkillBookGrade"), true));
+			On("POST", "/api/finish-combine-tutorial", c => {
+				RemoveTrigger("COMBINE_SUB_SKILL_BOOK");
+				return CombineSubSkillBooks(State["subSkillBook"]["lastSelectedBookGrade"].ToString(), false);
+			});
+			// MainSkillMaterialPopup: the skill takes the seed's "mainSkillEnhanceResult" (grade, exp), the materials
+			// are gone and their gold (the property data's "mse" by grade) is taken; the reply's currencies and player.
+			On("POST", "/api/player/skill/enhance", c => {
+				JsonNode owner = null;
+				foreach (var player in State["players"].AsArray()) {
+					foreach (var skill in (player["msk"] ?? new JsonArray()).AsArray()) {
+						if (skill["id"].ToString() == c.Value("skillId")) {
+							owner = player;
+							foreach (var value in State["mainSkillEnhanceResult"].AsObject()) skill[value.Key] = value.Value.DeepClone();
+						}
+					}
+				}
+				foreach (var material in Players(Ids(c.Value("materialPlayerIds")))) {
+					string grade = State["playerOrigins"].AsArray().First(o => o["poi"].ToString() == material["poi"].ToString())["grd"].ToString();
+					State["user"]["gld"] = (int)State["user"]["gld"] - (int)State["propertyData"]["mse"][grade]["gld"];
+					State["players"].AsArray().Remove(material);
+				}
+				return new JsonObject {
+					["currencies"] = new JsonObject { ["gold"] = State["user"]["gld"].DeepClone(), ["diamond"] = State["user"]["dmd"].DeepClone() },
+					["players"] = new JsonArray(owner.DeepClone()) };
+			});
+			// InventoryView's limit-break tutorial: the player asked for and the seed's "limitBreakTutorial" players.
+			On("GET", "/api/limit-break-tutorial-data", c => {
+				var ids = Ids(c.Value("playerId"));
+				foreach (var id in State["limitBreakTutorial"].AsArray()) ids.Add(id.ToString());
+				var players = new JsonArray();
+				foreach (var player in Players(ids)) players.Add(player.DeepClone());
+				return players;
+			});
+
 			// LimitBreakPopup: the player after the break takes the seed's "limitBreakResult" (count, points, level),
 			// the material is gone; the reply's "playerResult" is that player.
 			On("POST", "/api/req-limit-break", c => {
@@ -87,6 +146,30 @@ namespace GameServerStandIn
 				reply["playerResult"] = player.DeepClone();
 				return reply;
 			});
+		}
+
+		JsonObject CombineSubSkillBooks(string grade, bool paid)
+		{
+			if (char.IsDigit(grade[0])) grade = "GRADE" + grade;
+			var data = State["subSkillBook"];
+			var material = data["subSkillBookCombineMaterials"][grade];
+			string result = State["subSkillBookCombineResult"].ToString();
+			var books = data["subSkillBooks"];
+			var next = books["GRADE" + (int.Parse(grade.Substring(5)) + 1)];
+			books[grade]["amt"] = (int)books[grade]["amt"] - (int)material["mct"];
+			next["amt"] = (int)next["amt"] + (int)data["subSkillCombineResultCondition"][result];
+			if (paid) State["user"]["gld"] = (int)State["user"]["gld"] - (int)material["gld"];
+			data["lastSelectedBookGrade"] = grade;
+			return new JsonObject {
+				["subSkillBookData"] = data.DeepClone(), ["subSkillBookCombineResult"] = result, ["subSkillBookGrade"] = grade, ["user"] = Get("user") };
+		}
+
+		void RemoveTrigger(string trigger)
+		{
+			var triggers = State["user"]["ttg"].AsArray();
+			foreach (var item in triggers.ToList()) {
+				if (item.ToString() == trigger) triggers.Remove(item);
+			}
 		}
 
 		/// <summary>The ids of a list sent as JSON ("[1,2]") or joined by commas.</summary>

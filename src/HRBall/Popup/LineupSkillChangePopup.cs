@@ -180,6 +180,33 @@ namespace HRBall.Popup
       this.Find<DataHolder>("{0}/List/Scroll/Data", (object) root).Data = (object) skillChangeList;
     }
 
+    /// <summary>
+    /// The auto lineup (lineup2) is registered as the lineup of its type; the lineup view shows what the server kept,
+    /// then the popup closes with OK.
+    /// </summary>
+    private IEnumerator AutoLineup()
+    {
+      this.Loading = true;
+      try {
+        using (HttpRequest r = HttpApi.Request("POST", "/lineup-registration", lineup2)) {
+          yield return r.Send();
+          if (r.IsSuccess) {
+            CommonData.user = r.DictPrm<User>("user");
+            CommonData.user.UpdateUser();
+            CommonData.lineup = r.DictPrm<Lineup>("lineup");
+            UIManager.Instance.View<HRBall.View.LineupView>().Refresh(CommonData.lineup);
+          }
+          else {
+            HRBall.Common.HRBallUIManager.OpenHttpErrorMessage(r);
+          }
+        }
+      }
+      finally {
+        this.Loading = false;
+      }
+      base.OnResult(PopupResults.OK);
+    }
+
     [Serializable]
     private class SkillChange
     {

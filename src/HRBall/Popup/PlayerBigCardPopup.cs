@@ -576,7 +576,7 @@ namespace HRBall.Popup {
 		private void OnClickMainSkillSlot(int index) {
 			SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_01");
 
-			UIManager.Instance.Popup<MainSkillMaterialPopup>().Open(player.mainSkills[index], player);
+			UIManager.Instance.Popup<MainSkillInfoPopup>().Open(player.mainSkills[index], player);
 		}
 		
 		// 서브스킬 슬롯을 눌렸을때
@@ -854,7 +854,7 @@ namespace HRBall.Popup {
 					var indexInfoData = req;
 					
 					if( indexInfoData.IsSuccess ){
-						UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Release);
+						UIManager.Instance.PopupAdd<InventoryPlayerResultPopup>().Open(InventoryPlayerResultPopup.MenuType.Release, playerList);
 					}
 				}
 			} finally {
@@ -876,8 +876,8 @@ namespace HRBall.Popup {
 					playerList.Add(CommonData.players.SingleOrDefault( p => p.id == player.id ));
 
 					// The result pop-up opens in LockOff mode, whichever way the lock went.
-					UIManager.Instance.PopupAdd<InventoryPlayerPopup>().Open(playerList, InventoryPlayerPopup.MenuType.Lock);
-					UIManager.Instance.View<InventoryView>().Show();
+					UIManager.Instance.PopupAdd<InventoryPlayerResultPopup>().Open(InventoryPlayerResultPopup.MenuType.LockOff, playerList);
+					UIManager.Instance.View<InventoryView>().Refresh();
 				}
 			} finally {
 				Loading = false;

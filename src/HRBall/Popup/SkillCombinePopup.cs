@@ -346,7 +346,7 @@ public class SkillCombinePopup : NGUIPopup
 			{
 				// The user is replaced before the animation so gold and inventory reflect the
 				// merge.
-				CommonData.user = response.user;
+				response.user.UpdateUser();
 
 				CombineAnimation();
 			}
@@ -377,7 +377,7 @@ public class SkillCombinePopup : NGUIPopup
 			SubSkillBookGrade subSkillBookGrade = response.subSkillBookGrade;
 			if (subSkillBookData != null)
 			{
-				CommonData.user = response.user;
+				response.user.UpdateUser();
 
 				CombineAnimation();
 			}

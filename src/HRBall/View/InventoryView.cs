@@ -553,23 +553,17 @@ namespace HRBall.View
         {
             this.Loading = true;
 
-            // The tutorial uses two specific cards, found by fixed ids. Their status is set to
-            // LIMITBREAK in local data before the popup opens.
+            // The tutorial's card is found by its fixed origin id; its status is set to LIMITBREAK
+            // in local data before the popup opens.
             var player = CommonData.players.Find(p => p.playerOriginId == 300628);
 
-            List<Player> players = new List<Player>();
             player.status = PlayerStatus.LIMITBREAK;
-            players.Add(player);
 
-            var subPlayer = CommonData.players.Find(p => p.id == 188536371);
+            // The tutorial data must be loaded before the popup reads
+            // CommonData.limitBreakTutorialData.
+            yield return StartCoroutine(GetLimitBreakTutorialData(player.id));
             
-            subPlayer.status = PlayerStatus.LIMITBREAK;
-            players.Add(subPlayer);
-
-            // The tutorial's limit-break request goes out before the popup opens on the two cards.
-            yield return StartCoroutine(HttpApi.Send<HttpRequest>(HttpApi.Call("GetLimitBreakTutorialData", "playerId", player.id), null));
-            
-            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(players, player);
+            var popup = UIManager.Instance.Popup<LimitBreakPopup>().Open(CommonData.limitBreakTutorialData, player);
             
             popup.OnClose = _p =>
                 {
@@ -584,6 +578,22 @@ namespace HRBall.View
             }
             
             Loading = false;
+        }
+
+        /// <summary>
+        /// The server's players for the limit-break tutorial, into CommonData.limitBreakTutorialData.
+        /// </summary>
+        private IEnumerator GetLimitBreakTutorialData(long playerId)
+        {
+            yield return StartCoroutine(HttpApi.Send<List<Player>>(HttpApi.Call("GetLimitBreakTutorialData", "playerId", playerId), players => { CommonData.limitBreakTutorialData = players; }));
+        }
+
+        /// <summary>
+        /// Rebuilds the lists from CommonData.players where the view stands, without showing it again.
+        /// </summary>
+        public void Refresh()
+        {
+            OnSyncPlayers();
         }
 
         private void RenderSubSkillBooks()
