@@ -40,5 +40,20 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void TheBigCardsLockShowsThePlayerAsTheServerLockedIt()
+		{
+			using (var start = new ProgramStart("--tap LobbyButtons.OnClickInventory")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is InventoryView), string.Join("\n", start.Exceptions));
+				UIManager.Instance.Popup<PlayerBigCardPopup>().Open(CommonData.FindPlayer(3)); // the card's long press
+				IntroPlayer.Taps.Add("--tap PlayerBigCardPopup/Frame/LockBtn");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<InventoryPlayerResultPopup>() != null), string.Join("\n", start.Exceptions));
+				var shown = UIManager.Instance.FindPopup<InventoryPlayerResultPopup>().Find<PlayerCardList>("resultList").Players;
+				Assert.True(shown.Count == 1 && shown[0].id == 3 && shown[0].locked);
+				Assert.True(UIManager.Instance.CurrentView is InventoryView);
+				Assert.Empty(start.Exceptions);
+			}
+		}
 	}
 }

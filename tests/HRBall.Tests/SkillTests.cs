@@ -32,6 +32,57 @@ namespace HRBall.Tests
 			}
 		}
 
+		[Fact]
+		public void TheCombineTutorialCombinesWithoutGoldAndEnds()
+		{
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickSkillBtn")) {
+				GameServer.Current.State["user"]["ttg"] = new JsonArray("COMBINE_SUB_SKILL_BOOK");
+				Assert.True(start.RunUntil(() => Label(UIManager.Instance.CurrentView, "Skill/SkillData/GRADE1/Count") == "7"), string.Join("\n", start.Exceptions));
+				Assert.Contains(TutorialTrigger.COMBINE_SUB_SKILL_BOOK, CommonData.user.tutorialTriggers);
+				IntroPlayer.Taps.AddRange(new[] { "--tap InventoryView.OnClickSkillBtn:GRADE1", "--tap InventoryView.OnClickSkillCombineBtn", "--tap SkillCombinePopup/CombineBtn" });
+				Assert.True(start.RunUntil(() => !CommonData.user.tutorialTriggers.Contains(TutorialTrigger.COMBINE_SUB_SKILL_BOOK)), string.Join("\n", start.Exceptions));
+				Assert.Equal(1000, CommonData.user.gold);
+				IntroPlayer.Taps.Add("--tap SkillCombinePopup.OnClickCancel");
+				Assert.True(start.RunUntil(() => Label(UIManager.Instance.CurrentView, "Skill/SkillData/GRADE2/Count") == "4"), string.Join("\n", start.Exceptions));
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AMainSkillSlotShowsTheSkillAndItsUpgradeTakesTheMaterial()
+		{
+			using (var start = new ProgramStart("--tap LobbyButtons.OnClickInventory")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is InventoryView), string.Join("\n", start.Exceptions));
+				UIManager.Instance.Popup<PlayerBigCardPopup>().Open(CommonData.FindPlayer(1)); // the card's long press
+				IntroPlayer.Taps.AddRange(new[] { "--tap PlayerBigCardPopup/Back/Info/MainSkill/Slot_0", "--tap MainSkillInfoPopup/UpgradeBtn" });
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<MainSkillMaterialPopup>() != null), string.Join("\n", start.Exceptions));
+				Assert.Equal(MainSkillGrade.COPPER.ToLocalizedString(), UIManager.Instance.FindPopup<MainSkillInfoPopup>().Find<UILabel>("Grade").text);
+
+				// Refused for want of gold: the server's reason shows; then the upgrade goes through.
+				var popup = UIManager.Instance.FindPopup<MainSkillMaterialPopup>();
+				GameServer.Current.State["refusals"]["POST /api/player/skill/enhance"] = JsonNode.Parse("{\"cod\":400,\"msg\":\"not_enough_gold\",\"eac\":\"NONE\"}");
+				popup.Find<Components.PlayerCardList>("inventoryList").SelectPlayer(23);
+				Assert.Single(popup.Find<Components.PlayerCardList>("inventoryList").Selections);
+				IntroPlayer.Taps.Add("--tap MainSkillMaterialPopup/Frame/DecisionBtn");
+				Assert.True(start.RunUntil(() => MessageShows("common_notEnoughGoldDesc_popup_text01")), string.Join("\n", start.Exceptions));
+				GameServer.Current.State["refusals"].AsObject().Clear();
+				IntroPlayer.Taps.Add("--tap MessagePopup.OnClickOK");
+				start.RunUntil(() => false, 4); // the gauge's animation, which runs anyway, ends by clearing the selection
+				popup.Find<Components.PlayerCardList>("inventoryList").SelectPlayer(23);
+				IntroPlayer.Taps.Add("--tap MainSkillMaterialPopup/Frame/DecisionBtn");
+				Assert.True(start.RunUntil(() => CommonData.FindPlayer(23) == null), string.Join("\n", start.Exceptions));
+				Assert.Equal(40, CommonData.FindPlayer(1).mainSkills[0].exp);
+				Assert.Equal(800, CommonData.user.gold);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		static bool MessageShows(string text)
+		{
+			var message = UIManager.Instance.FindPopup<MessagePopup>();
+			return message != null && message.IsActive && System.Array.Exists(message.GetComponentsInChildren<UILabel>(true), l => l.text == text);
+		}
+
 		static string Label(UILayer layer, string path)
 		{
 			return layer is InventoryView ? layer.Find<UILabel>(path).text : null;
