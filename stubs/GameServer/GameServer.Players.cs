@@ -127,12 +127,10 @@ namespace GameServerStandIn
 					["currencies"] = new JsonObject { ["gold"] = State["user"]["gld"].DeepClone(), ["diamond"] = State["user"]["dmd"].DeepClone() },
 					["players"] = new JsonArray(owner.DeepClone()) };
 			});
-			// InventoryView's limit-break tutorial: the player asked for and the seed's "limitBreakTutorial" players.
+			// InventoryView's limit-break tutorial: the material players of the seed's "limitBreakTutorial".
 			On("GET", "/api/limit-break-tutorial-data", c => {
-				var ids = Ids(c.Value("playerId"));
-				foreach (var id in State["limitBreakTutorial"].AsArray()) ids.Add(id.ToString());
 				var players = new JsonArray();
-				foreach (var player in Players(ids)) players.Add(player.DeepClone());
+				foreach (var player in Players(State["limitBreakTutorial"].AsArray().Select(id => id.ToString()).ToList())) players.Add(player.DeepClone());
 				return players;
 			});
 

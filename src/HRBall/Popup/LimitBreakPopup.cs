@@ -505,6 +505,8 @@ namespace HRBall.Popup {
                         this.Find<EffectManager>("FrameData/Player/FinishEffect").Set(true);
                         // Short pause so the finish effect is visible before the next popup opens.
                         yield return new WaitForSeconds(0.5f); // effect 보이도록
+                        // No break request ran in the tutorial: the player before is the player now.
+                        this.beforeLimitBreakPlayer = this.limitBreakPlayer;
                         if(this.beforeLimitBreakPlayer.limitPassCount != this.limitBreakPlayer.limitPassCount) {
                             PopupState popup = UIManager.Instance.Popup<LimitBreakConfirmPopup>().Open(this.limitBreakPlayer, this.beforeLimitBreakPlayer);
                             popup.OnClose = p => {
