@@ -41,7 +41,11 @@ namespace GameServerStandIn
 				return reply;
 			});
 			// AutoLineupPlayersPopup: the lineup the server would make, from the seed.
-			On("POST", "/api/check-auto-lineup", c => Get("autoLineup"));
+			On("POST", "/api/check-auto-lineup", c => {
+				var auto = Get("autoLineup");
+				auto["lut"] = LineupType(c.Value("lineupType"));
+				return auto;
+			});
 
 			// InventoryView: the user's locker limits (PlayerLockerCountReply).
 			On("GET", "/api/player-locker-count", c => new JsonObject {

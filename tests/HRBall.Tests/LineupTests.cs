@@ -45,6 +45,26 @@ namespace HRBall.Tests
 				var rows = (System.Collections.IList)UIManager.Instance.FindPopup<AutoLineupPlayersPopup>().Find<DataHolder>("Batter/List/Scroll/Data").Data;
 				Assert.True(rows != null, string.Join("\n", start.Exceptions));
 				Assert.Equal(11, rows.Count);
+
+				// Its OK, the team power's OK and the skill change's OK register the server's auto lineup (C: player 11).
+				IntroPlayer.Taps.AddRange(new[] { "--tap AutoLineupPlayersPopup.OnClickOK", "--tap AutoLineupPopup.OnClickOK", "--tap LineupSkillChangePopup.OnClickOK" });
+				Assert.True(start.RunUntil(() => Slot((LineupView)UIManager.Instance.CurrentView, "C").playerId == 11), string.Join("\n", start.Exceptions));
+				Assert.Equal(11, CommonData.lineup.lineupPlayers.Find(lp => lp.lineupOrder == LineupOrder.BATTER_1).playerId);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void TheEventLineupShowsTheServersEventOrder()
+		{
+			using (var start = new ProgramStart()) {
+				Assert.True(start.RunUntil(() => UIManager.Instance != null && UIManager.Instance.CurrentView is LobbyView && UIManager.Instance.CurrentView.IsActive));
+				UIManager.Instance.Footer<HRBall.Layer.LobbyButtons>().EnableEventLineup = true; // nothing in the code sets it
+				IntroPlayer.Taps.AddRange(new[] { "--tap LobbyButtons.OnClickLineup", "--tap SelectLineupPopup/EventOrder" });
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is LineupView && CommonData.lineup != null && CommonData.lineup.lineupType == LineupType.EVENT), string.Join("\n", start.Exceptions));
+				var view = (LineupView)UIManager.Instance.CurrentView;
+				Assert.Equal(LineupType.EVENT, view.LineupType);
+				Assert.Equal(CommonData.lineup.lineupPlayers.Find(lp => lp.lineupPosition == LineupPosition.C).playerId, Slot(view, "C").playerId);
 				Assert.Empty(start.Exceptions);
 			}
 		}
