@@ -20,12 +20,13 @@ namespace GameServerStandIn
 			}
 			// The seed's lineups say which players are in which lineup (a player's "lut").
 			MarkLineupPlayers();
-			// The players' main skills ("msk") from "mainSkills" by player id, and the skills' property data
-			// ("skillPropertyData": msd, msg, mse) beside the seed's other property data.
+			// The players' main skills ("msk") from "mainSkills" by player id, and the player screens' property data
+			// ("playerPropertyData": ability grades, main skills, their grades' exp and enhance cost) beside the seed's other
+			// property data.
 			foreach (var skills in State["mainSkills"].AsObject()) {
 				foreach (var player in Players(Ids(skills.Key))) player["msk"] = skills.Value.DeepClone();
 			}
-			foreach (var value in State["skillPropertyData"].AsObject()) State["propertyData"][value.Key] = value.Value.DeepClone();
+			foreach (var value in State["playerPropertyData"].AsObject()) State["propertyData"][value.Key] = value.Value.DeepClone();
 
 			// LineupView, LineupSubstitutionPopup, LineupPopup: the user and the lineup of the type asked for.
 			On("POST", "/api/lineup-index", c => new JsonObject { ["user"] = Get("user"), ["lineup"] = Lineup(c.Value("lineupType")) });
@@ -93,10 +94,10 @@ namespace GameServerStandIn
 				foreach (var player in Players(Ids(c.Value("id")))) player["lck"] = string.Equals(c.Value("locked"), "true", System.StringComparison.OrdinalIgnoreCase);
 				return PlayerSyncs(new[] { c.Value("id") });
 			});
-			// ChangeMainPlayerPopup: the player sent is the main player ("mpl"), no other.
+			// ChangeMainPlayerPopup: the player sent is the main player ("mpl"), no other (the client sets its flags itself).
 			On("POST", "/api/change-main-player", c => {
 				foreach (var player in State["players"].AsArray()) player["mpl"] = player["id"].ToString() == c.Value("mainPlayerId");
-				return PlayerSyncs(null);
+				return new JsonObject();
 			});
 
 			// InventoryView's skill tab: the seed's "subSkillBook" (books by grade, each grade's combine material
@@ -136,6 +137,19 @@ namespace GameServerStandIn
 				var players = new JsonArray();
 				foreach (var player in Players(State["limitBreakTutorial"].AsArray().Select(id => id.ToString()).ToList())) players.Add(player.DeepClone());
 				return players;
+			});
+
+			// LineupPopup for another team (TeamInfoPopup's order button): its team, lineup and players from the seed's
+			// "otherLineups", the players filled in as the own ones are.
+			On("GET", "/api/lineup-info", c => {
+				var info = State["otherLineups"][c.Value("teamId")];
+				if (info == null) return new JsonObject();
+				foreach (var player in info["players"].AsArray()) {
+					foreach (var value in State["playerDefaults"].AsObject()) {
+						if (player[value.Key] == null) player[value.Key] = value.Value.DeepClone();
+					}
+				}
+				return info.DeepClone();
 			});
 
 			// LimitBreakPopup: the player after the break takes the seed's "limitBreakResult" (count, points, level),

@@ -1,3 +1,4 @@
+using HRBall.Host;
 using HRBall.Popup;
 using Valvador.UI;
 using Xunit;
@@ -18,11 +19,23 @@ namespace HRBall.Tests
 				Assert.Equal("1,250", popup.Find<UILabel>("Content/TP/Value").text);
 				Assert.Equal(1L, ((HRBall.DataModel.Player)popup.Find<Valvador.Data.DataHolder>("Content/MainPlayer").Data).id);
 
+				// The main player changed: the popup shows the one chosen.
+				IntroPlayer.Taps.Add("--tap TeamInfoPopup/Content/ChangeMainPlayer");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<ChangeMainPlayerPopup>() != null), string.Join("\n", start.Exceptions));
+				UIManager.Instance.FindPopup<ChangeMainPlayerPopup>().Find<HRBall.Components.PlayerCardList>("inventoryList").SelectPlayer(2);
+				IntroPlayer.Taps.Add("--tap ChangeMainPlayerPopup.OnClickOK");
+				Assert.True(start.RunUntil(() => ((HRBall.DataModel.Player)popup.Find<Valvador.Data.DataHolder>("Content/MainPlayer").Data).id == 2), string.Join("\n", start.Exceptions));
+
 				// Another team's info, as a ranking or friend row opens it.
 				popup.Close();
 				TeamInfoPopup.Open(2);
 				Assert.True(start.RunUntil(() => Label("Content/TeamName/Value/Label") == "River Hawks"), string.Join("\n", start.Exceptions));
 				Assert.Equal("Lv.7", Label("Content/TeamLevel/Value/Label"));
+
+				// Its lineup (the order button): the team's name and its players.
+				IntroPlayer.Taps.Add("--tap TeamInfoPopup/Order");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<LineupPopup>() != null && UIManager.Instance.FindPopup<LineupPopup>().IsActive), string.Join("\n", start.Exceptions));
+				Assert.True(UIManager.Instance.FindPopup<LineupPopup>().Find<UILabel>("Title/Label").text == "River Hawks", string.Join("\n", start.Exceptions));
 				Assert.Empty(start.Exceptions);
 			}
 		}

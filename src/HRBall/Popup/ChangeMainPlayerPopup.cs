@@ -57,7 +57,7 @@ namespace HRBall.Popup
                     yield return HttpApi.Send<HttpRequest>(_ClientManager, _ => {
                         // The local user is updated only after the server replies with success.
                         CommonData.players.ForEach(p => p.mainPlayer = p == selectedPlayer);
-                        UIManager.Instance.SendMessageToLayers("OnModeInfoChanged", null, SendMessageOptions.DontRequireReceiver);
+                        UIManager.Instance.SendMessageToLayers("OnSyncPlayers", null, SendMessageOptions.DontRequireReceiver);
                     });
                 }
             }
