@@ -66,6 +66,23 @@ namespace GameServerStandIn
 				reply["rst"] = sold;
 				return reply;
 			});
+			// InventoryButtons' locker button: the locker's players; InventoryLockerView moves those sent into the
+			// inventory (the reply's moved players and their cards).
+			On("GET", "/api/inventory/locked-players", c => {
+				FillIn("playerLocker", "playerDefaults");
+				return new JsonObject { ["items"] = Get("playerLocker") };
+			});
+			On("POST", "/api/inventory-locker-players", c => {
+				var moved = new JsonArray();
+				var ids = Ids(c.Value("playerIds"));
+				foreach (var player in State["playerLocker"].AsArray().Where(p => ids.Contains(p["id"].ToString())).ToList()) {
+					State["playerLocker"].AsArray().Remove(player);
+					State["players"].AsArray().Add(player);
+					moved.Add(player.DeepClone());
+				}
+				return new JsonObject { ["movedPlayers"] = moved, ["movedCards"] = moved.DeepClone(), ["created"] = new JsonArray(), ["crushedPlayer"] = null };
+			});
+			On("POST", "/api/read-badge", c => new JsonObject());
 			// Lock and unlock ("lck"), then the players' lock states again.
 			On("POST", "/api/lock-players", c => {
 				var ids = Ids(c.Value("playerIds"));

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using HRBall.Components;
 using HRBall.DataModel;
+using HRBall.Host;
+using HRBall.View;
 using HRBall.Popup;
 using UnityEngine;
 using Valvador.UI;
@@ -21,6 +24,25 @@ namespace HRBall.Tests
 				at = go.transform;
 			}
 			return at.gameObject.AddComponent<UILabel>();
+		}
+
+		[Fact]
+		public void PlayersMovedOutOfTheLockerJoinTheInventory()
+		{
+			using (var start = new ProgramStart("--tap LobbyButtons.OnClickInventory", "--tap InventoryButtons.OnClickLockerBtn")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is InventoryLockerView), string.Join("\n", start.Exceptions));
+				var list = UIManager.Instance.CurrentView.Find<PlayerCardList>("inventoryList");
+				Assert.Equal(2, list.Players.Count);
+				list.SelectPlayer(list.Players.Find(p => p.id == 31)); // the tap on its card
+				IntroPlayer.Taps.AddRange(new[] { "--tap InventoryLockerView/GetBtn", "--tap InventoryLockerPopup.OnClickOK" });
+				Assert.True(start.RunUntil(() => CommonData.players.Count == 24), string.Join("\n", start.Exceptions));
+
+				// The result's OK hides the locker view; the inventory again: 24 players, one in the locker.
+				IntroPlayer.Taps.AddRange(new[] { "--tap MessagePopup.OnClickOK", "--tap HRBallUIManager.MoveLinkTarget:LOCKER" });
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is InventoryView && Object.FindObjectOfType<HRBall.Layer.InventoryButtons>().Find<UILabel>("LockerBtn/Badge/Label").text == "1"), string.Join("\n", start.Exceptions));
+				Assert.Equal(24, UIManager.Instance.CurrentView.Find<PlayerCardList>("inventoryList").Players.Count);
+				Assert.Empty(start.Exceptions);
+			}
 		}
 
 		[Fact]

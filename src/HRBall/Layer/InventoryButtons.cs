@@ -46,6 +46,9 @@ namespace HRBall.Layer
 
                 yield return request.Send();
 
+                // The locker's players go to the locker view, which moves them into the inventory.
+                inventoryLockerPlayers = request.DictPrm<List<HRBall.DataModel.Player>>("items");
+                UIManager.Instance.View<InventoryLockerView>().Show(inventoryLockerPlayers);
             }
 
             Loading = false;
