@@ -33,6 +33,15 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
+		public void TheMenusSkillAlbumButtonOpensTheAlbum()
+		{
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickSkillAlbumBtn")) {
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<SkillAlbumPopup>() != null && UIManager.Instance.FindPopup<SkillAlbumPopup>().IsActive), string.Join("\n", start.Exceptions));
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void TheCombineTutorialCombinesWithoutGoldAndEnds()
 		{
 			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickSkillBtn")) {
