@@ -40,6 +40,11 @@ public partial class CommonData
   public static SingleLeagueSchedule singleLeagueInfo;
   /// <summary>The growth league standings fetched last for a stat.</summary>
   public static LeagueRankingStandingData leagueRankingStandingData;
+
+  /// <summary>
+  /// The players of the limit-break tutorial, as the server gives them (InventoryView.GetLimitBreakTutorialData).
+  /// </summary>
+  public static List<Player> limitBreakTutorialData;
   static HrballInitData hrballInitData;
 
   /// <summary>

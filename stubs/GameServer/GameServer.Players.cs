@@ -2,6 +2,7 @@
 // info. Each is worked out from the client code that sends and maps it; what the server would decide (the auto
 // lineup, a sale's gold, a limit break's result, a skill book combine) comes from the seed.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -19,6 +20,13 @@ namespace GameServerStandIn
 			}
 			// The seed's lineups say which players are in which lineup (a player's "lut").
 			MarkLineupPlayers();
+			// The players' main skills ("msk") from "mainSkills" by player id, and the player screens' property data
+			// ("playerPropertyData": ability grades, main skills, their grades' exp and enhance cost) beside the seed's other
+			// property data.
+			foreach (var skills in State["mainSkills"].AsObject()) {
+				foreach (var player in Players(Ids(skills.Key))) player["msk"] = skills.Value.DeepClone();
+			}
+			foreach (var value in State["playerPropertyData"].AsObject()) State["propertyData"][value.Key] = value.Value.DeepClone();
 
 			// LineupView, LineupSubstitutionPopup, LineupPopup: the user and the lineup of the type asked for.
 			On("POST", "/api/lineup-index", c => new JsonObject { ["user"] = Get("user"), ["lineup"] = Lineup(c.Value("lineupType")) });
@@ -34,7 +42,11 @@ namespace GameServerStandIn
 				return reply;
 			});
 			// AutoLineupPlayersPopup: the lineup the server would make, from the seed.
-			On("POST", "/api/check-auto-lineup", c => Get("autoLineup"));
+			On("POST", "/api/check-auto-lineup", c => {
+				var auto = Get("autoLineup");
+				auto["lut"] = LineupType(c.Value("lineupType"));
+				return auto;
+			});
 
 			// InventoryView: the user's locker limits (PlayerLockerCountReply).
 			On("GET", "/api/player-locker-count", c => new JsonObject {
@@ -54,6 +66,23 @@ namespace GameServerStandIn
 				reply["rst"] = sold;
 				return reply;
 			});
+			// InventoryButtons' locker button: the locker's players; InventoryLockerView moves those sent into the
+			// inventory (the reply's moved players and their cards).
+			On("GET", "/api/inventory/locked-players", c => {
+				FillIn("playerLocker", "playerDefaults");
+				return new JsonObject { ["items"] = Get("playerLocker") };
+			});
+			On("POST", "/api/inventory-locker-players", c => {
+				var moved = new JsonArray();
+				var ids = Ids(c.Value("playerIds"));
+				foreach (var player in State["playerLocker"].AsArray().Where(p => ids.Contains(p["id"].ToString())).ToList()) {
+					State["playerLocker"].AsArray().Remove(player);
+					State["players"].AsArray().Add(player);
+					moved.Add(player.DeepClone());
+				}
+				return new JsonObject { ["movedPlayers"] = moved, ["movedCards"] = moved.DeepClone(), ["created"] = new JsonArray(), ["crushedPlayer"] = null };
+			});
+			On("POST", "/api/read-badge", c => new JsonObject());
 			// Lock and unlock ("lck"), then the players' lock states again.
 			On("POST", "/api/lock-players", c => {
 				var ids = Ids(c.Value("playerIds"));
@@ -77,6 +106,69 @@ namespace GameServerStandIn
 				return info;
 			});
 
+			// PlayerBigCardPopup's lock button: the player's lock as sent.
+			On("POST", "/api/lock-player", c => {
+				foreach (var player in Players(Ids(c.Value("id")))) player["lck"] = string.Equals(c.Value("locked"), "true", System.StringComparison.OrdinalIgnoreCase);
+				return PlayerSyncs(new[] { c.Value("id") });
+			});
+			// ChangeMainPlayerPopup: the player sent is the main player ("mpl"), no other (the client sets its flags itself).
+			On("POST", "/api/change-main-player", c => {
+				foreach (var player in State["players"].AsArray()) player["mpl"] = player["id"].ToString() == c.Value("mainPlayerId");
+				return new JsonObject();
+			});
+
+			// InventoryView's skill tab: the seed's "subSkillBook" (books by grade, each grade's combine material
+			// count and gold, the books each result gives, the grade last combined).
+			On("GET", "/api/sub-skill-book", c => new JsonObject { ["error"] = false, ["data"] = Get("subSkillBook") });
+			// SkillCombinePopup: a combine takes the grade's material count of books and its gold and gives the next
+			// grade the books of the seed's result ("subSkillBookCombineResult"); the combine tutorial
+			// (PostFinishCombineTutorial) combines the grade last chosen without gold and ends its trigger.
+			On("POST", "/api/sub-skill-book-combine", c => CombineSubSkillBooks(c.Value("subSkillBookGrade"), true));
+			On("POST", "/api/finish-combine-tutorial", c => {
+				RemoveTrigger("COMBINE_SUB_SKILL_BOOK");
+				return CombineSubSkillBooks(State["subSkillBook"]["lastSelectedBookGrade"].ToString(), false);
+			});
+			// MainSkillMaterialPopup: the skill takes the seed's "mainSkillEnhanceResult" (grade, exp), the materials
+			// are gone and their gold (the property data's "mse" by grade) is taken; the reply's currencies and player.
+			On("POST", "/api/player/skill/enhance", c => {
+				JsonNode owner = null;
+				foreach (var player in State["players"].AsArray()) {
+					foreach (var skill in (player["msk"] ?? new JsonArray()).AsArray()) {
+						if (skill["id"].ToString() == c.Value("skillId")) {
+							owner = player;
+							foreach (var value in State["mainSkillEnhanceResult"].AsObject()) skill[value.Key] = value.Value.DeepClone();
+						}
+					}
+				}
+				foreach (var material in Players(Ids(c.Value("materialPlayerIds")))) {
+					string grade = State["playerOrigins"].AsArray().First(o => o["poi"].ToString() == material["poi"].ToString())["grd"].ToString();
+					State["user"]["gld"] = (int)State["user"]["gld"] - (int)State["propertyData"]["mse"][grade]["gld"];
+					State["players"].AsArray().Remove(material);
+				}
+				return new JsonObject {
+					["currencies"] = new JsonObject { ["gold"] = State["user"]["gld"].DeepClone(), ["diamond"] = State["user"]["dmd"].DeepClone() },
+					["players"] = new JsonArray(owner.DeepClone()) };
+			});
+			// InventoryView's limit-break tutorial: the material players of the seed's "limitBreakTutorial".
+			On("GET", "/api/limit-break-tutorial-data", c => {
+				var players = new JsonArray();
+				foreach (var player in Players(State["limitBreakTutorial"].AsArray().Select(id => id.ToString()).ToList())) players.Add(player.DeepClone());
+				return players;
+			});
+
+			// LineupPopup for another team (TeamInfoPopup's order button): its team, lineup and players from the seed's
+			// "otherLineups", the players filled in as the own ones are.
+			On("GET", "/api/lineup-info", c => {
+				var info = State["otherLineups"][c.Value("teamId")];
+				if (info == null) return new JsonObject();
+				foreach (var player in info["players"].AsArray()) {
+					foreach (var value in State["playerDefaults"].AsObject()) {
+						if (player[value.Key] == null) player[value.Key] = value.Value.DeepClone();
+					}
+				}
+				return info.DeepClone();
+			});
+
 			// LimitBreakPopup: the player after the break takes the seed's "limitBreakResult" (count, points, level),
 			// the material is gone; the reply's "playerResult" is that player.
 			On("POST", "/api/req-limit-break", c => {
@@ -87,6 +179,30 @@ namespace GameServerStandIn
 				reply["playerResult"] = player.DeepClone();
 				return reply;
 			});
+		}
+
+		JsonObject CombineSubSkillBooks(string grade, bool paid)
+		{
+			if (char.IsDigit(grade[0])) grade = "GRADE" + grade;
+			var data = State["subSkillBook"];
+			var material = data["subSkillBookCombineMaterials"][grade];
+			string result = State["subSkillBookCombineResult"].ToString();
+			var books = data["subSkillBooks"];
+			var next = books["GRADE" + (int.Parse(grade.Substring(5)) + 1)];
+			books[grade]["amt"] = (int)books[grade]["amt"] - (int)material["mct"];
+			next["amt"] = (int)next["amt"] + (int)data["subSkillCombineResultCondition"][result];
+			if (paid) State["user"]["gld"] = (int)State["user"]["gld"] - (int)material["gld"];
+			data["lastSelectedBookGrade"] = grade;
+			return new JsonObject {
+				["subSkillBookData"] = data.DeepClone(), ["subSkillBookCombineResult"] = result, ["subSkillBookGrade"] = grade, ["user"] = Get("user") };
+		}
+
+		void RemoveTrigger(string trigger)
+		{
+			var triggers = State["user"]["ttg"].AsArray();
+			foreach (var item in triggers.ToList()) {
+				if (item.ToString() == trigger) triggers.Remove(item);
+			}
 		}
 
 		/// <summary>The ids of a list sent as JSON ("[1,2]") or joined by commas.</summary>
