@@ -128,6 +128,7 @@ namespace HRBall.Host
 			{
 				PlayView("View/" + view.Name, view);
 			}
+			ResultView();
 			// The tutorial's slates slide in.
 			GameObject popup = Resources.Load<GameObject>("Popup/TutorialPopup");
 			foreach (string child in new[] { "Ment/TopBlack", "Ment/BottomBlack" })
@@ -154,6 +155,20 @@ namespace HRBall.Host
 			tactic.SetActive(false);
 			tactic.AddComponent<DataHolder>();
 			tactic.AddComponent<UIButton>();
+		}
+
+		/// <summary>
+		/// The scenario result view's prefab: the tweens its code finds by their base class UITweener (the point
+		/// value and the newspaper's verdict scale in, as does the verdict of a result list row).
+		/// </summary>
+		static void ResultView()
+		{
+			GameObject prefab = IntroScene.Prefab("View/" + nameof(GameResultScenarioView), typeof(GameResultScenarioView));
+			foreach (string child in new[] { "ResultState/Info/Gauage/Thumb/Value", "Newspaper/ResultStateText" }) prefab.transform.Find(child).gameObject.AddComponent<TweenScale>();
+			GameObject row = prefab.transform.Find("ResultState/Info/ResultList/Scroll/Data").gameObject.AddComponent<DataScrollPanel>().ItemPrefab;
+			row.SetActive(false);
+			row.AddComponent<DataHolder>();
+			row.transform.Find("CurrnetState/State").gameObject.AddComponent<TweenScale>();
 		}
 
 		/// <summary>The character model's parts that Customize dresses, found by name, and the sockets of the bat and the ball.</summary>

@@ -73,6 +73,11 @@ public partial class CommonData
   public static TacticsInfo tacticsInfo;
 
   /// <summary>
+  /// The slots of the scenario board last shown, by their number.
+  /// </summary>
+  public static Dictionary<int, ScenarioSlot> scenarioSlots = new Dictionary<int, ScenarioSlot>();
+
+  /// <summary>
   /// Takes the "data" part of the sign-in team reply: "player", "characterBases" (a list) and
   /// "tacticsInfo"; a missing part leaves its value null (empty for the looks).
   /// </summary>

@@ -12,8 +12,9 @@ namespace GameServerStandIn
 		{
 			// Scenario (ScenarioView, ScenarioDifficultySelectPopup, GameTacticsScenarioPlayView, GameResultScenarioView):
 			// the board of a difficulty (ScenarioMap), a slot's origins (one per difficulty), the game start
-			// (ScenarioGameData with the start param as sent), the tactics, the result (ScenarioGameResult: the
-			// seed's, the played slot marked with the decision) and the retry, which uses up the result's retry.
+			// (ScenarioGameData with the start param as sent), the tactics (the seed's plate appearances that follow them), the result (ScenarioGameResult: the
+			// seed's, the played slot marked with the decision) and the retry, which uses up the result's retry and
+			// answers with the slot played and the balls it used (GameServer.Scenario.cs).
 			On("GET", "/api/scenario-map", c => State["scenarioMaps"][c.Value("difficulty") ?? "EASY"].DeepClone());
 			On("GET", "/api/scenario-origins", c => State["scenarioOrigins"][c.Value("scenarioOriginId")].DeepClone());
 			On("GET", "/api/scenario-game-start", c => {
@@ -26,7 +27,7 @@ namespace GameServerStandIn
 				State["scenarioPlaying"] = game["prm"].DeepClone();
 				return game;
 			});
-			On("POST", "/api/scenario-tactics", c => Sync());
+			On("POST", "/api/scenario-tactics", c => Get("scenarioTactics"));
 			On("POST", "/api/scenario-game-result", c => {
 				var result = Get("scenarioResult");
 				var param = c.Body["param"];
@@ -39,11 +40,7 @@ namespace GameServerStandIn
 				State["scenarioRetries"] = result["rtc"].DeepClone();
 				return result;
 			});
-			On("POST", "/api/game/scenario/retry", c => {
-				State["scenarioRetries"] = 0;
-				State["user"]["bal"] = (int)State["user"]["bal"] - (int)State["scenarioResult"]["bcs"];
-				return Sync("/user", Get("user"));
-			});
+			On("POST", "/api/game/scenario/retry", c => ScenarioRetry());
 
 			// Single league (SingleLeagueView, SingleLeagueReadyPopup, SingleLeagueSchedulePopup): the schedule, a
 			// game's ready overview, its start (LeagueStartData: the game's teams, the balls left after the overview's

@@ -81,6 +81,11 @@ namespace HRBall.DataModel
         public ScenarioDifficulty difficulty;
         [JsonProperty("pid")]
         public long playerId;
+        /// <summary>
+        /// The player cooltime reset item the game is played with (none when null).
+        /// </summary>
+        [JsonProperty("pcr")]
+        public ScenarioItem pcrItem;
     }
 
     public class ScenarioGuide
@@ -280,6 +285,14 @@ namespace HRBall.DataModel
         /// </summary>
         [JsonProperty("lsn")]
         public int? linkedSlotNum;
+
+        /// <summary>
+        /// Takes the slot's scenarios as a retry's reply gives them.
+        /// </summary>
+        public void Apply(ScenarioSelectClearedSlotInfo info)
+        {
+            scenarioDatas = info.scenarioDatas;
+        }
     }
 
     public class ScenarioStarReward : Item

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Valvador.LitJson;
 
 namespace HRBall.DataModel
 {
@@ -17,6 +18,25 @@ namespace HRBall.DataModel
         /// </summary>
         public ScenarioStarReward missionProgress;
         public List<PlayerExpDataAfterGame> playerExpDataAfterGames;
+
+        /// <summary>
+        /// Sent with the result call: the plate appearances of the game just played and the
+        /// cooltime reset item the game was started with.
+        /// </summary>
+        [JsonProperty("pas")]
+        public List<PlateAppearance> plateAppearances;
+        [JsonProperty("pcr")]
+        public ScenarioItem pcrItem;
+
+        public ScenarioGameResult()
+        {
+        }
+
+        public ScenarioGameResult(IngameState ingameState, ScenarioItem pcrItem)
+        {
+            plateAppearances = ingameState.AllPA;
+            this.pcrItem = pcrItem;
+        }
 
         /// <summary>
         /// Gives the team's players their experience and level after this game, until the next sync.

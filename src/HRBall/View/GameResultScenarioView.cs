@@ -221,9 +221,9 @@ namespace HRBall.View
             tweenSlide.to = (float)gameResult.stagePoint / gameResult.stageClearPoint;
             tweenSlide.duration = 0.5f;
             tweenSlide.PlayForward();
-            // The tween is found by the slider's object name. When it finishes it is destroyed,
-            // which stops Update from rewriting the value label.
-            Find<UITweener>(aniSlider.gameObject.name).SetOnFinished(()=>{
+            // When the slider's tween finishes it is destroyed, which stops Update from rewriting
+            // the value label.
+            tweenSlide.SetOnFinished(()=>{
                 if(tweenSlide != null)
                 {
                     DestroyImmediate(tweenSlide);
@@ -252,26 +252,27 @@ namespace HRBall.View
             {
                 // A PERFECT result with a player card reward uses the "_SCENE" sprite
                 // variant. Every other case uses "_S".
-                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.resourceInfo.imageSmallFileName + ( gameResult.mapClearReward.itemType == ItemType.PLAYER_CARD.ToString() ? "_SCENE" : "_S");
+                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward?.resourceInfo?.imageSmallFileName + ( gameResult.mapClearReward?.itemType == ItemType.PLAYER_CARD.ToString() ? "_SCENE" : "_S");
             }
             else
             {
-                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward.resourceInfo.imageSmallFileName + "_S";
+                Find<UISprite>("ResultState/Info/Reward/Mission/Reward").spriteName = gameResult.mapClearReward?.resourceInfo?.imageSmallFileName + "_S";
             }
 
+            // A game that clears no map has no map clear reward: no sprite name and no text.
             var text = string.Empty;
-            if(gameResult.mapClearReward.resourceInfo != null)
+            if(gameResult.mapClearReward?.resourceInfo != null)
             {
                 var itemBenefit = gameResult.mapClearReward.resourceInfo;
                 text = itemBenefit.itemNameJp;
             }
-            else
+            else if(gameResult.mapClearReward != null)
             {
                 text = Localization.Get(gameResult.mapClearReward.itemType);
             }
             Find<UILabel>("ResultState/Info/Reward/Mission/Text").text = text;
             // A player card reward also shows the card of the first player in the team's list.
-            if ( gameResult.mapClearReward.itemType == ItemType.PLAYER_CARD.ToString() )
+            if ( gameResult.mapClearReward?.itemType == ItemType.PLAYER_CARD.ToString() )
             {
                 GameObject card = Instantiate( Valvador.SingletonMonoBehaviour<ResourceLoader>.Instance.LoadFrom< GameObject >( "UI/again", "Card") ) as GameObject;
                 card.transform.parent = Find<UISprite>("ResultState/Info/Reward/Mission/Reward").transform;
@@ -280,7 +281,7 @@ namespace HRBall.View
                 
                 // The list must hold at least one player, or pl[0] fails.
                 List<Player> pl = CommonData.players;
-                TextureStyles.LargePlayerCard( card.GetComponentInChildren< UITexture >(), pl[0] );
+                TextureStyles.SmallPlayerCard( card.GetComponentInChildren< UITexture >(), pl[0] );
             }
 
             Find("ResultState/Info/Reward/Mission/Reward/Star").SetActive(false);
@@ -503,8 +504,9 @@ namespace HRBall.View
         }
         #region NEW COMMS
         /// <summary>
-        /// On success the retry's ball cost is subtracted, the result's retry is used up and the
-        /// button state re-evaluated.
+        /// On success the slot is updated from the server reply, and the balls and charge tickets
+        /// it reports as used are subtracted. The retry is then used up and the button state
+        /// re-evaluated.
         /// </summary>
         IEnumerator PostScenarioRetry()
         {
@@ -520,9 +522,12 @@ namespace HRBall.View
 
                     if (request.IsSucceeded)
                     {
-                        // The slot comes back open on the board ScenarioView fetches on exit; the
-                        // balls the retry costs are taken off here.
-                        CommonData.user.SubBall( gameResult.ballCost );
+                        var info = request.DictPrm<ScenarioSelectClearedSlotInfo>("result");
+
+                        CommonData.scenarioSlots[info.slot].Apply( info );
+
+                        CommonData.user.SubBall( info.use.ball );
+                        CommonData.user.SubBallChargeTicket( info.use.ball_charge_ticket );
 
                         // This result's retry is used, so the button goes off.
                         gameResult.retryCount = 0;

@@ -252,14 +252,20 @@ namespace HRBall.View
 		{
             Loading = true;
 
-			using (var request = HttpApi.Call("PostScenarioGameResult", "param", scenarioGameData.param))
+			// The game just played (its plate appearances) and the cooltime reset item go with the start param.
+			var result = new ScenarioGameResult(ingameState, scenarioGameData.param.pcrItem);
+			using (var request = HttpApi.Call("PostScenarioGameResult", "param", scenarioGameData.param, "result", result))
 			{
                 yield return request.Send();
                 Loading = false;
 
-                // The result screen shows the reply with the game played and the chosen player.
+                // The result screen shows the reply with the game played and the chosen player, only
+                // while the scenario game is still the view shown.
                 if (request.IsSucceeded)
-                    UIManager.Instance.View<GameResultScenarioView>().Show(request.ResponseJson<ScenarioGameResult>(), ingameState, scenarioGameData, ingameState.FindPlayer(scenarioGameData.param.playerId));
+                {
+                    if (UIManager.Instance.CurrentView == this)
+                        UIManager.Instance.View<GameResultScenarioView>().Show(request.ResponseJson<ScenarioGameResult>(), ingameState, scenarioGameData, ingameState.FindPlayer(scenarioGameData.param.playerId));
+                }
                 else
                     HRBallUIManager.HandleHttpError(request);
             }

@@ -41,8 +41,10 @@ namespace HRBall.View
 			Find<UILabel>("Stage").text = map.stage.ToString();
 			Find<UILabel>("StagePoint").text = map.stagePoint.ToString();
 			Find<UILabel>("ShopPoint").text = map.shopPoint.ToString();
-			foreach (ScenarioSlot slot in map.slots)
+			foreach (ScenarioSlot slot in map.slots) {
 				Find<UILabel>("Slots/{0}/Name", slot.slotNum).text = slot.scenarioDatas[0].name;
+				CommonData.scenarioSlots[slot.slotNum] = slot;
+			}
 		}
 
 		/// <summary>
