@@ -54,6 +54,9 @@ namespace HRBall.Host
 				InGameScene.Set(view, "footers", new[] { layers.Length > 1 ? layers[1] : null, "CommonButtons" }.Where(f => f != null).ToArray());
 			}
 
+			// The ranking screen's prefab holds the ranking coin shop (RankingView.isCoinshop), which its buttons open.
+			InGameScene.Set(Resources.Load<GameObject>("View/RankingView").GetComponent<HRBall.View.RankingView>(), "isCoinshop", true);
+
 			GameObject message = Prefab("Popup/MessagePopup", typeof(MessagePopup));
 			var popup = message.GetComponent<MessagePopup>();
 			InGameScene.Set(popup, "messageLabel", Child(message, "Message", typeof(UILabel)).GetComponent<UILabel>());

@@ -108,12 +108,13 @@ namespace GameServerStandIn
 			On("POST", "/api/growth-league-tactics", c => Sync());
 
 			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
-			// next game's overview and its start (LeagueStartData with the seed's teams) and end, tactics, the
+			// next game's overview and its start (LeagueStartData with the seed's teams; the start as sent is kept) and end, tactics, the
 			// standings, and the coin shop, whose purchase takes the seed's price off the coins and counts the buy.
 			On("GET", "/api/ranking-overview", c => Get("ranking"));
 			On("GET", "/api/ranking-game-overview", c => Get("rankingGame"));
 			string rankingGame = State["rankingGame"]["gid"].ToString();
 			On("PUT", "/api/league/game/" + rankingGame + "/start", c => {
+				State["rankingStarted"] = c.Body.DeepClone();
 				var ranking = new JsonObject { ["gts"] = Get("rankingTeams"), ["rgs"] = new JsonArray(new JsonObject { ["gid"] = long.Parse(rankingGame), ["aid"] = 1, ["hid"] = 2001 }) };
 				return LeagueStart(ranking, rankingGame, 0);
 			});

@@ -59,30 +59,6 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
-		public void ScenarioShowsTheBoardASlotsDifficultiesAndStartsTheGame()
-		{
-			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SCENARIO_EVENT", "--tap ScenarioView.OnClickSlot:2")) {
-				Assert.True(start.RunUntil(() => Popup<ScenarioDifficultySelectPopup>() != null));
-				var view = (ScenarioView)UIManager.Instance.CurrentView;
-				Assert.Equal("30", Label(view, "StagePoint"));
-				Assert.Equal("Walk-off in the Ninth", Label(view, "Slots/2/Name"));
-				var popup = Popup<ScenarioDifficultySelectPopup>();
-				Assert.Equal("Walk-off in the Ninth (EASY)", Label(popup, "TopUI/Name"));
-				Assert.Empty(start.Exceptions);
-
-				// The player list's DataPanel is abstract (the engine stand-in fills it with nothing), and the match is
-				// issue 21's: only the start's reply and the load of the InGame scene are checked here.
-
-				EventDelegate.Execute(popup.Find<UIButton>("Frame/PlayerSelectBtn").onClick);
-				var select = Popup<SelectScenarioPlayerPopup>();
-				var list = (HRBall.Components.PlayerCardList)typeof(SelectScenarioPlayerPopup).GetField("inventoryList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(select);
-				list.Selections.Add(CommonData.players[1]);
-				Result(select, PopupResults.OK);
-				Assert.True(start.RunUntil(() => SceneManager.GetActiveScene().name == "InGame"));
-			}
-		}
-
-		[Fact]
 		public void SingleLeagueShowsTheScheduleAndAGamesOutcomeFromTheServer()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueView.OnClickPlay")) {
@@ -125,25 +101,6 @@ namespace HRBall.Tests
 				Assert.Equal("Lv.1", Label(Popup<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
 				Assert.Equal("5-3", Label(((GrowthLeagueView)UIManager.Instance.CurrentView).schedulePage, "MidUI/ScheduleList/Game1/Score"));
 				Assert.Empty(start.Exceptions);
-			}
-		}
-
-		[Fact]
-		public void RankingShowsTheOverviewStandingsAndStartsAGame()
-		{
-			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickStanding")) {
-				Assert.True(start.RunUntil(() => Popup<RankingStandingPopup>() != null));
-				Assert.Equal("2-0-1", Label(UIManager.Instance.CurrentView, "Record"));
-				Assert.Equal("3", Label(Popup<RankingStandingPopup>(), "Common/Star"));
-				Assert.False(Popup<RankingStandingPopup>().Find("Top/Empty").activeSelf);
-				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
-				Assert.True(start.RunUntil(() => Popup<RankingReadyPopup>() != null));
-				Assert.Equal("Bay Stars", Label(Popup<RankingReadyPopup>(), "Data/HomeTeamName"));
-				Assert.Empty(start.Exceptions);
-
-				// The game's start loads the match (issue 21's) on the view LeagueGameDataSimulator names.
-				EventDelegate.Execute(Popup<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
 			}
 		}
 

@@ -22,39 +22,26 @@ namespace HRBall.Tests
 				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
 		}
 
-		static void Dump()
-		{
-			var f = typeof(PlayerLoop).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static);
-			foreach (var co in (System.Collections.IList)f.GetValue(null)) {
-				var stack = (System.Collections.IEnumerable)co.GetType().GetField("stack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(co);
-				var owner = co.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(co);
-				string s = owner == null ? "?" : owner.GetType().Name;
-				foreach (var e in stack) {
-					var st = e.GetType().GetField("<>1__state", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
-					s += " / " + e.GetType().Name + (st == null ? "" : ":" + st.GetValue(e));
-				}
-				System.Console.WriteLine("CO " + s);
-			}
-			var cs = Object.FindObjectOfType<HRBall.Game.MgrIngGameCutScene>();
-			var list = (System.Collections.IEnumerable)typeof(HRBall.Game.MgrIngGameCutScene).GetField("cutSceneWithTexts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cs);
-			foreach (HRBall.DataModel.IngameCutSceneWithText c in list) System.Console.WriteLine("CUT " + c.CutScene);
-			var ist = (HRBall.DataModel.IngameState)typeof(GameTacticsPlayView).GetField("ingameState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.Instance.CurrentView);
-			System.Console.WriteLine("PA " + ist.CurrentPA.Code + " " + ist.AllPA.Count);
-		}
-
 		[Fact]
 		public void AScenarioGamePlaysToTheServersResult()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SCENARIO_EVENT", "--tap ScenarioView.OnClickSlot:2")) {
 				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<ScenarioDifficultySelectPopup>() != null && UIManager.Instance.FindPopup<ScenarioDifficultySelectPopup>().IsActive));
 				var popup = UIManager.Instance.FindPopup<ScenarioDifficultySelectPopup>();
+				Assert.Equal("30", UIManager.Instance.CurrentView.Find<UILabel>("StagePoint").text);
+				Assert.Equal("Walk-off in the Ninth (EASY)", popup.Find<UILabel>("TopUI/Name").text);
+				// The player list's card tapped (SelectPlayer), then the popup's OK.
 				EventDelegate.Execute(popup.Find<UIButton>("Frame/PlayerSelectBtn").onClick);
 				var select = UIManager.Instance.FindPopup<SelectScenarioPlayerPopup>();
 				select.Find<HRBall.Components.PlayerCardList>("inventoryList").SelectPlayer(CommonData.players[1].id);
 				typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, new object[] { PopupResults.OK });
-				bool ok = start.RunUntil(() => UIManager.Instance.CurrentView is GameResultScenarioView, 200f);
-				if (!ok) Dump();
-				Assert.True(ok, string.Join("\n", start.Exceptions));
+				// The match: the tactics' reply (the seed's walk-off home run) makes it 3-4 on the match view's top bar.
+				UILabel home = null;
+				Assert.True(start.RunUntil(() => {
+					if (UIManager.Instance.CurrentView is GameTacticsScenarioPlayView match) home = match.Find<UILabel>("TopInfo/Home/Score");
+					return UIManager.Instance.CurrentView is GameResultScenarioView;
+				}, 200f), string.Join("\n", start.Exceptions));
+				Assert.Equal("4", home.text);
 				var result = (GameResultScenarioView)UIManager.Instance.CurrentView;
 				Assert.True(start.RunUntil(() => result.Find<UIButton>("ResultState/Buttons/RetryBtn").isEnabled));
 				Assert.Equal("[FF0000FF]60[-]/100", result.Find<UILabel>("ResultState/Info/Gauage/Thumb/Label").text);

@@ -30,6 +30,22 @@ namespace HRBall.DataModel
 		[JsonProperty("hma")]
 		public HomeAway homeAway;
 
+		// A ranking game's start also takes its overview's game type, competition and both decks, and the home side's stamina.
+		[JsonProperty("lgt")]
+		public LeagueType? leagueGameType;
+
+		[JsonProperty("cid")]
+		public long comId;
+
+		[JsonProperty("awy")]
+		public List<long> away;
+
+		[JsonProperty("hom")]
+		public List<long> home;
+
+		[JsonProperty("hsl")]
+		public Stamina? homeSelect;
+
 		public string ToJson()
 		{
 			return JsonMapper.ToJson(this);

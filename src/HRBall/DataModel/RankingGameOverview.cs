@@ -45,5 +45,25 @@ namespace HRBall.DataModel
 
         [JsonProperty("sim")] public bool skipInterruptMode;
         [JsonProperty("gid")] public long gameId;
+        [JsonProperty("lgt")] public LeagueType leagueGameType;
+        [JsonProperty("cid")] public long comId;
+        [JsonProperty("atd")] public RankingGameTeamData awayTeamData;
+        [JsonProperty("htd")] public RankingGameTeamData homeTeamData;
+    }
+
+    /// <summary>
+    /// A side of a ranking game as the start call takes it back: its deck (the players it plays with).
+    /// </summary>
+    public class RankingGameTeamData
+    {
+        [JsonProperty("dck")] public List<long> deck;
+    }
+
+    /// <summary>
+    /// The stamina a side plays a ranking game with.
+    /// </summary>
+    public enum Stamina
+    {
+        HARD
     }
 }

@@ -424,8 +424,14 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam();
 
+            param.leagueGameType = this.gameOverview.leagueGameType;
             param.gameId = this.gameOverview.gameId;
             param.homeAway = this.homeAway;
+            param.comId = this.gameOverview.comId;
+            param.away = this.gameOverview.awayTeamData.deck;
+            param.home = this.gameOverview.homeTeamData.deck;
+            // The home stamina choice is always HARD here.
+            param.homeSelect = DataModel.Stamina.HARD;
 
             try
             {
@@ -499,8 +505,14 @@ namespace HRBall.Popup
 
             LeagueGameStartParam param = new LeagueGameStartParam();
 
+            param.leagueGameType = this.gameOverview.leagueGameType;
             param.gameId = this.gameOverview.gameId;
             param.homeAway = this.homeAway;
+            param.comId = this.gameOverview.comId;
+            param.away = this.gameOverview.awayTeamData.deck;
+            param.home = this.gameOverview.homeTeamData.deck;
+            // The home stamina choice is always HARD here.
+            param.homeSelect = DataModel.Stamina.HARD;
             param.useIngameItems = itemTypes;
 
             try

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using GameServerStandIn;
+using HRBall.Host;
+using HRBall.DataModel;
+using HRBall.Popup;
+using HRBall.View;
+using UnityEngine;
+using Valvador.Data;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// Ranking from the start (link RANKING): RankingView's overview, the coin shop its button opens (the prefab's
+	/// isCoinshop), the standings, the next game's ready popup and its start with what the first commit sent.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class RankingMatchTests : System.IDisposable
+	{
+		public void Dispose()
+		{
+			foreach (var path in new List<string>(Resources.Prefabs.Keys))
+				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
+		}
+
+		static T Shown<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		[Fact]
+		public void RankingShowsItsShopStandingsAndStartsAGameWithItsDecks()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickRCoin")) {
+				Assert.True(start.RunUntil(() => Shown<RankingCoinShopPopup>() != null));
+				Assert.Equal("12", UIManager.Instance.CurrentView.Find<UILabel>("Rank").text);
+				Assert.Equal(2, (Shown<RankingCoinShopPopup>().Find<DataHolder>("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
+				Shown<RankingCoinShopPopup>().Close();
+
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingButtons.OnClickStanding" });
+				Assert.True(start.RunUntil(() => Shown<RankingStandingPopup>() != null));
+				Assert.Equal("3", Shown<RankingStandingPopup>().Find<UILabel>("Common/Star").text);
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
+				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
+				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+				var sent = GameServer.Current.State["rankingStarted"];
+				Assert.Equal("Ranking", sent["lgt"].ToString());
+				Assert.Equal(3, (int)sent["cid"]);
+				Assert.Equal(2001, (int)sent["hom"][0]);
+				Assert.Equal("HARD", sent["hsl"].ToString());
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
+			}
+		}
+	}
+}
