@@ -108,7 +108,8 @@ namespace GameServerStandIn
 			On("POST", "/api/growth-league-tactics", c => Sync());
 
 			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
-			// next game's overview and its start (LeagueStartData with the seed's teams; the start as sent is kept) and end, tactics, the
+			// next game's overview and its start (LeagueStartData with the seed's teams and game; the start as sent is kept) and end,
+			// tactics (the seed's plate appearances that follow them), the
 			// standings, and the coin shop, whose purchase takes the seed's price off the coins and counts the buy.
 			On("GET", "/api/ranking-overview", c => Get("ranking"));
 			On("GET", "/api/ranking-game-overview", c => Get("rankingGame"));
@@ -116,10 +117,12 @@ namespace GameServerStandIn
 			On("PUT", "/api/league/game/" + rankingGame + "/start", c => {
 				State["rankingStarted"] = c.Body.DeepClone();
 				var ranking = new JsonObject { ["gts"] = Get("rankingTeams"), ["rgs"] = new JsonArray(new JsonObject { ["gid"] = long.Parse(rankingGame), ["aid"] = 1, ["hid"] = 2001 }) };
-				return LeagueStart(ranking, rankingGame, 0);
+				var start = LeagueStart(ranking, rankingGame, 0);
+				start["igm"] = Get("rankingIngame");
+				return start;
 			});
 			On("POST", "/api/league/game/" + rankingGame + "/end", c => Sync());
-			On("POST", "/api/ranking-tactics", c => Sync());
+			On("POST", "/api/ranking-tactics", c => Get("rankingTactics"));
 			On("GET", "/api/ranking-standing", c => Get("rankingStanding"));
 			On("GET", "/api/shop/ranking", c => Get("rankingShop"));
 			On("POST", "/api/shop/ranking", c => {

@@ -13,7 +13,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Ranking from the start (link RANKING): RankingView's overview, the coin shop its button opens (the prefab's
-	/// isCoinshop), the standings, the next game's ready popup and its start with what the first commit sent.
+	/// isCoinshop), the standings, the next game's ready popup, its start with what the first commit sent, and its match with
+	/// the tactics' reply.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class RankingMatchTests : System.IDisposable
@@ -31,7 +32,7 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
-		public void RankingShowsItsShopStandingsAndStartsAGameWithItsDecks()
+		public void RankingShowsItsShopStandingsAndPlaysAGameWithItsTactics()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickRCoin")) {
 				Assert.True(start.RunUntil(() => Shown<RankingCoinShopPopup>() != null));
@@ -45,7 +46,12 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
 				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
 				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				// The match (the InGame scene): the tactics' reply (the seed's home run) makes it 4-3 for the away side, the
+				// user's; then the play view the first commit hands the game on to.
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+				var match = UIManager.Instance.CurrentView;
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GamePlayView, 120f), string.Join("\n", start.Exceptions));
+				Assert.Equal("4", match.Find<UILabel>("TopInfo/Away/Score").text);
 				var sent = GameServer.Current.State["rankingStarted"];
 				Assert.Equal("Ranking", sent["lgt"].ToString());
 				Assert.Equal(3, (int)sent["cid"]);

@@ -136,6 +136,16 @@ namespace HRBall.View
 			}
 		}
 
+		/// <summary>
+		/// The view the loading scene opens for a league game: the match state from the start reply's game.
+		/// </summary>
+		public virtual void Show(LeagueGameData leagueGameData)
+		{
+			IngameState ingameState = new IngameState();
+			ingameState.Initialize(leagueGameData.leagueStartData.ingame);
+			this.Show(leagueGameData, ingameState);
+		}
+
 		public void Show(LeagueGameData leagueGameData, IngameState ingameState)
 		{
 			this.myTeam = leagueGameData.myTeam;

@@ -26,7 +26,7 @@ namespace HRBall.View
 		/// leagueGameData is not stored here; the tutorial builds its own state from
 		/// SimpleIngame.CreateTutorial instead.
 		/// </summary>
-		public void Show(LeagueGameData leagueGameData)
+		public override void Show(LeagueGameData leagueGameData)
 		{
 			myTeam = HomeAway.HOME;
 
