@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using HRBall.DataModel;
+using HRBall.Popup;
 using HRBall.Game;
 using HRBall.Simulation;
 using HRBall.View;
@@ -159,7 +160,7 @@ namespace HRBall.Host
 
 		/// <summary>
 		/// The scenario result view's prefab: the tweens its code finds by their base class UITweener (the point
-		/// value and the newspaper's verdict scale in, as does the verdict of a result list row).
+		/// value and the newspaper's verdict scale in, as does the verdict of a result list row); its retry popup's OK.
 		/// </summary>
 		static void ResultView()
 		{
@@ -169,6 +170,8 @@ namespace HRBall.Host
 			row.SetActive(false);
 			row.AddComponent<DataHolder>();
 			row.transform.Find("CurrnetState/State").gameObject.AddComponent<TweenScale>();
+			// The retry popup's OK button (NGUIPopup binds a button named after a result).
+			IntroScene.Prefab("Popup/" + nameof(ScenarioRetryPopup), typeof(ScenarioRetryPopup)).transform.Find("OK").gameObject.AddComponent<UIButton>();
 		}
 
 		/// <summary>The character model's parts that Customize dresses, found by name, and the sockets of the bat and the ball.</summary>

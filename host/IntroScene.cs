@@ -56,6 +56,8 @@ namespace HRBall.Host
 
 			// The ranking screen's prefab holds the ranking coin shop (RankingView.isCoinshop), which its buttons open.
 			InGameScene.Set(Resources.Load<GameObject>("View/RankingView").GetComponent<HRBall.View.RankingView>(), "isCoinshop", true);
+			// The scenario player picker's OK button (NGUIPopup binds a button named after a result).
+			Child(Prefab("Popup/" + nameof(SelectScenarioPlayerPopup), typeof(SelectScenarioPlayerPopup)), "OK", typeof(UIButton));
 
 			GameObject message = Prefab("Popup/MessagePopup", typeof(MessagePopup));
 			var popup = message.GetComponent<MessagePopup>();

@@ -1,4 +1,3 @@
-using System.Reflection;
 using HRBall.DataModel;
 using HRBall.Host;
 using HRBall.Popup;
@@ -30,11 +29,8 @@ namespace HRBall.Tests
 				var popup = UIManager.Instance.FindPopup<ScenarioDifficultySelectPopup>();
 				Assert.Equal("30", UIManager.Instance.CurrentView.Find<UILabel>("StagePoint").text);
 				Assert.Equal("Walk-off in the Ninth (EASY)", popup.Find<UILabel>("TopUI/Name").text);
-				// The player list's card tapped (SelectPlayer), then the popup's OK.
-				EventDelegate.Execute(popup.Find<UIButton>("Frame/PlayerSelectBtn").onClick);
-				var select = UIManager.Instance.FindPopup<SelectScenarioPlayerPopup>();
-				select.Find<HRBall.Components.PlayerCardList>("inventoryList").SelectPlayer(CommonData.players[1].id);
-				typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, new object[] { PopupResults.OK });
+				// The player select button, a player's card (SelectPlayer), then the popup's OK.
+				IntroPlayer.Taps.AddRange(new[] { "--tap ScenarioDifficultySelectPopup/Frame/PlayerSelectBtn", "--tap PlayerCardList.SelectPlayer:2", "--tap SelectScenarioPlayerPopup/OK" });
 				// The match: the tactics' reply (the seed's walk-off home run) makes it 3-4 on the match view's top bar.
 				UILabel home = null;
 				Assert.True(start.RunUntil(() => {
@@ -49,8 +45,7 @@ namespace HRBall.Tests
 				// The retry the result offers: its popup's OK, then the reply's ball use and the slot played.
 				int balls = CommonData.user.ball;
 				IntroPlayer.Taps.Add("--tap GameResultScenarioView/ResultState/Buttons/RetryBtn");
-				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<ScenarioRetryPopup>() != null && UIManager.Instance.FindPopup<ScenarioRetryPopup>().IsActive));
-				typeof(UIPopup).GetMethod("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UIManager.Instance.FindPopup<ScenarioRetryPopup>(), new object[] { PopupResults.OK });
+				IntroPlayer.Taps.Add("--tap ScenarioRetryPopup/OK");
 				Assert.True(start.RunUntil(() => !result.Find<UIButton>("ResultState/Buttons/RetryBtn").isEnabled));
 				Assert.Equal(balls - 1, CommonData.user.ball);
 				Assert.Equal(ScenarioDecision.GOOD, CommonData.scenarioSlots[2].scenarioDatas[0].decision);
