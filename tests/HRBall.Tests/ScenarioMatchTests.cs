@@ -39,7 +39,8 @@ namespace HRBall.Tests
 				}, 200f), string.Join("\n", start.Exceptions));
 				Assert.Equal("4", home.text);
 				var result = (GameResultScenarioView)UIManager.Instance.CurrentView;
-				Assert.True(start.RunUntil(() => result.Find<UIButton>("ResultState/Buttons/RetryBtn").isEnabled));
+				Assert.True(start.RunUntil(() => result.Find<UILabel>("ResultState/Info/Reward/Mission/MissonStar/Value").text == "[FF0000FF]1[-]/3"));
+				Assert.True(start.RunUntil(() => result.Find<UIButton>("ResultState/Buttons/RetryBtn").isEnabled && result.Find<EffectManager>("ResultState/Buttons/RetryBtn").IsShow));
 				Assert.Equal("[FF0000FF]60[-]/100", result.Find<UILabel>("ResultState/Info/Gauage/Thumb/Label").text);
 
 				// The retry the result offers: its popup's OK, then the reply's ball use and the slot played.
