@@ -46,7 +46,8 @@ namespace HRBall.Host
 			if (ui.CurrentView is LobbyView && ui.CurrentView.IsActive) LobbyReached = true;
 			if (LobbyReached && Taps.Count > 0) {
 				TapNext(ui);
-				return;
+				// In a match the player's touches go on while the next tap waits for its screen.
+				if (!(ui.CurrentView is GameTacticsPlayView)) return;
 			}
 			if (TapMatch(ui)) return;
 			var message = ui.FindPopup<MessagePopup>();

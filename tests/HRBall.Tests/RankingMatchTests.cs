@@ -37,8 +37,9 @@ namespace HRBall.Tests
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickRCoin")) {
 				Assert.True(start.RunUntil(() => Shown<RankingCoinShopPopup>() != null));
 				Assert.Equal("12", UIManager.Instance.CurrentView.Find<UILabel>("Rank").text);
-				Assert.Equal(2, (Shown<RankingCoinShopPopup>().Find<DataHolder>("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
-				Shown<RankingCoinShopPopup>().Close();
+				var shop = Shown<RankingCoinShopPopup>();
+				Assert.Equal(2, (shop.Find<DataHolder>("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
+				shop.Close();
 
 				IntroPlayer.Taps.AddRange(new[] { "--tap RankingButtons.OnClickStanding" });
 				Assert.True(start.RunUntil(() => Shown<RankingStandingPopup>() != null));
