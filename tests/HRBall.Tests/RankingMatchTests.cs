@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using GameServerStandIn;
+using HRBall.Host;
+using HRBall.DataModel;
+using HRBall.Popup;
+using HRBall.View;
+using UnityEngine;
+using Valvador.Data;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// Ranking from the start (link RANKING): RankingView's overview, the coin shop its button opens (the prefab's
+	/// isCoinshop), the standings, the next game's ready popup, its start with what the first commit sent, and its match with
+	/// the tactics' reply.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class RankingMatchTests : System.IDisposable
+	{
+		public void Dispose()
+		{
+			foreach (var path in new List<string>(Resources.Prefabs.Keys))
+				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
+		}
+
+		static T Shown<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		[Fact]
+		public void RankingShowsItsShopStandingsAndPlaysAGameWithItsTactics()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickRCoin")) {
+				Assert.True(start.RunUntil(() => Shown<RankingCoinShopPopup>() != null));
+				Assert.Equal("12", UIManager.Instance.CurrentView.Find<UILabel>("Rank").text);
+				var shop = Shown<RankingCoinShopPopup>();
+				Assert.Equal(2, (shop.Find<DataHolder>("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
+				shop.Close();
+
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingButtons.OnClickStanding" });
+				Assert.True(start.RunUntil(() => Shown<RankingStandingPopup>() != null));
+				Assert.Equal("3", Shown<RankingStandingPopup>().Find<UILabel>("Common/Star").text);
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
+				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
+				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				// The match (the InGame scene): the tactics' reply (the seed's home run) makes it 4-3 for the away side, the
+				// user's; then the play view the first commit hands the game on to.
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
+				var match = UIManager.Instance.CurrentView;
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GamePlayView, 120f), string.Join("\n", start.Exceptions));
+				Assert.Equal("4", match.Find<UILabel>("TopInfo/Away/Score").text);
+				var sent = GameServer.Current.State["rankingStarted"];
+				Assert.Equal("Ranking", sent["lgt"].ToString());
+				Assert.Equal(3, (int)sent["cid"]);
+				Assert.Equal(2001, (int)sent["hom"][0]);
+				Assert.Equal("HARD", sent["hsl"].ToString());
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
+			}
+		}
+	}
+}
