@@ -54,6 +54,16 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 		this.purchaseProduct = purchaseProduct;
 	}
 
+	/// <summary>
+	/// Starts the payment of a product: the purchase is marked, and the store (the Android activity's billing) is
+	/// asked for the product's store id for the user; it answers through OnCompletePurchase or OnErrorPurchase.
+	/// </summary>
+	public void OnPayment(Product purchaseProduct)
+	{
+		StartPurchase(purchaseProduct);
+		AOSStoreBinding.PurchaseProduct(purchaseProduct.iapProductId, CommonData.user.id.ToString());
+	}
+
 	public void FinishPurchase()
 	{
 		purchaseProduct = null;
@@ -230,7 +240,7 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 					}
 					else if (request.StatusCode == 202)
 					{
-						string msg = request.ResponseText;
+						string msg = request.messageString;
 						IOSStoreBinding.ShowStoreFailDialogWithResultMessage(msg);
 					}
 					else
@@ -331,11 +341,11 @@ public class StoreManager : SingletonMonoBehaviour<StoreManager>
 							// code.
 							if (resultCode == "202")
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(iapPaymentResult.resultMessage);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.messageString);
 							}
 							else if (int.Parse(resultCode) > 300)
 							{
-								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(iapPaymentResult.resultMessage);
+								IOSStoreBinding.ShowStoreFailDialogWithResultMessage(request.messageString);
 							}
 						}
 						else

@@ -12,6 +12,12 @@ namespace GameServerStandIn
 		partial void AddEconomyRoutes()
 		{
 			// Trade (TradeView, Trade*Popup): the shop's listings and tickets, the user's own listings, the records.
+			// The seed's "tradeReturned" are the user's listings the server closed, to be taken back (cancelled).
+			if (State["tradeReturned"] != null) {
+				foreach (var returned in State["tradeReturned"].AsArray()) {
+					State["trade"]["mine"].AsArray().Add(returned.DeepClone());
+				}
+			}
 			On("GET", "/api/trade-list", c => new JsonObject { ["trs"] = Part("trade", "trs"), ["ttk"] = Part("trade", "ttk"), ["ntd"] = false });
 			On("POST", "/api/trade-register-list", c => new JsonObject { ["trs"] = Part("trade", "mine") });
 			On("POST", "/api/trade-record", c => new JsonObject { ["trs"] = Part("trade", "records"), ["ntd"] = false });
@@ -45,6 +51,14 @@ namespace GameServerStandIn
 
 			// Gacha (GachaView, GachaBuyPopup): the campaigns, a draw (the seed's cards for the campaign and kind, BUCK
 			// or BUCKS, at the campaign's price), the chance list and the point rewards.
+			// The chance list shows each origin's growth types: "gachaOriginDefaults" gives them to origins without.
+			if (State["gachaOriginDefaults"] != null) {
+				FillIn("playerOrigins", "gachaOriginDefaults");
+			}
+			// The seed's "gachaGradeChances" are the packs' chances by grade (by pack id), which the chance list reads.
+			foreach (var campaign in State["gachaGradeChances"] == null ? new JsonArray() : State["gacha"]["info"]["campaigns"].AsArray()) {
+				campaign["cdp"]["pgc"] = State["gachaGradeChances"][campaign["cdp"]["id"].ToString()]?.DeepClone();
+			}
 			On("GET", "/api/gacha-info", c => Get("gacha")["info"].DeepClone());
 			On("POST", "/api/buy-campaign", c => Draw(c, false));
 			On("POST", "/api/buy-ticket-campaign", c => Draw(c, true));
@@ -66,12 +80,10 @@ namespace GameServerStandIn
 			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });
 			On("POST", "/api/purchase", c => { State["user"]["pcr"] = c.Value("purchaseRated"); return Sync("/user", Get("user")); });
 			On("POST", "/api/agreement", c => { State["shop"]["agreement"] = c.Value("agreement"); return Sync(); });
-			// The scenario-point and ranking-coin shops: their goods and points; a purchase takes the seed's price off
+			// The scenario-point shop (the ranking-coin shop is GameModes'): its goods and points; a purchase takes the seed's price off
 			// the points and counts the good bought, as the shops' replies say.
 			On("GET", "/api/shop/scenario", c => Get("shop")["scenario"]);
 			On("POST", "/api/shop/scenario", c => PointPurchase("scenario", "scenarioPointMarkets", "scenarioShopPoint", c.Value("itemId")));
-			On("GET", "/api/shop/ranking", c => Get("shop")["ranking"]);
-			On("POST", "/api/shop/ranking", c => PointPurchase("ranking", "rankingCoinMarket", "rankingCoin", c.Value("itemId")));
 
 			// Attendance (AttendancePopup, AttendanceSpecial*Popup): the month's days with today's, and the special
 			// attendance, whose cards the player opens, holds, changes (to an origin of the seed's) or looks at.

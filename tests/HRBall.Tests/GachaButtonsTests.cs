@@ -12,7 +12,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Gacha from the lobby through the game-server stand-in: the view lists the campaigns and the footer the tickets, a
-	/// draw spends the price and opens the drawn cards, which join the players; a draw the diamonds don't cover says so.
+	/// draw spends the price and opens the drawn cards, which join the players; a draw the diamonds don't cover says so; the chance list and
+	/// the point rewards list; a "BIG" ticket pack reveals each card on its own and the footer shows the tickets left.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class GachaButtonsTests
@@ -27,11 +28,17 @@ namespace HRBall.Tests
 				Assert.Equal ("3", UIManager.Instance.Footer<GachaButtons> ().Find<UILabel> ("TicketGachaBtn/CountNotice/Label").text);
 
 				var items = view.Find<DataScrollPanel> ("Gacha/Scroll/Data");
+				EventDelegate.Execute (items.GetChild (0).Find<UIButton> ("ChanceBtn").onClick);
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<GachaPlayerListPopup> ()?.Find<DataHolder> ("PlayList/Scroll/Data").Data is List<CampaignPlayerChance> chances && chances.Count == 2));
+				UIManager.Instance.FindPopup<GachaPlayerListPopup> ().Close ();
+				EventDelegate.Execute (items.GetChild (0).Find<UIButton> ("PointBtn").onClick);
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<GachaPointRewardPopup> ()?.Find<DataHolder> ("RewordList/Scroll/Data").Data is List<CampaignBonusRewardItem> rewards && rewards.Count == 2));
+				UIManager.Instance.FindPopup<GachaPointRewardPopup> ().Close ();
 				EventDelegate.Execute (items.GetChild (0).Find<UIButton> ("OnceBtn").onClick);
 				var buy = UIManager.Instance.FindPopup<GachaBuyPopup> ();
 				int before = CommonData.players.Count;
 				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
-				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 1));
+				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 1 && buy.state.OnClose != null));
 				buy.Close ();
 				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> () != null && UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
 				Assert.Equal (700, CommonData.user.gold);
@@ -47,10 +54,24 @@ namespace HRBall.Tests
 				Assert.True (start.RunUntil (() => view.Find ("TicketGacha").activeSelf && view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0) != null));
 				EventDelegate.Execute (view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0).Find<UIButton> ("OnceBtn").onClick);
 				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
-				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 2));
+				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 2 && buy.state.OnClose != null));
 				buy.Close ();
-				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<CardOpenPopup> ().IsActive));
-				Assert.Empty (start.Exceptions);
+				var cards = UIManager.Instance.FindPopup<CardOpenPopup> ();
+				Assert.True (start.RunUntil (() => cards.IsActive));
+				Assert.Equal ("2", UIManager.Instance.Footer<GachaButtons> ().Find<UILabel> ("TicketGachaBtn/CountNotice/Label").text);
+
+				// A "BIG" pack's two cards are revealed one after the other.
+				cards.Close ();
+				Assert.True (start.RunUntil (() => !buy.gameObject.activeSelf)); // its hiding ends before it shows again
+				EventDelegate.Execute (view.Find<DataScrollPanel> ("TicketGacha/Scroll/Data").GetChild (0).Find<UIButton> ("MultiBtn").onClick);
+				EventDelegate.Execute (buy.Find<UIButton> ("Normal/BuyBtn").onClick);
+				Assert.True (start.RunUntil (() => CommonData.players.Count == before + 4 && buy.state.OnClose != null));
+				buy.Close ();
+				Assert.True (start.RunUntil (() => cards.IsActive));
+				cards.Close ();
+				Assert.True (start.RunUntil (() => cards.IsActive));
+				Assert.False (UIManager.Instance.Footer<GachaButtons> ().Find ("TicketGachaBtn/CountNotice").activeSelf);
+				Assert.True (start.Exceptions.Count == 0, string.Join ("\n", start.Exceptions));
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using HRBall.DataModel;
 using HRBall.Layer;
@@ -13,8 +14,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Shops from the lobby through the game-server stand-in: the item shop lists its products and one bought with
-	/// diamonds changes the header; the ball, ranking-coin and scenario-point shops list their goods; the diamond shop asks the
-	/// age first, then lists.
+	/// diamonds changes the header; the ball shop lists its goods; the ranking-coin and scenario-point shops sell for their points; the
+	/// diamond shop asks the age first, lists, and a money purchase ends unpaid with the store's popup.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class ShopTests
@@ -56,15 +57,22 @@ namespace HRBall.Tests
 				RankingCoinShopPopup.Open ();
 				Assert.True (start.RunUntil (() => Shown<RankingCoinShopPopup> () != null));
 				Assert.Equal (2, (Shown<RankingCoinShopPopup> ().Find<DataHolder> ("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>).Count);
+				var coins = (Shown<RankingCoinShopPopup> ().Find<DataHolder> ("ShopList/ScrollView/Data").Data as List<RankingCoinMarket>)[0];
+				Buy (Shown<RankingCoinShopPopup> ());
+				Ok (Shown<MessagePopup> ());
+				Assert.True (start.RunUntil (() => coins.purchaseCount == 1 && Shown<RankingCoinShopPopup> ().Find<UILabel> ("Frame/Coin").text != ""));
+				Assert.Equal ((coins.limitCount - 1) + "/" + coins.limitCount, Row (Shown<RankingCoinShopPopup> ()).Find<UILabel> ("Amount").text);
 				Shown<RankingCoinShopPopup> ().Close ();
 				UIManager.Instance.Popup<ScenarioPointShopPopup> ().Open ();
 				Assert.True (start.RunUntil (() => Shown<ScenarioPointShopPopup> () != null));
 				Assert.Equal (2, (Shown<ScenarioPointShopPopup> ().Find<DataHolder> ("ShopList/ScrollView/Data").Data as List<ScenarioPointMarket>).Count);
+				Buy (Shown<ScenarioPointShopPopup> ());
+				Ok (Shown<ScenarioPointShopBuyPopup> ());
+				Assert.True (start.RunUntil (() => Row (Shown<ScenarioPointShopPopup> ()).Find<UILabel> ("Amount").text == "4[00D2FF]/5"));
 				Shown<ScenarioPointShopPopup> ().Close ();
-				Assert.Empty (start.Exceptions);
 
-				// The store's retry check after the list (AOSStoreBinding) calls the Android activity, which a desktop
-				// player does not have: the list shows, then that call throws.
+				// The diamond shop asks the age first; the store stand-in answers a money purchase unpaid, and the
+				// store's failure popup shows; nothing is granted.
 				EventDelegate.Execute (view.Find<UIButton> ("Menu/DiamondShop").onClick);
 				Assert.True (start.RunUntil (() => Shown<GoodsShopAgeLimitPopup> () != null));
 				EventDelegate.Execute (Shown<GoodsShopAgeLimitPopup> ().Find<UIButton> ("Age20").onClick);
@@ -72,7 +80,25 @@ namespace HRBall.Tests
 				Assert.True (start.RunUntil (() => Shown<GoodsShopDiamondPopup> () != null && Shown<GoodsShopDiamondPopup> ().Find<DataHolder> ("List/Scroll/Data").Data != null));
 				Assert.Equal (PurchaseRated.R20, CommonData.user.purchaseRated);
 				Assert.Equal (2, (Shown<GoodsShopDiamondPopup> ().Find<DataHolder> ("List/Scroll/Data").Data as List<Product>).Count);
+				Buy (Shown<GoodsShopDiamondPopup> ());
+				Assert.True (start.RunUntil (() => Shown<MessagePopup> () != null));
+				Assert.Contains (Localization.Get ("currencyShop_buyError_text01"), Shown<MessagePopup> ().GetComponentsInChildren<UILabel> (true).Select (l => l.text));
+				Assert.Equal (170, CommonData.user.diamond);
+				Assert.Empty (start.Exceptions);
 			}
+		}
+
+		static UnityEngine.GameObject Row (UIPopup popup)
+		{
+			return popup.Find<DataScrollPanel> ("ShopList/ScrollView/Data").GetChild (0);
+		}
+
+		/// <summary>The first row's buy button, as the list forwards it (DataEventSource).</summary>
+		static void Buy (UIPopup popup)
+		{
+			var list = popup.Find<DataScrollPanel> (popup is GoodsShopDiamondPopup ? "List/Scroll/Data" : "ShopList/ScrollView/Data");
+			var row = list.GetChild (0);
+			row.GetComponent<DataEventSource> ().OnEvent[0].FireOnForwardEvent (row.GetComponent<DataHolder> (), row);
 		}
 	}
 }

@@ -12,8 +12,8 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Trade from the lobby through the game-server stand-in: the shop lists the trades (a listing shows the players it
-	/// wishes for, a taken one of the user's the players wished), registering and unregistering
-	/// change the user's listings, a wish takes a listing off the shop and adds a record.
+	/// wishes for, a taken one of the user's the players wished), taking back a closed listing,
+	/// registering and unregistering change the user's listings, a wish and a scout take a listing off the shop and add a record.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class TradeRegisterTests
@@ -48,7 +48,13 @@ namespace HRBall.Tests
 				UIManager.Instance.FindPopup<TradePlayerWantCardListPopup> ().Close ();
 
 				tap (view, "TabButtons/Register");
-				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Register/RegisterItem_1").Data != null && shows ("Register/RegisterItem_2/EmptySate")));
+				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Register/RegisterItem_1").Data != null && shows ("Register/RegisterItem_2/EnableState/ReturnCloseBtn")));
+				tap (view, "Register/RegisterItem_2/EnableState/ReturnCloseBtn");
+				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<TradeClosePopup> ()?.IsActive == true));
+				Assert.True (UIManager.Instance.FindPopup<TradeClosePopup> ().Find ("Closed").activeSelf);
+				UIManager.Instance.FindPopup<TradeClosePopup> ().Close ();
+				tap (view, "TabButtons/Register");
+				Assert.True (start.RunUntil (() => shows ("Register/RegisterItem_2/EmptySate")));
 				tap (view, "Register/RegisterItem_1/EnableState/GetBtn");
 				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<TradeClosePopup> ()?.IsActive == true));
 				Assert.Single (UIManager.Instance.FindPopup<TradeClosePopup> ().Find<DataHolder> ("WishPlayerList/Scroll/Data").Data as List<Player>);
@@ -71,8 +77,14 @@ namespace HRBall.Tests
 				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Trade, listing, CommonData.players[2], CommonData.players[3]);
 				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "BuyBtn");
 				Assert.True (start.RunUntil (() => shopCount () == 1));
+				listing = (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>)[0];
+				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Scout, listing, CommonData.players[4], CommonData.players[3]);
+				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "ScoutBtn");
+				Assert.True (start.RunUntil (() => !UIManager.Instance.FindPopup<TradeConfirmPopup> ().IsActive));
+				tap (view, "TabButtons/Shop");
+				Assert.True (start.RunUntil (() => shopCount () == 0));
 				tap (view, "TabButtons/Record");
-				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Record").Data is List<TradeRecord> records && records.Count == 3));
+				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Record").Data is List<TradeRecord> records && records.Count == 4));
 				Assert.Empty (start.Exceptions);
 				Assert.Equal ("2", view.Find<UILabel> ("Record/T_Ticket/Count").text);
 			}

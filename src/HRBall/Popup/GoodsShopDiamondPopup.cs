@@ -272,7 +272,7 @@ namespace HRBall.Popup
                             // Any other code, including none, hands the product to the store
                             // payment flow.
                             default:
-                                SingletonMonoBehaviour<StoreManager>.Instance.StartPurchase(product);
+                                SingletonMonoBehaviour<StoreManager>.Instance.OnPayment(product);
                                 break;
                         }
                     }

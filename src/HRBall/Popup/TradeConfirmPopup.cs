@@ -296,7 +296,7 @@ namespace HRBall.Popup
                 param.wisherReleaseData.paidTradeMoneyEnum = TradePaymentType.TRADE_TICKET;
                 // This list is filled but never added to the request parameters.
                 List<TradeTicket> ticketlist = new List<TradeTicket>();
-                ticketlist.Add(UIManager.Instance.View<TradeView>().ticketInfo.Find(p => p.tradeTicketEnum == "SCOUT"));
+                ticketlist.Add(CommonData.ticketInfo.Find(p => p.tradeTicketEnum == "SCOUT"));
                 param.wisherReleaseData.tradeTicketEnum = "SCOUT";
 
                 //HttpResponse

@@ -5,6 +5,7 @@ using Valvador.NGUI;
 using Valvador.Http;
 using Valvador.Data;
 using Valvador.UI;
+using HRBall.Data;
 using HRBall.DataModel;
 
 namespace HRBall.Popup
@@ -37,6 +38,10 @@ namespace HRBall.Popup
 
             this.tradeInfo = tradeInfo;
             this.type = type;
+            if (type == TradeRegisterPopupType.Register)
+            {
+                CommonData.tradeRegisterInfo = new TradeRegisterInfo { releasePlayerId = tradeInfo.sellerReleasePlayerId, wishPlayerOriginIds = tradeInfo.wishPlayerOriginIds };
+            }
             ShowLayer();
             this.InitPopup();
             return this.state;
@@ -181,8 +186,9 @@ namespace HRBall.Popup
         private IEnumerator OnClickRegister()
         {
 			TradeRegisterParam param = new TradeRegisterParam();
-			param.releasePlayerId = tradeInfo.sellerReleasePlayerId;
-			param.wishPlayerOriginIds = tradeInfo.wishPlayerOriginIds;
+			TradeRegisterInfo information = CommonData.tradeRegisterInfo;
+			param.releasePlayerId = information.releasePlayerId;
+			param.wishPlayerOriginIds = information.wishPlayerOriginIds;
 
             try
             {
@@ -191,6 +197,9 @@ namespace HRBall.Popup
                 {
                     yield return StartCoroutine(req.Send());
                 }
+
+                //Clear Data
+                CommonData.ClearBeforeTrade();
             }
             finally
             {

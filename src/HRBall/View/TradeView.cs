@@ -282,6 +282,7 @@ namespace HRBall.View
         /// </summary>
         private void SetTicketInfo(List<TradeTicket> tradeTickets)
         {
+            CommonData.ticketInfo = tradeTickets;
             foreach (TradeTicket tradeTicket in tradeTickets)
             {
                 switch (tradeTicket.tradeTicketEnum)

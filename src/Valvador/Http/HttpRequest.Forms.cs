@@ -180,6 +180,11 @@ namespace Valvador.Http
 		public Response Response { get { return new Response(State.IsFinal() ? ResponseText : null); } }
 
 		/// <summary>
+		/// The reply's message (the envelope's "msg"; null when it holds none).
+		/// </summary>
+		public string messageString { get { return Response.msg; } }
+
+		/// <summary>
 		/// The reply's JSON object, or null when there is none.
 		/// </summary>
 		public Valvador.Data.Json.JObjectWrapper result {
