@@ -95,7 +95,7 @@ namespace GameServerStandIn
 				On("POST", path + "nextPlayer/day/" + day, c => SpecialCard(day, "stt", "OPEN"));
 				On("POST", path + "hold/day/" + day, c => SpecialCard(day, "stt", "HOLD"));
 				On("GET", path + "bigCard/day/" + day, c => Part("attendance", "special"));
-				foreach (var origin in State["attendance"]["changes"].AsArray()) {
+				foreach (var origin in State["attendance"]["changes"].AsArray().Append(card["poi"])) {
 					long poi = (long)origin;
 					On("POST", path + "changeChance/day/" + day + "/playerOriginId/" + poi, c => SpecialCard(day, "poi", poi));
 				}
@@ -109,7 +109,8 @@ namespace GameServerStandIn
 			On("PATCH", "/api/gift-all", c => Receive(g => (g["itm"]["ity"].ToString() == "CUBE") == (c.Value("itemType") == "CUBE")));
 
 			// Missions (MissionPopup): the daily and weekly missions; a finished one's reward is marked received and
-			// gives the user the seed's effect for it; a weekly reward counts as received and answers the week.
+			// gives the user the seed's effect for it; a weekly reward counts as received (the achieved missions' marks
+			// them received) and answers the week.
 			On("GET", "/api/mission-data", c => Get("missions")["data"].DeepClone());
 			On("POST", "/api/mission-reward", c => {
 				string id = c.Body["mission"]?["mid"]?.ToString();
@@ -124,6 +125,15 @@ namespace GameServerStandIn
 				var reward = week["mwr"].AsArray().FirstOrDefault(r => r["typ"].ToString() == c.Value("type"));
 				if (reward != null) {
 					reward["trc"] = (int)reward["trc"] + 1;
+				}
+				// The achieved missions' reward marks them received; a bingo reward takes one off its gainable count.
+				if (c.Value("type") == "ACHIEVE") {
+					foreach (var mission in week["msw"].AsArray().Where(m => (bool)m["acv"])) {
+						mission["rcr"] = true;
+					}
+				} else {
+					string gainable = c.Value("type") == "BINGO_LINE" ? "glr" : "gcr";
+					week[gainable] = Math.Max(0, (int)week[gainable] - 1);
 				}
 				var reply = Effect(State["missions"]["effects"][c.Value("type")]);
 				reply["rst"] = week.DeepClone();

@@ -12,7 +12,7 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Missions and achievements from the lobby through the game-server stand-in: the mission popup lists the daily
-	/// missions and a finished one's reward is received and shown taken; the achievements list by category and an
+	/// missions and a finished one's reward, daily and weekly, is received and shown taken; the achievements list by category and an
 	/// achieved one's reward is claimed and shown with its time.
 	/// </summary>
 	[Collection ("PlayerLoop")]
@@ -29,6 +29,9 @@ namespace HRBall.Tests
 				var row = missions.Find<DataScrollPanel> ("Daily/List/Scroll/Data").GetChild (0);
 				row.GetComponent<DataEventSource> ().OnEvent[0].FireOnForwardEvent (row.GetComponent<DataHolder> (), row);
 				Assert.True (start.RunUntil (() => daily ()[0].hasReceivedReward && CommonData.user.gold == 1100));
+				Assert.True (missions.Find<UIButton> ("Weekly/Total/Achieved/Btn").isEnabled);
+				missions.OnClickWeeklyRewardBtn (missions.Find ("Weekly/Total/Achieved"));
+				Assert.True (start.RunUntil (() => !missions.Find<UIButton> ("Weekly/Total/Achieved/Btn").isEnabled && CommonData.user.diamond == 210));
 				missions.Close ();
 
 				UIManager.Instance.View<AchievementView> ().Show ();
@@ -40,9 +43,7 @@ namespace HRBall.Tests
 				EventDelegate.Execute (view.Find<DataScrollPanel> ("AchievementList/Scroll/Data").GetChild (0).GetComponent<UIButton> ().onClick);
 				ShopTests.Ok (UIManager.Instance.FindPopup<AchievementRewardPopup> ());
 				Assert.True (start.RunUntil (() => achievements ()[0].rewardDtm != null && CommonData.user.gold == 1400));
-				// The one exception: the daily list's effect camera looks for the UIRoot of "UI Root", which the host's
-				// UI root does not hold.
-				Assert.All (start.Exceptions, e => Assert.Contains ("ScrollViewEffectCamera.ResetCamera", e));
+				Assert.True (start.Exceptions.Count == 0, string.Join ("\n", start.Exceptions));
 			}
 		}
 	}
