@@ -66,15 +66,18 @@ namespace GameServerStandIn
 			On("GET", "/api/point-gacha-rewawrd-list", c => Part("gacha", "pointRewards"));
 
 			// Shops (ItemShopView, GoodsShop*Popup): the product groups by shop type; a product bought with game
-			// currency changes the user as the seed's "effects" for it say (a ball product answers with its group,
-			// which the ball shop maps); the rating and the parents' agreement are kept; a payment is prepared,
+			// currency changes the user as the seed's "effects" for it say (a ball product's reply holds its group as
+			// the result, which the ball shop maps); the rating and the parents' agreement are kept; a payment is prepared,
 			// and the store stand-in, not this server, answers the money part (unpaid).
 			On("GET", "/api/product-group", c => Part("shop", c.Value("shopType")));
 			On("GET", "/api/diamond", c => Part("shop", "DIAMOND"));
 			On("POST", "/api/products", c => {
 				var reply = Effect(c.Value("productId"));
 				var group = State["shop"].AsObject().FirstOrDefault(g => g.Value is JsonArray && g.Value.AsArray().Any(p => p["id"].ToString() == c.Value("productId")));
-				return group.Key == "BALL_CHARGE" ? group.Value.DeepClone() : reply;
+				if (group.Key == "BALL_CHARGE") {
+					reply["rst"] = group.Value.DeepClone();
+				}
+				return reply;
 			});
 			On("POST", "/api/my-page-goods", c => Effect(c.Value("id")));
 			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });

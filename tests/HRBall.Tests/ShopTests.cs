@@ -14,7 +14,7 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// Shops from the lobby through the game-server stand-in: the item shop lists its products and one bought with
-	/// diamonds changes the header; the ball shop lists its goods; the ranking-coin and scenario-point shops sell for their points; the
+	/// diamonds changes the header; a ball purchase with diamonds shows in the header; the ranking-coin and scenario-point shops sell for their points; the
 	/// diamond shop asks the age first, lists, and a money purchase ends unpaid with the store's popup.
 	/// </summary>
 	[Collection ("PlayerLoop")]
@@ -52,6 +52,10 @@ namespace HRBall.Tests
 				EventDelegate.Execute (view.Find<UIButton> ("Menu/BallShop").onClick);
 				Assert.True (start.RunUntil (() => Shown<GoodsShopBallPopup> () != null));
 				Assert.Equal (2, (Shown<GoodsShopBallPopup> ().Find<DataHolder> ("List/Scroll/Data").Data as List<Product>).Count);
+				EventDelegate.Execute (Shown<GoodsShopBallPopup> ().Find<DataScrollPanel> ("List/Scroll/Data").GetChild (0).Find<UIButton> ("BuyBtn").onClick);
+				Ok (Shown<GoodsMessagePopup> ());
+				Assert.True (start.RunUntil (() => UIManager.Instance.Header<CommonHeader> ().Find<UILabel> ("Diamond/Value").text == "160"));
+				Assert.Equal ("10", Shown<GoodsShopBallPopup> ().Find<UILabel> ("Bar/Ball").text);
 				Shown<GoodsShopBallPopup> ().Close ();
 
 				RankingCoinShopPopup.Open ();
@@ -83,7 +87,7 @@ namespace HRBall.Tests
 				Buy (Shown<GoodsShopDiamondPopup> ());
 				Assert.True (start.RunUntil (() => Shown<MessagePopup> () != null));
 				Assert.Contains (Localization.Get ("currencyShop_buyError_text01"), Shown<MessagePopup> ().GetComponentsInChildren<UILabel> (true).Select (l => l.text));
-				Assert.Equal (170, CommonData.user.diamond);
+				Assert.Equal (160, CommonData.user.diamond);
 				Assert.Empty (start.Exceptions);
 			}
 		}

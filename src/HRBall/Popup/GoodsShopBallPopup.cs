@@ -178,11 +178,11 @@ namespace HRBall.Popup
 		{
 			try
 			{
-				yield return StartCoroutine(HttpApi.Send(HttpApi.PostProducts(id), (List<Product> res) =>
+				yield return StartCoroutine(HttpApi.Send(HttpApi.PostProducts(id), (HttpRequest res) =>
 					{
-						// The response replaces the list data, so rows redraw with the server's
-						// product state.
-						Find<DataHolder>("List/Scroll/Data").Data = res;
+						// The response pushes the user's change (its sync records) and replaces the list
+						// data with its result, so rows redraw with the server's product state.
+						Find<DataHolder>("List/Scroll/Data").Data = HttpApiUtils.GetResponse<List<Product>>(res);
 						Refresh();
 					}, HRBallUIManager.HandleHttpError));
 			}
