@@ -1,5 +1,6 @@
 // Stands in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI, jvalue ...).
-// There is no Java VM here (Application.platform is not Android): calls do nothing and return defaults.
+// There is no Java VM here (Application.platform is not Android): calls do nothing and return defaults; a stand-in
+// for a Java object (stubs/Store/AndroidStoreActivity) answers the calls made on it (Call is virtual).
 using System;
 
 namespace UnityEngine
