@@ -12,6 +12,12 @@ namespace GameServerStandIn
 		partial void AddEconomyRoutes()
 		{
 			// Trade (TradeView, Trade*Popup): the shop's listings and tickets, the user's own listings, the records.
+			// The seed's "tradeReturned" are the user's listings the server closed, to be taken back (cancelled).
+			if (State["tradeReturned"] != null) {
+				foreach (var returned in State["tradeReturned"].AsArray()) {
+					State["trade"]["mine"].AsArray().Add(returned.DeepClone());
+				}
+			}
 			On("GET", "/api/trade-list", c => new JsonObject { ["trs"] = Part("trade", "trs"), ["ttk"] = Part("trade", "ttk"), ["ntd"] = false });
 			On("POST", "/api/trade-register-list", c => new JsonObject { ["trs"] = Part("trade", "mine") });
 			On("POST", "/api/trade-record", c => new JsonObject { ["trs"] = Part("trade", "records"), ["ntd"] = false });
@@ -45,6 +51,14 @@ namespace GameServerStandIn
 
 			// Gacha (GachaView, GachaBuyPopup): the campaigns, a draw (the seed's cards for the campaign and kind, BUCK
 			// or BUCKS, at the campaign's price), the chance list and the point rewards.
+			// The chance list shows each origin's growth types: "gachaOriginDefaults" gives them to origins without.
+			if (State["gachaOriginDefaults"] != null) {
+				FillIn("playerOrigins", "gachaOriginDefaults");
+			}
+			// The seed's "gachaGradeChances" are the packs' chances by grade (by pack id), which the chance list reads.
+			foreach (var campaign in State["gachaGradeChances"] == null ? new JsonArray() : State["gacha"]["info"]["campaigns"].AsArray()) {
+				campaign["cdp"]["pgc"] = State["gachaGradeChances"][campaign["cdp"]["id"].ToString()]?.DeepClone();
+			}
 			On("GET", "/api/gacha-info", c => Get("gacha")["info"].DeepClone());
 			On("POST", "/api/buy-campaign", c => Draw(c, false));
 			On("POST", "/api/buy-ticket-campaign", c => Draw(c, true));
@@ -52,26 +66,27 @@ namespace GameServerStandIn
 			On("GET", "/api/point-gacha-rewawrd-list", c => Part("gacha", "pointRewards"));
 
 			// Shops (ItemShopView, GoodsShop*Popup): the product groups by shop type; a product bought with game
-			// currency changes the user as the seed's "effects" for it say (a ball product answers with its group,
-			// which the ball shop maps); the rating and the parents' agreement are kept; a payment is prepared,
+			// currency changes the user as the seed's "effects" for it say (a ball product's reply holds its group as
+			// the result, which the ball shop maps); the rating and the parents' agreement are kept; a payment is prepared,
 			// and the store stand-in, not this server, answers the money part (unpaid).
 			On("GET", "/api/product-group", c => Part("shop", c.Value("shopType")));
 			On("GET", "/api/diamond", c => Part("shop", "DIAMOND"));
 			On("POST", "/api/products", c => {
 				var reply = Effect(c.Value("productId"));
 				var group = State["shop"].AsObject().FirstOrDefault(g => g.Value is JsonArray && g.Value.AsArray().Any(p => p["id"].ToString() == c.Value("productId")));
-				return group.Key == "BALL_CHARGE" ? group.Value.DeepClone() : reply;
+				if (group.Key == "BALL_CHARGE") {
+					reply["rst"] = group.Value.DeepClone();
+				}
+				return reply;
 			});
 			On("POST", "/api/my-page-goods", c => Effect(c.Value("id")));
 			On("GET", "/api/prepare-payment", c => new JsonObject { ["pst"] = "OK" });
 			On("POST", "/api/purchase", c => { State["user"]["pcr"] = c.Value("purchaseRated"); return Sync("/user", Get("user")); });
 			On("POST", "/api/agreement", c => { State["shop"]["agreement"] = c.Value("agreement"); return Sync(); });
-			// The scenario-point and ranking-coin shops: their goods and points; a purchase takes the seed's price off
+			// The scenario-point shop (the ranking-coin shop is GameModes'): its goods and points; a purchase takes the seed's price off
 			// the points and counts the good bought, as the shops' replies say.
 			On("GET", "/api/shop/scenario", c => Get("shop")["scenario"]);
 			On("POST", "/api/shop/scenario", c => PointPurchase("scenario", "scenarioPointMarkets", "scenarioShopPoint", c.Value("itemId")));
-			On("GET", "/api/shop/ranking", c => Get("shop")["ranking"]);
-			On("POST", "/api/shop/ranking", c => PointPurchase("ranking", "rankingCoinMarket", "rankingCoin", c.Value("itemId")));
 
 			// Attendance (AttendancePopup, AttendanceSpecial*Popup): the month's days with today's, and the special
 			// attendance, whose cards the player opens, holds, changes (to an origin of the seed's) or looks at.
@@ -83,7 +98,7 @@ namespace GameServerStandIn
 				On("POST", path + "nextPlayer/day/" + day, c => SpecialCard(day, "stt", "OPEN"));
 				On("POST", path + "hold/day/" + day, c => SpecialCard(day, "stt", "HOLD"));
 				On("GET", path + "bigCard/day/" + day, c => Part("attendance", "special"));
-				foreach (var origin in State["attendance"]["changes"].AsArray()) {
+				foreach (var origin in State["attendance"]["changes"].AsArray().Append(card["poi"])) {
 					long poi = (long)origin;
 					On("POST", path + "changeChance/day/" + day + "/playerOriginId/" + poi, c => SpecialCard(day, "poi", poi));
 				}
@@ -97,7 +112,8 @@ namespace GameServerStandIn
 			On("PATCH", "/api/gift-all", c => Receive(g => (g["itm"]["ity"].ToString() == "CUBE") == (c.Value("itemType") == "CUBE")));
 
 			// Missions (MissionPopup): the daily and weekly missions; a finished one's reward is marked received and
-			// gives the user the seed's effect for it; a weekly reward counts as received and answers the week.
+			// gives the user the seed's effect for it; a weekly reward counts as received (the achieved missions' marks
+			// them received) and answers the week.
 			On("GET", "/api/mission-data", c => Get("missions")["data"].DeepClone());
 			On("POST", "/api/mission-reward", c => {
 				string id = c.Body["mission"]?["mid"]?.ToString();
@@ -112,6 +128,15 @@ namespace GameServerStandIn
 				var reward = week["mwr"].AsArray().FirstOrDefault(r => r["typ"].ToString() == c.Value("type"));
 				if (reward != null) {
 					reward["trc"] = (int)reward["trc"] + 1;
+				}
+				// The achieved missions' reward marks them received; a bingo reward takes one off its gainable count.
+				if (c.Value("type") == "ACHIEVE") {
+					foreach (var mission in week["msw"].AsArray().Where(m => (bool)m["acv"])) {
+						mission["rcr"] = true;
+					}
+				} else {
+					string gainable = c.Value("type") == "BINGO_LINE" ? "glr" : "gcr";
+					week[gainable] = Math.Max(0, (int)week[gainable] - 1);
 				}
 				var reply = Effect(State["missions"]["effects"][c.Value("type")]);
 				reply["rst"] = week.DeepClone();

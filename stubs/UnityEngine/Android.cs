@@ -1,5 +1,6 @@
 // Stands in for Unity's Android Java bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI, jvalue ...).
-// There is no Java VM here (Application.platform is not Android): calls do nothing and return defaults.
+// There is no Java VM here (Application.platform is not Android): calls do nothing and return defaults; a stand-in
+// for a Java object (stubs/Store/AndroidStoreActivity) answers the calls made on it (Call is virtual).
 using System;
 
 namespace UnityEngine
@@ -9,7 +10,7 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		protected AndroidJavaObject() { }
 		protected string className;
-		public void Call(string methodName, params object[] args) { }
+		public virtual void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
