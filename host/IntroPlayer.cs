@@ -15,7 +15,7 @@ namespace HRBall.Host
 	/// <summary>
 	/// The player's taps on the start path, as a person at the device makes them: on the sign-in screen the
 	/// dev sign-in button (shown when the setting's display text holds "DEV"), then in LoginPopup an id typed
-	/// and the sign-in button; on a first login, the button of the MessagePopup that says so ("login_ok_text"), then
+	/// and the sign-in button; on a first login, the close button of the alert that says so ("login_ok_text"), then
 	/// the touches the tutorial match asks for (TapMatch; in another match, the match-up's next button and AUTO tactics).
 	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
 	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
@@ -49,11 +49,12 @@ namespace HRBall.Host
 				return;
 			}
 			if (TapMatch(ui)) return;
-			var message = ui.FindPopup<MessagePopup>();
-			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Message").text == Localization.Get("login_ok_text")) {
-				// The message has no question mark, so MessagePopup shows only its Close (confirm) button.
+			var message = ui.FindPopup<GoodsMessagePopup>();
+			if (!tappedLoginOk && message != null && message.IsActive && message.Find<UILabel>("Label").text == Localization.Get("login_ok_text")) {
+				// The first-login alert (UIManager.Alert) shows only its close button, which reports OK.
 				tappedLoginOk = true;
-				Tap(message.Find<UIButton>("Close"));
+				Debug.Log("Player: taps GoodsMessagePopup.OnClickOK (" + message.Find<UILabel>("Title").text + ")");
+				message.OnClickOK();
 				return;
 			}
 			var popup = ui.FindPopup<LoginPopup>();

@@ -87,6 +87,45 @@ namespace GameServerStandIn
 				facility["bst"] = "NORMAL";
 				return facility.DeepClone();
 			});
+			// The facility parts the user holds ("facilityInventory"), which the build and upgrade popups count.
+			On("GET", "/api/team-facilities-inventory", c => Get("facilityInventory"));
+			// A facility built in an empty slot is under way for the build time of the property data's next level
+			// (fbc, minutes); a removed one leaves its slot empty.
+			On("POST", "/api/team-facilities-build", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["tft"] = c.Value("type");
+				facility["lvl"] = facility["lvl"].GetValue<int>() + 1;
+				facility["bst"] = "BUILDING";
+				facility["rms"] = State["propertyData"]["fbc"]["LEVEL" + facility["lvl"]]["btm"].GetValue<int>() * 60;
+				return facility.DeepClone();
+			});
+			On("DELETE", "/api/team-facilities", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["tft"] = "NONE";
+				facility["lvl"] = 0;
+				facility["bst"] = "BUILDABLE";
+				return Sync();
+			});
+			// The veterans: a registered player joins the batters' (vbi) or pitchers' (vpi) list by his origin's
+			// position; a change puts the new one in the old one's place.
+			On("POST", "/api/team-facilities-veteran-register", c => {
+				Veterans(c.Value("playerId")).Add(long.Parse(c.Value("playerId")));
+				return Sync();
+			});
+			On("PUT", "/api/team-facilities-veteran-change", c => {
+				var veterans = Veterans(c.Value("targetPlayerId"));
+				for (int i = 0; i < veterans.Count; i++) {
+					if (veterans[i].ToString() == c.Value("currentPlayerId")) veterans[i] = long.Parse(c.Value("targetPlayerId"));
+				}
+				return Sync();
+			});
+			// A player sent to a friend's training centre: the friend trains him (tpi, TRAINING).
+			On("POST", "/api/team-facilities-training-center", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				friend["tpi"] = long.Parse(c.Value("playerId"));
+				friend["tst"] = "TRAINING";
+				return Sync();
+			});
 			// A building's assist: the friends asked to help ("facilityAssists").
 			On("GET", "/api/facility-assist", c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
 			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
@@ -146,6 +185,15 @@ namespace GameServerStandIn
 		{
 			State["clan"]["mct"] = State["clanMembers"].AsArray().Count;
 			return Sync();
+		}
+
+		/// <summary>The veteran list (vbi or vpi) a player goes to by his origin's main position.</summary>
+		JsonArray Veterans(string playerId)
+		{
+			var player = Find(State["players"].AsArray(), "id", playerId);
+			var origin = Find(State["playerOrigins"].AsArray(), "poi", player["poi"].ToString());
+			string position = origin["mps"].ToString();
+			return State["facilities"][position == "SP" || position == "RP" || position == "CL" ? "vpi" : "vbi"].AsArray();
 		}
 
 		/// <summary>Removes and gives the item of the list whose key has that value.</summary>

@@ -937,6 +937,9 @@ namespace HRBall.DataModel{
 		// 오늘 출석 완료 여부
 		[JsonProperty("atd")]
 		public bool 						attendanced;
+		// 클랜 멤버 목록 (ClanManagementPopup이 받아 둔다)
+		[JsonIgnore]
+		public ClanMemberList				clanMemberList;
 	}
 
 	/// <summary>

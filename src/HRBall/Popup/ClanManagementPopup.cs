@@ -365,8 +365,8 @@ namespace HRBall.Popup
         #region Internal Network Functions
 
         /// <summary>
-        /// Requests the whole member list again, keeps it and shows its join requests. A failed
-        /// reply shows the server's message.
+        /// Requests the whole member list again, stores it in CommonData and shows its join requests.
+        /// A code above zero counts as success; anything else shows the server's message.
         /// </summary>
         private IEnumerator GetConfirmMembers()
         {
@@ -396,9 +396,9 @@ namespace HRBall.Popup
                     if (json.GetInt("code") > 0)
                     {
 
-                        clanMemberList = json.Get<ClanMemberList>("data");
+                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
 
-                        Find<DataHolder>("Confirm/List/Scroll/Data").Data = clanMemberList.requestJoinUsers;
+                        Find<DataHolder>("Confirm/List/Scroll/Data").Data = CommonData.user.clan.clanMemberList.requestJoinUsers;
                     }
                     else
                     {
@@ -435,11 +435,11 @@ namespace HRBall.Popup
 
                     if (json.GetInt("code") > 0)
                     {
-                        clanMemberList = json.Get<ClanMemberList>("data");
+                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
 
                         // Rebinding the list from the freshly fetched data redraws every row with
                         // the current ranks.
-                        Find<DataHolder>("Position/List/Scroll/Data").Data = clanMemberList.joinedUsers;
+                        Find<DataHolder>("Position/List/Scroll/Data").Data = CommonData.user.clan.clanMemberList.joinedUsers;
                     }
                     else
                     {
@@ -476,9 +476,9 @@ namespace HRBall.Popup
 
                     if (json.GetInt("code") > 0)
                     {
-                        clanMemberList = json.Get<ClanMemberList>("data");
+                        CommonData.user.clan.clanMemberList = HRBall.Http.ClanUtility.ConvertClanMemberListFromJson(json, "data", null);
 
-                        Find<DataHolder>("Expulsion/List/Scroll/Data").Data = clanMemberList.joinedUsers;
+                        Find<DataHolder>("Expulsion/List/Scroll/Data").Data = CommonData.user.clan.clanMemberList.joinedUsers;
                     }
                     else
                     {

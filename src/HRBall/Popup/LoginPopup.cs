@@ -51,6 +51,7 @@ namespace HRBall.Popup
                         // The signed-in user and the team the server holds for it come with the reply.
                         UserData signedIn = req.GetObject<UserData>();
                         DataSource.Instance.SetDataValue( "/user", signedIn.user );
+                        PlayerPrefsExt.playerId.Value = signedIn.user.userId.ToString();
                         Team team = signedIn.team;
 
                         if ( SoundManager.Instance.soundBGMState == false ) {
@@ -86,7 +87,7 @@ namespace HRBall.Popup
                         // and then the in-game tutorial instead of the lobby.
                         if ( team == null ) {
                             // 初ログイン
-                            yield return HRBall.Common.HRBallUIManager.Instance.MessagePopup.Open( "login_ok_text" ).WaitForCompletion();
+                            yield return StartCoroutine( UIManager.Instance.Alert( 0, 0, "login_ok_title", "login_ok_text", 0, 0, null, PopupType.CapSys ) );
                             yield return DataSource.Instance.HttpGet( false, "/team", "/players", "/playerOrigins" );
                             MoveIngameTutorial();
                         } else {

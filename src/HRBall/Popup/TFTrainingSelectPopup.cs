@@ -232,8 +232,9 @@ namespace HRBall.Popup
 				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
 			}
 
-			// Closes and clears Loading whatever the response was; the result text is only logged.
-			Close ();
+			// Reports the chosen player with OK and clears Loading whatever the response was; the result text is only logged.
+			state.ResultParam = playerId;
+			OnResult (PopupResults.OK);
 			Loading = false;
 		}
 
@@ -244,18 +245,21 @@ namespace HRBall.Popup
 				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
 			}
 
-			Close ();
+			state.ResultParam = targetPlayerId;
+			OnResult (PopupResults.OK);
 			Loading = false;
 		}
 
 		IEnumerator PostTeamFacilitiesTrainingCenter (long playerId)
 		{
 			using (var req = HttpApi.PostTeamFacilitiesTrainingCenter (playerId)) {
+				req.AddParam ("friendUserId", friendPlayerId);
 				yield return req.Send ();
 				Debug.Log ("ReqResult.Training === " + req.ResponseText);
 			}
 
-			Close ();
+			state.ResultParam = playerId;
+			OnResult (PopupResults.OK);
 			Loading = false;
 		}
 

@@ -554,7 +554,7 @@ namespace HRBall.View
 			try {
 				Dictionary<int, TrainingCenterUpgradeCostProperty> dictionary = CommonData.propertyData.trainingCenterUpgradeCost;
 				//プレイヤー選択
-				PopupState<long> popupState = this.Popup<TFTrainingSelectPopup> ().Open (TFTrainingSelectPopupType.Training, false);
+				PopupState<long> popupState = this.Popup<TFTrainingSelectPopup> ().Open (TFTrainingSelectPopupType.Training, false, this.friendUserId);
 				popupState.OnOK = delegate(PopupState p) {
 					// This indexing throws if there is no entry for the current training
 					// center level.

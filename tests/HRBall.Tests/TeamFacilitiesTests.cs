@@ -1,0 +1,74 @@
+using GameServerStandIn;
+using HRBall.Components;
+using HRBall.Host;
+using HRBall.Popup;
+using HRBall.View;
+using UnityEngine;
+using Valvador.UI;
+using Xunit;
+
+namespace HRBall.Tests
+{
+	/// <summary>
+	/// The own team's facilities from the program's start: a facility removed (its refund shown) and one built in an
+	/// empty slot change the slots the lobby shows next; veterans registered and changed change its count.
+	/// </summary>
+	[Collection("PlayerLoop")]
+	public class TeamFacilitiesTests
+	{
+		static T Popup<T>(ProgramStart start) where T : UIPopup
+		{
+			Assert.True(start.RunUntil(() => SocialTests.Shown<T>()));
+			return UIManager.Instance.FindPopup<T>();
+		}
+
+		static void Click(UILayer layer, string path) { EventDelegate.Execute(layer.Find<UIButton>(path).onClick); }
+
+		[Fact]
+		public void RemoveBuildAndVeteransChangeTheSlotsShown()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY", "--tap TeamFacilitiesMyView.OnClickFacilities:Batter_1")) {
+				// The veteran (1) and two bench catchers (22, 23) of the level a veteran needs.
+				foreach (int i in new[] { 0, 21, 22 }) GameServer.Current.State["players"][i]["lvl"] = 30;
+				var info = Popup<TFUpgradeInfoPopup>(start);
+				Assert.Equal("[00FF00FF]4[-][00B0FFFF]/3[-]", info.Find<UILabel>("Item/PartsA/Label").text);
+				Click(info, "RemoveBtn");
+				var remove = Popup<TFRemovePopup>(start);
+				Assert.EndsWith(" 400", remove.Find<UILabel>("Frame/Gold/Gold").text);
+				Assert.Equal("2", remove.Find<UILabel>("Item/PartsA/Label").text);
+				Click(remove, "RemoveBtn");
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY");
+				var view = Object.FindObjectOfType<TeamFacilitiesMyView>();
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesMyView>() && view.Find("Scroll/Batter_1/Facility/work").activeSelf));
+
+				// A contact facility built in the empty slot 3: under construction.
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickFacilities:Batter_3");
+				Click(Popup<TFPossibleConstructPopup>(start), "ConstrcutBtn");
+				var construct = Popup<TFConstructManagerPopup>(start);
+				foreach (var holder in construct.Find("Info/Scroll/Data").GetComponentsInChildren<Valvador.Data.DataHolder>()) {
+					if (holder.Data is FacilityPartsInfo && ((FacilityPartsInfo)holder.Data).type == DataModel.TeamFacilityType.CONTACT) EventDelegate.Execute(UIUtils.Find<UIButton>(holder.gameObject, "SelectBtn").onClick);
+				}
+				Assert.Equal("01:00", construct.Find<UILabel>("BottomInfo/Select/Sprite/ConstructTime").text);
+				Click(construct, "ConstructBtn");
+				Assert.True(start.RunUntil(() => !construct.IsActive && SocialTests.Shown<TeamFacilitiesMyView>() && view.Find("Scroll/Batter_3/Facility/build").activeSelf));
+
+				// Veterans: 23 registered in the free slot, then 22 in place of 1.
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickVeteranFacilities:Batter");
+				var veteran = Popup<TFVeteranPopup>(start);
+				Click(veteran, "VeteranList/VeteranItem_1/UnlockState/EquipBtn");
+				var select = Popup<TFTrainingSelectPopup>(start);
+				select.Find<PlayerCardList>("inventoryList").SelectPlayer(23);
+				Click(select, "Frame/DecisionBtn");
+				Assert.True(start.RunUntil(() => !select.IsActive && SocialTests.Shown<TFVeteranPopup>()));
+				Click(veteran, "VeteranList/VeteranItem_0/RegistState/ChangeBtn");
+				Popup<TFTrainingSelectPopup>(start).Find<PlayerCardList>("inventoryList").SelectPlayer(22);
+				Click(select, "Frame/DecisionBtn");
+				Assert.True(start.RunUntil(() => !select.IsActive && SocialTests.Shown<TFVeteranPopup>()));
+				SocialTests.Result(veteran, PopupResults.Cancel);
+				Assert.Equal("[22,23]", GameServer.Current.State["facilities"]["vbi"].ToJsonString());
+				Assert.Equal("[00B0FFFF]([-]2[00B0FFFF]/2)", view.Find<UILabel>("Scroll/Batter/Count/Count").text);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+	}
+}
