@@ -71,13 +71,22 @@ namespace GameServerStandIn
 				}
 				return rewards;
 			});
-			// A stamp message marks the friend stamped (sst) and is kept with it.
+			// A stamp message marks the friend stamped (sst) and goes to the top of the friend's guest book
+			// ("guestBooks" by the friend's id) as the user's team's.
 			On("POST", "/api/stamp-message", c => {
 				var friend = Friend(c.Value("friendUserId"));
 				friend["sst"] = friend["sst"].ToString() == "BE_STAMPED" ? "BOTH" : "STAMPED";
 				friend["msg"] = c.Value("message");
+				GuestBook(c.Value("friendUserId")).Insert(0, new JsonObject {
+					["fui"] = State["user"]["uid"].DeepClone(), ["tnm"] = State["team"]["nme"].DeepClone(), ["fpt"] = State["team"]["ptm"].DeepClone(),
+					["tit"] = new JsonObject { ["lv"] = 0 }, ["msg"] = c.Value("message"), ["rgd"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") });
 				return Sync();
 			});
+			// TFGuestRoomPopup's list of a friend's guest book, at player/{user}/get_all_friend_guest_books/{friend}.
+			foreach (var known in State["friends"].AsArray()) {
+				string id = known["fid"].ToString();
+				On("GET", "/api/player/" + State["user"]["uid"] + "/get_all_friend_guest_books/" + id, c => new JsonObject { ["guestBooks"] = GuestBook(id).DeepClone() });
+			}
 
 			// TeamFacilitiesMyView: the lobby ("facilities": slots btf/ptf, training centre, veterans); a finished building
 			// is NORMAL at its level once its completion is told.
@@ -185,6 +194,13 @@ namespace GameServerStandIn
 		{
 			State["clan"]["mct"] = State["clanMembers"].AsArray().Count;
 			return Sync();
+		}
+
+		/// <summary>A friend's guest book (made empty at first).</summary>
+		JsonArray GuestBook(string friendId)
+		{
+			if (State["guestBooks"][friendId] == null) State["guestBooks"][friendId] = new JsonArray();
+			return State["guestBooks"][friendId].AsArray();
 		}
 
 		/// <summary>The veteran list (vbi or vpi) a player goes to by his origin's main position.</summary>

@@ -92,5 +92,41 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void AFriendsCentreTrainsThePlayerSentAndItsGuestBookShowsTheStamp()
+		{
+			using (var start = new ProgramStart("--tap LobbyButtons.OnClickFriend")) {
+				// A bench player (21) below his maximum level, as training needs.
+				GameServerStandIn.GameServer.Current.State["players"][20]["mvl"] = 50;
+				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>()));
+				Assert.Equal("1", PlayerPrefs.GetString("userId"));
+				foreach (var holder in View.Find("FriendList/Scroll/Data").GetComponentsInChildren<DataHolder>()) {
+					if (holder.Data is Friend && ((Friend)holder.Data).friendId == 11) Click("On/VisitBtn", holder.gameObject);
+				}
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesFriendView>()));
+				var facilities = Object.FindObjectOfType<TeamFacilitiesFriendView>();
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesFriendView.OnClickFriendTrainingCenter:Training");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TFTrainingSelectPopup>()));
+				var select = UIManager.Instance.FindPopup<TFTrainingSelectPopup>();
+				select.Find<HRBall.Components.PlayerCardList>("inventoryList").SelectPlayer(21);
+				Click("Frame/DecisionBtn", select.gameObject);
+				Assert.True(start.RunUntil(() => !select.IsActive && facilities.Find<DataHolder>("Scroll/Training/Enable/Slot").Data == CommonData.FindPlayer(21)));
+
+				// A stamp message to Bay Comets goes to the top of its guest book.
+				Click("Scroll/GuestRoom", facilities.gameObject);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TFGuestRoomPopup>()));
+				var room = UIManager.Instance.FindPopup<TFGuestRoomPopup>();
+				Assert.Equal(2, ((List<GuestBook>)room.Find<DataHolder>("GuestRoomList/Scroll/Data").Data).Count);
+				IntroPlayer.Taps.Add("--tap TFGuestRoomPopup.OnClickStampBtn");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TFFriendStampPopup>()));
+				var stamp = UIManager.Instance.FindPopup<TFFriendStampPopup>();
+				stamp.Find<UIInput>("InputField").value = "Great stadium";
+				IntroPlayer.Taps.Add("--tap TFFriendStampPopup.OnClickStamp");
+				Assert.True(start.RunUntil(() => !stamp.IsActive && SocialTests.Shown<TFGuestRoomPopup>() && ((List<GuestBook>)room.Find<DataHolder>("GuestRoomList/Scroll/Data").Data).Count == 3));
+				Assert.Equal("Great stadium", ((List<GuestBook>)room.Find<DataHolder>("GuestRoomList/Scroll/Data").Data)[0].message);
+				Assert.Empty(start.Exceptions);
+			}
+		}
 	}
 }

@@ -252,8 +252,7 @@ namespace HRBall.Popup
 
 		IEnumerator PostTeamFacilitiesTrainingCenter (long playerId)
 		{
-			using (var req = HttpApi.PostTeamFacilitiesTrainingCenter (playerId)) {
-				req.AddParam ("friendUserId", friendPlayerId);
+			using (var req = HttpApi.Call ("PostTeamFacilitiesTrainingCenter", "playerId", playerId, "friendUserId", friendPlayerId)) {
 				yield return req.Send ();
 				Debug.Log ("ReqResult.Training === " + req.ResponseText);
 			}
