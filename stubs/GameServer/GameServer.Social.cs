@@ -52,7 +52,8 @@ namespace GameServerStandIn
 			On("POST", "/api/breach-friend", c => Relate(c.Value("friendUserId"), "NONE"));
 			On("POST", "/api/friend-revoke", c => Relate(c.Value("friendUserId"), "NONE"));
 			// Training at friends' centres: the friends training a player of the user (tpi), and the finished trainings
-			// returned with the experience the seed gives each (tex), after which the friend trains no one.
+			// returned with the experience the seed gives each (tex) and its reward item ("trainingRewardItem"), after
+			// which the friend trains no one.
 			On("GET", "/api/friend-training-status", c => {
 				var training = new JsonArray();
 				foreach (var friend in Friends("FRIEND")) {
@@ -64,7 +65,7 @@ namespace GameServerStandIn
 				var rewards = new JsonArray();
 				foreach (var friend in State["friends"].AsArray()) {
 					if (friend["rel"].ToString() == "FRIEND" && friend["tst"].ToString() == "FINISHED") {
-						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone() });
+						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone(), ["itm"] = Get("trainingRewardItem") });
 						friend["tst"] = "NONE";
 						friend.AsObject().Remove("tpi");
 					}

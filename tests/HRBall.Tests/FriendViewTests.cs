@@ -94,13 +94,25 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
-		public void AFriendsCentreTrainsThePlayerSentAndItsGuestBookShowsTheStamp()
+		public void TrainingReturnsAFriendsCentreAndItsGuestBookChangeWhatShows()
 		{
 			using (var start = new ProgramStart("--tap LobbyButtons.OnClickFriend")) {
 				// A bench player (21) below his maximum level, as training needs.
 				GameServerStandIn.GameServer.Current.State["players"][20]["mvl"] = 50;
 				Assert.True(start.RunUntil(() => SocialTests.Shown<FriendView>()));
 				Assert.Equal("1", PlayerPrefs.GetString("userId"));
+				// Harbor Owls' finished training returned: the next status lists no training.
+				IntroPlayer.Taps.Add("--tap FriendButtons.OnClickTrainingBtn");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TrainingStatusPopup>()));
+				var status = UIManager.Instance.FindPopup<TrainingStatusPopup>();
+				Assert.Equal(new long[] { 12 }, ((List<Friend>)status.Find<DataHolder>("List/Scroll/Data").Data).ConvertAll(f => f.friendId));
+				Click("ReturnBtn", status.gameObject);
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TrainingReturnPopup>()));
+				UIManager.Instance.FindPopup<TrainingReturnPopup>().Close();
+				status.Close();
+				IntroPlayer.Taps.Add("--tap FriendButtons.OnClickTrainingBtn");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TrainingStatusPopup>() && status.Find("List/Empty").activeSelf));
+				status.Close();
 				foreach (var holder in View.Find("FriendList/Scroll/Data").GetComponentsInChildren<DataHolder>()) {
 					if (holder.Data is Friend && ((Friend)holder.Data).friendId == 11) Click("On/VisitBtn", holder.gameObject);
 				}
