@@ -150,7 +150,13 @@ namespace GameServerStandIn
 
 			// ClanView and its popups: the user's clan ("clan"), its members and join requests ("clanMembers",
 			// "clanRequests"); accepting, appointing, auto join and expelling change them.
-			On("GET", "/api/clan-home", c => Get("clan"));
+			// A user who left the clan has none (null); ClanView then lists the clans to join ("clanLobby").
+			On("GET", "/api/clan-home", c => Find(State["clanMembers"], "uid", State["user"]["uid"].ToString()) == null ? NoValue : Get("clan"));
+			On("POST", "/api/clan-leave", c => {
+				Take(State["clanMembers"].AsArray(), "uid", State["user"]["uid"].ToString());
+				return ClanCount();
+			});
+			On("POST", "/api/clan-lobby", c => new JsonObject { ["cls"] = Get("clanLobby"), ["tcc"] = State["clanLobby"].AsArray().Count });
 			On("POST", "/api/clan-home-summary", c => new JsonObject { ["clanHomeSummary"] = Get("clan") });
 			On("GET", "/api/clan/clan-members", ClanMembers);
 			// ClanManagementPopup reads these replies in the envelope (code above 0, data).

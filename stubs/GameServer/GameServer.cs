@@ -163,7 +163,7 @@ namespace GameServerStandIn
 				}
 			}
 			Log("GameServer: " + call.Method + " " + request.Url.PathAndQuery + " -> " + status);
-			var bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
+			var bytes = Encoding.UTF8.GetBytes(reply == NoValue ? "null" : reply.ToJsonString());
 			context.Response.StatusCode = status;
 			context.Response.ContentType = "application/json; charset=utf-8";
 			context.Response.ContentLength64 = bytes.Length;
@@ -184,6 +184,9 @@ namespace GameServerStandIn
 		{
 			routes[method + " " + path] = route;
 		}
+
+		/// <summary>A route's reply of JSON null (no value).</summary>
+		static readonly JsonObject NoValue = new JsonObject();
 
 		/// <summary>A copy of State[name] (replies never share nodes with the state).</summary>
 		JsonNode Get(string name)

@@ -160,6 +160,24 @@ namespace HRBall.Tests
 		}
 	
 		[Fact]
+		public void LeavingTheClanListsTheClansToJoin()
+		{
+			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickClanBtn")) {
+				GameServerStandIn.GameServer.Current.State["clan"]["cpt"] = "MEMBER";
+				Assert.True(start.RunUntil(() => Shown<ClanView>()));
+				var view = Object.FindObjectOfType<ClanView>();
+				EventDelegate.Execute(view.Find<UIButton>("Home/Info/BreakUpBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<ClanLeavePopup>()));
+				Result(UIManager.Instance.FindPopup<ClanLeavePopup>(), PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<ClanView>() && view.Find("Lobby").activeSelf && view.Find<Valvador.Data.DataHolder>("Lobby/List/Scroll/Data").Data != null));
+				var clans = (System.Collections.Generic.List<ClanSummary>)view.Find<Valvador.Data.DataHolder>("Lobby/List/Scroll/Data").Data;
+				Assert.Equal(new[] { "Bay Sluggers", "Harbor Nine" }, clans.ConvertAll(c => c.name));
+				Assert.False(view.Find("Home").activeSelf);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void TheServersTickersReachTheHeaderAndTheTickerButtonShowsTheNotices()
 		{
 			using (var start = new ProgramStart()) {

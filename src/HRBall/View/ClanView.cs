@@ -409,6 +409,7 @@ namespace HRBall.View
 				using(var req = HttpManager.Instance.Request<ClanLeaveRequest>())
 				{
 					yield return req.Send();
+					myClan = null;
 					SetClanView();
 				}
 			}
