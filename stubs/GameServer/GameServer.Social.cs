@@ -116,6 +116,20 @@ namespace GameServerStandIn
 				facility["bst"] = "BUILDABLE";
 				return Sync();
 			});
+			// The training centre's upgrade runs for the property data's build time of its level (tcc, given in seconds);
+			// once complete it stands at the next level.
+			On("POST", "/api/team-facilities-training-center-upgrade", c => {
+				var centre = State["facilities"]["tct"];
+				centre["bst"] = "BUILDING";
+				centre["brs"] = State["propertyData"]["tcc"][centre["tcl"].ToString()]["btm"].DeepClone();
+				return Sync();
+			});
+			On("POST", "/api/team-facilities-training-center-build-complete", c => {
+				var centre = State["facilities"]["tct"];
+				centre["bst"] = "NORMAL";
+				centre["tcl"] = centre["tcl"].GetValue<int>() + 1;
+				return centre.DeepClone();
+			});
 			// The veterans: a registered player joins the batters' (vbi) or pitchers' (vpi) list by his origin's
 			// position; a change puts the new one in the old one's place.
 			On("POST", "/api/team-facilities-veteran-register", c => {

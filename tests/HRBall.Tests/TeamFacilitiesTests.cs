@@ -70,5 +70,26 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void TheTrainingCentresUpgradeRunsAndCompletes()
+		{
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY", "--tap TeamFacilitiesMyView.OnClickTrainingCenter:Training")) {
+				var camp = Popup<TFTrainingCampPopup>(start);
+				Assert.Equal("300", camp.Find<UILabel>("Infos/TrainingCampInfo/Cost/Cost").text);
+				Assert.Equal("Lv.1", camp.Find<UILabel>("Infos/TrainingCampInfo/Level/Level").text);
+				Click(camp, "UpgradeBtn");
+				var view = Object.FindObjectOfType<TeamFacilitiesMyView>();
+				Assert.True(start.RunUntil(() => !camp.IsActive && SocialTests.Shown<TeamFacilitiesMyView>() && view.Find("Scroll/Training/building").activeSelf));
+				// The upgrade finished: told to the server, the centre stands at its next level.
+				GameServer.Current.State["facilities"]["tct"]["bst"] = "BUILD_COMPLETE";
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesMyView>() && view.Find("Scroll/Training/Enable/CompleteBtn").activeSelf));
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickTrainingCenter:Training");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesMyView>() && !view.Find("Scroll/Training/Enable/CompleteBtn").activeSelf));
+				Assert.Equal(2, GameServer.Current.State["facilities"]["tct"]["tcl"].GetValue<int>());
+				Assert.Empty(start.Exceptions);
+			}
+		}
 	}
 }

@@ -82,5 +82,37 @@ namespace HRBall.View
 				Loading = false;
 			}
 		}
+
+		/// <summary>
+		/// The built training centre: its upgrade at the property data's cost for its level (trainingCenterUpgradeCost),
+		/// none past the top level; once the popup closes, the lobby is fetched again.
+		/// </summary>
+		IEnumerator GetTrainingCenterCostProperty()
+		{
+			TrainingCenter trainingCenter = teamFacilityLobbyData.trainingCenter;
+			TrainingCenterUpgradeCostProperty property = CommonData.propertyData.trainingCenterUpgradeCost[trainingCenter.trainingCenterLevel];
+			UIManager.Instance.Popup<TFTrainingCampPopup>().Open(trainingCenter, property, teamFacilityLobbyData.maxLevel).OnClose = p => StartCoroutine(LoadFacilitiesLobby(-1));
+			yield break;
+		}
+
+		/// <summary>
+		/// A finished training centre upgrade: tells the server and draws the centre as the server now has it.
+		/// </summary>
+		IEnumerator TrainingCenterBuildComplete()
+		{
+			Loading = true;
+			try
+			{
+				yield return HttpApi.Send<TrainingCenter>(HttpApi.Call("PostTeamFacilitiesTrainingCenterBuildComplete"), trainingCenter =>
+				{
+					teamFacilityLobbyData.trainingCenter = trainingCenter;
+					RenderTrainingCenter();
+				}, HRBallUIManager.HandleHttpError);
+			}
+			finally
+			{
+				Loading = false;
+			}
+		}
 	}
 }
