@@ -60,5 +60,22 @@ namespace HRBall.Tests
 				Assert.Empty(start.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void AServersLogoutReplySignsOutAndInAgainToTheLobby()
+		{
+			using (var start = new ProgramStart()) {
+				Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+				// The server ends the session: once its message is closed, HRBallUIManager.ToyLogout refreshes the SDK's
+				// token, signs out and boots again.
+				GameServerStandIn.GameServer.Current.State["refusals"]["GET /api/team-facilities-lobby"] = new System.Text.Json.Nodes.JsonObject { ["cod"] = 10022, ["msg"] = "Session expired", ["eac"] = "LOGOUT" };
+				var before = UIManager.Instance;
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY");
+				Assert.True(start.RunUntil(() => Shown<MessagePopup>()));
+				SocialTests.Result(UIManager.Instance.FindPopup<MessagePopup>(), PopupResults.OK);
+				Assert.True(start.RunUntil(() => UIManager.Instance != before && UIManager.Instance.CurrentView is LobbyView && UIManager.Instance.CurrentView.IsActive));
+				Assert.Empty(start.Exceptions);
+			}
+		}
 	}
 }

@@ -525,8 +525,8 @@ namespace HRBall.Common
        	listener = new NPListener();
         NPLogin.LoginForRefreshToken(listener);
       }
-      // Waits without a timeout, so a refresh that never succeeds keeps this coroutine running.
-      while (listener != null && listener.IsResultOk() == false)
+      // Waits for the refresh's answer (a refresh that fails, as without an SDK sign-in, ends the wait too).
+      while (listener != null && listener.IsDone == false)
       {
         yield return null;
       }

@@ -65,7 +65,7 @@ namespace HRBall.Popup
                             team = CommonData.team;
                         } else {
                             // サーバー内のチームを取得する
-                            DataSource.Instance.HttpGet( false, "/players" );
+                            DataSource.Instance.HttpGet( false, "/players", "/playerOrigins" );
 
                             // サーバーからの情報はローカルストレージに保存する
                             DataSource.Instance.SetDataValue( "/team", team );
