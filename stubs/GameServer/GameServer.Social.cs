@@ -150,8 +150,23 @@ namespace GameServerStandIn
 				friend["tst"] = "TRAINING";
 				return Sync();
 			});
-			// A building's assist: the friends asked to help ("facilityAssists").
+			// A building's assist: the friends asked to help ("facilityAssists"), also at player/{user}/get_facility_assist/{slot};
+			// TFHelpCallPopup's friends (player/{user}/list_friends, each marked once asked: far) and the call for a
+			// friend's help (player/{user}/help_call_facility_assist/{slot}/friend/{friend}), which adds him as asked.
 			On("GET", "/api/facility-assist", c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
+			string player = "/api/player/" + State["user"]["uid"];
+			On("GET", player + "/list_friends", c => new JsonObject { ["friends"] = Friends("FRIEND") });
+			foreach (int slot in new[] { 1001, 1002, 1003, 1004, 1005, 2001, 2002, 2003, 2004, 2005 }) {
+				On("GET", player + "/get_facility_assist/" + slot, c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
+				foreach (var known in State["friends"].AsArray()) {
+					var friend = known;
+					On("POST", player + "/help_call_facility_assist/" + slot + "/friend/" + friend["fid"], c => {
+						friend["far"] = true;
+						State["facilityAssists"].AsArray().Add(new JsonObject { ["tnm"] = friend["tnm"].DeepClone(), ["bas"] = "REQUESTED" });
+						return Sync();
+					});
+				}
+			}
 			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
 			On("GET", "/api/team-facility-lobby-v2", c => {
 				var friend = Friend(c.Value("friendUserId"));

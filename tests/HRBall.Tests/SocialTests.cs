@@ -90,6 +90,16 @@ namespace HRBall.Tests
 				var help = UIManager.Instance.FindPopup<TFHelpCallPopup>();
 				Assert.Equal("Bay Comets", help.Find<UILabel>("RequestList/Friend1/Label").text);
 				Assert.Equal("Harbor Owls", help.Find<UILabel>("RequestList/Friend2/Label").text);
+				// River Foxes, a friend now, asked to help as well: the helpers shown next hold him.
+				GameServerStandIn.GameServer.Current.State["friends"][2]["rel"] = "FRIEND";
+				IntroPlayer.Taps.Add("--tap TFHelpCallPopup.OnClickRequestBtn");
+				Assert.True(start.RunUntil(() => Shown<TFHelpCallFriendPopup>()));
+				var friends = UIManager.Instance.FindPopup<TFHelpCallFriendPopup>();
+				foreach (var holder in friends.Find("FriendList/Scroll/Data").GetComponentsInChildren<Valvador.Data.DataHolder>()) {
+					// The help button forwards its tap to the row's listeners (on the placeholder row, beside its DataHolder).
+					if (holder.Data is Friend && ((Friend)holder.Data).friendId == 13) foreach (var source in holder.GetComponents<Valvador.Data.DataEventSource>()) source.OnEvent.ForEach(e => e.FireOnForwardEvent(holder, holder.gameObject));
+				}
+				Assert.True(start.RunUntil(() => !friends.IsActive && Shown<TFHelpCallPopup>() && help.Find<UILabel>("RequestList/Friend3/Label").text == "River Foxes"));
 				Assert.Empty(start.Exceptions);
 			}
 		}
