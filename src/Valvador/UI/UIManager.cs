@@ -190,20 +190,13 @@ namespace Valvador.UI
 		}
 
 		/// <summary>
-		/// The popup of type T in the layer its type gives: a CapSys popup goes above the ordinary ones.
-		/// </summary>
-		public T Popup<T> (PopupType type) where T : UIPopup
-		{
-			return Popup<T> (type == PopupType.CapSys);
-		}
-
-		/// <summary>
-		/// Shows an alert with the localized title and message (keys) and waits until it is closed. The numbers
-		/// and the callback are the alert's look and reply options, which the message popup with a title has not.
+		/// Shows an alert with the localized title and message (keys), above the ordinary popups for a CapSys alert,
+		/// and waits until it is closed. The numbers and the callback are the alert's look and reply options, which
+		/// the message popup with a title has not.
 		/// </summary>
 		public IEnumerator Alert (int icon, int sound, string titleKey, string messageKey, int okText, int cancelText, Action<PopupResults> onResult, PopupType type)
 		{
-			var popup = Popup<HRBall.Popup.GoodsMessagePopup> (type);
+			var popup = Popup<HRBall.Popup.GoodsMessagePopup> (type == PopupType.CapSys);
 			yield return popup.Open (Localization.Get (titleKey), Localization.Get (messageKey), HRBall.Popup.GoodsMessagePopup.MessagePopupSoundType.DEFAULT, true).WaitForCompletion ();
 		}
 
