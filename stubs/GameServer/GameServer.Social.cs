@@ -52,7 +52,8 @@ namespace GameServerStandIn
 			On("POST", "/api/breach-friend", c => Relate(c.Value("friendUserId"), "NONE"));
 			On("POST", "/api/friend-revoke", c => Relate(c.Value("friendUserId"), "NONE"));
 			// Training at friends' centres: the friends training a player of the user (tpi), and the finished trainings
-			// returned with the experience the seed gives each (tex), after which the friend trains no one.
+			// returned with the experience the seed gives each (tex) and its reward item ("trainingRewardItem"), after
+			// which the friend trains no one.
 			On("GET", "/api/friend-training-status", c => {
 				var training = new JsonArray();
 				foreach (var friend in Friends("FRIEND")) {
@@ -64,20 +65,29 @@ namespace GameServerStandIn
 				var rewards = new JsonArray();
 				foreach (var friend in State["friends"].AsArray()) {
 					if (friend["rel"].ToString() == "FRIEND" && friend["tst"].ToString() == "FINISHED") {
-						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone() });
+						rewards.Add(new JsonObject { ["pid"] = friend["tpi"].DeepClone(), ["exp"] = friend["tex"].DeepClone(), ["itm"] = Get("trainingRewardItem") });
 						friend["tst"] = "NONE";
 						friend.AsObject().Remove("tpi");
 					}
 				}
 				return rewards;
 			});
-			// A stamp message marks the friend stamped (sst) and is kept with it.
+			// A stamp message marks the friend stamped (sst) and goes to the top of the friend's guest book
+			// ("guestBooks" by the friend's id) as the user's team's.
 			On("POST", "/api/stamp-message", c => {
 				var friend = Friend(c.Value("friendUserId"));
 				friend["sst"] = friend["sst"].ToString() == "BE_STAMPED" ? "BOTH" : "STAMPED";
 				friend["msg"] = c.Value("message");
+				GuestBook(c.Value("friendUserId")).Insert(0, new JsonObject {
+					["fui"] = State["user"]["uid"].DeepClone(), ["tnm"] = State["team"]["nme"].DeepClone(), ["fpt"] = State["team"]["ptm"].DeepClone(),
+					["tit"] = new JsonObject { ["lv"] = 0 }, ["msg"] = c.Value("message"), ["rgd"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ") });
 				return Sync();
 			});
+			// TFGuestRoomPopup's list of a friend's guest book, at player/{user}/get_all_friend_guest_books/{friend}.
+			foreach (var known in State["friends"].AsArray()) {
+				string id = known["fid"].ToString();
+				On("GET", "/api/player/" + State["user"]["uid"] + "/get_all_friend_guest_books/" + id, c => new JsonObject { ["guestBooks"] = GuestBook(id).DeepClone() });
+			}
 
 			// TeamFacilitiesMyView: the lobby ("facilities": slots btf/ptf, training centre, veterans); a finished building
 			// is NORMAL at its level once its completion is told.
@@ -87,8 +97,76 @@ namespace GameServerStandIn
 				facility["bst"] = "NORMAL";
 				return facility.DeepClone();
 			});
-			// A building's assist: the friends asked to help ("facilityAssists").
+			// The facility parts the user holds ("facilityInventory"), which the build and upgrade popups count.
+			On("GET", "/api/team-facilities-inventory", c => Get("facilityInventory"));
+			// A facility built in an empty slot is under way for the build time of the property data's next level
+			// (fbc, minutes); a removed one leaves its slot empty.
+			On("POST", "/api/team-facilities-build", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["tft"] = c.Value("type");
+				facility["lvl"] = facility["lvl"].GetValue<int>() + 1;
+				facility["bst"] = "BUILDING";
+				facility["rms"] = State["propertyData"]["fbc"]["LEVEL" + facility["lvl"]]["btm"].GetValue<int>() * 60;
+				return facility.DeepClone();
+			});
+			On("DELETE", "/api/team-facilities", c => {
+				var facility = Slot(c.Value("slot"));
+				facility["tft"] = "NONE";
+				facility["lvl"] = 0;
+				facility["bst"] = "BUILDABLE";
+				return Sync();
+			});
+			// The training centre's upgrade runs for the property data's build time of its level (tcc, given in seconds);
+			// once complete it stands at the next level.
+			On("POST", "/api/team-facilities-training-center-upgrade", c => {
+				var centre = State["facilities"]["tct"];
+				centre["bst"] = "BUILDING";
+				centre["brs"] = State["propertyData"]["tcc"][centre["tcl"].ToString()]["btm"].DeepClone();
+				return Sync();
+			});
+			On("POST", "/api/team-facilities-training-center-build-complete", c => {
+				var centre = State["facilities"]["tct"];
+				centre["bst"] = "NORMAL";
+				centre["tcl"] = centre["tcl"].GetValue<int>() + 1;
+				return centre.DeepClone();
+			});
+			// The veterans: a registered player joins the batters' (vbi) or pitchers' (vpi) list by his origin's
+			// position; a change puts the new one in the old one's place.
+			On("POST", "/api/team-facilities-veteran-register", c => {
+				Veterans(c.Value("playerId")).Add(long.Parse(c.Value("playerId")));
+				return Sync();
+			});
+			On("PUT", "/api/team-facilities-veteran-change", c => {
+				var veterans = Veterans(c.Value("targetPlayerId"));
+				for (int i = 0; i < veterans.Count; i++) {
+					if (veterans[i].ToString() == c.Value("currentPlayerId")) veterans[i] = long.Parse(c.Value("targetPlayerId"));
+				}
+				return Sync();
+			});
+			// A player sent to a friend's training centre: the friend trains him (tpi, TRAINING).
+			On("POST", "/api/team-facilities-training-center", c => {
+				var friend = Friend(c.Value("friendUserId"));
+				friend["tpi"] = long.Parse(c.Value("playerId"));
+				friend["tst"] = "TRAINING";
+				return Sync();
+			});
+			// A building's assist: the friends asked to help ("facilityAssists"), also at player/{user}/get_facility_assist/{slot};
+			// TFHelpCallPopup's friends (player/{user}/list_friends, each marked once asked: far) and the call for a
+			// friend's help (player/{user}/help_call_facility_assist/{slot}/friend/{friend}), which adds him as asked.
 			On("GET", "/api/facility-assist", c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
+			string player = "/api/player/" + State["user"]["uid"];
+			On("GET", player + "/list_friends", c => new JsonObject { ["friends"] = Friends("FRIEND") });
+			foreach (int slot in new[] { 1001, 1002, 1003, 1004, 1005, 2001, 2002, 2003, 2004, 2005 }) {
+				On("GET", player + "/get_facility_assist/" + slot, c => new JsonObject { ["facilityAssistProgress"] = Get("facilityAssists") });
+				foreach (var known in State["friends"].AsArray()) {
+					var friend = known;
+					On("POST", player + "/help_call_facility_assist/" + slot + "/friend/" + friend["fid"], c => {
+						friend["far"] = true;
+						State["facilityAssists"].AsArray().Add(new JsonObject { ["tnm"] = friend["tnm"].DeepClone(), ["bas"] = "REQUESTED" });
+						return Sync();
+					});
+				}
+			}
 			// TeamFacilitiesFriendView: a friend's facilities ("friendFacilities") with the friend's team, stamped or not.
 			On("GET", "/api/team-facility-lobby-v2", c => {
 				var friend = Friend(c.Value("friendUserId"));
@@ -101,7 +179,13 @@ namespace GameServerStandIn
 
 			// ClanView and its popups: the user's clan ("clan"), its members and join requests ("clanMembers",
 			// "clanRequests"); accepting, appointing, auto join and expelling change them.
-			On("GET", "/api/clan-home", c => Get("clan"));
+			// A user who left the clan has none (null); ClanView then lists the clans to join ("clanLobby").
+			On("GET", "/api/clan-home", c => Find(State["clanMembers"], "uid", State["user"]["uid"].ToString()) == null ? NoValue : Get("clan"));
+			On("POST", "/api/clan-leave", c => {
+				Take(State["clanMembers"].AsArray(), "uid", State["user"]["uid"].ToString());
+				return ClanCount();
+			});
+			On("POST", "/api/clan-lobby", c => new JsonObject { ["cls"] = Get("clanLobby"), ["tcc"] = State["clanLobby"].AsArray().Count });
 			On("POST", "/api/clan-home-summary", c => new JsonObject { ["clanHomeSummary"] = Get("clan") });
 			On("GET", "/api/clan/clan-members", ClanMembers);
 			// ClanManagementPopup reads these replies in the envelope (code above 0, data).
@@ -146,6 +230,22 @@ namespace GameServerStandIn
 		{
 			State["clan"]["mct"] = State["clanMembers"].AsArray().Count;
 			return Sync();
+		}
+
+		/// <summary>A friend's guest book (made empty at first).</summary>
+		JsonArray GuestBook(string friendId)
+		{
+			if (State["guestBooks"][friendId] == null) State["guestBooks"][friendId] = new JsonArray();
+			return State["guestBooks"][friendId].AsArray();
+		}
+
+		/// <summary>The veteran list (vbi or vpi) a player goes to by his origin's main position.</summary>
+		JsonArray Veterans(string playerId)
+		{
+			var player = Find(State["players"].AsArray(), "id", playerId);
+			var origin = Find(State["playerOrigins"].AsArray(), "poi", player["poi"].ToString());
+			string position = origin["mps"].ToString();
+			return State["facilities"][position == "SP" || position == "RP" || position == "CL" ? "vpi" : "vbi"].AsArray();
 		}
 
 		/// <summary>Removes and gives the item of the list whose key has that value.</summary>
