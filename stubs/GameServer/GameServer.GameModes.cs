@@ -166,8 +166,10 @@ namespace GameServerStandIn
 			// stages, a stage's start (the seed's start data), the derby results (the seed's score and unlocks; the stage
 			// played with it, the next one opened, the unlocked player held) and the derby tutorials' ends. The derby's
 			// batter takes his stance by his origin's hit form, which the seed's origins lack: "miniGameOriginDefaults". The
-			// user holds the derbies' in-game guide triggers ("miniGameTutorialTriggers") until their tutorial ends.
+			// user holds the derbies' in-game guide triggers ("miniGameTutorialTriggers") until their tutorial ends. The strike
+			// derby's start holds the match it plays (its simpleIngame: the stage's batters against the user's pitcher).
 			FillIn("playerOrigins", "miniGameOriginDefaults");
+			MiniGamePitcher();
 			foreach (var trigger in State["miniGameTutorialTriggers"].AsArray()) State["user"]["ttg"].AsArray().Add(trigger.DeepClone());
 			On("GET", "/api/mini-game", c => Get("miniGame"));
 			On("GET", "/api/home-run-derby", c => Get("miniGame")["homerun"]);

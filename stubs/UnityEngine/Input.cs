@@ -1,5 +1,6 @@
-// Stands in for UnityEngine.Input, Screen, Physics, LayerMask, GUI and Analytics: nothing is pressed,
-// the screen has a fixed size, rays hit nothing, GUI draws nothing, analytics send nothing.
+// Stands in for UnityEngine.Input, Screen, Physics, LayerMask, GUI and Analytics: nothing is pressed but the
+// touches the host's player sets, the screen has a fixed size, rays hit the box colliders, GUI draws nothing,
+// analytics send nothing.
 using System;
 using System.Collections.Generic;
 
@@ -23,12 +24,14 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323, Mouse1 = 324
 	}
 
-	/// <summary>Answers "nothing pressed".</summary>
+	/// <summary>Answers "nothing pressed", but for the touches on the screen, which the host's player sets.</summary>
 	public static partial class Input
 	{
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException(nameof(index), "Index out of bounds."); }
+		/// <summary>The touches on the screen now (set by the host's player).</summary>
+		public static Touch[] Touches = new Touch[0];
+		public static int touchCount { get { return Touches.Length; } }
+		public static Touch[] touches { get { return Touches; } }
+		public static Touch GetTouch(int index) { if (index < 0 || index >= Touches.Length) throw new ArgumentOutOfRangeException(nameof(index), "Index out of bounds."); return Touches[index]; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
@@ -59,10 +62,34 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	/// <summary>There is no physics scene: rays hit nothing.</summary>
+	/// <summary>There is no physics scene: a ray hits the nearest active box collider (its box along the world axes).</summary>
 	public static partial class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			float nearest = float.MaxValue;
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				Vector3 scale = box.transform.lossyScale, centre = box.transform.position + Vector3.Scale(box.center, scale), size = Vector3.Scale(box.size, scale);
+				float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+				float[] c = { centre.x, centre.y, centre.z }, e = { Mathf.Abs(size.x) / 2f, Mathf.Abs(size.y) / 2f, Mathf.Abs(size.z) / 2f };
+				float near = 0f, far = float.MaxValue;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					if (d[i] == 0f) { if (Mathf.Abs(o[i] - c[i]) > e[i]) near = float.MaxValue; continue; }
+					float t1 = (c[i] - e[i] - o[i]) / d[i], t2 = (c[i] + e[i] - o[i]) / d[i];
+					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (box.enabled && near <= far && near < nearest)
+				{
+					nearest = near;
+					hitInfo = new RaycastHit { point = ray.GetPoint(near), distance = near, collider = box };
+				}
+			}
+			return nearest < float.MaxValue;
+		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }

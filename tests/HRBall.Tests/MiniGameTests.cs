@@ -11,7 +11,8 @@ namespace HRBall.Tests
 	/// <summary>
 	/// The home-run derby from the program's start: the lobby's mini games, a stage, a batter and the start; the
 	/// MiniGame scene shows the derby's guide (its tutorial ends when closed), plays the stage's bats with the player's
-	/// touches (host/MiniGameScene.cs), sends the result, and shows the player it unlocks, then the result.
+	/// touches (host/MiniGameScene.cs), sends the result, and shows the player it unlocks, then the result. The strike
+	/// derby the same way with a pitcher: the player picks each pitch, its spot in the zone and its timing.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class MiniGameTests
@@ -42,6 +43,30 @@ namespace HRBall.Tests
 				// The derby's guide, shown at its first play, was closed: its tutorial ended on the server, whose user sync took the trigger off.
 				Assert.DoesNotContain(TutorialTrigger.MINI_GAME_HOMERUN_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 				Assert.Contains(TutorialTrigger.MINI_GAME_STRIKE_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
+
+				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
+				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
+				Assert.Equal("240", Popup<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
+				Assert.Empty(start.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void StrikeDerbyPitchesToTheStartsBattersAndShowsTheResult()
+		{
+			using (var start = new ProgramStart()) {
+				Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
+				Valvador.Data.DataSource.Instance.HttpGet(false, "/playerOrigins");
+				Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
+				// The strike derby's first stage, the pitcher Hiro Kato (player 12) and the start.
+				IntroPlayer.Taps.AddRange(new[] { "--tap HRBallUIManager.MoveLinkTarget:MINI_GAME", "--tap MiniGameLobbyView/Stage/BackBtn",
+					"--tap MiniGameLobbyView/SelectMode/StrikeBtn", "--tap MiniGameLobbyView/Stage/StageList/Scroll/Data_P/ItemPrefab-0/SelectBtn",
+					"--tap PlayerCardList.SelectPlayer:12", "--tap MiniGameSelectPlayerPopup/NextBtn", "--tap MiniGameReadyPopup/Frame/StartBtn" });
+
+				Assert.True(start.RunUntil(() => Popup<MiniGameUnlockPopup>() != null, 240f));
+				// The start's match holds three batters; the player's pitches to each ended his plate appearance.
+				Assert.Equal(new[] { 1, 2, 3 }, Object.FindObjectOfType<MgrMiniInGame>().PitcherResultParam.ConvertAll(r => r.batterOrder));
+				Assert.DoesNotContain(TutorialTrigger.MINI_GAME_STRIKE_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 
 				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
 				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
