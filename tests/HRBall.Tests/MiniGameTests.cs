@@ -71,7 +71,7 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
 				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
 				Assert.Equal("240", Popup<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
-				Assert.Empty(start.Exceptions);
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
 	}
