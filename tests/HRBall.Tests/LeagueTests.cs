@@ -61,12 +61,11 @@ namespace HRBall.Tests
 				Popup<SingleLeaguePreviewRewardPopup>().Close();
 
 				// The home-run standings (no handler of the layer starts them), then the stat's order from the server, as
-				// SingleStandingPopup asks for it, by a tap on the stat's header.
+				// SingleStandingPopup asks for it.
 				Object.FindObjectOfType<SingleLeagueButtons>().StartCoroutine("GetSingleStandings", PlayerStatType.HR);
 				Assert.True(start.RunUntil(() => Popup<SingleLeagueRankingPopup>() != null));
 				var popup = Popup<SingleLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
-				Tap(popup, "Batter/Page2/HR");
 				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats[0].teamId == 1001));
 
 				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);

@@ -58,8 +58,10 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => IntroPlayer.LobbyReached));
 				Valvador.Data.DataSource.Instance.HttpGet(false, "/playerOrigins");
 				Assert.True(start.RunUntil(() => CommonData.playerOrigins != null && CommonData.playerOrigins.Count > 0));
-				// The strike derby's first stage, the pitcher Hiro Kato (player 12) and the start.
-				IntroPlayer.Taps.AddRange(new[] { "--tap HRBallUIManager.MoveLinkTarget:MINI_GAME", "--tap MiniGameLobbyView/Stage/BackBtn",
+				// The strike derby's first stage (once the lobby's home-run stages are in), the pitcher Hiro Kato (player 12) and the start.
+				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:MINI_GAME");
+				Assert.True(start.RunUntil(() => Object.FindObjectOfType<HRBall.View.MiniGameLobbyView>()?.Find<Valvador.Data.DataHolder>("Stage/StageList/Scroll/Data_B").Data != null));
+				IntroPlayer.Taps.AddRange(new[] { "--tap MiniGameLobbyView/Stage/BackBtn",
 					"--tap MiniGameLobbyView/SelectMode/StrikeBtn", "--tap MiniGameLobbyView/Stage/StageList/Scroll/Data_P/ItemPrefab-0/SelectBtn",
 					"--tap PlayerCardList.SelectPlayer:12", "--tap MiniGameSelectPlayerPopup/NextBtn", "--tap MiniGameReadyPopup/Frame/StartBtn" });
 

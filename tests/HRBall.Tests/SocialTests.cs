@@ -111,7 +111,7 @@ namespace HRBall.Tests
 			}
 		}
 
-		static int Count(UILayer layer, string list) { return ((System.Collections.IList)layer.Find<Valvador.Data.DataHolder>(list).Data).Count; }
+		static int Count(UILayer layer, string list) { return ((System.Collections.IList)layer.Find<Valvador.Data.DataHolder>(list).Data)?.Count ?? -1; }
 
 		[Fact]
 		public void ClanHomeMembersAndManagementChangeTheNextList()

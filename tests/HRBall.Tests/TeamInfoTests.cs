@@ -27,7 +27,9 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => ((HRBall.DataModel.Player)popup.Find<Valvador.Data.DataHolder>("Content/MainPlayer").Data).id == 2), string.Join("\n", start.Exceptions));
 
 				// Another team's info, as a ranking or friend row opens it.
+				// (once the closed popup's hide has run: a popup shown again while another one hides is hidden after it)
 				popup.Close();
+				Assert.True(start.RunUntil(() => !popup.IsActive && UIManager.Instance.FindPopup<ChangeMainPlayerPopup>()?.IsActive != true));
 				TeamInfoPopup.Open(2);
 				Assert.True(start.RunUntil(() => Label("Content/TeamName/Value/Label") == "River Hawks"), string.Join("\n", start.Exceptions));
 				Assert.Equal("Lv.7", Label("Content/TeamLevel/Value/Label"));
