@@ -71,7 +71,7 @@ namespace HRBall.Tests
 				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);
 				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
 				Assert.Equal("River Dragons", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
-				Assert.Empty(start.Exceptions);
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace HRBall.Tests
 				Call(popup, "OnLongPressCard", card);
 				Assert.True(start.RunUntil(() => Popup<AiPlayerInfoPopup>() != null));
 				Assert.Equal(103, ((PlayerOrigin)typeof(PlayerBigCardPopup).GetField("origin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Popup<AiPlayerInfoPopup>())).playerOriginId);
-				Assert.Empty(start.Exceptions);
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => Popup<PlayerBigCardPopup>() != null));
 				Assert.Equal(count + 1, CommonData.players.Count);
 				Assert.Equal(103, CommonData.players[count].playerOriginId);
-				Assert.Empty(start.Exceptions);
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageEndPopup>() != null));
 				Assert.False(Popup<GrowthLeagueStageEndPopup>().Find<UIButton>("Frame/Stop").isEnabled);
 				Assert.False((bool)GameServer.Current.State["growthLeague"]["rsd"]);
-				Assert.Empty(start.Exceptions);
+				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
 	}

@@ -28,8 +28,6 @@ namespace HRBall.Tests
 		public void RemoveBuildAndVeteransChangeTheSlotsShown()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY", "--tap TeamFacilitiesMyView.OnClickFacilities:Batter_1")) {
-				// The veteran (1) and two bench catchers (22, 23) of the level a veteran needs.
-				foreach (int i in new[] { 0, 21, 22 }) GameServer.Current.State["players"][i]["lvl"] = 30;
 				var info = Popup<TFUpgradeInfoPopup>(start);
 				Assert.Equal("[00FF00FF]4[-][00B0FFFF]/3[-]", info.Find<UILabel>("Item/PartsA/Label").text);
 				Click(info, "RemoveBtn");
