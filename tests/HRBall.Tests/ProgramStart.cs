@@ -49,8 +49,13 @@ namespace HRBall.Tests
 
 		public void Dispose()
 		{
-			Application.logMessageReceived -= OnLog;
+			// The replies still on their way are handled in this run, not in the next one's.
 			IntroPlayer.Taps.Clear();
+			for (int i = 0; i < 4; i++) {
+				PlayerLoop.Run(0.25f, PlayerLoop.DefaultDeltaTime, false);
+				System.Threading.Thread.Sleep(100);
+			}
+			Application.logMessageReceived -= OnLog;
 			GameServerStart.Stop();
 			PlayerLoop.Reset();
 			DataSync.ValueTypeDelegate = null;
