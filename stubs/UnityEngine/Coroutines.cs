@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
-		internal bool done;
+		internal bool done, running;
 		internal object waitFor;
 		internal int yieldFrame;
 		internal float resumeAt;

@@ -286,7 +286,17 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
-				if (co.owner == (object)owner && which(co)) { co.done = true; coroutines.Remove(co); }
+				if (co.owner == (object)owner && which(co)) { co.done = true; coroutines.Remove(co); if (!co.running) Dispose(co); }
+		}
+
+		/// <summary>A stopped coroutine's enumerators are disposed, innermost first, so their finally blocks run (the callers clear Loading there "even if the coroutine is stopped").</summary>
+		static void Dispose(Coroutine co)
+		{
+			while (co.stack.Count > 0)
+			{
+				try { (co.stack.Pop() as IDisposable)?.Dispose(); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
 		}
 
 		static void ResumeCoroutines(bool endOfFrame)
@@ -313,9 +323,11 @@ namespace UnityEngine
 			{
 				IEnumerator top = co.stack.Peek();
 				bool moved;
+				co.running = true;
 				try { moved = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); Finish(co); return; }
-				if (co.done) return;
+				catch (Exception e) { Debug.LogException(e); co.running = false; Finish(co); return; }
+				co.running = false;
+				if (co.done) { Dispose(co); return; }
 				if (!moved)
 				{
 					co.stack.Pop();

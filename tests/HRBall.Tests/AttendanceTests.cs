@@ -12,7 +12,7 @@ namespace HRBall.Tests
 	/// <summary>
 	/// Attendance from the lobby through the game-server stand-in: the daily popup shows the month's days and today's
 	/// reward; the
-	/// special attendance opens today's card and holds it.
+	/// special attendance opens today's card and holds it; on its last day today's card is recruited instead.
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class AttendanceTests
@@ -45,6 +45,35 @@ namespace HRBall.Tests
 				special.Close ();
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				Assert.True (start.RunUntil (() => special.IsActive && card (2) != null && card (2).Find ("Hold").activeSelf));
+				Assert.True (start.Exceptions.Count == 0, string.Join ("\n", start.Exceptions));
+			}
+		}
+
+		[Fact]
+		public void OnTheLastDayTodaysCardIsRecruitedNotHeld ()
+		{
+			using (var start = new ProgramStart ()) {
+				var server = GameServerStandIn.GameServer.Current;
+				server.State["attendance"]["special"]["rda"] = 0; // the seed's attendance has days left
+				var calls = new List<string> ();
+				var log = server.Log;
+				server.Log = line => { calls.Add (line); log (line); };
+				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
+				AttendanceSpecialPopup special = null;
+				UnityEngine.GameObject today = null;
+				System.Func<UnityEngine.GameObject> card = () => { // day 2, today's, scrolled to
+					special.Find<DataScrollPanel> ("CardList/Scroll/Data").EnsureItemVisible (1);
+					return special.Find<DataScrollPanel> ("CardList/Scroll/Data").GetChild (1);
+				};
+				Assert.True (start.RunUntil (() => (special = UIManager.Instance.FindPopup<AttendanceSpecialPopup> ()) != null && special.IsActive
+					&& (today = card ()) != null));
+				EventDelegate.Execute (today.Find<UIButton> ("ConfirmBtn").onClick);
+				today.Find<AttendanceSpecialCardAnimation> ("Card").FinishAnimation ();
+				Assert.True (start.RunUntil (() => !special.Loading && today.Find ("ScoutBtn").activeSelf));
+				Assert.False (today.Find ("HoldBtn").activeSelf);
+				EventDelegate.Execute (today.Find<UIButton> ("ScoutBtn").onClick);
+				ShopTests.Ok (UIManager.Instance.FindPopup<AttendanceRecruitPopup> ());
+				Assert.True (start.RunUntil (() => calls.Exists (c => c.Contains ("changeChance/day/2/playerOriginId/111 -> 200")) && !special.Loading));
 				Assert.True (start.Exceptions.Count == 0, string.Join ("\n", start.Exceptions));
 			}
 		}

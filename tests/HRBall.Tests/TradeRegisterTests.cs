@@ -49,6 +49,7 @@ namespace HRBall.Tests
 
 				tap (view, "TabButtons/Register");
 				Assert.True (start.RunUntil (() => view.Find<DataHolder> ("Register/RegisterItem_1").Data != null && shows ("Register/RegisterItem_2/EnableState/ReturnCloseBtn")));
+				Assert.True (start.RunUntil (() => !view.Loading)); // the list's refresh stops the load that got it; its finally still runs
 				tap (view, "Register/RegisterItem_2/EnableState/ReturnCloseBtn");
 				Assert.True (start.RunUntil (() => UIManager.Instance.FindPopup<TradeClosePopup> ()?.IsActive == true));
 				Assert.True (UIManager.Instance.FindPopup<TradeClosePopup> ().Find ("Closed").activeSelf);
