@@ -137,11 +137,17 @@ namespace GameServerStandIn
 			On("GET", "/api/player-detail-info", c => GrowthPlayerDetail("GrowthPlayer", State["growthLeague"]["gpl"]));
 			On("POST", "/api/growth-league-ai-player", c => GrowthPlayerDetail("growthPlayer", State["growthLeagueAiPlayers"][c.Value("playerId")]));
 
-			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the overview, the
+			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the schedule, the
 			// next game's overview and its start (LeagueStartData with the seed's teams and game; the start as sent is kept) and end,
 			// tactics (the seed's plate appearances that follow them), the
 			// standings, and the coin shop, whose purchase takes the seed's price off the coins and counts the buy.
-			On("GET", "/api/ranking-overview", c => Get("ranking"));
+			On("GET", "/api/ranking-schedule", c => {
+				// The overview, with the season's report and reward (the seed's) until they have been answered once.
+				var schedule = Get("rankingSeason").AsObject();
+				schedule["ovv"] = Get("ranking");
+				State["rankingSeason"] = new JsonObject { ["stt"] = "NONE" };
+				return schedule;
+			});
 			On("GET", "/api/ranking-game-overview", c => Get("rankingGame"));
 			string rankingGame = State["rankingGame"]["gid"].ToString();
 			On("PUT", "/api/league/game/" + rankingGame + "/start", c => {

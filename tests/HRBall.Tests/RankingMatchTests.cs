@@ -12,7 +12,7 @@ using Xunit;
 namespace HRBall.Tests
 {
 	/// <summary>
-	/// Ranking from the start (link RANKING): RankingView's overview, the coin shop its button opens (the prefab's
+	/// Ranking from the start (link RANKING): RankingView's overview with the season's report and reward, the coin shop its button opens (the prefab's
 	/// isCoinshop), the standings, the next game's ready popup, its start with what the first commit sent, and its match with
 	/// the tactics' reply.
 	/// </summary>
@@ -34,7 +34,16 @@ namespace HRBall.Tests
 		[Fact]
 		public void RankingShowsItsShopStandingsAndPlaysAGameWithItsTactics()
 		{
-			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING", "--tap RankingButtons.OnClickRCoin")) {
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:RANKING")) {
+				// The season's report, then its reward, once.
+				Assert.True(start.RunUntil(() => Shown<RankingReportResultPopup>() != null));
+				Assert.Equal("6", Shown<RankingReportResultPopup>().Find<UILabel>("Frame/BonusData/FinalStar").text);
+				Assert.Equal("5", Shown<RankingReportResultPopup>().Find<UILabel>("Frame/TotalStar").text);
+				IntroPlayer.Taps.Add("--tap RankingReportResultPopup.Close");
+				Assert.True(start.RunUntil(() => Shown<RankingResultRewardPopup>() != null));
+				Assert.Equal("6", Shown<RankingResultRewardPopup>().Find<UILabel>("Data/Top/Star").text);
+				Assert.True(Shown<RankingResultRewardPopup>().Find("Data/Fame").activeSelf);
+				IntroPlayer.Taps.AddRange(new[] { "--tap RankingResultRewardPopup.Close", "--tap RankingButtons.OnClickRCoin" });
 				Assert.True(start.RunUntil(() => Shown<RankingCoinShopPopup>() != null));
 				Assert.Equal("12", UIManager.Instance.CurrentView.Find<UILabel>("Rank").text);
 				var shop = Shown<RankingCoinShopPopup>();

@@ -6,7 +6,7 @@ using HRBall.Popup;
 namespace HRBall.View
 {
 	/// <summary>
-	/// Ranking match screen: fetches the ranking overview from the server.
+	/// Ranking match screen: fetches the ranking schedule (its overview, a season's report and reward) from the server.
 	/// </summary>
 	public class RankingView : UIView
 	{
@@ -30,7 +30,26 @@ namespace HRBall.View
 		{
 			SoundManager.Instance.PlayBgm(BgmKey);
 			ShowLayer();
-			UIManager.Instance.WaitForResponse<RankingOverview>(HttpApi.Call("GetRankingOverview"), SetOverview);
+			UIManager.Instance.WaitForResponse<RankingSchedule>(HttpApi.Call("GetRankingSchedule"), SetSchedule);
+		}
+
+		/// <summary>
+		/// The schedule's overview; a season's report (status REPORT) and then its reward, where the schedule holds
+		/// them, in their popups over this screen (the reward popup's coin-shop button reads it).
+		/// </summary>
+		private void SetSchedule(RankingSchedule schedule)
+		{
+			SetOverview(schedule.overView);
+			if (schedule.status == RankingStatus.REPORT && schedule.report != null)
+				UIManager.Instance.Popup<RankingReportResultPopup>().Open(schedule.report).OnClose = p => ShowReward(schedule);
+			else
+				ShowReward(schedule);
+		}
+
+		private void ShowReward(RankingSchedule schedule)
+		{
+			if (schedule.reward != null)
+				UIManager.Instance.Popup<RankingResultRewardPopup>().Open(schedule);
 		}
 
 		/// <summary>
