@@ -17,6 +17,13 @@ namespace HRBall.Tests
 	[Collection ("PlayerLoop")]
 	public class AttendanceTests
 	{
+		/// <summary>The special attendance's card of that day, scrolled to, as the player would.</summary>
+		static UnityEngine.GameObject Card (AttendanceSpecialPopup special, int day)
+		{
+			special.Find<DataScrollPanel> ("CardList/Scroll/Data").EnsureItemVisible (day - 1);
+			return special.Find<DataScrollPanel> ("CardList/Scroll/Data").GetChild (day - 1);
+		}
+
 		[Fact]
 		public void TheDailyAttendanceShowsTheDaysAndTodaysReward ()
 		{
@@ -30,10 +37,7 @@ namespace HRBall.Tests
 				// The special attendance: today's card is opened (the next player), then held.
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				AttendanceSpecialPopup special = null;
-				System.Func<int, UnityEngine.GameObject> card = day => { // scrolled to, as the player would
-					special.Find<DataScrollPanel> ("CardList/Scroll/Data").EnsureItemVisible (day - 1);
-					return special.Find<DataScrollPanel> ("CardList/Scroll/Data").GetChild (day - 1);
-				};
+				System.Func<int, UnityEngine.GameObject> card = day => Card (special, day);
 				Assert.True (start.RunUntil (() => (special = UIManager.Instance.FindPopup<AttendanceSpecialPopup> ()) != null && special.IsActive && card (2) != null));
 				Assert.True (card (2).Find ("ConfirmBtn").activeSelf);
 				EventDelegate.Execute (card (2).Find<UIButton> ("ConfirmBtn").onClick);
@@ -61,12 +65,8 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				AttendanceSpecialPopup special = null;
 				UnityEngine.GameObject today = null;
-				System.Func<UnityEngine.GameObject> card = () => { // day 2, today's, scrolled to
-					special.Find<DataScrollPanel> ("CardList/Scroll/Data").EnsureItemVisible (1);
-					return special.Find<DataScrollPanel> ("CardList/Scroll/Data").GetChild (1);
-				};
 				Assert.True (start.RunUntil (() => (special = UIManager.Instance.FindPopup<AttendanceSpecialPopup> ()) != null && special.IsActive
-					&& (today = card ()) != null));
+					&& (today = Card (special, 2)) != null));
 				EventDelegate.Execute (today.Find<UIButton> ("ConfirmBtn").onClick);
 				today.Find<AttendanceSpecialCardAnimation> ("Card").FinishAnimation ();
 				Assert.True (start.RunUntil (() => !special.Loading && today.Find ("ScoutBtn").activeSelf));

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.ProgramStart;
 
 namespace HRBall.Tests
 {
@@ -16,20 +17,9 @@ namespace HRBall.Tests
 	[Collection("PlayerLoop")]
 	public class GameModeTests : System.IDisposable
 	{
-		/// <summary>
-		/// The InGame and MiniGame scene builders register their views' prefabs once; the end of a run destroys
-		/// them, so they are dropped here for the next build to register again.
-		/// </summary>
 		public void Dispose()
 		{
-			foreach (var path in new System.Collections.Generic.List<string>(Resources.Prefabs.Keys))
-				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
-		}
-
-		static T Popup<T>() where T : UIPopup
-		{
-			var popup = UIManager.Instance.FindPopup<T>();
-			return popup != null && popup.IsActive ? popup : null;
+			ProgramStart.DropDestroyedPrefabs();
 		}
 
 		static string Label(Component layer, string path)
@@ -62,9 +52,9 @@ namespace HRBall.Tests
 		public void SingleLeagueShowsTheScheduleAndAGamesOutcomeFromTheServer()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueView.OnClickPlay")) {
-				Assert.True(start.RunUntil(() => Popup<SingleLeagueReadyPopup>() != null));
+				Assert.True(start.RunUntil(() => Shown<SingleLeagueReadyPopup>() != null));
 				Assert.Equal("1-0-0", Label(UIManager.Instance.CurrentView, "Record"));
-				var popup = Popup<SingleLeagueReadyPopup>();
+				var popup = Shown<SingleLeagueReadyPopup>();
 				Assert.Equal("River Dragons", Label(popup, "Data/HomeTeamName"));
 				Assert.Equal("100~150", Label(popup, "Data/Exp/Value"));
 
@@ -73,7 +63,7 @@ namespace HRBall.Tests
 				Assert.Equal(4, CommonData.user.ball);
 				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE");
 				IntroPlayer.Taps.Add("--tap SingleLeagueButtons.OnClickSchedule");
-				Assert.True(start.RunUntil(() => Popup<SingleLeagueSchedulePopup>() != null));
+				Assert.True(start.RunUntil(() => Shown<SingleLeagueSchedulePopup>() != null));
 				Assert.Equal("2-0-0", Label(UIManager.Instance.CurrentView, "Record"));
 				Assert.Equal("3/3", Label(UIManager.Instance.CurrentView, "Round"));
 				Assert.Empty(start.Exceptions);
@@ -85,20 +75,20 @@ namespace HRBall.Tests
 		{
 			const string link = "--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE";
 			using (var start = StartWithOrigins(link, "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn")) {
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageStartPopup>() != null));
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueStageStartPopup>() != null));
 				Assert.Equal(4, CommonData.user.ball);
 				// Back to the league: the round stopped at the user's game, whose ready popup the state button opens.
 				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueStageStartPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueReadyPopup>() != null));
-				Assert.Equal("River Dragons", Label(Popup<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueReadyPopup>() != null));
+				Assert.Equal("River Dragons", Label(Shown<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
 				// A released build's start: the server's play result in its popup, over the lobby.
 				BuildPhaseSetting.Instance.phase = "REAL";
-				EventDelegate.Execute(Popup<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayResultPopup>() != null && UIManager.Instance.CurrentView is LobbyView));
-				Assert.Equal("GOOD", Label(Popup<GrowthLeaguePlayResultPopup>(), "Result/Grade"));
+				EventDelegate.Execute(Shown<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeaguePlayResultPopup>() != null && UIManager.Instance.CurrentView is LobbyView));
+				Assert.Equal("GOOD", Label(Shown<GrowthLeaguePlayResultPopup>(), "Result/Grade"));
 				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeaguePlayResultPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
-				Assert.Equal("Lv.1", Label(Popup<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueRoundResultPopup>() != null));
+				Assert.Equal("Lv.1", Label(Shown<GrowthLeagueRoundResultPopup>(), "Player/PlayerInfo/Level"));
 				Assert.Equal("5-3", Label(((GrowthLeagueView)UIManager.Instance.CurrentView).schedulePage, "MidUI/ScheduleList/Game1/Score"));
 				Assert.Empty(start.Exceptions);
 			}
@@ -120,7 +110,7 @@ namespace HRBall.Tests
 				// The player picked, the select popup's Next opens the ready popup with him (MiniGameTests taps them).
 				var selectData = new HRBall.DataModel.MiniGameSelectLobbyData { mode = HRBall.DataModel.MiniGameMode.BATTER, stage = stage, myPlayer = CommonData.players[1] };
 				UIManager.Instance.Popup<MiniGameReadyPopup>().Open(selectData, (HRBall.DataModel.MiniGameData)typeof(MiniGameLobbyView).GetField("miniGameData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
-				EventDelegate.Execute(Popup<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				EventDelegate.Execute(Shown<MiniGameReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
 				// The MiniGame scene (host/MiniGameScene.cs) shows the stage (MiniGameTests plays it).
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is MiniGameView));
 				Assert.Equal(2, ((HRBall.DataModel.MiniGameStartRespone_B)selectData.respone).goldenBallPitchings.Count);

@@ -10,6 +10,7 @@ using UnityEngine;
 using Valvador.Data;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.ProgramStart;
 
 namespace HRBall.Tests
 {
@@ -20,12 +21,6 @@ namespace HRBall.Tests
 	[Collection("PlayerLoop")]
 	public class LeagueTests
 	{
-		static T Popup<T>() where T : UIPopup
-		{
-			var popup = UIManager.Instance.FindPopup<T>();
-			return popup != null && popup.IsActive ? popup : null;
-		}
-
 		static string Label(Component layer, string path)
 		{
 			return layer.transform.Find(path).GetComponent<UILabel>().text;
@@ -56,21 +51,21 @@ namespace HRBall.Tests
 		public void SingleLeagueShowsTheSeasonRewardsAStatsStandingsAndATeam()
 		{
 			using (var start = Start("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueButtons.OnClickReward")) {
-				Assert.True(start.RunUntil(() => Popup<SingleLeaguePreviewRewardPopup>() != null));
-				Assert.Equal("Gold x500", Label(Popup<SingleLeaguePreviewRewardPopup>(), "Page_0/Round/RewardDesc_0"));
-				Popup<SingleLeaguePreviewRewardPopup>().Close();
+				Assert.True(start.RunUntil(() => Shown<SingleLeaguePreviewRewardPopup>() != null));
+				Assert.Equal("Gold x500", Label(Shown<SingleLeaguePreviewRewardPopup>(), "Page_0/Round/RewardDesc_0"));
+				Shown<SingleLeaguePreviewRewardPopup>().Close();
 
 				// The home-run standings (no handler of the layer starts them), then the stat's order from the server, as
 				// SingleStandingPopup asks for it.
 				Object.FindObjectOfType<SingleLeagueButtons>().StartCoroutine("GetSingleStandings", PlayerStatType.HR);
-				Assert.True(start.RunUntil(() => Popup<SingleLeagueRankingPopup>() != null));
-				var popup = Popup<SingleLeagueRankingPopup>();
+				Assert.True(start.RunUntil(() => Shown<SingleLeagueRankingPopup>() != null));
+				var popup = Shown<SingleLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
 				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats[0].teamId == 1001));
 
 				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);
-				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
-				Assert.Equal("River Dragons", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
+				Assert.True(start.RunUntil(() => Shown<LeagueTeamInfoPopup>() != null));
+				Assert.Equal("River Dragons", Label(Shown<LeagueTeamInfoPopup>(), "Team/Name"));
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
@@ -80,8 +75,8 @@ namespace HRBall.Tests
 		{
 			using (var start = Start("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE", "--tap GrowthLeagueSchedulePage.OnClickRoundStartBtn",
 				"--tap GrowthLeagueStageStartPopup.Close", "--tap GrowthLeagueButtons.GrowthLeagueRankingPopup")) {
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRankingPopup>() != null));
-				var popup = Popup<GrowthLeagueRankingPopup>();
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueRankingPopup>() != null));
+				var popup = Shown<GrowthLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
 				// A stat's order: the server's list, the user's own row first.
 				Tap(popup, "Batter/Page2/HR");
@@ -89,19 +84,19 @@ namespace HRBall.Tests
 				Assert.Equal(3, CommonData.leagueRankingStandingData.seasonNo);
 
 				LeagueTeamInfoPopup.OpenGrowthLeagueTeam(1001);
-				Assert.True(start.RunUntil(() => Popup<LeagueTeamInfoPopup>() != null));
-				Assert.Equal("Harbor Tigers", Label(Popup<LeagueTeamInfoPopup>(), "Team/Name"));
+				Assert.True(start.RunUntil(() => Shown<LeagueTeamInfoPopup>() != null));
+				Assert.Equal("Harbor Tigers", Label(Shown<LeagueTeamInfoPopup>(), "Team/Name"));
 
 				// The user's own top player's card held long: his growth player's view, from the server's reply.
 				var card = new GameObject("Card").AddComponent<DataHolder>();
 				card.Data = new SingleLeagueStatTopPlayer { teamId = CommonData.team.userId, playerId = 2 };
 				Call(popup, "OnLongPressCard", card);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeaguePlayerInfo>() != null && Label(Popup<GrowthLeaguePlayerInfo>(), "Value") == "1,250"));
+				Assert.True(start.RunUntil(() => Shown<GrowthLeaguePlayerInfo>() != null && Label(Shown<GrowthLeaguePlayerInfo>(), "Value") == "1,250"));
 				// An AI team's: the big card of his origin.
 				card.Data = new SingleLeagueStatTopPlayer { teamId = 1001, playerId = 31 };
 				Call(popup, "OnLongPressCard", card);
-				Assert.True(start.RunUntil(() => Popup<AiPlayerInfoPopup>() != null));
-				Assert.Equal(103, ((PlayerOrigin)typeof(PlayerBigCardPopup).GetField("origin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Popup<AiPlayerInfoPopup>())).playerOriginId);
+				Assert.True(start.RunUntil(() => Shown<AiPlayerInfoPopup>() != null));
+				Assert.Equal(103, ((PlayerOrigin)typeof(PlayerBigCardPopup).GetField("origin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Shown<AiPlayerInfoPopup>())).playerOriginId);
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}
@@ -126,32 +121,32 @@ namespace HRBall.Tests
 			using (var start = Start()) {
 				RoundPlayed();
 				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE");
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueRoundResultPopup>() != null));
 				// The seed's players hold no max level, so the stop popup asks first each time (its OK goes on).
-				Tap(Popup<GrowthLeagueRoundResultPopup>(), "Frame/Next");
-				Call(Popup<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageEndPopup>() != null));
-				Tap(Popup<GrowthLeagueStageEndPopup>(), "Frame/Next");
-				Call(Popup<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingPopup>() != null));
+				Tap(Shown<GrowthLeagueRoundResultPopup>(), "Frame/Next");
+				Call(Shown<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueStageEndPopup>() != null));
+				Tap(Shown<GrowthLeagueStageEndPopup>(), "Frame/Next");
+				Call(Shown<GrowthLeagueStopPopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueTrainingPopup>() != null));
 				// The training list's DataScrollPanel draws nothing here: the training is picked as its OK would. Refused
 				// first: the server's message shows and the training stays open.
 				var refusals = GameServer.Current.State["refusals"];
 				refusals["POST /api/growth-league-training"] = System.Text.Json.Nodes.JsonNode.Parse("{\"cod\":300,\"msg\":\"training_closed\",\"eac\":\"NONE\"}");
-				Call(Popup<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
-				Assert.True(start.RunUntil(() => Popup<MessagePopup>() != null && Popup<GrowthLeagueTrainingPopup>() != null));
-				Assert.Contains(Popup<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "training_closed");
+				Call(Shown<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
+				Assert.True(start.RunUntil(() => Shown<MessagePopup>() != null && Shown<GrowthLeagueTrainingPopup>() != null));
+				Assert.Contains(Shown<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "training_closed");
 				refusals.AsObject().Remove("POST /api/growth-league-training");
-				Call(Popup<MessagePopup>(), "OnResult", PopupResults.OK);
-				Call(Popup<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingResultPopup>() != null));
-				Popup<GrowthLeagueTrainingResultPopup>().Close();
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueTrainingPopup>() == null));
-				Tap(Popup<GrowthLeagueStageEndPopup>(), "Frame/Next");
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRewardPopup>() != null));
+				Call(Shown<MessagePopup>(), "OnResult", PopupResults.OK);
+				Call(Shown<GrowthLeagueTrainingPopup>(), "OnClickTrainingOK", GrowthLeagueTraining.TEAM_TRAINING);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueTrainingResultPopup>() != null));
+				Shown<GrowthLeagueTrainingResultPopup>().Close();
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueTrainingPopup>() == null));
+				Tap(Shown<GrowthLeagueStageEndPopup>(), "Frame/Next");
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueRewardPopup>() != null));
 				int count = CommonData.players.Count;
-				Call(Popup<GrowthLeagueRewardPopup>(), "OnClickRewardBtn", 103L);
-				Assert.True(start.RunUntil(() => Popup<PlayerBigCardPopup>() != null));
+				Call(Shown<GrowthLeagueRewardPopup>(), "OnClickRewardBtn", 103L);
+				Assert.True(start.RunUntil(() => Shown<PlayerBigCardPopup>() != null));
 				Assert.Equal(count + 1, CommonData.players.Count);
 				Assert.Equal(103, CommonData.players[count].playerOriginId);
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
@@ -164,11 +159,11 @@ namespace HRBall.Tests
 			using (var start = Start()) {
 				RoundPlayed();
 				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:GROWTH_LEAGUE");
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueRoundResultPopup>() != null));
-				Tap(Popup<GrowthLeagueRoundResultPopup>(), "Frame/Stop");
-				Call(Popup<MessagePopup>(), "OnResult", PopupResults.OK);
-				Assert.True(start.RunUntil(() => Popup<GrowthLeagueStageEndPopup>() != null));
-				Assert.False(Popup<GrowthLeagueStageEndPopup>().Find<UIButton>("Frame/Stop").isEnabled);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueRoundResultPopup>() != null));
+				Tap(Shown<GrowthLeagueRoundResultPopup>(), "Frame/Stop");
+				Call(Shown<MessagePopup>(), "OnResult", PopupResults.OK);
+				Assert.True(start.RunUntil(() => Shown<GrowthLeagueStageEndPopup>() != null));
+				Assert.False(Shown<GrowthLeagueStageEndPopup>().Find<UIButton>("Frame/Stop").isEnabled);
 				Assert.False((bool)GameServer.Current.State["growthLeague"]["rsd"]);
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}

@@ -5,6 +5,7 @@ using HRBall.Popup;
 using UnityEngine;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.ProgramStart;
 
 namespace HRBall.Tests
 {
@@ -17,12 +18,6 @@ namespace HRBall.Tests
 	[Collection("PlayerLoop")]
 	public class MiniGameTests
 	{
-		static T Popup<T>() where T : UIPopup
-		{
-			var popup = UIManager.Instance.FindPopup<T>();
-			return popup != null && popup.IsActive ? popup : null;
-		}
-
 		[Fact]
 		public void HomerunDerbyPlaysTheStageAndShowsTheUnlockAndTheResult()
 		{
@@ -35,18 +30,18 @@ namespace HRBall.Tests
 					"--tap MiniGameLobbyView/Stage/StageList/Scroll/Data_B/ItemPrefab-0/SelectBtn", "--tap PlayerCardList.SelectPlayer:2",
 					"--tap MiniGameSelectPlayerPopup/NextBtn", "--tap MiniGameReadyPopup/Frame/StartBtn" });
 
-				Assert.True(start.RunUntil(() => Popup<MiniGameUnlockPopup>() != null, 240f));
+				Assert.True(start.RunUntil(() => Shown<MiniGameUnlockPopup>() != null, 240f));
 				// The seed's stage has three bats, each swung; the seed's result unlocks player 30 (Sho Imai).
 				Assert.Equal(3, Object.FindObjectOfType<MgrMiniInGame>().BatterResultParam.Count);
-				Assert.Equal("Sho Imai", Popup<MiniGameUnlockPopup>().Find<UILabel>("Player/Name").text);
+				Assert.Equal("Sho Imai", Shown<MiniGameUnlockPopup>().Find<UILabel>("Player/Name").text);
 				Assert.NotNull(CommonData.FindPlayer(30));
 				// The derby's guide, shown at its first play, was closed: its tutorial ended on the server, whose user sync took the trigger off.
 				Assert.DoesNotContain(TutorialTrigger.MINI_GAME_HOMERUN_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 				Assert.Contains(TutorialTrigger.MINI_GAME_STRIKE_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 
 				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
-				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
-				Assert.Equal("240", Popup<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
+				Assert.True(start.RunUntil(() => Shown<MiniGameResultPopup>() != null));
+				Assert.Equal("240", Shown<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
 				Assert.Empty(start.Exceptions);
 			}
 		}
@@ -65,14 +60,14 @@ namespace HRBall.Tests
 					"--tap MiniGameLobbyView/SelectMode/StrikeBtn", "--tap MiniGameLobbyView/Stage/StageList/Scroll/Data_P/ItemPrefab-0/SelectBtn",
 					"--tap PlayerCardList.SelectPlayer:12", "--tap MiniGameSelectPlayerPopup/NextBtn", "--tap MiniGameReadyPopup/Frame/StartBtn" });
 
-				Assert.True(start.RunUntil(() => Popup<MiniGameUnlockPopup>() != null, 240f));
+				Assert.True(start.RunUntil(() => Shown<MiniGameUnlockPopup>() != null, 240f));
 				// The start's match holds three batters; the player's pitches to each ended his plate appearance.
 				Assert.Equal(new[] { 1, 2, 3 }, Object.FindObjectOfType<MgrMiniInGame>().PitcherResultParam.ConvertAll(r => r.batterOrder));
 				Assert.DoesNotContain(TutorialTrigger.MINI_GAME_STRIKE_DERBY_INGAME_GUIDE, CommonData.user.tutorialTriggers);
 
 				IntroPlayer.Taps.Add("--tap MiniGameUnlockPopup.OnClickOK");
-				Assert.True(start.RunUntil(() => Popup<MiniGameResultPopup>() != null));
-				Assert.Equal("240", Popup<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
+				Assert.True(start.RunUntil(() => Shown<MiniGameResultPopup>() != null));
+				Assert.Equal("240", Shown<MiniGameResultPopup>().Find<UILabel>("TopInfo/ScoreBoard/Score").text);
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}

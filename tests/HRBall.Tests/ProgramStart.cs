@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using HRBall.Host;
 using UnityEngine;
 using Valvador.Data;
+using Valvador.UI;
 
 namespace HRBall.Tests
 {
@@ -45,6 +46,23 @@ namespace HRBall.Tests
 				System.Threading.Thread.Sleep(500 / Speed);
 			}
 			return IntroPlayer.Taps.Count == 0 && done();
+		}
+
+		/// <summary>The popup of that type while it is shown, else null.</summary>
+		public static T Shown<T>() where T : UIPopup
+		{
+			var popup = UIManager.Instance.FindPopup<T>();
+			return popup != null && popup.IsActive ? popup : null;
+		}
+
+		/// <summary>
+		/// The InGame and MiniGame scene builders register their views' prefabs once; the end of a run destroys
+		/// them, so they are dropped for the next build to register again.
+		/// </summary>
+		public static void DropDestroyedPrefabs()
+		{
+			foreach (var path in new List<string>(Resources.Prefabs.Keys))
+				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
 		}
 
 		public void Dispose()

@@ -8,6 +8,7 @@ using UnityEngine;
 using Valvador.Data;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.ProgramStart;
 
 namespace HRBall.Tests
 {
@@ -21,14 +22,7 @@ namespace HRBall.Tests
 	{
 		public void Dispose()
 		{
-			foreach (var path in new List<string>(Resources.Prefabs.Keys))
-				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
-		}
-
-		static T Shown<T>() where T : UIPopup
-		{
-			var popup = UIManager.Instance.FindPopup<T>();
-			return popup != null && popup.IsActive ? popup : null;
+			ProgramStart.DropDestroyedPrefabs();
 		}
 
 		[Fact]

@@ -17,8 +17,7 @@ namespace HRBall.Tests
 	{
 		public void Dispose()
 		{
-			foreach (var path in new System.Collections.Generic.List<string>(Resources.Prefabs.Keys))
-				if (Resources.Prefabs[path] == null) Resources.Prefabs.Remove(path);
+			ProgramStart.DropDestroyedPrefabs();
 		}
 
 		[Fact]

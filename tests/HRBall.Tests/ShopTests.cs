@@ -9,6 +9,7 @@ using Valvador.Data;
 using Valvador.NGUI;
 using Valvador.UI;
 using Xunit;
+using static HRBall.Tests.ProgramStart;
 
 namespace HRBall.Tests
 {
@@ -24,12 +25,6 @@ namespace HRBall.Tests
 		internal static void Ok (UIPopup popup)
 		{
 			typeof (UIPopup).GetMethod ("OnResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke (popup, new object[] { PopupResults.OK });
-		}
-
-		static T Shown<T> () where T : UIPopup
-		{
-			var popup = UIManager.Instance.FindPopup<T> ();
-			return popup != null && popup.IsActive ? popup : null;
 		}
 
 		[Fact]
