@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using HRBall.Components;
 using HRBall.DataModel;
 using HRBall.Popup;
 using HRBall.Game;
@@ -130,6 +131,7 @@ namespace HRBall.Host
 				PlayView("View/" + view.Name, view);
 			}
 			ResultView();
+			GamePlay();
 			// The tutorial's slates slide in.
 			GameObject popup = Resources.Load<GameObject>("Popup/TutorialPopup");
 			foreach (string child in new[] { "Ment/TopBlack", "Ment/BottomBlack" })
@@ -172,6 +174,44 @@ namespace HRBall.Host
 			row.transform.Find("CurrnetState/State").gameObject.AddComponent<TweenScale>();
 			// The retry popup's OK button (NGUIPopup binds a button named after a result).
 			IntroScene.Prefab("Popup/" + nameof(ScenarioRetryPopup), typeof(ScenarioRetryPopup)).transform.Find("OK").gameObject.AddComponent<UIButton>();
+		}
+
+		/// <summary>
+		/// GamePlayView's prefab: the line score's cells (ScoreBoard: the nine innings, R, H and E, the count's lamps), and
+		/// the result's Next button and image, which ResultStateController's fields name beside the children its code finds.
+		/// </summary>
+		static void GamePlay()
+		{
+			GameObject prefab = IntroScene.Prefab("View/" + nameof(GamePlayView), typeof(GamePlayView));
+			ScoreBoard board = prefab.transform.Find("scoreBoard").GetComponent<ScoreBoard>();
+			var innings = new InningInfo[9];
+			for (int i = 0; i < innings.Length; i++) innings[i] = Inning(board.transform, "Inning" + (i + 1));
+			Set(board, "inningInfos", innings);
+			foreach (string total in new[] { "rInfo", "hInfo", "eInfo" }) Set(board, total, Inning(board.transform, total));
+			foreach (string lamps in new[] { "ballCountBases", "ballCountBalls", "ballCountStrikes", "ballCountOuts" })
+			{
+				var lamp = new GameObject[lamps == "ballCountBases" || lamps == "ballCountBalls" ? 3 : 2];
+				for (int i = 0; i < lamp.Length; i++) lamp[i] = board.transform.Find(lamps + "/" + i).gameObject;
+				Set(board, lamps, lamp);
+			}
+			Transform result = prefab.transform.Find("resultState");
+			Set(result.GetComponent<ResultStateController>(), "nextBtn", result.Find("NextBtn").gameObject.AddComponent<UIButton>());
+			// The result image scales in when played, and Next shows once it is in.
+			TweenScale image = result.Find("ResultTexture").gameObject.AddComponent<TweenScale>();
+			image.enabled = false;
+			Set(result.GetComponent<ResultStateController>(), "tween_ResultImg", image);
+			result.Find("NextBtn").gameObject.SetActive(false);
+		}
+
+		/// <summary>A column of the line score: its number, the two sides' cells and their highlights.</summary>
+		static InningInfo Inning(Transform board, string name)
+		{
+			Transform column = board.Find(name);
+			return new InningInfo {
+				num = column.Find("Num").gameObject.AddComponent<UILabel>(), awayScore = column.Find("Away").gameObject.AddComponent<UILabel>(),
+				homeScore = column.Find("Home").gameObject.AddComponent<UILabel>(), awaySelect = column.Find("AwaySelect").gameObject,
+				homeSelect = column.Find("HomeSelect").gameObject,
+			};
 		}
 
 		/// <summary>The character model's parts that Customize dresses, found by name, and the sockets of the bat and the ball.</summary>

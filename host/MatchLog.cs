@@ -1,3 +1,4 @@
+using HRBall.Components;
 using HRBall.Game;
 using HRBall.View;
 using UnityEngine;
@@ -8,7 +9,7 @@ namespace HRBall.Host
 	/// <summary>
 	/// The host's log of the InGame scene's match, read from the match classes as they play: the pitch
 	/// (MgrPitchingBall), the batter's swing (his Animator's state), the batted ball (MgrBattedBall) and, when the
-	/// match view's score panel has counted up, the score its top bar shows.
+	/// match view's score panel has counted up, the score its top bar shows; a league game's result, its final score.
 	/// </summary>
 	public class MatchLog : MonoBehaviour
 	{
@@ -16,7 +17,7 @@ namespace HRBall.Host
 
 		MgrPitchingBall pitching;
 		MgrBattedBall batted;
-		bool pitchLogged, swingLogged, battedLogged, scoreLogged;
+		bool pitchLogged, swingLogged, battedLogged, scoreLogged, resultLogged;
 
 		void Update()
 		{
@@ -50,6 +51,12 @@ namespace HRBall.Host
 			{
 				scoreLogged = true;
 				Debug.LogFormat("Match score: away {0} - home {1}", view.Find<UILabel>("TopInfo/Away/Score").text, view.Find<UILabel>("TopInfo/Home/Score").text);
+			}
+			var result = FindObjectOfType<ResultStateController>();
+			if (!resultLogged && result != null && result.Find("NextBtn").activeSelf)
+			{
+				resultLogged = true;
+				Debug.LogFormat("Game result: away {0} - home {1}", result.Find<UILabel>("awayScore").text, result.Find<UILabel>("homeScore").text);
 			}
 		}
 	}

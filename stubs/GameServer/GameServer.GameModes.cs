@@ -139,7 +139,7 @@ namespace GameServerStandIn
 
 			// Ranking (RankingView, RankingReadyPopup, RankingStandingPopup, RankingCoinShopPopup): the schedule, the
 			// next game's overview and its start (LeagueStartData with the seed's teams and game; the start as sent is kept) and end,
-			// tactics (the seed's plate appearances that follow them), the
+			// tactics (the seed's plate appearances that follow them, by the number of plate appearances played), the
 			// standings, and the coin shop, whose purchase takes the seed's price off the coins and counts the buy.
 			On("GET", "/api/ranking-schedule", c => {
 				// The overview, with the season's report and reward (the seed's) until they have been answered once.
@@ -158,7 +158,7 @@ namespace GameServerStandIn
 				return start;
 			});
 			On("POST", "/api/league/game/" + rankingGame + "/end", c => Sync());
-			On("POST", "/api/ranking-tactics", c => Get("rankingTactics"));
+			On("POST", "/api/ranking-tactics", c => Get("rankingTactics")[c.Value("numberOfPA")]?.DeepClone());
 			On("GET", "/api/ranking-standing", c => Get("rankingStanding"));
 			On("GET", "/api/shop/ranking", c => Get("rankingShop"));
 			On("POST", "/api/shop/ranking", c => {

@@ -245,9 +245,9 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static void RemapFields(Component c, Dictionary<Object, Object> map)
+		static void RemapFields(object c, Dictionary<Object, Object> map)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+			for (Type t = c.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object v = f.GetValue(c);
@@ -259,6 +259,15 @@ namespace UnityEngine
 							if (na.GetValue(i) is Object e && map.TryGetValue(e, out Object ne)) na.SetValue(ne, i);
 						f.SetValue(c, na);
 					}
+					else if (Serialized(f) && v is Array items && Serialized(f.FieldType.GetElementType()))
+					{
+						// Serialized instances of a [Serializable] class are the copy's own, as Unity copies them.
+						var na = (Array)items.Clone();
+						for (int i = 0; i < na.Length; i++)
+							if (na.GetValue(i) != null) na.SetValue(CopySerialized(na.GetValue(i), map), i);
+						f.SetValue(c, na);
+					}
+					else if (Serialized(f) && v != null && Serialized(v.GetType())) f.SetValue(c, CopySerialized(v, map));
 					else if (v is System.Collections.IList list && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
 					{
 						var nl = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
@@ -266,6 +275,23 @@ namespace UnityEngine
 						f.SetValue(c, nl);
 					}
 				}
+		}
+
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+		}
+
+		static bool Serialized(Type t)
+		{
+			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsArray && !t.IsGenericType;
+		}
+
+		static object CopySerialized(object v, Dictionary<Object, Object> map)
+		{
+			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+			RemapFields(copy, map);
+			return copy;
 		}
 	}
 }

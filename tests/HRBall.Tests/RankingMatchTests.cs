@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GameServerStandIn;
 using HRBall.Host;
+using HRBall.Components;
 using HRBall.DataModel;
 using HRBall.Popup;
 using HRBall.View;
@@ -15,7 +16,7 @@ namespace HRBall.Tests
 	/// <summary>
 	/// Ranking from the start (link RANKING): RankingView's overview with the season's report and reward, the coin shop its button opens (the prefab's
 	/// isCoinshop), the standings, the next game's ready popup, its start with what the first commit sent, and its match with
-	/// the tactics' reply.
+	/// the tactics' replies to its result and back to RankingView.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class RankingMatchTests : System.IDisposable
@@ -50,12 +51,22 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
 				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
 				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
-				// The match (the InGame scene): the tactics' reply (the seed's home run) makes it 4-3 for the away side, the
+				// The match (the InGame scene): the tactics' reply (the seed's home run) makes it 2-0 for the away side, the
 				// user's; then the play view the first commit hands the game on to.
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GameTacticsPlayView));
 				var match = UIManager.Instance.CurrentView;
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is GamePlayView, 120f), string.Join("\n", start.Exceptions));
-				Assert.Equal("4", match.Find<UILabel>("TopInfo/Away/Score").text);
+				Assert.Equal("2", match.Find<UILabel>("TopInfo/Away/Score").text);
+				// GamePlayView shows the next tactic plate appearance's match-up, whose next brings the match back; the
+				// reply then ends the game, whose result shows the match's final score, and its Next goes back to RankingView.
+				var result = UIManager.Instance.CurrentView.GetComponentInChildren<ResultStateController>(true);
+				UILabel away = result.Find<UILabel>("awayScore"), home = result.Find<UILabel>("homeScore");
+				UILabel matchAway = match.Find<UILabel>("TopInfo/Away/Score"), matchHome = match.Find<UILabel>("TopInfo/Home/Score");
+				UILabel runsAway = UIManager.Instance.CurrentView.Find<UILabel>("scoreBoard/rInfo/Away"), runsHome = UIManager.Instance.CurrentView.Find<UILabel>("scoreBoard/rInfo/Home");
+				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is RankingView, 120f), string.Join("\n", start.Exceptions));
+				Assert.Equal(new[] { "3", "0" }, new[] { matchAway.text, matchHome.text });
+				Assert.Equal(new[] { matchAway.text, matchHome.text }, new[] { away.text, home.text });
+				Assert.Equal(new[] { matchAway.text, matchHome.text }, new[] { runsAway.text, runsHome.text });
 				var sent = GameServer.Current.State["rankingStarted"];
 				Assert.Equal("Ranking", sent["lgt"].ToString());
 				Assert.Equal(3, (int)sent["cid"]);

@@ -104,6 +104,15 @@ namespace HRBall.View
 			}
 		}
 
+		/// <summary>The league game played, which GamePlayView goes on with.</summary>
+		public LeagueGameData LeagueGameData
+		{
+			get
+			{
+				return this.leagueGameData;
+			}
+		}
+
 		public bool PitchTimingEnd
 		{
 			get
