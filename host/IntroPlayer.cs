@@ -16,7 +16,7 @@ namespace HRBall.Host
 	/// The player's taps on the start path, as a person at the device makes them: on the sign-in screen the
 	/// dev sign-in button (shown when the setting's display text holds "DEV"), then in LoginPopup an id typed
 	/// and the sign-in button; on a first login, the close button of the alert that says so ("login_ok_text"), then
-	/// the touches the tutorial match asks for (TapMatch; in another match, the match-up's next button and AUTO tactics).
+	/// the touches the tutorial match asks for (TapMatch; in another match, the match-up's next button, AUTO tactics and the result's Next).
 	/// Once the lobby shows, the taps given (Taps, from the command line), in order, each once its screen is up and
 	/// nothing loads: "--tap Type.Method[:arg]" calls that public handler on the shown view, popup or layer of that
 	/// type (or the UI manager), as a button's binding in the prefab would (a GameObject argument names the tapped
@@ -47,7 +47,7 @@ namespace HRBall.Host
 			if (LobbyReached && Taps.Count > 0) {
 				TapNext(ui);
 				// In a match the player's touches go on while the next tap waits for its screen.
-				if (!(ui.CurrentView is GameTacticsPlayView)) return;
+				if (!(ui.CurrentView is GameTacticsPlayView || ui.CurrentView is GamePlayView)) return;
 			}
 			if (TapMatch(ui)) return;
 			var message = ui.FindPopup<GoodsMessagePopup>();
@@ -79,7 +79,8 @@ namespace HRBall.Host
 		/// The tutorial match's touches, each as its step asks for it: a message of TutorialPopup is tapped whole,
 		/// then away; a touch or press step is a tap on the popup's touch widget over its control (which the popup
 		/// hands on to the control: the tactic, the swing); the dimmed batter tutorial's overlay is tapped once the
-		/// popup is closed. In another match, the match-up's next button and the AUTO tactic for each pitch. One tap
+		/// popup is closed. In another match, the match-up's next button, the AUTO tactic for each pitch and the result's
+		/// Next. One tap
 		/// every 0.3 s at most.
 		/// </summary>
 		bool TapMatch(UIManager ui)
@@ -117,6 +118,14 @@ namespace HRBall.Host
 				// The match-up before a plate appearance: the next button, once it is enabled.
 				lastMatchTap = Time.time;
 				Tap(next.GetComponent<UIButton>());
+				return true;
+			}
+			var result = Object.FindObjectOfType<ResultStateController>();
+			var resultNext = result == null ? null : result.transform.Find("NextBtn");
+			if (resultNext != null && resultNext.gameObject.activeInHierarchy && resultNext.GetComponent<UIButton>().isEnabled) {
+				// The game's result: its Next, once it shows.
+				lastMatchTap = Time.time;
+				Tap(resultNext.GetComponent<UIButton>());
 				return true;
 			}
 			if (view == null && ui.CurrentView is GameTacticsPlayView match && !match.Find("Loading").activeSelf && match.Find("BottomInfo").activeInHierarchy) {
@@ -177,10 +186,11 @@ namespace HRBall.Host
 			return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>A tap on the button as NGUI's UICamera sends it: OnClick to the button's object (a disabled button does nothing).</summary>
 		static void Tap(UIButton button)
 		{
 			Debug.Log("Player: taps " + button.transform.parent.name + "/" + button.name);
-			EventDelegate.Execute(button.onClick);
+			button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -4,6 +4,7 @@ using HRBall.Components;
 using HRBall.Popup;
 using UnityEngine;
 using Valvador.Data;
+using Valvador.NGUI;
 using Valvador.UI;
 
 namespace HRBall.Host
@@ -13,8 +14,8 @@ namespace HRBall.Host
 	/// holds the game's data tree, with its serialized type name set before it wakes. The "UI Root"
 	/// (HRBallUIManager showing DownloadView) comes from UIRoots; the singletons the code reaches
 	/// through Instance make themselves. Prefabs are the engine stand-in's placeholders (Resources.Placeholder); the host
-	/// registers what a prefab sets and no code can look up: the views' header and footers, and MessagePopup's
-	/// buttons, which its code holds in fields and the player finds by name.
+	/// registers what a prefab sets and no code can look up: the views' header and footers, MessagePopup's
+	/// buttons, which its code holds in fields and the player finds by name, and the skill album's rows.
 	/// </summary>
 	public static class IntroScene
 	{
@@ -73,6 +74,13 @@ namespace HRBall.Host
 			foreach (Type picker in new[] { typeof(LimitBreakPopup), typeof(MainSkillMaterialPopup) }) {
 				GameObject info = Child(Prefab("Popup/" + picker.Name, picker), "Selection/Info/PlayerInfo(Clone)", typeof(PlayerInfoRenderer));
 				InGameScene.Set(info.GetComponent<PlayerInfoRenderer>(), "defaultMessages", new string[1]);
+			}
+			// The skill album's rows hold their skill (DataHolder), which a main skill's tap reads.
+			GameObject album = Prefab("Popup/" + nameof(SkillAlbumPopup), typeof(SkillAlbumPopup));
+			foreach (string list in new[] { "MainSkill", "SubSkill" }) {
+				GameObject row = Child(album, list + "/Scroll/Data", typeof(DataScrollPanel)).GetComponent<DataScrollPanel>().ItemPrefab;
+				row.SetActive(false);
+				row.AddComponent<DataHolder>();
 			}
 			RegisterStatPages(Prefab("Popup/SingleLeagueRankingPopup", typeof(SingleLeagueRankingPopup)));
 			RegisterStatPages(Prefab("Popup/GrowthLeagueRankingPopup", typeof(GrowthLeagueRankingPopup)));

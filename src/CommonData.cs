@@ -35,6 +35,8 @@ public partial class CommonData
   public static bool isEnterToy;
   public static GameData gameData;
   public static PropertyData propertyData;
+  /// <summary>The user's lineup, from the sign-in on (LoginPopup fetches it with the team and players).</summary>
+  [RestBind(Path = "/lineup")]
   public static Lineup lineup;
   /// <summary>The single league the user plays in: the schedule SingleLeagueView shows last.</summary>
   public static SingleLeagueSchedule singleLeagueInfo;

@@ -55,6 +55,8 @@ namespace GameServerStandIn
 				On("PUT", "/api/" + key, c => { State[key] = c.Body == null ? null : c.Body.DeepClone(); return Sync(); });
 				On("POST", "/api/" + key, c => Sync(".", key == "playerOrigins" ? OriginsById() : Get(key)));
 			}
+			// The user's lineup (CommonData's /lineup), which the sign-in fetches with the team and players: the main one.
+			On("GET", "/api/lineup", c => Lineup("MAIN"));
 			// UserSync: the home data at once, then user, team and players by their v1 paths.
 			On("GET", "/api/v1/users/home_app", c => new JsonObject { ["user"] = Get("user"), ["team"] = Get("team"), ["players"] = Get("players") });
 			On("GET", "/api/v1/users/:id/basic", c => Get("user"));

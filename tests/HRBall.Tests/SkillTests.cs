@@ -13,7 +13,7 @@ namespace HRBall.Tests
 	/// Skills from the program's start: the menu's skill tab lists the server's sub skill books; a combine takes the
 	/// grade's books and gold and gives the next grade the seed's result; the combine tutorial combines for free; a
 	/// main skill slot of the big card opens the skill's info, its upgrade the material picker, whose refused call shows
-	/// the server's reason and whose upgrade takes the material.
+	/// the server's reason and whose upgrade takes the material; the skill album lists the game data's skills.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class SkillTests
@@ -33,10 +33,18 @@ namespace HRBall.Tests
 		}
 
 		[Fact]
-		public void TheMenusSkillAlbumButtonOpensTheAlbum()
+		public void TheMenusSkillAlbumListsTheGameDatasSkillsAndShowsAMainSkill()
 		{
 			using (var start = new ProgramStart("--tap CommonButtons.OnClickMenuBtn", "--tap MenuButtonPopup.OnClickSkillAlbumBtn")) {
 				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<SkillAlbumPopup>() != null && UIManager.Instance.FindPopup<SkillAlbumPopup>().IsActive), string.Join("\n", start.Exceptions));
+				var skills = UIManager.Instance.FindPopup<SkillAlbumPopup>().Find<Valvador.Data.DataHolder>("MainSkill/Scroll/Data").Data as System.Collections.Generic.List<MainSkillAlbum>;
+				Assert.Equal(CommonData.propertyData.mainSkillPropertyData.Keys, skills.ConvertAll(s => s.mainSkillId));
+				// The main skill's tap: its name and its increase per grade (the seed's skill 1: 1 to 6).
+				IntroPlayer.Taps.Add("--tap SkillAlbumPopup/MainSkill/Scroll/Data/ItemPrefab-0");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<SkillAlbumMainSkillPopup>()?.IsActive == true), string.Join("\n", start.Exceptions));
+				var skill = UIManager.Instance.FindPopup<SkillAlbumMainSkillPopup>();
+				Assert.Equal(I18nUtils.GetMainSkillName(1), skill.Find<UILabel>("Title").text);
+				Assert.Equal(new[] { "1", "6" }, new[] { skill.Find<UILabel>("Value/0/Label").text, skill.Find<UILabel>("Value/5/Label").text });
 				Assert.Empty(start.Exceptions);
 			}
 		}

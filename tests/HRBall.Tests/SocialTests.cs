@@ -48,19 +48,17 @@ namespace HRBall.Tests
 		public void OpinionBoxSendsTheTypedOpinion()
 		{
 			var log = Log();
-			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:OPINION_BOX", "--tap OpinionBoxView.OnChangeString")) {
+			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:OPINION_BOX", "--tap OpinionBoxView.OnChangeString", "--tap OpinionBoxView/SendBtn")) {
 				Assert.True(start.RunUntil(() => Shown<OpinionBoxView>()));
 				var view = Object.FindObjectOfType<OpinionBoxView>();
-				// An empty opinion leaves the send button off.
+				// An empty opinion leaves the send button off: its tap opens nothing.
 				Assert.False(view.Find<UIButton>("SendBtn").isEnabled);
-				IntroPlayer.Taps.Add("--type OpinionBoxView/Text=More night games");
-				IntroPlayer.Taps.Add("--tap OpinionBoxView.OnChangeString");
-				Assert.True(start.RunUntil(() => view.Find<UIButton>("SendBtn").isEnabled));
-				EventDelegate.Execute(view.Find<UIButton>("SendBtn").onClick);
+				Assert.False(start.RunUntil(() => Shown<OpinionBoxPopup>(), 3f));
+				IntroPlayer.Taps.AddRange(new[] { "--type OpinionBoxView/Text=More night games", "--tap OpinionBoxView.OnChangeString", "--tap OpinionBoxView/SendBtn" });
 				Assert.True(start.RunUntil(() => Shown<OpinionBoxPopup>()));
 				var popup = UIManager.Instance.FindPopup<OpinionBoxPopup>();
 				Assert.Equal("More night games", popup.Find<UILabel>("Text/Scroll/Label").text);
-				EventDelegate.Execute(popup.Find<UIButton>("SendBtn").onClick);
+				IntroPlayer.Taps.Add("--tap OpinionBoxPopup/SendBtn");
 				Assert.True(start.RunUntil(() => !popup.IsActive && view.Find<UIInput>("Text").value == ""));
 				Assert.Contains("POST /api/questionnaire/submission -> 200", log.ToString());
 				Assert.Empty(start.Exceptions);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace HRBall.Tests
 {
-	/// <summary>Team info from the program's start (the menu's team info button): the own team, then another team.</summary>
+	/// <summary>Team info from the program's start (the menu's team info button): the own team and its lineup, then another team.</summary>
 	[Collection("PlayerLoop")]
 	public class TeamInfoTests
 	{
@@ -18,6 +18,15 @@ namespace HRBall.Tests
 				Assert.Equal("Host Stars", popup.Find<UILabel>("Content/TeamName/Value/Label").text);
 				Assert.Equal("1,250", popup.Find<UILabel>("Content/TP/Value").text);
 				Assert.Equal(1L, ((HRBall.DataModel.Player)popup.Find<Valvador.Data.DataHolder>("Content/MainPlayer").Data).id);
+
+				// The own lineup (the order button), which the user holds from the sign-in on.
+				IntroPlayer.Taps.Add("--tap TeamInfoPopup/Order");
+				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<LineupPopup>()?.IsActive == true), string.Join("\n", start.Exceptions));
+				var lineup = UIManager.Instance.FindPopup<LineupPopup>();
+				Assert.Equal(Localization.Get("lineup_info_mainTitle"), lineup.Find<UILabel>("Title/Label").text);
+				Assert.Equal("7,185", lineup.Find<UILabel>("Info/TP/Total/Value").text);
+				lineup.Close();
+				Assert.True(start.RunUntil(() => !lineup.IsActive));
 
 				// The main player changed: the popup shows the one chosen.
 				IntroPlayer.Taps.Add("--tap TeamInfoPopup/Content/ChangeMainPlayer");

@@ -77,7 +77,10 @@ namespace HRBall.Tests
 				var listing = (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>)[0];
 				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Trade, listing, CommonData.players[2], CommonData.players[3]);
 				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "BuyBtn");
-				Assert.True (start.RunUntil (() => shopCount () == 1));
+				// The confirm popup is shown again once its hide has run: HRBallUIManager keeps one hiding popup's name, which
+				// the loading popup's own hide (the shop list's reload) clears, so a popup shown again during its hide is hidden
+				// when the hide ends, and the scout's request with it.
+				Assert.True (start.RunUntil (() => shopCount () == 1 && !UIManager.Instance.FindPopup<TradeConfirmPopup> ().IsActive));
 				listing = (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>)[0];
 				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Scout, listing, CommonData.players[4], CommonData.players[3]);
 				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "ScoutBtn");

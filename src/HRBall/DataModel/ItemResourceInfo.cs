@@ -9,7 +9,7 @@ namespace HRBall.DataModel
 	public class ItemResourceInfo
 	{
 		[JsonProperty("ity")]
-		public string itemType;
+		public int itemType;
 
 		[JsonProperty("nmj")]
 		public string itemNameJp;

@@ -65,7 +65,7 @@ namespace HRBall.Popup
                             team = CommonData.team;
                         } else {
                             // サーバー内のチームを取得する
-                            DataSource.Instance.HttpGet( false, "/players", "/playerOrigins" );
+                            DataSource.Instance.HttpGet( false, "/players", "/playerOrigins", "/lineup" );
 
                             // サーバーからの情報はローカルストレージに保存する
                             DataSource.Instance.SetDataValue( "/team", team );
@@ -88,7 +88,7 @@ namespace HRBall.Popup
                         if ( team == null ) {
                             // 初ログイン
                             yield return StartCoroutine( UIManager.Instance.Alert( 0, 0, "login_ok_title", "login_ok_text", 0, 0, null, PopupType.CapSys ) );
-                            yield return DataSource.Instance.HttpGet( false, "/team", "/players", "/playerOrigins" );
+                            yield return DataSource.Instance.HttpGet( false, "/team", "/players", "/playerOrigins", "/lineup" );
                             MoveIngameTutorial();
                         } else {
                             StartCoroutine( HttpApi.Send<HttpRequest>( HttpApi.Call( "RequestLaunchNotifyEvent1" ), null ) );

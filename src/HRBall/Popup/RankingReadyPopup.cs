@@ -494,13 +494,13 @@ namespace HRBall.Popup
             if (setChangeItem1 != null)
             {
                 useIngameItems.Add(setChangeItem1);
-                itemTypes.Add(setChangeItem1.id);
+                itemTypes.Add(setChangeItem1.resourceInfo.itemType);
             }
 
             if (setChangeItem2 != null)
             {
                 useIngameItems.Add(setChangeItem2);
-                itemTypes.Add(setChangeItem2.id);
+                itemTypes.Add(setChangeItem2.resourceInfo.itemType);
             }
 
             LeagueGameStartParam param = new LeagueGameStartParam();
