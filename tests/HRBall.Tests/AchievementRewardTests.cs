@@ -13,7 +13,7 @@ namespace HRBall.Tests
 	/// <summary>
 	/// Missions and achievements from the lobby through the game-server stand-in: the mission popup lists the daily
 	/// missions and a finished one's reward, daily and weekly, is received and shown taken; the achievements list by category and an
-	/// achieved one's reward is claimed and shown with its time.
+	/// achieved one's reward is claimed and shown with its time (AchievementView shown directly: no code opens it).
 	/// </summary>
 	[Collection ("PlayerLoop")]
 	public class AchievementRewardTests
@@ -34,6 +34,8 @@ namespace HRBall.Tests
 				Assert.True (start.RunUntil (() => !missions.Find<UIButton> ("Weekly/Total/Achieved/Btn").isEnabled && CommonData.user.diamond == 210));
 				missions.Close ();
 
+				// No code opens AchievementView, not even in the first commit (the menu's achievement button opens the SDK's
+				// customer center), so the test shows it directly: this part is not a run from the start.
 				UIManager.Instance.View<AchievementView> ().Show ();
 				AchievementView view = null;
 				System.Func<List<UserAchievement>> achievements = () => view.Find<DataHolder> ("AchievementList/Scroll/Data").Data as List<UserAchievement>;
