@@ -194,13 +194,14 @@ namespace HRBall.Host
 				for (int i = 0; i < lamp.Length; i++) lamp[i] = board.transform.Find(lamps + "/" + i).gameObject;
 				Set(board, lamps, lamp);
 			}
-			Transform result = prefab.transform.Find("resultState");
-			Set(result.GetComponent<ResultStateController>(), "nextBtn", result.Find("NextBtn").gameObject.AddComponent<UIButton>());
+			ResultStateController result = prefab.transform.Find("resultState").GetComponent<ResultStateController>();
 			// The result image scales in when played, and Next shows once it is in.
-			TweenScale image = result.Find("ResultTexture").gameObject.AddComponent<TweenScale>();
+			TweenScale image = result.transform.Find("ResultTexture").gameObject.AddComponent<TweenScale>();
 			image.enabled = false;
-			Set(result.GetComponent<ResultStateController>(), "tween_ResultImg", image);
-			result.Find("NextBtn").gameObject.SetActive(false);
+			Set(result, "tween_ResultImg", image);
+			GameObject next = result.transform.Find("NextBtn").gameObject;
+			Set(result, "nextBtn", next.AddComponent<UIButton>());
+			next.SetActive(false);
 		}
 
 		/// <summary>A column of the line score: its number, the two sides' cells and their highlights.</summary>

@@ -112,20 +112,11 @@ namespace HRBall.Host
 				Tap(view.Find<UIButton>("DimBatter"));
 				return true;
 			}
-			var battle = Object.FindObjectOfType<CurrentBattleController>();
-			var next = battle == null ? null : battle.transform.Find("nextBtn");
-			if (view == null && next != null && next.gameObject.activeInHierarchy && next.GetComponent<UIButton>().isEnabled) {
-				// The match-up before a plate appearance: the next button, once it is enabled.
+			// The match-up before a plate appearance, then the game's result: their next button, once it shows enabled.
+			UIButton next = (view == null ? Shown<CurrentBattleController>("nextBtn") : null) ?? Shown<ResultStateController>("NextBtn");
+			if (next != null) {
 				lastMatchTap = Time.time;
-				Tap(next.GetComponent<UIButton>());
-				return true;
-			}
-			var result = Object.FindObjectOfType<ResultStateController>();
-			var resultNext = result == null ? null : result.transform.Find("NextBtn");
-			if (resultNext != null && resultNext.gameObject.activeInHierarchy && resultNext.GetComponent<UIButton>().isEnabled) {
-				// The game's result: its Next, once it shows.
-				lastMatchTap = Time.time;
-				Tap(resultNext.GetComponent<UIButton>());
+				Tap(next);
 				return true;
 			}
 			if (view == null && ui.CurrentView is GameTacticsPlayView match && !match.Find("Loading").activeSelf && match.Find("BottomInfo").activeInHierarchy) {
@@ -140,6 +131,15 @@ namespace HRBall.Host
 				}
 			}
 			return false;
+		}
+
+		/// <summary>The button at the path under the layer of type T while it is shown and enabled, else null.</summary>
+		static UIButton Shown<T>(string path) where T : Component
+		{
+			T layer = Object.FindObjectOfType<T>();
+			Transform child = layer == null ? null : layer.transform.Find(path);
+			UIButton button = child == null || !child.gameObject.activeInHierarchy ? null : child.GetComponent<UIButton>();
+			return button != null && button.isEnabled ? button : null;
 		}
 
 		/// <summary>Makes the first tap once its screen is up, nothing loads and the last tap's fades are over.</summary>

@@ -277,9 +277,10 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>A field Unity serializes: public or [SerializeField], not readonly or [NonSerialized].</summary>
 		static bool Serialized(FieldInfo f)
 		{
-			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
 		static bool Serialized(Type t)

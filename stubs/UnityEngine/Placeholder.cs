@@ -63,7 +63,7 @@ namespace UnityEngine
 			for (Type type = c.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+					if (!Serialized(f) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 					{
