@@ -45,6 +45,8 @@ public class BattedBall : MonoBehaviour
     public void Show()
     {
         showTime = Time.time;
+        firstLanded = false;
+        bOverFence = false;
 
         // The trail is created once and reused across later Show calls; it starts hidden and Move
         // turns it on after trailShowDealy.
@@ -75,10 +77,9 @@ public class BattedBall : MonoBehaviour
     {
         if (showTime > 0)
         {
-            // Duration is compared with unscaled elapsed time while positions are sampled at
-            // ElapsedTime * timeScale, so a timeScale other than 1 changes how much of the path is
-            // shown before MoveEnd.
-            if (battedBallPath.Duration > ElapsedTime)
+            // Duration is compared with ElapsedTime * timeScale, the same path time at which
+            // positions are sampled, so the whole path is shown before MoveEnd.
+            if (battedBallPath.Duration > ElapsedTime * timeScale)
             {
                 Move();
             }
