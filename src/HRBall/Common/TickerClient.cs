@@ -147,7 +147,7 @@ namespace HRBall.Common
 								}
 							} else {
 								yield return new WaitForSeconds(interval);
-								break;
+								continue;
 							}
 						}
 					}
