@@ -102,6 +102,7 @@ namespace HRBall.Common
 		void StartSyncUser()
 		{
 			if (!inSyncUser) {
+				inSyncUser = true;
 				StartCoroutine("SyncUser");
 			}
 		}
