@@ -86,8 +86,8 @@ namespace HRBall.Components
 				interrupt_Other.SetPlayerInfo(pitcher, true);
 				// The swapped names are also used here, so awayPlayer and homePlayer still resolve
 				// to the correct teams.
-				awayPlayer = myTeam == HomeAway.AWAY ? pitcher : batter;
-				homePlayer = myTeam == HomeAway.AWAY ? batter : pitcher;
+				awayPlayer = myTeam == HomeAway.AWAY ? batter : pitcher;
+				homePlayer = myTeam == HomeAway.AWAY ? pitcher : batter;
 			}
 			UIUtils.Find(this.nextBtn.gameObject, "Sprite").SetActive(true);
 			this.Find("InterruptPlayer").SetActive(true);
