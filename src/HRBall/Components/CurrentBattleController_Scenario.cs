@@ -57,8 +57,8 @@ namespace HRBall.Components
 				batter = ingameState.Batter;
 				interrupt_My.SetPlayerInfo(pitcher, false);
 				interrupt_Other.SetPlayerInfo(batter, true);
-				awayPlayer = myTeam == HomeAway.AWAY ? batter : pitcher;
-				homePlayer = myTeam == HomeAway.AWAY ? pitcher : batter;
+				awayPlayer = myTeam == HomeAway.AWAY ? pitcher : batter;
+				homePlayer = myTeam == HomeAway.AWAY ? batter : pitcher;
 			}
 			// The notice is filled before the cards appear and stays hidden behind them without a
 			// tween.
