@@ -293,6 +293,7 @@ namespace HRBall.Components {
 						currentExp = 0;
 						exp.text = currentExp + "[00B0FFFF]/" + propertyExp + "[-]";
 						max.SetActive(true);
+						break;
 					} else {
 						// The requirement for the new level is loaded before the leftover exp is
 						// turned into a fraction.
