@@ -188,7 +188,7 @@ namespace HRBall.Components
                 pitcherInfo.transform.localScale = Vector2.zero;
                 batterInfo.transform.localScale = Vector2.zero;
 
-                if (ingameState.Offense != myTeam)
+                if (ingameState.Offense == myTeam)
                 {
                     batterInfo.PlayAni_Out();
                 }
