@@ -128,7 +128,7 @@ namespace HRBall.Components
                         srcPos.x,
                         srcPos.y,
                         widget.width / virtureWidth,
-                        widget.height / manualHeight);
+                        (float)widget.height / manualHeight);
                     var orthographicSize = r.height;
 
                     var aspectRatio = (float)widget.width / widget.height;
