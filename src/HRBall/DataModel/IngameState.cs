@@ -334,7 +334,7 @@ namespace HRBall.DataModel
                 // While the away side bats, home has not yet batted this inning, so its line score
                 // is one inning shorter. For example, the top of the 3rd gives away 3 innings and
                 // home 2.
-                homeLineScore.SetInning(paState.offense == HomeAway.AWAY ? paState.inning : paState.inning - 1);
+                homeLineScore.SetInning(paState.offense == HomeAway.AWAY ? paState.inning - 1 : paState.inning);
 
                 // scores is ordered away then home, matching the HomeAway indexing used for
                 // batters.
