@@ -99,7 +99,8 @@ namespace HRBall.DataModel
 		/// </summary>
 		public int Compare (PlayerOrigin x, PlayerOrigin y)
 		{
-			int cmp = sortBy.GetPlayerOriginComparison()(x, y);
+			Comparison<PlayerOrigin> comparison = sortBy.GetPlayerOriginComparison();
+			int cmp = comparison != null ? comparison(x, y) : 0;
 			if (cmp != 0) return ascending ? cmp : -cmp;
 			
 			cmp = PlayerSortFieldUtils.CompareGrade(x, y);
