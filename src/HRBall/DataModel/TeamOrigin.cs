@@ -28,7 +28,8 @@ namespace HRBall.DataModel
         /// </summary>
         private static TeamOriginAttribute GetAttribute(TeamOrigin team)
         {
-            return Attribute.GetCustomAttribute(typeof(TeamOrigin).GetField(team.ToString()), typeof(TeamOriginAttribute)) as TeamOriginAttribute;
+            var field = typeof(TeamOrigin).GetField(team.ToString());
+            return field != null ? Attribute.GetCustomAttribute(field, typeof(TeamOriginAttribute)) as TeamOriginAttribute : null;
         }
 
         public static League GetLeague(this TeamOrigin team)
