@@ -114,9 +114,12 @@ namespace HRBall.Game
             this.type = type;
             this.isAlias = isAlias;
 
-            // Part lookup runs before the origin null check, and it reads origin.skinColor to pick
-            // materials.
-            SetCommonPartsObject();
+            // Part lookup reads origin.skinColor to pick materials, so it runs only when origin
+            // is set.
+            if (origin != null)
+            {
+                SetCommonPartsObject();
+            }
 
             // デバッグ用にInspectorからテストすると, originをformNAだけでセットしているので、originがnullになってしまう. originがnullなら以下の処理はしない
 
@@ -204,7 +207,7 @@ namespace HRBall.Game
                 curBat.SetActive(true);
                 // The fever effect is made once, hidden, and reused; ShowFeverBatEffect attaches
                 // it to curBat.
-                if (feverBatEffect == null)
+                if (feverBatEffect == null && prefabFeverBatEffect != null)
                 {
                     feverBatEffect = Instantiate(prefabFeverBatEffect) as GameObject;
                     feverBatEffect.SetActive(false);
