@@ -88,9 +88,9 @@ namespace HRBall.Game
 
         protected override void SetSkinFace()
         {
-            // Only active children are searched, so an inactive face object is never found or
+            // Inactive children are searched too, so an inactive face object is found and
             // assigned.
-            Transform[] bodyParts = GetComponentsInChildren<Transform>();
+            Transform[] bodyParts = GetComponentsInChildren<Transform>(true);
             foreach (Transform part in bodyParts)
             {
                 switch (part.name)
