@@ -49,10 +49,11 @@ namespace HRBall.Game
             if (bPlay)
             {
                 // Distance is measured along z only, with zero as the plate.
+                float prevDistance = curDistance;
                 curDistance = Mathf.Abs(mgrPitchingBall.CurBall.transform.position.z);
                 controlBar.value = 1f - (curDistance / totalDistance);
-                // Ball reached the plate without a swing, so the bar stops and empties.
-                if (controlBar.value >= 1.0f)
+                // Ball reached or passed the plate without a swing, so the bar stops and empties.
+                if (controlBar.value >= 1.0f || curDistance > prevDistance)
                 {
                     Reset();
                 }
@@ -103,6 +104,7 @@ namespace HRBall.Game
 
         public void Play()
         {
+            curDistance = float.MaxValue;
             bPlay = true;
         }
 
