@@ -481,7 +481,7 @@ namespace HRBall.Game
                     }
                     else
                     {
-                        ingameLineup = ingameState.OffenseLineup;
+                        ingameLineup = ingameState.AwayLineup;
                     }
 
                     foreach (IngamePosition ingameType in System.Enum.GetValues(typeof(IngamePosition)))
