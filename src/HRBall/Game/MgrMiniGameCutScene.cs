@@ -125,9 +125,8 @@ namespace HRBall.Game
             GameObject c = GetCharacter(CutSceneCharacterType.Defender, bodyType);
             if (c != null)
             {
-                // Both branches of this ternary equal offense, so the defender is dressed with the
-                // offense side's HomeAway value.
-                HomeAway defenseHomeAway = offense == HomeAway.HOME ? HomeAway.HOME : HomeAway.AWAY;
+                // The defender is dressed with the HomeAway value opposite to the offense side's.
+                HomeAway defenseHomeAway = offense == HomeAway.HOME ? HomeAway.AWAY : HomeAway.HOME;
                 Customize cush = c.GetComponent<Customize>();
                 cush.SetCustomize(origin, defenseTeam, defenseHomeAway, CustomizeCharacterType.DEFENDER, isAlias);
             }
@@ -157,9 +156,9 @@ namespace HRBall.Game
                     // whatever customization it last had.
                     if (ingameState != null)
                     {
-                        // This yields the same HomeAway as offense, matching the defender setup
+                        // This yields the HomeAway opposite to offense, matching the defender setup
                         // above.
-                        HomeAway defenseHomeAway = offense == HomeAway.HOME ? HomeAway.HOME : HomeAway.AWAY;
+                        HomeAway defenseHomeAway = offense == HomeAway.HOME ? HomeAway.AWAY : HomeAway.HOME;
                         c.GetComponent<Customize>().SetCustomize(pitcherOrigin, defenseTeam, defenseHomeAway
                             , CustomizeCharacterType.PITCHER);
                     }
