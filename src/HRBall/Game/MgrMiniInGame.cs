@@ -361,7 +361,7 @@ namespace HRBall.Game{
 			switch(customizeType) {
 				case CustomizeCharacterType.BATTER:
 					if(mode == MiniGameMode.BATTER) {
-						bAnonymous = batterPlayer.IsAnonymous;
+						bAnonymous = batterPlayer != null && batterPlayer.IsAnonymous;
 					} else {
 						bAnonymous = ingameState.Batter.IsAnonymous;
 					}
@@ -407,7 +407,7 @@ namespace HRBall.Game{
 				case CustomizeCharacterType.PITCHER:
 
 					if(mode == MiniGameMode.BATTER) {
-						bAnonymous = pitcherPlayer.IsAnonymous;
+						bAnonymous = pitcherPlayer != null && pitcherPlayer.IsAnonymous;
 					} else {
 						bAnonymous = ingameState.Pitcher.IsAnonymous;
 					}
