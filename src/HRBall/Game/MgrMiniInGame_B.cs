@@ -446,8 +446,8 @@ namespace HRBall.Game{
 			TableReader reader = new TableReader();
 			if(reader.Open("TextAsset/Minigame/MinigameBatterComboPitchBall")) {
 				do {
-					// One info object is reused for all three pitch kinds, so every added entry
-					// points to the last kind set on it.
+					// A new info object is made for each pitch kind, so every added entry keeps
+					// its own kind and speeds.
 					MiniGameComboPitchBall comboPitchBall = new MiniGameComboPitchBall();
 					MiniGamePitchBallInfo pitchBallInfo = new MiniGamePitchBallInfo();
 
@@ -466,6 +466,7 @@ namespace HRBall.Game{
 					minSpeed = reader.NextInt();
 					maxSpeed = reader.NextInt();
 					if(use > 0) {
+						pitchBallInfo = new MiniGamePitchBallInfo();
 						pitchBallInfo.type = MiniGameComboPitchType.FastCurve;
 						pitchBallInfo.minSpeed = minSpeed;
 						pitchBallInfo.maxSpeed = maxSpeed;
@@ -476,6 +477,7 @@ namespace HRBall.Game{
 					minSpeed = reader.NextInt();
 					maxSpeed = reader.NextInt();
 					if(use > 0) {
+						pitchBallInfo = new MiniGamePitchBallInfo();
 						pitchBallInfo.type = MiniGameComboPitchType.SlowCurve;
 						pitchBallInfo.minSpeed = minSpeed;
 						pitchBallInfo.maxSpeed = maxSpeed;
