@@ -43,8 +43,9 @@ namespace HRBall.Popup
 			if (myClan.dailyAttendance != members.Count) {
 				// This runs on every OnShow and changes the shared Clan. Example: if daily
 				// attendance is 3 and there are 5 members, weekly attendance goes up by 2, and
-				// daily attendance itself is left unchanged.
+				// daily attendance becomes 5.
 				myClan.weeklyAttendance += members.Count - myClan.dailyAttendance;
+				myClan.dailyAttendance = members.Count;
 			}
 			
 			this.Find<DataHolder> ("List/Scroll/Data").Data = this.members;
