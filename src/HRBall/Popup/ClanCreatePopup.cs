@@ -92,8 +92,10 @@ namespace HRBall.Popup
 			ClanCreationParam clanCreationParam = new ClanCreationParam ();
 			
 			clanCreationParam.clanName = this.Find<UIInput>("Name/TextBox").value;
-			// Throws if no team has been chosen, because selectedTeam is null until a logo is
+			// Nothing is sent until a team has been chosen, because selectedTeam is null until a logo is
 			// clicked.
+			if (this.selectedTeam == null)
+				return;
 			clanCreationParam.preferedTeam = (TeamOrigin)(int)this.selectedTeam.Data;
 			clanCreationParam.introduce = this.Find<UIInput>("Message/TextBox").value;
 			
