@@ -43,6 +43,9 @@ namespace HRBall.Popup
 				// Expired player rewards go into paidItems itself, so they appear in the item
 				// count and list and are sent with CDL_ITEMS. Opening the popup twice on the same
 				// data adds them twice.
+				if (cbtRewardData.paidItems == null) {
+					cbtRewardData.paidItems = new List<Item> ();
+				}
 				cbtRewardData.paidItems.AddRange(cbtRewardData.expiredPlayerReward);
 			}
 
