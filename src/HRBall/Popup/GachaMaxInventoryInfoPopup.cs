@@ -6,12 +6,12 @@ namespace HRBall.Popup {
 		bool isOnce = true;
 
 		/// <summary>
-		/// Shows the popup and returns its state, but info is never passed to SetInfoText, so the
-		/// description label is not filled from here.
+		/// Fills the description label from info, shows the popup and returns its state.
 		/// </summary>
 		public Valvador.UI.PopupState Open(HRBall.DataModel.Campaign info, bool isOnce) {
 
 			this.isOnce = isOnce;
+			SetInfoText(info);
 			ShowPopup();
 			return this.state;
 		}
