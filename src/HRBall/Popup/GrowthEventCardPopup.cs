@@ -33,6 +33,7 @@ namespace HRBall.Popup
 
             this.gameResult = gameResult;
             this.lineup = lineup;
+            bSelected = false;
 
             SetInfo();
             ShowLayer();
@@ -125,8 +126,8 @@ namespace HRBall.Popup
 
         private void OnClickSelect(int idx)
         {
-            // Only the first pick counts; later clicks are ignored until the popup is created
-            // again, because bSelected is never reset.
+            // Only the first pick counts; later clicks are ignored until the popup is opened
+            // again, because only Open resets bSelected.
             if (bSelected)
             {
                 return;
