@@ -233,6 +233,8 @@ namespace HRBall.Popup
             // reads that empty text.
             if (player.level - growthPlayer.beginLevel > 0)
                 Find<UILabel>("Player/Total/Level/Plus").text = string.Format("(+{0})", player.level - growthPlayer.beginLevel);
+            else
+                Find<UILabel>("Player/Total/Level/Plus").text = string.Empty;
 
             // 위치 잡기
             // 점수
