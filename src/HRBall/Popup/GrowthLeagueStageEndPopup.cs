@@ -99,7 +99,7 @@ namespace HRBall.Popup
             string draw = string.Format("{0}{1}", growthLeagueStageResult.draw, Localization.Get("common_record_team_draw"));
             Find<UILabel>("TeamScore/Score").text = string.Format("{0} {1} {2}", wins, loses, draw);
             
-            SpriteStyles.LargeTeamLogo(Find<UISprite>("Frame/Logo"), growthLeagueStageResult.growthPlayer.userAiTeamOrigin);
+            SpriteStyles.LargeTeamLogo(Find<UISprite>("Frame/Logo"), ((growthLeagueStageResult.growthPlayer != null) ? growthLeagueStageResult.growthPlayer : growthLeagueRoundResult.growthPlayer).userAiTeamOrigin);
             // On the last stage the Stop button is greyed out, so the only way on is Next.
             Find<UILabel>("StageEnd").text = (growthLeagueStageResult.lastStage) ? Localization.Get("instructiveLeague_stageEnd_text05") : Localization.Get("instructiveLeague_stageEnd_text03");
             Find<UIButton>("Frame/Stop").isEnabled = !growthLeagueStageResult.lastStage;
@@ -177,11 +177,15 @@ namespace HRBall.Popup
             
             Find<UILabel>("Player/Total/Level/Before").text = "Lv." + growthPlayer.beginLevel.ToString();
             Find<UILabel>("Player/Total/Level/After").text = "Lv." + player.level.ToString();
-            // The "(+n)" label is written only when the level rose. Otherwise it keeps its old
-            // text, which the layout below checks for emptiness.
+            // The "(+n)" label is written only when the level rose. Otherwise it is cleared,
+            // which the layout below checks for emptiness.
             if (player.level - growthPlayer.beginLevel > 0)
             {
                 Find<UILabel>("Player/Total/Level/Plus").text = string.Format("(+{0})", player.level - growthPlayer.beginLevel);
+            }
+            else
+            {
+                Find<UILabel>("Player/Total/Level/Plus").text = string.Empty;
             }
             
             float differentPosition;
