@@ -57,10 +57,13 @@ namespace HRBall.Popup{
 
                         List<Player> players = new List<Player>();
 
-                        // An id with no match in CommonData.playerLocker adds null, and the sort
-                        // below would then fail on it.
+                        // An id with no match in CommonData.playerLocker is skipped, so the sort
+                        // below sees no null entry.
                         foreach ( long id in res.playerLockerIdList ) {
-                            players.Add( CommonData.playerLocker.FirstOrDefault( p => p.id == id ) );
+                            Player player = CommonData.playerLocker.FirstOrDefault( p => p.id == id );
+                            if ( player != null ) {
+                                players.Add( player );
+                            }
                         }
 
                         // Newest first, by creation time in descending order.
