@@ -324,9 +324,9 @@ namespace HRBall.Popup {
                     if (this.limitBreakPlayer.limitPassExp + addvValue > this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].limitPoint * this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].maxLimitCount) {
                         addvValue = addvValue - (this.limitBreakPlayer.limitPassExp + addvValue - this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].limitPoint * this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].maxLimitCount);
                     }
-                    // Integer division discards any partial step. For example, 1800 / 1000 gives
-                    // 1.
-                    this.totalLevelUpCount = Convert.ToInt32(addvValue / this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].materialPoint);
+                    // Integer division discards any partial step. For example, (350 + 1800) / 1000
+                    // gives 2.
+                    this.totalLevelUpCount = Convert.ToInt32((temValue + addvValue) / this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].materialPoint);
                     // finishExp is taken from tempMax, so it also includes the progress already in
                     // the current step.
                     this.finishExp = Convert.ToInt32(tempMax % this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].materialPoint);
@@ -334,7 +334,7 @@ namespace HRBall.Popup {
                     // 한칸 레벨업할 만큼 경험치가 찼을 경우
                     if (this.totalLevelUpCount > 0) {
                         // The need shown is the distance to the step after the ones gained. In the
-                        // example, 1000 * 2 - 2150 gives -150.
+                        // example, 1000 * 3 - 2150 gives 850.
                         this.Find<UILabel>("FrameData/NextExp").text = string.Format(Localization.Get("inventory_popup_breakLimit_text10"), "[FF4040FF]" + (this.limitbreakMaterialForm[this.limitBreakPlayer.PlayerOrigin.grade].limitPoint * 
                                                                                      (this.totalLevelUpCount + 1) - tempMax).ToString("#,##0"));
                         this.Find<EffectManager>("FrameData/Gauge/Effect").Set(true);
