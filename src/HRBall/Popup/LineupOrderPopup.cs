@@ -340,60 +340,59 @@ namespace HRBall.Popup
 
 		private void OnSubstitutePlayer(LineupPlayer lineupPlayer, Player inventoryPlayer)
 		{
-			// An empty slot is filled at once, without the duplicate check or the compare popup.
+			var player = lineupPlayer.playerId == 0 ? null : Builder.GetPlayer(lineupPlayer.playerId);
+
+			// The same person may exist as more than one card; a swap is refused when another
+			// slot already holds the same personCode. The slot being replaced is skipped.
+			foreach (var lp in Builder.lineupPlayers)
+			{
+				if (lp.lineupOrder != lineupPlayer.lineupOrder)
+				{
+					var p = Builder.GetPlayer(lp.playerId);
+					if (p != null && p.PlayerOrigin.personCode == inventoryPlayer.PlayerOrigin.personCode)
+					{
+						string position;
+						switch (lp.lineupPosition)
+						{
+						case LineupPosition.BP:
+							position = Localization.Get("common_position_batter_pinchhitter");
+							break;
+						case LineupPosition.SP:
+							position = string.Format(Localization.Get("common_position_pitcher_startingOrder"), lp.lineupOrder.GetOrder());
+							break;
+						case LineupPosition.RP:
+							position = Localization.Get("common_position_pitcher_reliefe");
+							break;
+						case LineupPosition.CL:
+							position = Localization.Get("common_position_pitcher_closing");
+							break;
+						default:
+							position = string.Format(Localization.Get("common_postion_battingLineup"), lp.lineupOrder.GetOrder());
+							break;
+						}
+						var message =
+							Localization.Get("lineup_popup_overlap_text01") + "\n\n" +
+								string.Format(Localization.Get("lineup_popup_overlap_text02"), inventoryPlayer.DisplayName, position);
+						HRBallUIManager.Instance.MessagePopup.Open(message, false);
+						return;
+					}
+				}
+			}
+			
+			// An empty slot is filled at once, without the compare popup.
 			if (lineupPlayer.playerId == 0)
 			{
 				SubstitutePlayer(null, lineupPlayer, inventoryPlayer);
+				return;
 			}
-			else
-			{
-				var player = Builder.GetPlayer(lineupPlayer.playerId);
 
-				// The same person may exist as more than one card; a swap is refused when another
-				// slot already holds the same personCode. The slot being replaced is skipped.
-				foreach (var lp in Builder.lineupPlayers)
-				{
-					if (lp.lineupOrder != lineupPlayer.lineupOrder)
-					{
-						var p = Builder.GetPlayer(lp.playerId);
-						if (p != null && p.PlayerOrigin.personCode == inventoryPlayer.PlayerOrigin.personCode)
-						{
-							string position;
-							switch (lp.lineupPosition)
-							{
-							case LineupPosition.BP:
-								position = Localization.Get("common_position_batter_pinchhitter");
-								break;
-							case LineupPosition.SP:
-								position = string.Format(Localization.Get("common_position_pitcher_startingOrder"), lp.lineupOrder.GetOrder());
-								break;
-							case LineupPosition.RP:
-								position = Localization.Get("common_position_pitcher_reliefe");
-								break;
-							case LineupPosition.CL:
-								position = Localization.Get("common_position_pitcher_closing");
-								break;
-							default:
-								position = string.Format(Localization.Get("common_postion_battingLineup"), lp.lineupOrder.GetOrder());
-								break;
-							}
-							var message =
-								Localization.Get("lineup_popup_overlap_text01") + "\n\n" +
-									string.Format(Localization.Get("lineup_popup_overlap_text02"), inventoryPlayer.DisplayName, position);
-							HRBallUIManager.Instance.MessagePopup.Open(message, false);
-							return;
-						}
-					}
-				}
-				
-				// The swap happens only after the compare popup is confirmed.
-				var popup = Valvador.UI.UIManager.Instance.Popup<CompareLineupPlayerPopup>()
-					.OpenSubstitute(Builder, player.id, inventoryPlayer);
-				popup.OnOK = (p) =>
-				{
-					SubstitutePlayer(player, lineupPlayer, inventoryPlayer);
-				};
-			}
+			// The swap happens only after the compare popup is confirmed.
+			var popup = Valvador.UI.UIManager.Instance.Popup<CompareLineupPlayerPopup>()
+				.OpenSubstitute(Builder, player.id, inventoryPlayer);
+			popup.OnOK = (p) =>
+			{
+				SubstitutePlayer(player, lineupPlayer, inventoryPlayer);
+			};
 		}
 	}
 }
