@@ -321,6 +321,7 @@ namespace HRBall.Popup
             // Each banner i is placed at x = 588 * i, for example 0, 588, 1176, 1764 for four
             // banners. Pooled objects are reused by index and never destroyed.
             this.ResetScrollPosition();
+            this.HideAllBanner();
 
             for (int i = 0; i < bannerList.Count; i++)
             {
