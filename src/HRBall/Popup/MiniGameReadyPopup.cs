@@ -172,12 +172,15 @@ namespace HRBall.Popup
 		}
 		
 		/// <summary>
-		/// Commits both pending picks together, then refreshes the two slot icons from them.
+		/// Commits the pending pick of the open slot, then refreshes the two slot icons.
 		/// </summary>
 		private void OnClickApplyItemBtn()
 		{
-			selectItem1 = dummyItem1;
-			selectItem2 = dummyItem2;
+			if (itemPage == 1) {
+				selectItem1 = dummyItem1;
+			} else {
+				selectItem2 = dummyItem2;
+			}
 			Find("ItemPanel").SetActive(false);
 			
 			SetItemButton();
