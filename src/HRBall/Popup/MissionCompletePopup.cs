@@ -79,7 +79,7 @@ namespace HRBall.Popup
 				break;
 			case WeeklyMissionRewardType.BINGO_ALL:
 				this.Find<UILabel> ("Title").text = Localization.Get("mission_complete_popup07");
-				this.Find<UILabel> ("Mission").text = Localization.Get("mission_complete_popup02");
+				this.Find<UILabel> ("Mission").text = Localization.Get("mission_complete_popup08");
 				// A full bingo is paid once.
 				num = 1;
 				break;
