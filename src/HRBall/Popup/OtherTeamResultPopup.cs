@@ -29,6 +29,8 @@ namespace HRBall.Popup
             this.type = type;
             this.singleLeagueGRS = resultInfos;
             ShowLayer();
+            Find<DataScrollPanel>( "Info/Scroll/Data" ).RenderItem = OnDrawTeamResult;
+            Find<DataHolder>( "Info/Scroll/Data" ).Data = resultInfos;
             return state;
         }
 
@@ -36,6 +38,8 @@ namespace HRBall.Popup
             this.type = type;
             this.growthLeagueGRS = resultInfos;
             ShowLayer();
+            Find<DataScrollPanel>( "Info/Scroll/Data" ).RenderItem = OnDrawTeamResult;
+            Find<DataHolder>( "Info/Scroll/Data" ).Data = resultInfos;
             return state;
         }
 
@@ -43,8 +47,7 @@ namespace HRBall.Popup
         #region Base Popup Functions
 
         /// <summary>
-        /// Binding happens only on first show, so the list given to a later Open is not rebound
-        /// here.
+        /// Binds on first show. Each Open also rebinds the list it is given after showing.
         /// </summary>
         protected override void OnFirstShow() {
             base.OnFirstShow();
