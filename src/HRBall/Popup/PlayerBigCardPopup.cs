@@ -339,6 +339,7 @@ namespace HRBall.Popup {
 			for (int i = 1; i <= 5; i++) {
 				// 보유한 서브스킬 정보 표시
 				if (i <= PlayerGradeUtils.GetSubSkillSlot(origin.grade) && player != null && player.subSkillTypes.Count > 0) {
+					Find<DataHolder>("Back/Info/SubSkill/Slot_{0}", i).Data = null;
 					foreach (SubSkill subSkill in player.subSkillTypes) {
 						if(i == subSkill.slot) {
 							Find<DataHolder>("Back/Info/SubSkill/Slot_{0}", i).Data = subSkill as object;
