@@ -216,9 +216,10 @@ namespace HRBall.Popup
 
 		void OnClickTabBtn()
 		{
-			// The two-value enum is toggled; the tab buttons themselves are refreshed by SetTab in
-			// Init, not here.
+			// The two-value enum is toggled; the tab buttons themselves are refreshed by SetTab
+			// before the list is refetched.
 			tab = (Tabs)((int)tab == 0 ? 1 : 0);
+			SetTab();
 			StartCoroutine(OnClickTab(tab));
 		}
 
@@ -476,6 +477,7 @@ namespace HRBall.Popup
 			if(beforeAmount != CommonData.user.maxPlayerLocker) {
 				UIManager.Instance.Popup<MaxPlayerLockerPopup>().Open(beforeAmount);
 			}
+			yield return StartCoroutine( OnClickTab (tab));
 		}
 
 		/// <summary>
