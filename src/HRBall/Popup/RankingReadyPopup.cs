@@ -35,8 +35,8 @@ namespace HRBall.Popup
         GameObject selectItem2;
 
         /// <summary>
-        /// Pending picks while the item panel is open; Close discards them, Apply copies them into
-        /// selectItem1/2.
+        /// Pending picks while the item panel is open; Apply copies the open slot's pick into its
+        /// selectItem.
         /// </summary>
         GameObject dummyItem1;
         GameObject dummyItem2;
@@ -189,8 +189,14 @@ namespace HRBall.Popup
 
         private void OnClickApplyItemBtn()
         {
-            selectItem1 = dummyItem1;
-            selectItem2 = dummyItem2;
+            if (itemPage == 1)
+            {
+                selectItem1 = dummyItem1;
+            }
+            else
+            {
+                selectItem2 = dummyItem2;
+            }
 
             Find("ItemPanel").SetActive(false);
 
