@@ -43,12 +43,20 @@ namespace HRBall.Popup
         {
             this.schedule = schedule;
             this.RenderTeamData(schedule.reward.rankingTeam);
-            // Rank-reward slots beyond the current count are neither removed nor hidden, so they
-            // keep whatever an earlier open rendered.
+            // Rank-reward slots beyond the current count are hidden, since they still hold
+            // whatever an earlier open rendered.
             for (int i = 0; i < schedule.reward.rankRewards.Count; i++)
             {
                 GameObject gameObject = this.GetObjRewardItem(i, true);
                 this.RenderItem(gameObject, schedule.reward.rankRewards[i]);
+            }
+            for (int i = schedule.reward.rankRewards.Count; i < this.objRankList.Count; i++)
+            {
+                this.objRankList[i].SetActive(false);
+            }
+            for (int i = schedule.reward.achieveRewards.Count; i < this.objGradeList.Count; i++)
+            {
+                this.objGradeList[i].SetActive(false);
             }
 
             // The grade label reads the group of the first achieve reward, so it must only run
@@ -92,6 +100,7 @@ namespace HRBall.Popup
         {
             DataHolder dataHolder = go.GetComponent<DataHolder>();
             dataHolder.Data = item;
+            go.SetActive(true);
             go.GetComponent<UITexture>().mainTexture = ResourceLoader.Instance.LoadFrom<Texture>("item",
                 item.resourceInfo.imageSmallFileName);
             // Assets show a grouped number, e.g. 12500 becomes "12,500"; every other item type
