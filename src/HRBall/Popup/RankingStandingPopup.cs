@@ -71,9 +71,8 @@ namespace HRBall.Popup
 
         private void SelectTab(GameObject go, Tabs selectedTab)
         {
-            // Checks which panel is active before LayerUtils switches tabs, so the rank label
-            // reflects the tab being left rather than the one chosen.
-            if (this.Find("Friend").activeSelf)
+            // Checks which tab is being selected, so the rank label reflects the tab chosen.
+            if (selectedTab == Tabs.Friend)
             {
                 // The player's own rank is looked up in the friend list; if the player isn't in
                 // it, "0" is shown.
