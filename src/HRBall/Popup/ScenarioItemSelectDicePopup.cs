@@ -25,10 +25,11 @@ namespace HRBall.Popup {
         }
 
         /// <summary>
-        /// The low marker is shown on each opening, but isSelect keeps its last value, so the field
-        /// and the display can disagree until a die is clicked.
+        /// The low marker is shown and isSelect is reset to low on each opening, so the field
+        /// and the display agree until a die is clicked.
         /// </summary>
         protected override void OnShow() {
+            isSelect = false;
             Find("LowDice/Selection").SetActive(true);
             Find("HighDice/Selection").SetActive(false);
         }
