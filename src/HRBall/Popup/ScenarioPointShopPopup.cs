@@ -204,6 +204,7 @@ namespace HRBall.Popup
 
                     pointMarket.purchaseCount = responseData.purchaseCount;
                     marketData.scenarioShopPoint = responseData.scenarioShopPoint;
+                    RenderCommon();
 
                     Find<DataHolder>("ShopList/ScrollView/Data").Data = this.marketData.scenarioPointMarkets;
                 }
