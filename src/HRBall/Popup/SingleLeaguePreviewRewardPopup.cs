@@ -158,11 +158,11 @@ namespace HRBall.Popup
             foreach (SingleLeagueDifficultyEnum difficult in System.Enum.GetValues(typeof(SingleLeagueDifficultyEnum)))
             {
                 List<int> reward = singleLeagueRewardInfo.teamfameReward[difficult];
-                // Writes only the indices 0 through Count-7; with 13 entries that is 0..6, and
-                // with fewer than 7 entries nothing is written.
+                // Writes only the labels 0 through Count-7, from the post-season entries 6 on; with
+                // 13 entries that is 0..6, and with fewer than 7 entries nothing is written.
                 for (int i = 0; i <= reward.Count - 7; i++)
                 {
-                    postSeason.Find<UILabel>("{0}/{1}/Label", difficult.ToString(), i).text = reward[i].ToString();
+                    postSeason.Find<UILabel>("{0}/{1}/Label", difficult.ToString(), i).text = reward[i + 6].ToString();
                 }
             }
         }
