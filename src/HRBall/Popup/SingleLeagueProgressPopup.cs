@@ -88,7 +88,7 @@ namespace HRBall.Popup
 				{
 					this.seasonType = SingleLeagueProgressPopup.SeasonType.Regular;
 				}
-				else if (this.schedule.lastView == "SPO")
+				else if (this.schedule.processingFinishData.series == "SPO")
 				{
 					this.seasonType = SingleLeagueProgressPopup.SeasonType.SubPlayOff;
 				}
@@ -249,7 +249,7 @@ namespace HRBall.Popup
 			this.Find<UISprite>("JapanSeries/MyWinLine").color = new Color32(0, 176, 255, 128);
 			this.Find<UISprite>("JapanSeries/OtherWinLine").color = new Color32(0, 176, 255, 128);
 			this.Find<UISprite>("JapanSeries/WinLine").color = new Color32(0, 176, 255, 128);
-			Team otherTeam = (this.schedule.gameTeams.Find((GameTeam p) => p.team.userId == this.schedule.japanSeriesGames[0].homeId).team ?? this.schedule.gameTeams.Find((GameTeam p) => p.team.userId == this.schedule.japanSeriesGames[0].awayId).team);
+			Team otherTeam = this.schedule.gameTeams.Find((GameTeam p) => p.team.userId != CommonData.team.userId && (p.team.userId == this.schedule.japanSeriesGames[0].homeId || p.team.userId == this.schedule.japanSeriesGames[0].awayId)).team;
 			SpriteStyles.LargeTeamLogo(this.Find<UISprite>("JapanSeries/MyTeam"), CommonData.team.preferedTeam.Value);
 			SpriteStyles.LargeTeamLogo(this.Find<UISprite>("JapanSeries/OtherTeam"), otherTeam.preferedTeam.Value);
 			if (this.schedule.processingFinishData != null)
