@@ -881,10 +881,10 @@ namespace HRBall.Popup
 							// request only when the key is missing.
 							sortStandData.Add(playerStatType, response.result);
 						
-							// Ranks are computed here only for batting average and ERA.
-							if (playerStatType == PlayerStatType.BA)
+							// Ranks are computed here for the fetched stat order of either group.
+							if (positionGroup == PositionGroup.BATTER)
 								SetPlayerBatterRanking(playerStatType);
-							if (playerStatType == PlayerStatType.ERA)
+							else
 								SetPlayerPitcherRanking(playerStatType);		
 						
 							if (positionGroup == PositionGroup.BATTER)
