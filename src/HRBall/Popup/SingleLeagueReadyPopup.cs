@@ -291,6 +291,8 @@ namespace HRBall.Popup
         private void OnClickCloseItemPopup()
         {
             Find("ItemPanel").SetActive(false);
+            dummyItem1 = selectItem1;
+            dummyItem2 = selectItem2;
             if(CommonData.user.tutorialStep == TutorialStep.SINGLE_LEAGUE_GAME_START)
             {
                 TutorialPopup tutorial = UIManager.Instance.Popup<TutorialPopup>();
