@@ -162,6 +162,7 @@ namespace HRBall.Popup
         {
             foreach (var topPlayer in topPlayers.Values)
             {
+                if (topPlayer == null) continue;
                 if (player != null && topPlayer.playerId == player.id)
                 {
                     return topPlayer;
@@ -191,7 +192,7 @@ namespace HRBall.Popup
                 string topRecordRewards = string.Empty;
                 string rankingRewards = string.Empty;
 
-                if (roundRewards.Count > 0)
+                if (roundRewards != null && roundRewards.Count > 0)
                 {
                     for (int i = 0; i < roundRewards.Count; ++i)
                     {
@@ -227,7 +228,7 @@ namespace HRBall.Popup
 
                 string message = string.Format("{0}\n\n{1}", topRecordRewards, rankingRewards);
 
-                if (roundRewards.Count > 0)
+                if (roundRewards != null && roundRewards.Count > 0)
                 {
                     // NGUI colour tag: the extra note appears in blue only when there are ranking
                     // rewards.
