@@ -123,7 +123,7 @@ namespace HRBall.Popup {
 			Find<UILabel>("Frame/Rank").Text("{0}\n({1})"
 				, string.Format("{0} [30C8FF]位 ({1:.##0})[-]"
 						, schedule.rank
-						, ((float)schedule.win / (float)(schedule.win + schedule.lose)))
+						, ((schedule.win + schedule.lose) == 0 ? 0f : (float)schedule.win / (float)(schedule.win + schedule.lose)))
 				, string.Format(Localization.Get("singleLeague_teamInfo_text11"), schedule.win, schedule.lose, schedule.tie));
 
 			// An empty list leaves the scroll data as it was and shows the Empty node instead.
