@@ -134,6 +134,7 @@ namespace HRBall.Popup
         {
             foreach (var value in topPlayers.Values)
             {
+                if (value == null) continue;
                 if (player != null && value.playerId == player.id)
                 {
                     return value;
@@ -244,8 +245,8 @@ namespace HRBall.Popup
                 Find<DataHolder>("{0}/{1}/Card", positionString, playerStatType).Data = null;
                 Find<UILabel>("{0}/{1}/Record/TeamName", positionString, playerStatType).text = string.Empty;
                 Find<UISprite>("{0}/{1}/Record", positionString, playerStatType).alpha = 0.3f;
-                // Looks up Name as a UISprite, while the reset above treats it as a UILabel.
-                Find<UISprite>("{0}/{1}/Name", positionString, playerStatType).alpha = 0.3f;
+                // Looks up Name as a UILabel, matching the reset above.
+                Find<UILabel>("{0}/{1}/Name", positionString, playerStatType).alpha = 0.3f;
             }
         }
 
