@@ -21,8 +21,8 @@ namespace HRBall.Popup
 
 		List<object> objectList = new List<object>();
 		/// <summary>
-		/// This set and objectList are never cleared, so a second combo render in the same instance
-		/// keeps origins recorded by the first.
+		/// This set is cleared at the start of each combo render, so a second combo render in the
+		/// same instance does not keep origins recorded by the first.
 		/// </summary>
 		HashSet<long> playerOriginIds = new HashSet<long>();
 		int hasPlayerInInventoryCount;
@@ -81,6 +81,7 @@ namespace HRBall.Popup
 			List<Player> effectedList = new List<Player>();
 			List<Player> noneEffectedList = new List<Player>();
 
+			playerOriginIds.Clear();
 			List<Player> filteredList = CommonData.players.FindAll(p => p.PlayerOrigin.comboSkills.Contains(skill.skillCode));
 			filteredList.ForEach(p => 
 			{
