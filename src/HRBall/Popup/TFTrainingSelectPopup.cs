@@ -136,8 +136,8 @@ namespace HRBall.Popup
 				}
 
 				var vteranPlayers = CommonData.players.FindAll (p => {
-					// Veterans are gathered from both roles, but only batter growth types are
-					// mapped below, so pitcher veterans never count toward the pitcher caps.
+					// Veterans are gathered from both roles; each growth type is mapped below to
+					// its facility type.
 					return p.status == PlayerStatus.VETERAN;
 				});
 
@@ -158,6 +158,21 @@ namespace HRBall.Popup
 							break;
 						case PlayerGrowthType.FIELDING:
 							USETFtypeList.Add (TeamFacilityType.FIELDING);
+							break;
+						case PlayerGrowthType.MOVEMENT:
+							USETFtypeList.Add (TeamFacilityType.MOVEMENT);
+							break;
+						case PlayerGrowthType.OFFSPEED:
+							USETFtypeList.Add (TeamFacilityType.OFFSPEED);
+							break;
+						case PlayerGrowthType.CONTROL:
+							USETFtypeList.Add (TeamFacilityType.CONTROL);
+							break;
+						case PlayerGrowthType.STAMINA:
+							USETFtypeList.Add (TeamFacilityType.STAMINA);
+							break;
+						case PlayerGrowthType.MENTAL:
+							USETFtypeList.Add (TeamFacilityType.MENTAL);
 							break;
 						default:
 							break;
