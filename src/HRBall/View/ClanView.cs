@@ -565,6 +565,7 @@ namespace HRBall.View
 			PopupState<ClanSort> popup = UIManager.Instance.Popup<ClanLobbySortPopup>().Open(clanSort);
 			popup.OnOK = (PopupState p) => {
 				clanSort = popup.ResultParam;
+				page = 0;
 				StartCoroutine(GetClanLobby(0, clanSearch.searchTeamName, clanSearch.selectTeam, clanSort.sortOption, clanSort.sortOrder));
 			};
 		}
@@ -577,6 +578,7 @@ namespace HRBall.View
 			PopupState<ClanSearch> popup = UIManager.Instance.Popup<ClanSearchPopup>().Open(clanSearch);
 			popup.OnOK = (PopupState p) => {
 				clanSearch = popup.ResultParam;
+				page = 0;
 				
 				StartCoroutine(GetClanLobby(0, clanSearch.searchTeamName, clanSearch.selectTeam, clanSort.sortOption, clanSort.sortOrder));
 				
@@ -597,6 +599,7 @@ namespace HRBall.View
 			// unfiltered lobby.
 			clanSearch.searchTeamName = null;
 			clanSearch.selectTeam = null;
+			page = 0;
 			
 			StartCoroutine(GetClanLobby(0, clanSearch.searchTeamName, clanSearch.selectTeam, clanSort.sortOption, clanSort.sortOrder));
 		}
