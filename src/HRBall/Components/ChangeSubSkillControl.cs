@@ -6,7 +6,7 @@ namespace HRBall.Components
 {
 	/// <summary>
 	/// The support-skill step after a player change in the tactics view: shows the sub skills of the
-	/// away and the home player. The caller hands the batter as my team's player, so my team bats.
+	/// away and the home player: the batter for the side on offense, the pitcher for the other.
 	/// </summary>
 	public class ChangeSubSkillControl : MonoBehaviour
 	{

@@ -1432,9 +1432,9 @@ namespace HRBall.View
 		public IEnumerator ShowSubSkillApply()
 		{
 			// Each side's player is whichever of batter or pitcher belongs to that team. This
-			// relies on the player's team being on offense exactly when it has the batter.
-			IngamePlayer awayPlayer = (this.leagueGameData.myTeam == HomeAway.AWAY) ? this.ingameState.Batter : this.ingameState.Pitcher;
-			IngamePlayer homePlayer = (this.leagueGameData.myTeam == HomeAway.HOME) ? this.ingameState.Batter : this.ingameState.Pitcher;
+			// follows the side on offense, which always has the batter.
+			IngamePlayer awayPlayer = (this.ingameState.Offense == HomeAway.AWAY) ? this.ingameState.Batter : this.ingameState.Pitcher;
+			IngamePlayer homePlayer = (this.ingameState.Offense == HomeAway.HOME) ? this.ingameState.Batter : this.ingameState.Pitcher;
 			this.subSkillControl.gameObject.SetActive(true);
 			yield return base.StartCoroutine(this.subSkillControl.SetSubSkill(this.leagueGameData.myTeam, awayPlayer, homePlayer));
 			this.subSkillControl.gameObject.SetActive(false);
