@@ -30,8 +30,9 @@ namespace GameServerStandIn
 
 			// LineupView, LineupSubstitutionPopup, LineupPopup: the user and the lineup of the type asked for.
 			On("POST", "/api/lineup-index", c => new JsonObject { ["user"] = Get("user"), ["lineup"] = Lineup(c.Value("lineupType")) });
-			On("POST", "/api/indx", c => Sync());
-			On("POST", "/api/indx-event", c => Sync());
+			// LineupView shown with no lineup loaded: the lineup of that type, synced to the data tree's /lineup.
+			On("POST", "/api/indx", c => Sync("/lineup", Lineup("MAIN")));
+			On("POST", "/api/indx-event", c => Sync("/lineup", Lineup("EVENT")));
 			// The lineup as sent (Lineup's keys) is kept for its type; the players' lineups follow it.
 			On("POST", "/api/lineup-registration", c => {
 				State["lineups"][LineupType(c.Value("lut"))] = c.Body.DeepClone();

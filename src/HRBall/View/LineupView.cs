@@ -208,6 +208,8 @@ namespace HRBall.View {
             HRBallUIManager.Instance.GoToHome();
           };
           yield return r.Send();
+          // The reply's sync records put the lineup in the data tree (CommonData.lineup).
+          Refresh(CommonData.lineup);
         }
       }
       finally {
