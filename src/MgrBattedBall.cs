@@ -244,8 +244,8 @@ public class MgrBattedBall : MonoBehaviour
     {
         // The first row matching all three keys wins, so duplicate rows after it are never used.
         var battedBallParam = battedBallParams.Find((p) => {
-            // fielder.Value throws when the tactic result has no fielder.
-            return p.pitchResult == tacticResult.pitchResult && p.paResultCode == tacticResult.resultCode && p.fielder== tacticResult.fielder.Value;
+            // A tactic result with no fielder matches no row.
+            return p.pitchResult == tacticResult.pitchResult && p.paResultCode == tacticResult.resultCode && p.fielder== tacticResult.fielder;
         });
         if (battedBallParam == null)
         {
