@@ -128,8 +128,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
                 PlayerPrefs.SetFloat("BgmSound", value);
 
-                if(bgmAudioSource != null) {
-                    bgmAudioSource.volume = value;
+                if(bgmAudioSource != null && soundBGMState) {
+                    bgmAudioSource.volume = bgmMaxVolume * value;
                 }
             }
         }
@@ -185,7 +185,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
             // playback continues and can be heard again later.
             if(m_BGMState)
             {
-                bgmAudioSource.volume = globalBgmVolume;
+                bgmAudioSource.volume = bgmMaxVolume * bgmVolume;
             } else
             {
                 bgmAudioSource.volume = 0f;
@@ -303,6 +303,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
     private string currentBgmClipName;
     private string beforeBgmClipName;
+    private string currentBgmKey;
 
     // Key에 해당하는 사운드 리소스를 로드하고 크로스 페이드를 한다.
     public void PlayBgm(string key)
@@ -316,8 +317,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         if (newClip != null && currentBgmClipName != GetSoundTableProperty(key).filename)
         {
             SetListener();
-            // The previous track name is kept so that PlayBgmBefore can switch back to it.
-            beforeBgmClipName = currentBgmClipName;
+            // The previous track key is kept so that PlayBgmBefore can switch back to it.
+            beforeBgmClipName = currentBgmKey;
+            currentBgmKey = key;
             currentBgmClipName = GetSoundTableProperty(key).filename;
             bgmTransitionTarget.clip = newClip;
             // Any cross-fade in progress is stopped first, so two fades never swap the sources at
