@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using HRBall.Common;
 using Valvador;
@@ -166,9 +167,9 @@ public class TableReader
 		// A trailing "%" divides by 100, for example "25%" reads as 0.25.
 		if (str.EndsWith("%"))
 		{
-			return Double.Parse(str.Substring(0, str.Length - 1)) * 0.01;
+			return Double.Parse(str.Substring(0, str.Length - 1), CultureInfo.InvariantCulture) * 0.01;
 		}
-		return Double.Parse(str);
+		return Double.Parse(str, CultureInfo.InvariantCulture);
 	}
 
 	public double[] NextDoubleArray(int length)
@@ -190,9 +191,9 @@ public class TableReader
 		}
 		if (str.EndsWith("%"))
 		{
-			return float.Parse(str.Substring(0, str.Length - 1)) * 0.01f;
+			return float.Parse(str.Substring(0, str.Length - 1), CultureInfo.InvariantCulture) * 0.01f;
 		}
-		return float.Parse(str);
+		return float.Parse(str, CultureInfo.InvariantCulture);
 	}
 
 	public float[] NextFloatArray(int length)
