@@ -255,7 +255,9 @@ public class TextureCache : MonoBehaviour {
 			return null;
 		}
 
-		Add (new Item (name, type, texture));
+		var item = new Item (name, type, texture);
+		item.Ref = 1;
+		Add (item);
 		return new CachedTexture (this, texture);
 	}
 	/// <summary>
@@ -332,7 +334,14 @@ public class TextureCache : MonoBehaviour {
 					yield return new WaitForEndOfFrame ();
 				}
 				var tx = www.texture;
-
+				// A failed download is not cached, so a later Get finds nothing and the caller's
+				// fallback shows.
+				if (string.IsNullOrEmpty (www.error)) {
+					Add (new Item (url, Item.TextureTypes.Downloaded, tx));
+					if (keepTime > 0) {
+						StartCoroutine (KeepTexture (url, keepTime));
+					}
+				}
 			} finally {
 				downloading.Remove (url);
 			}
