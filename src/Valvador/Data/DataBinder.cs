@@ -194,7 +194,7 @@ namespace Valvador.Data {
 			if (dataBindingType != DataBindingTypes.DataType) {
 				// Absolute bindings ignore parent changes; unbound or relative ones must
 				// re-resolve against the new parent.
-				if (dataBinding == null || dataBinding.IsRelativePath) {
+				if (dataBinding == null || dataBinding.IsRelativePath || (redirectionBinding != null && redirectionBinding.IsRelativePath)) {
 					Unbind();
 					Bind(parent);
 				}
