@@ -92,12 +92,12 @@ namespace Valvador.Data
         }
 
         /// <summary>
-        /// True when the node has a parent, so Removable is false for every child node and
-        /// true-or-false only by subscribers and members for a parent-less one.
+        /// True when the node has no parent, so Removable is false for the root node and
+        /// true-or-false only by subscribers and members for a child one.
         /// </summary>
         public bool IsRoot {
             get {
-                return this.Parent != null;
+                return this.Parent == null;
             }
         }
 
@@ -203,7 +203,7 @@ namespace Valvador.Data
             }
 
             // recursive to next level member
-            return string.IsNullOrEmpty(relativePath) ? retval : retval.GetMember(relativePath, create, false);
+            return string.IsNullOrEmpty(relativePath) ? retval : retval.GetMember(relativePath, create, nearest);
         }
 
         /// <summary>
@@ -267,7 +267,7 @@ namespace Valvador.Data
                 {
                     // Strips the part already covered by the nearest node plus its separator, e.g.
                     // this "a", m "a/b", path "b/c" gives "c".
-                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1);
+                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1).TrimStart('/');
                 }
 
                 if (string.IsNullOrEmpty(relativePath))
@@ -346,7 +346,7 @@ namespace Valvador.Data
 
                 if (this != m)
                 {
-                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1);
+                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1).TrimStart('/');
                 }
 
                 if (string.IsNullOrEmpty(relativePath))
@@ -384,7 +384,7 @@ namespace Valvador.Data
 
                 if (this != m)
                 {
-                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1);
+                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1).TrimStart('/');
                 }
 
                 if (string.IsNullOrEmpty(relativePath))
@@ -420,7 +420,7 @@ namespace Valvador.Data
 
                 if (this != m)
                 {
-                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1);
+                    relativePath = relativePath.Substring(m.Path.Length - this.Path.Length - 1).TrimStart('/');
                 }
 
                 if (string.IsNullOrEmpty(relativePath))
@@ -500,8 +500,8 @@ namespace Valvador.Data
                 this.subscribers.RemoveAll (o => o.callback == callback);
 
                 // Only flags the source so unused members can be pruned later; nothing is removed
-                // here.
-                if (this.Removable)
+                // here, and no source is made for it once the source is gone.
+                if (this.Removable && SingletonMonoBehaviour<DataSource>.HasInstance)
                 {
                     SingletonMonoBehaviour<DataSource>.Instance.IsMemberChanged = true;
                 }
