@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 using Valvador.Resource;
@@ -62,7 +63,7 @@ namespace Valvador.Data
         {
             this.OnChildEvent.Remove (listener);
 
-            foreach (var child in this.children.Values)
+            foreach (var child in this.children.Values.Concat(this.itemPool))
             {
                 var eventSource = child.GetComponent<DataEventSource>();
                 if(eventSource != null)
@@ -150,9 +151,14 @@ namespace Valvador.Data
             if (this.OnChildEvent.Count > 0)
             {
                 var eventSource = child.GetComponent<DataEventSource>() ?? child.AddComponent<DataEventSource>();
-                // Adds every current child listener, so a pooled child that kept its event source
-                // may get duplicates.
-                eventSource.OnEvent.AddRange(this.OnChildEvent);
+                // Adds every current child listener that a pooled child does not already have.
+                foreach (var listener in this.OnChildEvent)
+                {
+                    if (!eventSource.OnEvent.Contains(listener))
+                    {
+                        eventSource.OnEvent.Add(listener);
+                    }
+                }
             }
 
             this.children[key] = child;
@@ -384,6 +390,7 @@ namespace Valvador.Data
             {
                 this.EnqueuePool(transform.GetChild (i).gameObject);
             }
+            this.children.Clear();
             FlushPool ();
         }
 
