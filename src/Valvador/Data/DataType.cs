@@ -13,6 +13,7 @@ public static class DataType {
 	static DataType() {
 		types = new Dictionary<string, Type>();
 		types.Add("string", typeof(string));
+		types.Add("bool", typeof(bool));
 		types.Add("sbyte", typeof(sbyte));
 		types.Add("byte", typeof(byte));
 		types.Add("short", typeof(short));
