@@ -80,6 +80,7 @@ public class RestBinding {
 					throw new Exception("No api path : " + dataPath);
 				}
 				restBind = member;
+				memberPath = member.Path;
 			}
 		} else if (restPaths.ContainsKey(root)) {
 			memberPath = restPaths[root];
@@ -161,9 +162,8 @@ public class RestBinding {
 		if (name == null) {
 			return null;
 		}
-		// The substring assumes the API path begins with "/" and the member name, so name.Length +
-		// 1 skips both.
-		return "/" + name + RestNamingRules.LowerHyphen.ToDataPath(apiPath.Substring(name.Length + 1));
+		// The substring skips the matched API path prefix of the member.
+		return "/" + name + RestNamingRules.LowerHyphen.ToDataPath(apiPath.Substring(longestApiPath.TrimEnd('/').Length));
 	}
 
 }
