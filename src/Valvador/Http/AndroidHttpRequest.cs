@@ -150,12 +150,16 @@ namespace Valvador.Http
                 Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
                 for (int i = 0; true; i++)
                 {
-                    // getHeaderFieldKey returns null at the first index past the end. Index 0 is
-                    // often the status line with a null key, which also stops the loop.
+                    // getHeaderField returns null at the first index past the end. Index 0 is
+                    // often the status line with a null key, which is skipped.
                     string key = connection.Call<string>("getHeaderFieldKey", new object[] { i });
                     if (key == null)
                     {
-                        break;
+                        if (connection.Call<string>("getHeaderField", new object[] { i }) == null)
+                        {
+                            break;
+                        }
+                        continue;
                     }
                     // Lookup by name yields the last value of a repeated header, and each later
                     // duplicate overwrites the one before it.
@@ -277,8 +281,8 @@ namespace Valvador.Http
 
         private void Worker()
         {
-            // Allows at most 5 attempts. If all of them hit EOF, nothing is reported to the base
-            // class.
+            // Allows at most 5 attempts. If all of them hit EOF, the failure is reported to the
+            // base class.
             int retries = MaxKeepAliveFailRetry;
             while (retries-- > 0)
             {
@@ -287,6 +291,7 @@ namespace Valvador.Http
                     return;
                 }
             }
+            base.OnInternalFailWithError(new Exception("Connection closed before a response was received"), !this.interrupted ? HttpRequestStates.Error : HttpRequestStates.Aborted, true);
         }
 
         protected override bool CanCache
