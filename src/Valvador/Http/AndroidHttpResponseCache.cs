@@ -54,7 +54,10 @@ namespace Valvador.Http
         {
             using (AndroidJavaClass cacheClass = new AndroidJavaClass("android.net.http.HttpResponseCache"))
             {
-                cacheClass.CallStatic("close", new object[0]);
+                using (AndroidJavaObject installed = cacheClass.CallStatic<AndroidJavaObject>("getInstalled", new object[0]))
+                {
+                    installed.Call("close", new object[0]);
+                }
                 // enabled is cleared only after close succeeds; if close throws, the flag stays
                 // unchanged.
                 enabled = false;
@@ -65,7 +68,10 @@ namespace Valvador.Http
         {
             using (AndroidJavaClass cacheClass = new AndroidJavaClass("android.net.http.HttpResponseCache"))
             {
-                cacheClass.CallStatic("delete", new object[0]);
+                using (AndroidJavaObject installed = cacheClass.CallStatic<AndroidJavaObject>("getInstalled", new object[0]))
+                {
+                    installed.Call("delete", new object[0]);
+                }
                 enabled = false;
             }
         }
