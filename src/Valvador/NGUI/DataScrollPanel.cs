@@ -135,8 +135,8 @@ namespace Valvador.NGUI {
 			panel.onClipMove -= OnClipMove;
 
 			if (keys.Count > 0) {
-				// Scroll distance to the row holding index, by the fractional row index.
-				float off = (this.itemSize.y + this.itemSpace.y) * index / this.numColumn;
+				// Scroll distance to the row holding index, by the whole row index.
+				float off = (this.itemSize.y + this.itemSpace.y) * (index / this.numColumn);
 				panel.clipOffset = vertical ? new Vector2(0, -off) : new Vector2(off, 0);
 
 				panel.transform.localPosition = vertical ? new Vector2(0, off) : new Vector2(-off, 0f);
