@@ -23,7 +23,8 @@ namespace Valvador.NGUI
 		private void OnKeyChange (string key)
 		{
 			if (lastKey != key) {
-				localize.value = key;
+				localize.key = key;
+				localize.value = Localization.Get (key);
 				lastKey = key;
 			}
 		}
