@@ -70,7 +70,7 @@ namespace Valvador.NGUI
 			if (material == null) {
 				return;
 			}
-			if (shaderTextureName == null) {
+			if (string.IsNullOrEmpty (shaderTextureName)) {
 				material.mainTexture = (Texture)tex;
 			} else {
 				material.SetTexture (shaderTextureName, (Texture)tex);
@@ -87,6 +87,8 @@ namespace Valvador.NGUI
 		private void Load ()
 		{
 			if (string.IsNullOrEmpty (textureName)) {
+				StopCoroutine ("DownloadTexture");
+				dowloadingUrl = null;
                 SetTexture(null);
                 return;
 			}
