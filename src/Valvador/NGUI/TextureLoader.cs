@@ -96,6 +96,8 @@ namespace Valvador.NGUI
 		{
 			// clear texture
 			if (string.IsNullOrEmpty(textureName)) {
+				StopCoroutine("DownloadTexture");
+				dowloadingUrl = null;
 				SetTexture(null);
 				return;
 			}
