@@ -188,6 +188,8 @@ namespace HRBall.Popup {
 
 		private void OnClickCloseItemPopup() {
 			Find("ItemPanel").SetActive(false);
+			dummyItem1 = selectItem1;
+			dummyItem2 = selectItem2;
 		}
 
 		private void OnClickApplyItemBtn() {
