@@ -24,6 +24,10 @@ namespace HRBall.Tests
 			players.Sort(new PlayerSortOption { sortBy = PlayerSortField.Level, ascending = false });
 			// Level 9 first; the two level-5 HERO cards then go by name.
 			Assert.Equal(new long[] { 2, 3, 1 }, players.ConvertAll(p => p.id).ToArray());
+			// Origins (TradeWantCardPopup's list) have no level: by Level they go by grade, then by id.
+			var origins = new List<PlayerOrigin>(CommonData.playerOrigins.Values);
+			origins.Sort(new PlayerSortOption { sortBy = PlayerSortField.Level, ascending = false });
+			Assert.Equal(new long[] { 100, 300, 200 }, origins.ConvertAll(o => o.playerOriginId).ToArray());
 
 			var filter = PlayerFilter.CreateGradeFilter(PlayerGrade.HERO);
 			Assert.Equal(new long[] { 3, 1 }, players.FindAll(filter.MatchesPlayer).ConvertAll(p => p.id).ToArray());

@@ -27,5 +27,20 @@ namespace HRBall.Tests
 			Assert.False(reader.NextRow());
 			Assert.True(reader.IsEndOfTable);
 		}
+
+		[Fact]
+		public void ReadsDotDecimalsOnADeviceWhoseCultureWritesCommas()
+		{
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try {
+				var reader = new TableReader();
+				Assert.True(reader.OpenString("1.85\t12.5%\n"));
+				Assert.Equal(1.85f, reader.NextFloat());
+				Assert.Equal(0.125, reader.NextDouble(), 6);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
 	}
 }
