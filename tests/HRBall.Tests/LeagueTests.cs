@@ -53,6 +53,8 @@ namespace HRBall.Tests
 			using (var start = Start("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueButtons.OnClickReward")) {
 				Assert.True(start.RunUntil(() => Shown<SingleLeaguePreviewRewardPopup>() != null));
 				Assert.Equal("Gold x500", Label(Shown<SingleLeaguePreviewRewardPopup>(), "Page_0/Round/RewardDesc_0"));
+				// The post-season's team fame is the part of the list after the regular season's six.
+				Assert.Equal("20", Label(Shown<SingleLeaguePreviewRewardPopup>(), "Page_3/PostSeason/Desc/EASY/0/Label"));
 				Shown<SingleLeaguePreviewRewardPopup>().Close();
 
 				// The home-run standings (no handler of the layer starts them), then the stat's order from the server, as
@@ -62,6 +64,7 @@ namespace HRBall.Tests
 				var popup = Shown<SingleLeagueRankingPopup>();
 				Assert.Equal(3, ((List<SingleLeagueTeamStats>)popup.Find<DataHolder>("Team/Record/Scroll/Data").Data).Count);
 				Assert.True(start.RunUntil(() => popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data is List<SingleLeaguePlayerStats> stats && stats[0].teamId == 1001));
+				Assert.Equal(1, ((List<SingleLeaguePlayerStats>)popup.Find<DataHolder>("Batter/Record/Scroll/Data").Data)[0].rank);
 
 				LeagueTeamInfoPopup.OpenSingleLeagueTeam(1002);
 				Assert.True(start.RunUntil(() => Shown<LeagueTeamInfoPopup>() != null));

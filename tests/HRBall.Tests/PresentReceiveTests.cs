@@ -37,6 +37,10 @@ namespace HRBall.Tests
 				var header = UIManager.Instance.Header<CommonHeader> ();
 				Assert.Equal ("250", header.Find<UILabel> ("Diamond/Value").text);
 				Assert.Equal ("1,500", header.Find<UILabel> ("Gold/Value").text);
+				// The Cube tab's tap selects it: the Item tab can be pressed again, the Cube tab no longer.
+				EventDelegate.Execute (popup.Find<UIButton> ("TabButtons/Cube").onClick);
+				Assert.True (popup.Find<UIButton> ("TabButtons/Item").isEnabled);
+				Assert.False (popup.Find<UIButton> ("TabButtons/Cube").isEnabled);
 				Assert.Empty (start.Exceptions);
 			}
 		}

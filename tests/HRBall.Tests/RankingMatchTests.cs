@@ -48,6 +48,9 @@ namespace HRBall.Tests
 				IntroPlayer.Taps.AddRange(new[] { "--tap RankingButtons.OnClickStanding" });
 				Assert.True(start.RunUntil(() => Shown<RankingStandingPopup>() != null));
 				Assert.Equal("3", Shown<RankingStandingPopup>().Find<UILabel>("Common/Star").text);
+				// The Friend tab shows the user's rank among friends, and the seed's user has none.
+				EventDelegate.Execute(Shown<RankingStandingPopup>().Find<UIButton>("TabButtons/Friend").onClick);
+				Assert.Equal("0", Shown<RankingStandingPopup>().Find<UILabel>("Common/Rank").text);
 				IntroPlayer.Taps.AddRange(new[] { "--tap RankingStandingPopup.Close", "--tap RankingView.OnClickPlay" });
 				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
 				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
@@ -63,10 +66,13 @@ namespace HRBall.Tests
 				UILabel away = result.Find<UILabel>("awayScore"), home = result.Find<UILabel>("homeScore");
 				UILabel matchAway = match.Find<UILabel>("TopInfo/Away/Score"), matchHome = match.Find<UILabel>("TopInfo/Home/Score");
 				UILabel runsAway = UIManager.Instance.CurrentView.Find<UILabel>("scoreBoard/rInfo/Away"), runsHome = UIManager.Instance.CurrentView.Find<UILabel>("scoreBoard/rInfo/Home");
+				UILabel ninthHome = UIManager.Instance.CurrentView.Find<UILabel>("scoreBoard/Inning9/Home");
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is RankingView, 120f), string.Join("\n", start.Exceptions));
 				Assert.Equal(new[] { "3", "0" }, new[] { matchAway.text, matchHome.text });
 				Assert.Equal(new[] { matchAway.text, matchHome.text }, new[] { away.text, home.text });
 				Assert.Equal(new[] { matchAway.text, matchHome.text }, new[] { runsAway.text, runsHome.text });
+				// The home side batted in the bottom of the 9th: its 9th inning has a score.
+				Assert.Equal("0", ninthHome.text);
 				var sent = GameServer.Current.State["rankingStarted"];
 				Assert.Equal("Ranking", sent["lgt"].ToString());
 				Assert.Equal(3, (int)sent["cid"]);

@@ -68,6 +68,8 @@ namespace HRBall.Tests
 				Buy (Shown<ScenarioPointShopPopup> ());
 				Ok (Shown<ScenarioPointShopBuyPopup> ());
 				Assert.True (start.RunUntil (() => Row (Shown<ScenarioPointShopPopup> ()).Find<UILabel> ("Amount").text == "4[00D2FF]/5"));
+				// The reply's points, less the price, show at once.
+				Assert.Equal ("400", Shown<ScenarioPointShopPopup> ().Find<UILabel> ("Frame/Coin").text);
 				Shown<ScenarioPointShopPopup> ().Close ();
 
 				// The diamond shop asks the age first; the store stand-in answers a money purchase unpaid, and the
