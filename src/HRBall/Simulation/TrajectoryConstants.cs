@@ -51,19 +51,19 @@ namespace HRBall.Simulation
 		/// </summary>
 		static TrajectoryConstants()
 		{
-			float num = Units.Fahrenheit2Celsius(75f);
-			float f = 0f;
-			float num2 = 759.968f;
-			float num3 = 4.5841f * Mathf.Exp((18.687f - num / 234.5f) * num / (257.14f + num));
-			// num4 is air density, using temperature, pressure in mmHg and vapour pressure at 50%
+			float tempC = Units.Fahrenheit2Celsius(t);
+			float elevationM = 0f;
+			float pressureMmHg = 759.968f;
+			float svp = 4.5841f * Mathf.Exp((18.687f - tempC / 234.5f) * tempC / (257.14f + tempC));
+			// rho is air density, using temperature, pressure in mmHg and vapour pressure at 50%
 			// humidity.
-			float num4 = 1.2929f * (273f / (num + 273f) * (num2 * Mathf.Exp(-0.0001217f * f) - 18.915f * num3 / 100f) / 760f);
-			float f2 = 0f;
-			WindVelocity = new Vector2(0f * Mathf.Sin(f2), 0f * Mathf.Cos(f2)) * 0.3048037f;
+			float rho = 1.2929f * (273f / (tempC + 273f) * (pressureMmHg * Mathf.Exp(-beta * elevationM) - 18.915f * svp / 100f) / 760f);
+			float windDirection = 0f;
+			WindVelocity = new Vector2(0f * Mathf.Sin(windDirection), 0f * Mathf.Cos(windDirection)) * 0.3048037f;
 			// The multipliers of 1 stand for unit wind and radius terms, so Const depends only on
 			// density.
-			Const = 0.07182f * num4 * 0.06261f * 1f * Mathf.Pow(1f, 2f);
-			Re100 = num4 * 44.7f * 0.073776424f * (num + 273.16f + 120f) / (1.512E-06f * Mathf.Pow(num + 273.16f, 1.5f));
+			Const = 0.07182f * rho * 0.06261f * 1f * Mathf.Pow(1f, 2f);
+			Re100 = rho * 44.7f * 0.073776424f * (tempC + 273.16f + 120f) / (1.512E-06f * Mathf.Pow(tempC + 273.16f, 1.5f));
 		}
 	}
 }
