@@ -13,15 +13,15 @@ namespace HRBall.Popup
 {
   public class LineupSkillChangePopup : NGUIPopup
   {
-    private Lineup lineup1;
-    private Lineup lineup2;
+    private Lineup currentLineup;
+    private Lineup nextLineup;
     private LineupType? autoLineupType;
 
-    public PopupState Open(Lineup lineup1, Lineup lineup2, LineupType? autoLineupType = null)
+    public PopupState Open(Lineup currentLineup, Lineup nextLineup, LineupType? autoLineupType = null)
     {
       SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("SHOW_LINEUP", false);
-      this.lineup1 = lineup1;
-      this.lineup2 = lineup2;
+      this.currentLineup = currentLineup;
+      this.nextLineup = nextLineup;
       this.autoLineupType = autoLineupType;
       return this.ShowPopup();
     }
@@ -35,8 +35,8 @@ namespace HRBall.Popup
 
     protected override void OnShow()
     {
-      this.SetSkillChange("OrderSkill", this.lineup1.orderSkills, this.lineup2.orderSkills);
-      this.SetSkillChange("ComboSkill", this.lineup1.comboSkills, this.lineup2.comboSkills);
+      this.SetSkillChange("OrderSkill", this.currentLineup.orderSkills, this.nextLineup.orderSkills);
+      this.SetSkillChange("ComboSkill", this.currentLineup.comboSkills, this.nextLineup.comboSkills);
       // During the tutorial the OK button is registered as the touch target so the tutorial can
       // move on.
       if (!TutorialPopup.IsActive)
@@ -59,19 +59,19 @@ namespace HRBall.Popup
       // Prefer the next lineup's skill so kept skills show their new values; removed skills fall
       // back to curr. At least one of the two is always set.
       LineupSkill lineupSkill = skillChange.next ?? skillChange.curr;
-      ((Component) go.Find<UILabel>("Common").Text(I18nUtils.GetLocalizedString<LineupSkillTarget>(lineupSkill.lineupSkillTarget))).gameObject.SetActive(lineupSkill.lineupSkillTarget == LineupSkillTarget.COMMON);
-      ((Component) go.Find<UILabel>("Target").Text(I18nUtils.GetLocalizedString<LineupSkillTarget>(lineupSkill.lineupSkillTarget))).gameObject.SetActive(lineupSkill.lineupSkillTarget != LineupSkillTarget.COMMON);
+      go.Find<UILabel>("Common").Text(I18nUtils.GetLocalizedString<LineupSkillTarget>(lineupSkill.lineupSkillTarget)).gameObject.SetActive(lineupSkill.lineupSkillTarget == LineupSkillTarget.COMMON);
+      go.Find<UILabel>("Target").Text(I18nUtils.GetLocalizedString<LineupSkillTarget>(lineupSkill.lineupSkillTarget)).gameObject.SetActive(lineupSkill.lineupSkillTarget != LineupSkillTarget.COMMON);
       Color32 color;
       // Grey marks a removed skill, light blue an added one, and white a kept one, matching the
       // Added/Removed/Keeped markers below.
       if (skillChange.next == null)
-        color = new Color32((byte) 123, (byte) 123, (byte) 123, byte.MaxValue);
+        color = new Color32(123, 123, 123, byte.MaxValue);
       else if (skillChange.curr == null)
-        color = new Color32((byte) 48, (byte) 200, byte.MaxValue, byte.MaxValue);
+        color = new Color32(48, 200, byte.MaxValue, byte.MaxValue);
       else
-        color = (Color32) Color.white;
-      go.Find<UILabel>("Name").Text("{0}({1}/{2})", (object) skillName, (object) lineupSkill.effectedPlayerCount, (object) lineupSkill.condition).Color((Color) color);
-      go.Find<UILabel>("Buff").Text("{0}+{1}", (object) I18nUtils.GetAbilityNamesText(lineupSkill), (object) lineupSkill.effectAbility).Color((Color) color);
+        color = Color.white;
+      go.Find<UILabel>("Name").Text("{0}({1}/{2})", skillName, lineupSkill.effectedPlayerCount, lineupSkill.condition).Color(color);
+      go.Find<UILabel>("Buff").Text("{0}+{1}", I18nUtils.GetAbilityNamesText(lineupSkill), lineupSkill.effectAbility).Color(color);
       go.Find("Added").SetActive(skillChange.curr == null);
       go.Find("Removed").SetActive(skillChange.next == null);
       go.Find("Keeped").SetActive(skillChange.curr != null && skillChange.next != null);
@@ -91,104 +91,104 @@ namespace HRBall.Popup
 
     private void SetSkillChange(string root, List<LineupSkill> current, List<LineupSkill> next)
     {
-      int num1 = LineupSkill.SumAddedTeamPower(current);
-      int num2 = LineupSkill.SumAddedTeamPower(next);
-      UILabel component1 = this.Find<UILabel>("{0}/TP/Curr", (object) root);
-      UISprite component2 = this.Find<UISprite>("{0}/TP/Arrow", (object) root);
-      UILabel component3 = this.Find<UILabel>("{0}/TP/Diff", (object) root);
-      UILabel label1 = (UILabel) null;
-      UILabel label2 = (UILabel) null;
-      UILabel uiLabel = (UILabel) null;
-      Transform child = ((Component) this).transform.FindChild(string.Format("{0}/TP/Changed", (object) root));
+      int currentPower = LineupSkill.SumAddedTeamPower(current);
+      int nextPower = LineupSkill.SumAddedTeamPower(next);
+      UILabel currLabel = this.Find<UILabel>("{0}/TP/Curr", root);
+      UISprite arrow = this.Find<UISprite>("{0}/TP/Arrow", root);
+      UILabel diffLabel = this.Find<UILabel>("{0}/TP/Diff", root);
+      UILabel redLabel = null;
+      UILabel blueLabel = null;
+      UILabel changedLabel = null;
+      Transform changed = this.transform.FindChild(string.Format("{0}/TP/Changed", root));
       // When the layout has no single "Changed" label, separate Red and Blue labels are used
       // instead and only the matching one is shown; this flag selects that mode.
-      bool flag = (UnityEngine.Object) child == (UnityEngine.Object) null;
-      if ((UnityEngine.Object) child != (UnityEngine.Object) null)
+      bool redBlueMode = changed == null;
+      if (changed != null)
       {
-        uiLabel = ((Component) child).GetComponent<UILabel>();
+        changedLabel = changed.GetComponent<UILabel>();
       }
       else
       {
-        label1 = this.Find<UILabel>("{0}/TP/Red", (object) root);
-        label2 = this.Find<UILabel>("{0}/TP/Blue", (object) root);
+        redLabel = this.Find<UILabel>("{0}/TP/Red", root);
+        blueLabel = this.Find<UILabel>("{0}/TP/Blue", root);
         // A gain or an unchanged total uses Red and a loss uses Blue, so Red shows for an increase
         // and matches the red diff colour at line 121.
-        uiLabel = num1 <= num2 ? label1 : label2;
+        changedLabel = currentPower <= nextPower ? redLabel : blueLabel;
       }
-      Vector3 localPosition = ((Component) component1).transform.localPosition;
-      component1.Text("{0:#,##0}", (object) num1);
-      ((Component) component2).gameObject.SetActive(num1 != num2);
-      ((Component) uiLabel).gameObject.SetActive(num1 != num2);
-      ((Component) component3).gameObject.SetActive(num1 != num2);
-      if (flag)
+      Vector3 localPosition = currLabel.transform.localPosition;
+      currLabel.Text("{0:#,##0}", currentPower);
+      arrow.gameObject.SetActive(currentPower != nextPower);
+      changedLabel.gameObject.SetActive(currentPower != nextPower);
+      diffLabel.gameObject.SetActive(currentPower != nextPower);
+      if (redBlueMode)
       {
-        ((Component) label2).gameObject.SetActive(num1 > num2);
-        ((Component) label1).gameObject.SetActive(num1 < num2);
+        blueLabel.gameObject.SetActive(currentPower > nextPower);
+        redLabel.gameObject.SetActive(currentPower < nextPower);
       }
-      if (num1 != num2)
+      if (currentPower != nextPower)
       {
         // Red for a gain and blue for a loss; a recoloured label is only needed in the
         // single-label mode, because Red and Blue already carry their own colours.
-        Color32 c = num1 < num2 ? new Color32(byte.MaxValue, (byte) 64, (byte) 64, byte.MaxValue) : new Color32((byte) 0, (byte) 128, byte.MaxValue, byte.MaxValue);
+        Color32 diffColor = currentPower < nextPower ? new Color32(byte.MaxValue, 64, 64, byte.MaxValue) : new Color32(0, 128, byte.MaxValue, byte.MaxValue);
         // Arrow, new total and diff are laid out left to right, each 10 units after the previous
         // label's width, so they never overlap when the number widths change.
-        Vector3 vector3_1 = new Vector3(localPosition.x + component1.width + 10f, localPosition.y, 0.0f);
-        ((Component) component2).transform.localPosition = vector3_1;
-        Vector3 vector3_2 = new Vector3(vector3_1.x + component2.width + 10f, ((Component) uiLabel).transform.localPosition.y, 0.0f);
-        ((Component) uiLabel).transform.localPosition = vector3_2;
-        uiLabel.Text("{0:#,##0}", (object) num2);
-        if (!flag)
-          uiLabel.Color((Color) c);
-        Vector3 vector3_3 = new Vector3(vector3_2.x + uiLabel.width + 10f, ((Component) component3).transform.localPosition.y, 0.0f);
-        ((Component) component3).transform.localPosition = vector3_3;
+        Vector3 arrowPosition = new Vector3(localPosition.x + currLabel.width + 10f, localPosition.y, 0.0f);
+        arrow.transform.localPosition = arrowPosition;
+        Vector3 changedPosition = new Vector3(arrowPosition.x + arrow.width + 10f, changedLabel.transform.localPosition.y, 0.0f);
+        changedLabel.transform.localPosition = changedPosition;
+        changedLabel.Text("{0:#,##0}", nextPower);
+        if (!redBlueMode)
+          changedLabel.Color(diffColor);
+        Vector3 diffPosition = new Vector3(changedPosition.x + changedLabel.width + 10f, diffLabel.transform.localPosition.y, 0.0f);
+        diffLabel.transform.localPosition = diffPosition;
         // The third section formats zero as "+0"; it is only reached when the totals differ, so
         // the diff here is never zero.
-        component3.Text("({0:+#,##0;-#,##0;+0})", (object) (num2 - num1)).Color((Color) c);
+        diffLabel.Text("({0:+#,##0;-#,##0;+0})", nextPower - currentPower).Color(diffColor);
       }
-      List<int> intList = new List<int>();
-      List<LineupSkillChangePopup.SkillChange> skillChangeList = new List<LineupSkillChangePopup.SkillChange>();
+      List<int> skillCodes = new List<int>();
+      List<LineupSkillChangePopup.SkillChange> skillChanges = new List<LineupSkillChangePopup.SkillChange>();
       // Only skills with apply set are listed, but the team-power totals above are computed from
       // the full lists.
-      current = current.FindAll((Predicate<LineupSkill>) (e => e.apply));
-      next = next.FindAll((Predicate<LineupSkill>) (e => e.apply));
-      intList.AddRange((IEnumerable<int>) current.ConvertAll<int>((Converter<LineupSkill, int>) (e => e.skillCode)));
+      current = current.FindAll(e => e.apply);
+      next = next.FindAll(e => e.apply);
+      skillCodes.AddRange(current.ConvertAll<int>(e => e.skillCode));
       // Skill codes are merged without duplicates, so a code present in both lineups gives one
       // row. For example, current {3,5} and next {5,8} give rows 3, 5 and 8.
-      foreach (int num3 in next.ConvertAll<int>((Converter<LineupSkill, int>) (e => e.skillCode)))
+      foreach (int code in next.ConvertAll<int>(e => e.skillCode))
       {
-        if (!intList.Contains(num3))
-          intList.Add(num3);
+        if (!skillCodes.Contains(code))
+          skillCodes.Add(code);
       }
       // Sorting by skill code keeps rows in a stable order whatever order the lineups list their
       // skills in.
-      intList.Sort();
-      using (List<int>.Enumerator enumerator = intList.GetEnumerator())
+      skillCodes.Sort();
+      using (List<int>.Enumerator enumerator = skillCodes.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {
           int skillCode = enumerator.Current;
           // curr is null for an added skill and next is null for a removed one; Find returns null
           // when there is no match.
-          skillChangeList.Add(new LineupSkillChangePopup.SkillChange()
+          skillChanges.Add(new LineupSkillChangePopup.SkillChange()
           {
             skillCode = skillCode,
-            curr = current.Find((Predicate<LineupSkill>) (e => e.skillCode == skillCode)),
-            next = next.Find((Predicate<LineupSkill>) (e => e.skillCode == skillCode))
+            curr = current.Find(e => e.skillCode == skillCode),
+            next = next.Find(e => e.skillCode == skillCode)
           });
         }
       }
-      this.Find<DataHolder>("{0}/List/Scroll/Data", (object) root).Data = (object) skillChangeList;
+      this.Find<DataHolder>("{0}/List/Scroll/Data", root).Data = skillChanges;
     }
 
     /// <summary>
-    /// The auto lineup (lineup2) is registered as the lineup of its type; the lineup view shows what the server kept,
+    /// The auto lineup (nextLineup) is registered as the lineup of its type; the lineup view shows what the server kept,
     /// then the popup closes with OK.
     /// </summary>
     private IEnumerator AutoLineup()
     {
       this.Loading = true;
       try {
-        using (HttpRequest r = HttpApi.Request("POST", "/lineup-registration", lineup2)) {
+        using (HttpRequest r = HttpApi.Request("POST", "/lineup-registration", nextLineup)) {
           yield return r.Send();
           if (r.IsSuccess) {
             CommonData.user = r.DictPrm<User>("user");
