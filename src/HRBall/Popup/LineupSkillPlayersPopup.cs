@@ -26,9 +26,9 @@ namespace HRBall.Popup
 
     protected override void OnFirstShow()
     {
-      LayerUtils.SetupTabs<LineupSkillPlayersPopup.Tabs>((UILayer) this, (Action<GameObject, LineupSkillPlayersPopup.Tabs>) null);
-      EventDelegate.Add(this.Find<UIButton>("TabButtons/Batter").onClick, (EventDelegate.Callback) (() => SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_03", false)));
-      EventDelegate.Add(this.Find<UIButton>("TabButtons/Pitcher").onClick, (EventDelegate.Callback) (() => SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_03", false)));
+      LayerUtils.SetupTabs<LineupSkillPlayersPopup.Tabs>(this, null);
+      EventDelegate.Add(this.Find<UIButton>("TabButtons/Batter").onClick, () => SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_03", false));
+      EventDelegate.Add(this.Find<UIButton>("TabButtons/Pitcher").onClick, () => SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("COMMON_BTN_03", false));
     }
 
     protected override void OnShow()
@@ -36,13 +36,13 @@ namespace HRBall.Popup
       SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundByKey("SHOW_LINEUP", false);
       // Only a PITCHER-target skill opens on the pitcher tab; every other target, COMMON included,
       // opens on the batter tab.
-      LayerUtils.SelectTab<LineupSkillPlayersPopup.Tabs>((UILayer) this, this.lineupSkill.lineupSkillTarget != LineupSkillTarget.PITCHER ? LineupSkillPlayersPopup.Tabs.Batter : LineupSkillPlayersPopup.Tabs.Pitcher);
+      LayerUtils.SelectTab<LineupSkillPlayersPopup.Tabs>(this, this.lineupSkill.lineupSkillTarget != LineupSkillTarget.PITCHER ? LineupSkillPlayersPopup.Tabs.Batter : LineupSkillPlayersPopup.Tabs.Pitcher);
       this.RefreshLineupPlayers();
       this.RefreshBuff();
       // Both scroll lists are reset so a reopened popup does not keep the previous scroll
       // position.
-      this.Find<ResetScrollPosition>("{0}/List/Scroll", (object) LineupSkillPlayersPopup.Tabs.Batter).Reset();
-      this.Find<ResetScrollPosition>("{0}/List/Scroll", (object) LineupSkillPlayersPopup.Tabs.Pitcher).Reset();
+      this.Find<ResetScrollPosition>("{0}/List/Scroll", LineupSkillPlayersPopup.Tabs.Batter).Reset();
+      this.Find<ResetScrollPosition>("{0}/List/Scroll", LineupSkillPlayersPopup.Tabs.Pitcher).Reset();
     }
 
     /// <summary>
@@ -59,73 +59,73 @@ namespace HRBall.Popup
     /// </summary>
     private void RefreshBuff()
     {
-      List<PlayerAbilityType> playerAbilityTypeList1 = this.lineupSkill.effectAbilityTypes.FindAll((Predicate<PlayerAbilityType>) (e => PlayerAbilityTypeUtils.IsBatterAbility(e)));
-      List<PlayerAbilityType> playerAbilityTypeList2 = this.lineupSkill.effectAbilityTypes.FindAll((Predicate<PlayerAbilityType>) (e => PlayerAbilityTypeUtils.IsPitcherAbility(e)));
-      UILabel component1 = this.Find<UILabel>("{0}/Buff", (object) LineupSkillPlayersPopup.Tabs.Batter);
-      this.Find<UILabel>("{0}/Label", (object) LineupSkillPlayersPopup.Tabs.Batter).LocalizedText("lineup_orderSkill_popup_player_text02", (object) "    ");
-      this.Find<UILabel>("{0}/Count", (object) LineupSkillPlayersPopup.Tabs.Batter).text = this.lineupSkill.effectedPlayerCount.ToString();
+      List<PlayerAbilityType> batterAbilities = this.lineupSkill.effectAbilityTypes.FindAll(e => PlayerAbilityTypeUtils.IsBatterAbility(e));
+      List<PlayerAbilityType> pitcherAbilities = this.lineupSkill.effectAbilityTypes.FindAll(e => PlayerAbilityTypeUtils.IsPitcherAbility(e));
+      UILabel batterBuff = this.Find<UILabel>("{0}/Buff", LineupSkillPlayersPopup.Tabs.Batter);
+      this.Find<UILabel>("{0}/Label", LineupSkillPlayersPopup.Tabs.Batter).LocalizedText("lineup_orderSkill_popup_player_text02", "    ");
+      this.Find<UILabel>("{0}/Count", LineupSkillPlayersPopup.Tabs.Batter).text = this.lineupSkill.effectedPlayerCount.ToString();
       // Five abilities of one kind are shown as a single localized summary label instead of
       // listing each ability.
-      if (playerAbilityTypeList1.Count == 5)
+      if (batterAbilities.Count == 5)
       {
-        component1.Text("[30C8FF]{0}[-] +{1}", (object) Localization.Get("lineup_orderSkill_popup_player_text01"), (object) this.lineupSkill.effectAbility);
+        batterBuff.Text("[30C8FF]{0}[-] +{1}", Localization.Get("lineup_orderSkill_popup_player_text01"), this.lineupSkill.effectAbility);
       }
-      else if (playerAbilityTypeList1.Count == 0)
+      else if (batterAbilities.Count == 0)
       {
         // No ability of this kind clears the label, so a batter-only skill leaves the pitcher buff
         // empty and the other way round.
-        component1.Text(string.Empty);
+        batterBuff.Text(string.Empty);
       }
       else
       {
         // Each ability gets the same bonus value, in NGUI colour markup: blue name and white
         // "+value".
-        List<string> strList = playerAbilityTypeList1.ConvertAll<string>((Converter<PlayerAbilityType, string>) (e => string.Format("[30C8FF]{0}[-][FFFFFF]+{1}[-]", (object) I18nUtils.ToLocalizedString(e), (object) this.lineupSkill.effectAbility)));
-        component1.text = string.Join(" ", strList.ToArray());
+        List<string> buffTexts = batterAbilities.ConvertAll<string>(e => string.Format("[30C8FF]{0}[-][FFFFFF]+{1}[-]", I18nUtils.ToLocalizedString(e), this.lineupSkill.effectAbility));
+        batterBuff.text = string.Join(" ", buffTexts.ToArray());
       }
-      UILabel component2 = this.Find<UILabel>("{0}/Buff", (object) LineupSkillPlayersPopup.Tabs.Pitcher);
-      this.Find<UILabel>("{0}/Label", (object) LineupSkillPlayersPopup.Tabs.Pitcher).LocalizedText("lineup_orderSkill_popup_player_text02", (object) "    ");
-      this.Find<UILabel>("{0}/Count", (object) LineupSkillPlayersPopup.Tabs.Pitcher).text = this.lineupSkill.effectedPlayerCount.ToString();
-      if (playerAbilityTypeList2.Count == 5)
+      UILabel pitcherBuff = this.Find<UILabel>("{0}/Buff", LineupSkillPlayersPopup.Tabs.Pitcher);
+      this.Find<UILabel>("{0}/Label", LineupSkillPlayersPopup.Tabs.Pitcher).LocalizedText("lineup_orderSkill_popup_player_text02", "    ");
+      this.Find<UILabel>("{0}/Count", LineupSkillPlayersPopup.Tabs.Pitcher).text = this.lineupSkill.effectedPlayerCount.ToString();
+      if (pitcherAbilities.Count == 5)
       {
-        component2.Text("[30C8FF]{0}[-] +{1}", (object) Localization.Get("lineup_orderSkill_popup_player_text01"), (object) this.lineupSkill.effectAbility);
+        pitcherBuff.Text("[30C8FF]{0}[-] +{1}", Localization.Get("lineup_orderSkill_popup_player_text01"), this.lineupSkill.effectAbility);
       }
-      else if (playerAbilityTypeList2.Count == 0)
+      else if (pitcherAbilities.Count == 0)
       {
-        component2.Text(string.Empty);
+        pitcherBuff.Text(string.Empty);
       }
       else
       {
-        List<string> strList = playerAbilityTypeList2.ConvertAll<string>((Converter<PlayerAbilityType, string>) (e => string.Format("[30C8FF]{0}[-][FFFFFF]+{1}[-]", (object) I18nUtils.ToLocalizedString(e), (object) this.lineupSkill.effectAbility)));
-        component2.text = string.Join(" ", strList.ToArray());
+        List<string> buffTexts = pitcherAbilities.ConvertAll<string>(e => string.Format("[30C8FF]{0}[-][FFFFFF]+{1}[-]", I18nUtils.ToLocalizedString(e), this.lineupSkill.effectAbility));
+        pitcherBuff.text = string.Join(" ", buffTexts.ToArray());
       }
     }
 
     private void RefreshLineupPlayers()
     {
-      List<LineupPlayerListItem> lineupPlayerListItemList = new List<LineupPlayerListItem>();
+      List<LineupPlayerListItem> items = new List<LineupPlayerListItem>();
       using (List<LineupPlayer>.Enumerator enumerator = this.lineupDataHolder.Lineup.lineupPlayers.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {
-          LineupPlayer current = enumerator.Current;
+          LineupPlayer lineupPlayer = enumerator.Current;
           LineupPlayerListItem playerListItem = new LineupPlayerListItem();
           playerListItem.lineupType = this.lineupDataHolder.LineupType;
-          playerListItem.lineupPlayer = current;
-          playerListItem.player = this.lineupDataHolder.FindPlayer(current.playerId);
+          playerListItem.lineupPlayer = lineupPlayer;
+          playerListItem.player = this.lineupDataHolder.FindPlayer(lineupPlayer.playerId);
           // Players the skill affects are marked selected so the list highlights them.
-          playerListItem.selected = this.lineupSkill.effectedPlayerIds.Contains(current.playerId);
+          playerListItem.selected = this.lineupSkill.effectedPlayerIds.Contains(lineupPlayer.playerId);
           playerListItem.lineupBuilder = this.lineupDataHolder.Builder;
-          lineupPlayerListItemList.Add(playerListItem);
+          items.Add(playerListItem);
         }
       }
       // Sorting by lineup order before splitting keeps both tab lists in batting and rotation
       // order.
-      lineupPlayerListItemList.Sort((Comparison<LineupPlayerListItem>) ((x, y) => x.lineupPlayer.lineupOrder.CompareTo((object) y.lineupPlayer.lineupOrder)));
+      items.Sort((x, y) => x.lineupPlayer.lineupOrder.CompareTo(y.lineupPlayer.lineupOrder));
       // The same item list is split by position, so a player appears under a tab only if their
       // lineup position counts as a batter or as a pitcher.
-      this.Find<DataHolder>("{0}/List/Scroll/Data", (object) LineupSkillPlayersPopup.Tabs.Batter).Data = (object) lineupPlayerListItemList.FindAll((Predicate<LineupPlayerListItem>) (p => LineupPositionUtils.IsBatter(p.lineupPlayer.lineupPosition)));
-      this.Find<DataHolder>("{0}/List/Scroll/Data", (object) LineupSkillPlayersPopup.Tabs.Pitcher).Data = (object) lineupPlayerListItemList.FindAll((Predicate<LineupPlayerListItem>) (p => LineupPositionUtils.IsPitcher(p.lineupPlayer.lineupPosition)));
+      this.Find<DataHolder>("{0}/List/Scroll/Data", LineupSkillPlayersPopup.Tabs.Batter).Data = items.FindAll(p => LineupPositionUtils.IsBatter(p.lineupPlayer.lineupPosition));
+      this.Find<DataHolder>("{0}/List/Scroll/Data", LineupSkillPlayersPopup.Tabs.Pitcher).Data = items.FindAll(p => LineupPositionUtils.IsPitcher(p.lineupPlayer.lineupPosition));
     }
 
     private enum Tabs
