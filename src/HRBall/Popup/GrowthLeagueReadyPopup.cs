@@ -291,21 +291,21 @@ namespace HRBall.Popup {
 			go.Find<UITexture>(string.Empty).mainTexture = ResourceLoader.Instance.LoadFrom<Texture>("item", item.resourceInfo.imageSmallFileName);
 			go.Find<UILabel>("Amount").text = item.amount.ToString();
 
-			bool flag1 = false;
-			bool flag2 = false;
+			bool sameAsItem1 = false;
+			bool sameAsItem2 = false;
 
 			// Recomputes the committed items for every cell rendered. This overwrites
 			// selectIngameItem1 and selectIngameItem2, which SetButton and GameStart also read.
 			selectIngameItem1 = (selectItem1 != null) ? selectItem1.GetComponent<DataHolder>().Data as IngameItem : null;
 			selectIngameItem2 = (selectItem2 != null) ? selectItem2.GetComponent<DataHolder>().Data as IngameItem : null;
 
-			flag1 = (selectIngameItem1 != null) && (selectIngameItem1.effectType == item.effectType);
-			flag2 = (selectIngameItem2 != null) && (selectIngameItem2.effectType == item.effectType);
+			sameAsItem1 = (selectIngameItem1 != null) && (selectIngameItem1.effectType == item.effectType);
+			sameAsItem2 = (selectIngameItem2 != null) && (selectIngameItem2.effectType == item.effectType);
 
 			// A cell is dimmed when the player owns none of it or when either committed slot
 			// already holds an item with the same effect type, so the two slots never share an
 			// effect type.
-			go.Find("Dim").SetActive((item.amount == 0) || (flag1 == true) || (flag2 == true));
+			go.Find("Dim").SetActive((item.amount == 0) || (sameAsItem1 == true) || (sameAsItem2 == true));
 			// Only the slot whose panel is open shows its highlight.
 			if(itemPage == 1)
 				go.Find("Select").SetActive((selectIngameItem1 != null) && (selectIngameItem1.id == item.id));
@@ -437,17 +437,17 @@ namespace HRBall.Popup {
 			}
 
 			if(item != null) {
-				bool flag1 = false;
-				bool flag2 = false;
+				bool differsFromItem1 = false;
+				bool differsFromItem2 = false;
 
-				flag1 = (selectIngameItem1 == null) || (selectIngameItem1.effectType != item.effectType);
-				flag2 = (selectIngameItem2 == null) || (selectIngameItem2.effectType != item.effectType);
+				differsFromItem1 = (selectIngameItem1 == null) || (selectIngameItem1.effectType != item.effectType);
+				differsFromItem2 = (selectIngameItem2 == null) || (selectIngameItem2.effectType != item.effectType);
 
 				// Apply is enabled only when the item is in stock and its effect type differs from
 				// both committed slots. This mirrors the dim rule in RenderIngameItems.
-				Find<UIButton>("ItemPanel/Frame/ApplyBtn").isEnabled = (item.amount != 0) && (flag1 == true) && (flag2 == true);
-				Find<UILabel>("ItemPanel/Frame/ApplyBtn/Label").ButtonGrayed4((item.amount != 0) && (flag1 == true) && (flag2 == true));
-				Find<EffectManager>("ItemPanel/Frame/ApplyBtn").Set((item.amount != 0) && (flag1 == true) && (flag2 == true));
+				Find<UIButton>("ItemPanel/Frame/ApplyBtn").isEnabled = (item.amount != 0) && (differsFromItem1 == true) && (differsFromItem2 == true);
+				Find<UILabel>("ItemPanel/Frame/ApplyBtn/Label").ButtonGrayed4((item.amount != 0) && (differsFromItem1 == true) && (differsFromItem2 == true));
+				Find<EffectManager>("ItemPanel/Frame/ApplyBtn").Set((item.amount != 0) && (differsFromItem1 == true) && (differsFromItem2 == true));
 			}
 			else {
 				//選択したゲームアイテムが空の場合は、すでに選択済みのゲームアイテムがあるかどうかで
