@@ -60,14 +60,14 @@ namespace HRBall.DataModel
         /// </summary>
         private static SimpleIngameLineup CreateTutorialLineup(bool isUser)
         {
-            List<IngamePlayer> list = new List<IngamePlayer>();
-            List<Player> list2 = new List<Player>();
-            List<LineupPosition> list3 = new List<LineupPosition>();
-            list2.AddRange(CommonData.players);
-            list3.AddRange(LineupPositionUtils.Batters);
+            List<IngamePlayer> ingamePlayers = new List<IngamePlayer>();
+            List<Player> pool = new List<Player>();
+            List<LineupPosition> freePositions = new List<LineupPosition>();
+            pool.AddRange(CommonData.players);
+            freePositions.AddRange(LineupPositionUtils.Batters);
             // BP is removed so that orders without a fixed position are handed out only to real
             // fielding or DH spots.
-            list3.Remove(LineupPosition.BP);
+            freePositions.Remove(LineupPosition.BP);
             LineupOrder[] values = (LineupOrder[])System.Enum.GetValues(typeof(LineupOrder));
             foreach (LineupOrder lineupOrder in values)
             {
@@ -77,14 +77,14 @@ namespace HRBall.DataModel
                 {
                     // Orders with no attribute take the next free batter position in order. This
                     // throws if more such orders exist than positions are left.
-                    lineupPosition = list3[0];
-                    list3.RemoveAt(0);
+                    lineupPosition = freePositions[0];
+                    freePositions.RemoveAt(0);
                 }
-                using (List<Player>.Enumerator enumerator2 = list2.GetEnumerator())
+                using (List<Player>.Enumerator enumerator = pool.GetEnumerator())
                 {
-                    while (enumerator2.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        Player current = enumerator2.Current;
+                        Player current = enumerator.Current;
                         // The first player who fits the position wins, so the order of
                         // CommonData.players decides who is picked.
                         if (lineupPosition.Value.IsFit(current))
@@ -98,21 +98,21 @@ namespace HRBall.DataModel
                 {
                     // If nobody fits, any batter or any non-batter is used. Find can return null
                     // here if the pool has run out.
-                    player = (lineupOrder.IsBatter() ? list2.Find((Player p) => p.IsBatter) : list2.Find((Player p) => !p.IsBatter));
+                    player = (lineupOrder.IsBatter() ? pool.Find((Player p) => p.IsBatter) : pool.Find((Player p) => !p.IsBatter));
                 }
-                list.Add(CreateTutorialPlayer(player, lineupPosition.Value, lineupOrder, isUser));
-                list2.Remove(player);
+                ingamePlayers.Add(CreateTutorialPlayer(player, lineupPosition.Value, lineupOrder, isUser));
+                pool.Remove(player);
             }
             SimpleIngameLineup result = new SimpleIngameLineup
             {
-                players = list,
+                players = ingamePlayers,
                 startingPitcher = LineupOrder.CL
             };
             // The default is CL. The search runs backwards and keeps the last right-handed
             // overhand pitcher in list order.
-            for (int num = list.Count - 1; 0 <= num; num--)
+            for (int i = ingamePlayers.Count - 1; 0 <= i; i--)
             {
-                IngamePlayer ingamePlayer = list[num];
+                IngamePlayer ingamePlayer = ingamePlayers[i];
                 if (ingamePlayer.mainPosition.IsPitcher() && PitchForm.OVER == ingamePlayer.pitchForm && PitchHand.RIGHT == ingamePlayer.pitchHand)
                 {
                     result.startingPitcher = ingamePlayer.lineupOrder;
@@ -122,20 +122,20 @@ namespace HRBall.DataModel
             // Makes sure the fourth slot holds a right-handed hitter by swapping with the first
             // right-hander among the first nine. Nothing changes if there is none. This assumes at
             // least nine players, with the fourth at index 3.
-            if (HitHand.RIGHT != list[3].hitHand)
+            if (HitHand.RIGHT != ingamePlayers[3].hitHand)
             {
                 for (int j = 0; j < 9; j++)
                 {
-                    if (HitHand.RIGHT == list[j].hitHand)
+                    if (HitHand.RIGHT == ingamePlayers[j].hitHand)
                     {
-                        IngamePlayer ingamePlayer2 = list[3];
-                        IngamePlayer ingamePlayer3 = list[j];
-                        list[3] = ingamePlayer3;
-                        list[j] = ingamePlayer2;
+                        IngamePlayer fourth = ingamePlayers[3];
+                        IngamePlayer rightHander = ingamePlayers[j];
+                        ingamePlayers[3] = rightHander;
+                        ingamePlayers[j] = fourth;
                         // Each player takes the other's order so that lineupOrder stays matched to
                         // the list position after the swap.
-                        ingamePlayer2.lineupOrder = ingamePlayer3.lineupOrder;
-                        ingamePlayer3.lineupOrder = LineupOrder.BATTER_4;
+                        fourth.lineupOrder = rightHander.lineupOrder;
+                        rightHander.lineupOrder = LineupOrder.BATTER_4;
                         break;
                     }
                 }
@@ -151,7 +151,7 @@ namespace HRBall.DataModel
         {
             PaState paState = new PaState();
             PaInterruption paInterruption = new PaInterruption();
-            Dictionary<BallCount, Pitch> dictionary = new Dictionary<BallCount, Pitch>();
+            Dictionary<BallCount, Pitch> pitches = new Dictionary<BallCount, Pitch>();
             paState.inning = 9;
             paState.offense = HomeAway.HOME;
             paState.inningPaNum = 6;
@@ -175,14 +175,14 @@ namespace HRBall.DataModel
                 2
             };
             paState.interruption = paInterruption;
-            paInterruption.pitches = dictionary;
+            paInterruption.pitches = pitches;
             BallCount[] values = (BallCount[])System.Enum.GetValues(typeof(BallCount));
             // Every BallCount gets the same pitch, so the tutorial plays the same way whatever the
             // count.
             foreach (BallCount key in values)
             {
                 Pitch pitch = new Pitch();
-                dictionary[key] = pitch;
+                pitches[key] = pitch;
                 pitch.pitchType = PitchType.FASTBALL;
                 pitch.eye = 10;
                 pitch.location = PitchLocation.S4;
