@@ -1,24 +1,62 @@
-using System;
 
-namespace HRBall.DataModel {
+namespace HRBall.DataModel
+{
     /// <summary>
-    /// Placed on OffensiveTaticsRubric fields to link each rubric to the tactic it belongs to.
+    /// Each rubric points to one tactic through its attribute, three rubrics per tactic. Only
+    /// POWER, PUSH, PULL and CONTACT have rubrics; AUTO, HNR, SB and BUNT have none.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)] public class OffensiveTaticsRubricAttribute : Attribute {
-        public OffensiveTactics Tatics;
-    }
-    
-    public static class OffensiveTaticsRubricUtils {
+    public enum OffensiveTaticsRubric
+    {
         /// <summary>
-        /// Reads the attribute by enum field name; a value with no field or no attribute gives
-        /// null, and GetTaticsType would then throw.
+        /// Localization keys do not follow rubric order. For example, PUSH_1 uses batter01 while
+        /// PUSH_2 uses batter18, so never derive a key from the member name.
         /// </summary>
-        private static OffensiveTaticsRubricAttribute GetAttribute(OffensiveTaticsRubric code) {
-            return Attribute.GetCustomAttribute(typeof(OffensiveTaticsRubric).GetField(code.ToString()), typeof(OffensiveTaticsRubricAttribute)) as OffensiveTaticsRubricAttribute;
-        }
-        private static OffensiveTactics GetTaticsType(OffensiveTaticsRubric code) {
-            return GetAttribute(code).Tatics;
-        }    
+        [Localization("ingame_tactics_batter10")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.POWER)]
+        POWER_1,
+
+        [Localization("ingame_tactics_batter11")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.POWER)]
+        POWER_2,
+
+        [Localization("ingame_tactics_batter12")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.POWER)]
+        POWER_3,
+
+        [Localization("ingame_tactics_batter01")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PUSH)]
+        PUSH_1,
+
+        [Localization("ingame_tactics_batter18")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PUSH)]
+        PUSH_2,
+
+        [Localization("ingame_tactics_batter19")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PUSH)]
+        PUSH_3,
+
+        [Localization("ingame_tactics_batter02")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PULL)]
+        PULL_1,
+
+        [Localization("ingame_tactics_batter06")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PULL)]
+        PULL_2,
+
+        [Localization("ingame_tactics_batter23")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.PULL)]
+        PULL_3,
+
+        [Localization("ingame_tactics_batter05")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.CONTACT)]
+        CONTACT_1,
+
+        [Localization("ingame_tactics_batter24")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.CONTACT)]
+        CONTACT_2,
+
+        [Localization("ingame_tactics_batter25")]
+        [OffensiveTaticsRubric(Tatics = OffensiveTactics.CONTACT)]
+        CONTACT_3
     }
-    
 }
