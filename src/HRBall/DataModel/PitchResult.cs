@@ -1,245 +1,161 @@
-using System;
-
-namespace HRBall.DataModel {
+namespace HRBall.DataModel
+{
     /// <summary>
-    /// Per-result metadata read by reflection; every PitchResult field needs one.
+    /// Attributes carry Swing, Foul, Bunt, HR, the batted ball type and the fielder. Only B, HBP,
+    /// LOOKING_S and the group from B3_BUNT_FOUL to BUNT_G set Swing = false.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)] public class PitchResultAttribute : Attribute {
-        public BattedBallType BattedBall;
-        public IngamePosition Fielder;
-        public bool Swing = true;  // Bじゃなければ基本スイングあり
-        public bool Foul = false;
-        public bool HR = false;
-        public bool Bunt = false;  // バントかどうか
-    }
-    
-    public static class PitchResultUtils {
-        public static PitchResultAttribute GetAttribute(this PitchResult code) {
-            return Attribute.GetCustomAttribute(typeof(PitchResult).GetField(code.ToString()), typeof(PitchResultAttribute)) as PitchResultAttribute;
-        }
+    public enum PitchResult
+    {
+        [PitchResult(Swing = false)]
+        B,//볼
+
+        [PitchResult(Swing = false)]
+        HBP,//몸맞는볼
+
+        [PitchResult(Swing = false)]
+        LOOKING_S,//스트라이크(보낸)
+
+        [PitchResult()]
+        SWINGING_S,//스트라이크(친)
+
+        [PitchResult(Bunt = true)]
+        BUNT_MISS,//헛번트
 
         /// <summary>
-        /// Makes a general in-play or foul result more specific using the result code and fielder;
-        /// fielder must have a value on the branches that read it.
+        /// G_FOUL, F_FOUL and BUNT_FOUL all name B3 as fielder.
         /// </summary>
-        public static PitchResult ToPitchResult(TacticResult tacticResult) {
-            if (tacticResult.pitchResult == PitchResult.INPLAY) {
-                switch (tacticResult.resultCode) {
-                    case PaResultCode.IFFO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.C:
-                                return PitchResult.C_FFO;
-                            case IngamePosition.B3:
-                                return PitchResult.B3_FFO;
-                            case IngamePosition.B1:
-                            case IngamePosition.B2:
-                            default:
-                                // First base is used for both first and second base and any other
-                                // fielder.
-                                return PitchResult.B1_FFO;  // 複数いるがしれっと適当に
-                        }
-                    case PaResultCode.OFFO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.LF:
-                                return PitchResult.LF_FFO;
-                            case IngamePosition.RF:
-                            default:
-                                return PitchResult.RF_FFO;  // 複数いるがしれっと適当に
-                        }
-                    case PaResultCode.IFH:
-                    case PaResultCode.GO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.B3:
-                                return PitchResult.B3_G;
-                            case IngamePosition.SS:
-                                return PitchResult.SS_G;
-                            case IngamePosition.B2:
-                                return PitchResult.B2_G;
-                            case IngamePosition.B1:
-                                return PitchResult.B1_G;
-                            default:
-                                // Any unlisted fielder falls back to the pitcher grounder.
-                                return PitchResult.P_G;  // しれっと適当に pitcher
-                        }
-                    case PaResultCode.LO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.B3:
-                                return PitchResult.B3_L;
-                            case IngamePosition.SS:
-                                return PitchResult.SS_L;
-                            case IngamePosition.B2:
-                                return PitchResult.B2_L;
-                            case IngamePosition.B1:
-                                return PitchResult.B1_L;
-                            default:
-                                return PitchResult.B2_L;  // しれっと適当に
-                        }
-                    case PaResultCode.PFO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.B3:
-                                return PitchResult.L_PF;
-                            case IngamePosition.B1:
-                                return PitchResult.R_PF;
-                            case IngamePosition.B2:
-                            default:
-                                return PitchResult.C_PF;  // しれっと適当に
-                        }
-                    case PaResultCode.H1:
-                    // Singles through triples and air outs share the fly animations chosen by
-                    // infield side.
-                    case PaResultCode.H2:
-                    case PaResultCode.H3:
-                    case PaResultCode.AO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.B3:
-                                return PitchResult.L_F;
-                            case IngamePosition.B1:
-                                return PitchResult.R_F;
-                            case IngamePosition.B2:
-                            default:
-                                return PitchResult.C_F;  // しれっと適当に
-                        }
-                    case PaResultCode.HR:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.LF:
-                                return PitchResult.L_HR;
-                            case IngamePosition.RF:
-                                return PitchResult.R_HR;
-                            case IngamePosition.CF:
-                            default:
-                                return PitchResult.C_HR;  // しれっと適当に
-                        }
-                }
-            }
-            else if (tacticResult.pitchResult == PitchResult.G_FOUL) {
-                switch (tacticResult.fielder.Value) {
-                    case IngamePosition.B3:
-                        return PitchResult.L_G_FOUL;
-                    case IngamePosition.B1:
-                    default:
-                        return PitchResult.R_G_FOUL;
-                }
-            }
-            else if (tacticResult.pitchResult == PitchResult.F_FOUL) {
-                switch (tacticResult.fielder.Value) {
-                    case IngamePosition.LF:
-                        return PitchResult.L_F_FOUL;
-                    case IngamePosition.RF:
-                    default:
-                        return PitchResult.R_F_FOUL;
-                }
-            }
-            else if (tacticResult.pitchResult == PitchResult.BUNT_INPLAY) {
-                // Bunt foul-fly outs always go to the catcher; every other bunt result becomes a
-                // grounder.
-                switch (tacticResult.resultCode) {
-                    case PaResultCode.IFFO:
-                        return PitchResult.C_BUNT_FFO;
-                    case PaResultCode.PFO:
-                        switch (tacticResult.fielder.Value) {
-                            case IngamePosition.B3:
-                                return PitchResult.B3_BUNT_PFO;
-                            case IngamePosition.B1:
-                                return PitchResult.B1_BUNT_PFO;
-                            default:
-                                return PitchResult.P_BUNT_PFO;  // しれっと適当に pitcher
-                        }
-                    default:
-                        return PitchResult.BUNT_G;
-                }
-            }
-            else if (tacticResult.pitchResult == PitchResult.BUNT_FOUL) {
-                switch (tacticResult.fielder.Value) {
-                    case IngamePosition.B3:
-                        return PitchResult.B3_BUNT_FOUL;
-                    case IngamePosition.B1:
-                    default:
-                        return PitchResult.B1_BUNT_FOUL;
-                }
-            }
-            // Codes with no refinement, and in-play codes not listed above, pass through
-            // unchanged.
-            return tacticResult.pitchResult;
-        }
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B3)]
+        G_FOUL,
 
-        public static BattedBallType GetBatterBallType(this PitchResult code) {
-            return GetAttribute(code).BattedBall;
-        }
-        public static bool IsGrounder(this PitchResult code) {
-            return GetBatterBallType(code) == BattedBallType.Grounder;
-        }
-        public static bool IsLiner(this PitchResult code) {
-            return GetBatterBallType(code) == BattedBallType.Liner;
-        }
-        public static bool IsPopFly(this PitchResult code) {
-            return GetBatterBallType(code) == BattedBallType.PopFly;
-        }
-        public static bool IsFly(this PitchResult code) {
-            return GetBatterBallType(code) == BattedBallType.Fly;
-        }
-        public static bool IsOutfieldHit(this PitchResult code) {
-            return GetBatterBallType(code) == BattedBallType.OutfieldHit;
-        }
-        public static IngamePosition? GetFielder(this PitchResult code) {
-            // Results with no batted ball have no fielder, even if the attribute sets one.
-            if (GetBatterBallType(code) == BattedBallType.None) {
-                return null;
-            }
-            return GetAttribute(code).Fielder;
-        }
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Fly, Fielder = IngamePosition.B3)]
+        F_FOUL,
 
-        public static bool IsSwing(this PitchResult code) {
-            return GetAttribute(code).Swing;
-        }
-        public static bool IsFoul(this PitchResult code) {
-            return GetAttribute(code).Foul;
-        }
-        public static bool IsHR(this PitchResult code) {
-            return GetAttribute(code).HR;
-        }
-        public static bool IsBunt(this PitchResult code) {
-            return GetAttribute(code).Bunt;
-        }
+        [PitchResult(Foul = true, Bunt = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B3)]
+        BUNT_FOUL,
 
-        public static bool IsB(this PitchResult code) {
-            return code == PitchResult.B;
-        }
-        public static bool IsHBP(this PitchResult code) {
-            return code == PitchResult.HBP;
-        }
-        public static bool IsBuntFoul(this PitchResult code) {
-            var attribute = code.GetAttribute();
-            return attribute.Bunt && attribute.Foul;
-        }
-        public static bool IsS(this PitchResult code) {
-            // Bunt misses count as strikes alongside looking and swinging strikes.
-            return code == PitchResult.LOOKING_S || code == PitchResult.SWINGING_S || code == PitchResult.BUNT_MISS;
-        }
+        [PitchResult()]
+        INPLAY,
 
-        public static string ToLocalization(this PitchResult code) {
-            switch (code) {
-                case PitchResult.B: return Localization.Get("mini_strikeout_text06");
-                case PitchResult.HBP: return Localization.Get("result_normal_pitchHit");
-                case PitchResult.LOOKING_S: return Localization.Get("mini_homerun_text06");
-                case PitchResult.SWINGING_S: return Localization.Get("mini_strikeout_text03");
+        [PitchResult(Bunt = true)]
+        BUNT_INPLAY,
 
-                case PitchResult.G_FOUL: return Localization.Get("result_normal_foul");
-                case PitchResult.F_FOUL: return Localization.Get("result_normal_foul");
-                case PitchResult.L_G_FOUL: return Localization.Get("result_normal_foul");
-                case PitchResult.L_F_FOUL: return Localization.Get("result_normal_foul");
-                case PitchResult.R_G_FOUL: return Localization.Get("result_normal_foul");
-                case PitchResult.R_F_FOUL: return Localization.Get("result_normal_foul");
 
-                // Foul-fly outs reuse the plain foul text.
-                case PitchResult.C_FFO: return Localization.Get("result_normal_foul");
-                case PitchResult.B3_FFO: return Localization.Get("result_normal_foul");
-                case PitchResult.LF_FFO: return Localization.Get("result_normal_foul");
-                case PitchResult.B1_FFO: return Localization.Get("result_normal_foul");
-                case PitchResult.RF_FFO: return Localization.Get("result_normal_foul");
-            }
-            // Results without a case here have no text and give null.
-            return null;
-        }
+        /// <summary>
+        /// For these side fouls, L_ members name B3 or LF and R_ members name B1 or RF.
+        /// </summary>
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B3)]
+        L_G_FOUL,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Fly, Fielder = IngamePosition.LF)]
+        L_F_FOUL,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B1)]
+        R_G_FOUL,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Fly, Fielder = IngamePosition.RF)]
+        R_F_FOUL,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.C)]
+        C_FFO,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B3)]
+        B3_FFO,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Fly, Fielder = IngamePosition.LF)]
+        LF_FFO,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B1)]
+        B1_FFO,
+
+        [PitchResult(Foul = true, BattedBall = BattedBallType.Fly, Fielder = IngamePosition.RF)]
+        RF_FFO,
+
+        [PitchResult(BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B3)]
+        B3_G,
+
+        [PitchResult(BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.SS)]
+        SS_G,
+
+        [PitchResult(BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B2)]
+        B2_G,
+
+        [PitchResult(BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B1)]
+        B1_G,
+
+        [PitchResult(BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.P)]
+        P_G,
+
+        [PitchResult(BattedBall = BattedBallType.Liner, Fielder = IngamePosition.B3)]
+        B3_L,
+
+        [PitchResult(BattedBall = BattedBallType.Liner, Fielder = IngamePosition.SS)]
+        SS_L,
+
+        [PitchResult(BattedBall = BattedBallType.Liner, Fielder = IngamePosition.B2)]
+        B2_L,
+
+        [PitchResult(BattedBall = BattedBallType.Liner, Fielder = IngamePosition.B1)]
+        B1_L,
+
+        /// <summary>
+        /// C_PF names B2 as fielder, not the catcher.
+        /// </summary>
+        [PitchResult(BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B3)]
+        L_PF,
+
+        [PitchResult(BattedBall = BattedBallType.Fly, Fielder = IngamePosition.LF)]
+        L_F,
+
+        [PitchResult(BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B2)]
+        C_PF,
+
+        [PitchResult(BattedBall = BattedBallType.Fly, Fielder = IngamePosition.CF)]
+        C_F,
+
+        [PitchResult(BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B1)]
+        R_PF,
+
+        [PitchResult(BattedBall = BattedBallType.Fly, Fielder = IngamePosition.RF)]
+        R_F,
+
+
+
+        /// <summary>
+        /// Only these three members set HR = true.
+        /// </summary>
+        [PitchResult(HR = true, BattedBall = BattedBallType.OutfieldHit, Fielder = IngamePosition.LF)]
+        L_HR,
+
+        [PitchResult(HR = true, BattedBall = BattedBallType.OutfieldHit, Fielder = IngamePosition.CF)]
+        C_HR,
+
+        [PitchResult(HR = true, BattedBall = BattedBallType.OutfieldHit, Fielder = IngamePosition.RF)]
+        R_HR,
+
+
+
+        /// <summary>
+        /// Bunt results in this group are marked Swing = false, unlike BUNT_MISS and BUNT_INPLAY.
+        /// </summary>
+        [PitchResult(Swing = false, Foul = true, Bunt = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B3)]
+        B3_BUNT_FOUL,
+
+        [PitchResult(Swing = false, Foul = true, Bunt = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.B1)]
+        B1_BUNT_FOUL,
+
+        [PitchResult(Swing = false, Foul = true, Bunt = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.C)]
+        C_BUNT_FFO,
+
+        [PitchResult(Swing = false,Bunt = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B3)]
+        B3_BUNT_PFO,
+
+        [PitchResult(Swing = false,Bunt = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.P)]
+        P_BUNT_PFO,
+
+        [PitchResult(Swing = false,Bunt = true, BattedBall = BattedBallType.PopFly, Fielder = IngamePosition.B1)]
+        B1_BUNT_PFO,
+
+        [PitchResult(Swing = false,Bunt = true, BattedBall = BattedBallType.Grounder, Fielder = IngamePosition.P)]
+        BUNT_G
     }
-    
 }
