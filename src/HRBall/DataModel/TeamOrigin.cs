@@ -1,164 +1,79 @@
-using System;
-using System.Reflection;
-using UnityEngine;
-using Valvador.LitJson;
-
 namespace HRBall.DataModel
 {
     /// <summary>
-    /// Read by reflection from each TeamOrigin enum member; the lookups below return it.
+    /// Values start at 1, so default(TeamOrigin) is 0 and names no team. Values 1–6 are CENTRAL and
+    /// 7–12 are PACIFIC, but SortOrder runs the other way: PACIFIC teams take 1–6 and CENTRAL teams
+    /// take 7–12. List teams by SortOrder, not by value; FUKUOKA_SOFTBANK_HAWKS has value 8 but
+    /// SortOrder 1. Each SortOrder from 1 to 12 is used exactly once, so a new team needs 13 or a
+    /// renumbering.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TeamOriginAttribute : Attribute
+    public enum TeamOrigin
     {
-        public League League;
-        public string FullName;
-        public string ShortName;
-        public string SpriteName;
-        public int SortOrder;
-        public string AbbName;
-    }
-
-    public static class TeamOriginExtensions
-    {
+        /// <summary>
+        /// 読売巨人
+        /// </summary>
+        [TeamOrigin(League = League.CENTRAL, FullName = "Yomiuri Giants", ShortName = "Yomiuri", SpriteName = "giants", SortOrder = 8, AbbName = "巨")]
+        YOMIURI_GIANTS = 1,
 
         /// <summary>
-        /// Looks up the enum field named by the value's ToString(), then reads its
-        /// TeamOriginAttribute.
+        /// 中日ドラゴンズ
         /// </summary>
-        private static TeamOriginAttribute GetAttribute(TeamOrigin team)
-        {
-            var field = typeof(TeamOrigin).GetField(team.ToString());
-            return field != null ? Attribute.GetCustomAttribute(field, typeof(TeamOriginAttribute)) as TeamOriginAttribute : null;
-        }
-
-        public static League GetLeague(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            return attribute.League;
-        }
-
-        public static string GetFullName(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            // Returns null when the member has no attribute.
-            return attribute != null ? attribute.FullName : null;
-        }
-
-        public static string GetShortName(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            return attribute != null ? attribute.ShortName : null;
-        }
+        [TeamOrigin(League = League.CENTRAL, FullName = "Chunichi Dragons", ShortName = "Chunichi", SpriteName = "dragons", SortOrder = 11, AbbName = "中")]
+        CHUNICHI_DRAGONS = 2,
 
         /// <summary>
-        /// Falls back to an empty string instead of null, so the result can be concatenated
-        /// directly.
+        /// 阪神タイガース
         /// </summary>
-        public static string GetAbbName(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            return attribute != null ? attribute.AbbName : string.Empty;
-        }
-
-        public static string GetSpriteName(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            return attribute != null ? attribute.SpriteName : null;
-        }
+        [TeamOrigin(League = League.CENTRAL, FullName = "Hanshin Tigers", ShortName = "Hanshin", SpriteName = "hanshin", SortOrder = 9, AbbName = "神")]
+        HANSHIN_TIGERS = 3,
 
         /// <summary>
-        /// Members without the attribute get int.MaxValue, so they sort after every team that has
-        /// one.
+        /// 東京ヤクルトスワローズ
         /// </summary>
-        public static int GetSortOrder(this TeamOrigin team)
-        {
-            var attribute = GetAttribute(team);
-            return attribute != null ? attribute.SortOrder : int.MaxValue;
-        }
+        [TeamOrigin(League = League.CENTRAL, FullName = "Tokyo Yakult Swallows", ShortName = "Yakult", SpriteName = "swallows", SortOrder = 7, AbbName = "ヤ")]
+        TOKYO_YAKULT_SWALLOWS = 4,
 
         /// <summary>
-        /// Builds a uniform sprite name from "away_" or "home_" plus a per-team stem ending in
-        /// "_d". For example, CHUNICHI_DRAGONS at home gives "home_dragons_d".
+        /// 広島東洋カープ
         /// </summary>
-        public static string GetUniformName(this TeamOrigin team, HomeAway homeAway)
-        {
-            string prefix = string.Empty;
-
-            // Any value other than AWAY is treated as home.
-            if (homeAway == HomeAway.AWAY)
-                prefix = "away_";
-            else
-                prefix = "home_";
-
-            // The stems are asset names and must match the sprite files exactly as written.
-            switch (team)
-            {
-                case TeamOrigin.YOMIURI_GIANTS:
-                    return prefix + "giants_d";
-                case TeamOrigin.CHUNICHI_DRAGONS:
-                    return prefix + "dragons_d";
-                case TeamOrigin.HANSHIN_TIGERS:
-                    return prefix + "tigrs_d";
-                case TeamOrigin.TOKYO_YAKULT_SWALLOWS:
-                    return prefix + "yakult_d";
-                case TeamOrigin.HIROSHIMA_TOYO_CARP:
-                    return prefix + "carp_d";
-                case TeamOrigin.YOKOHAMA_DENA_BAYSTARS:
-                    return prefix + "baysters_d";
-                case TeamOrigin.SAITAMA_SEIBU_LIONS:
-                    return prefix + "lions_d";
-                case TeamOrigin.FUKUOKA_SOFTBANK_HAWKS:
-                    return prefix + "softbank_d";
-                case TeamOrigin.CHIBA_LOTTE_MARINES:
-                    return prefix + "marines_d";
-                case TeamOrigin.HOKKAIDO_NIPPONHAM_FIGHTERS:
-                    return prefix + "nipponham_d";
-                case TeamOrigin.ORIX_BUFFALOES:
-                    return prefix + "buffaloes_d";
-                case TeamOrigin.TOHOKU_RAKUTEN_GOLDEN_EAGLES:
-                    return prefix + "rakuten_d";
-                // Origins not listed have no uniform and get null.
-                default:
-                    return null;
-            }
-        }
+        [TeamOrigin(League = League.CENTRAL, FullName = "Hiroshima Toyo Carp", ShortName = "Hiroshima", SpriteName = "carp", SortOrder = 10, AbbName = "広")]
+        HIROSHIMA_TOYO_CARP = 5,
 
         /// <summary>
-        /// Maps each of the twelve origins to its score cut-in localization key, team01 to team12.
-        /// Any other origin returns null.
+        /// 横浜DeNAベイスターズ
         /// </summary>
-        public static string GetTeamName(this TeamOrigin team)
-        {
-            switch (team)
-            {
-                case TeamOrigin.YOMIURI_GIANTS:
-                    return Localization.Get("ingame_scoreCutin_team01");
-                case TeamOrigin.CHUNICHI_DRAGONS:
-                    return Localization.Get("ingame_scoreCutin_team02");
-                case TeamOrigin.HANSHIN_TIGERS:
-                    return Localization.Get("ingame_scoreCutin_team03");
-                case TeamOrigin.TOKYO_YAKULT_SWALLOWS:
-                    return Localization.Get("ingame_scoreCutin_team04");
-                case TeamOrigin.HIROSHIMA_TOYO_CARP:
-                    return Localization.Get("ingame_scoreCutin_team05");
-                case TeamOrigin.YOKOHAMA_DENA_BAYSTARS:
-                    return Localization.Get("ingame_scoreCutin_team06");
-                case TeamOrigin.SAITAMA_SEIBU_LIONS:
-                    return Localization.Get("ingame_scoreCutin_team07");
-                case TeamOrigin.FUKUOKA_SOFTBANK_HAWKS:
-                    return Localization.Get("ingame_scoreCutin_team08");
-                case TeamOrigin.CHIBA_LOTTE_MARINES:
-                    return Localization.Get("ingame_scoreCutin_team09");
-                case TeamOrigin.HOKKAIDO_NIPPONHAM_FIGHTERS:
-                    return Localization.Get("ingame_scoreCutin_team10");
-                case TeamOrigin.ORIX_BUFFALOES:
-                    return Localization.Get("ingame_scoreCutin_team11");
-                case TeamOrigin.TOHOKU_RAKUTEN_GOLDEN_EAGLES:
-                    return Localization.Get("ingame_scoreCutin_team12");
-                default:
-                    return null;
-            }
-        }
+        [TeamOrigin(League = League.CENTRAL, FullName = "YOKOHAMA DeNA BAYSTARS", ShortName = "DeNA", SpriteName = "baystars", SortOrder = 12, AbbName = "D")]
+        YOKOHAMA_DENA_BAYSTARS = 6,
+        /// <summary>
+        /// 埼玉西武ライオンズ
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "Saitama Seibu Lions", ShortName = "Seibu", SpriteName = "lions", SortOrder = 4, AbbName = "西")]
+        SAITAMA_SEIBU_LIONS = 7,
+
+        /// <summary>
+        /// 福岡ソフトバンクホークス
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "Fukuoka SoftBank Hawks", ShortName = "SoftBank", SpriteName = "hawks", SortOrder = 1, AbbName = "ソ")]
+        FUKUOKA_SOFTBANK_HAWKS = 8,
+        /// <summary>
+        /// 千葉ロッテマリーンズ
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "Chiba Lotter Marines", ShortName = "Lotte", SpriteName = "marines", SortOrder = 3, AbbName = "ロ")]
+        CHIBA_LOTTE_MARINES = 9,
+        /// <summary>
+        /// 北海道日本ハムファイターズ
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "Hokkaido Nippon-Ham Fighters", ShortName = "Nippon-Ham", SpriteName = "fighters", SortOrder = 2, AbbName = "日")]
+        HOKKAIDO_NIPPONHAM_FIGHTERS = 10,
+        /// <summary>
+        /// オリックスバファローズ
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "ORIX Buffaloes", ShortName = "ORIX", SpriteName = "buffaloes", SortOrder = 5, AbbName = "オ")]
+        ORIX_BUFFALOES = 11,
+        /// <summary>
+        /// 東北楽天ゴールデンイーグルス
+        /// </summary>
+        [TeamOrigin(League = League.PACIFIC, FullName = "Tohoku Rakuten Golden Eagles", ShortName = "Rakuten", SpriteName = "eagles", SortOrder = 6, AbbName = "楽")]
+        TOHOKU_RAKUTEN_GOLDEN_EAGLES = 12,
     }
 }
