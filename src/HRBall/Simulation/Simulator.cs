@@ -77,22 +77,22 @@ namespace HRBall.Simulation
 		/// </summary>
 		public FenceHit GetFenceHit(float direction)
 		{
-			int num = Mathf.FloorToInt(direction);
-			float t = direction - (float)num;
-			if ((float)num <= -90f)
+			int degree = Mathf.FloorToInt(direction);
+			float t = direction - degree;
+			if (degree <= -90f)
 			{
 				return fenceHits[0];
 			}
-			if ((float)num >= 90f)
+			if (degree >= 90f)
 			{
 				return fenceHits[180];
 			}
 			// An exact whole degree below 90 reads its own slot without blending.
 			if (t == 0f)
 			{
-				return fenceHits[num + 90];
+				return fenceHits[degree + 90];
 			}
-			return FenceHit.Lerp(fenceHits[num + 90], fenceHits[num + 91], t);
+			return FenceHit.Lerp(fenceHits[degree + 90], fenceHits[degree + 91], t);
 		}
 
 		/// <summary>
@@ -114,16 +114,16 @@ namespace HRBall.Simulation
 		/// </summary>
 		private static float Lerp(float[] k, float[] v, float t)
 		{
-			int num = k.Length;
-			t = Mathf.Clamp(t, k[0], k[num - 1]);
-			for (int i = 1; i < num; i++)
+			int count = k.Length;
+			t = Mathf.Clamp(t, k[0], k[count - 1]);
+			for (int i = 1; i < count; i++)
 			{
 				if (t < k[i])
 				{
 					return Mathf.Lerp(v[i - 1], v[i], (t - k[i - 1]) / (k[i] - k[i - 1]));
 				}
 			}
-			return v[num - 1];
+			return v[count - 1];
 		}
 
 		public BattedBallPath CreateBattedBallPath(Vector3 pos, PlayerAbility batterAbility, PlayerAbility pitcherAbility, float z, HitHand hitHand = HitHand.RIGHT)
@@ -134,25 +134,25 @@ namespace HRBall.Simulation
 			{
 				return null;
 			}
-			float num = Lerp(hp.timings, hp.directions, z);
-			num += UnityEngine.Random.Range(0f - hp.directionRange, hp.directionRange);
+			float direction = Lerp(hp.timings, hp.directions, z);
+			direction += UnityEngine.Random.Range(0f - hp.directionRange, hp.directionRange);
 			// Left-handed hits mirror the direction.
 			if (hitHand != HitHand.RIGHT)
 			{
-				num *= -1f;
+				direction *= -1f;
 			}
-			float num2 = Lerp(hp.timings, hp.angleRanges, z);
+			float angleRange = Lerp(hp.timings, hp.angleRanges, z);
 			// Angle spread scales with contact minus the pitcher's offspeed.
-			num2 *= Lerp(hp.abilities, hp.angleRangeFactors, batterAbility.contact - pitcherAbility.offspeed);
+			angleRange *= Lerp(hp.abilities, hp.angleRangeFactors, batterAbility.contact - pitcherAbility.offspeed);
 			float a = hp.perfectAngle;
-			a += UnityEngine.Random.Range(0f - num2, num2);
+			a += UnityEngine.Random.Range(0f - angleRange, angleRange);
 			// Base speed comes from power minus movement, then timing, launch angle and random
 			// offsets adjust it.
-			float num3 = Lerp(hp.abilities, hp.velocities, batterAbility.power - pitcherAbility.movement);
-			num3 += Lerp(hp.timings, hp.velocityPenalties, z);
-			num3 += Lerp(hp.angles, hp.velocityAdjusts, a);
-			num3 += UnityEngine.Random.Range(0f - hp.velocityRange, hp.velocityRange);
-			return CreateBattedBallPath(pos, num, num3, a);
+			float velocity = Lerp(hp.abilities, hp.velocities, batterAbility.power - pitcherAbility.movement);
+			velocity += Lerp(hp.timings, hp.velocityPenalties, z);
+			velocity += Lerp(hp.angles, hp.velocityAdjusts, a);
+			velocity += UnityEngine.Random.Range(0f - hp.velocityRange, hp.velocityRange);
+			return CreateBattedBallPath(pos, direction, velocity, a);
 		}
 
 		public PitchTrajectoryPath CreatePitchPath(PitchHand hand, PitchForm form, PitchType type, Vector3 pos, PitchLocation? location = null, PitchTimeDecision decision = PitchTimeDecision.AUTO)
@@ -169,8 +169,8 @@ namespace HRBall.Simulation
 			if (type != PitchType.FASTBALL)
 			{
 				pitchParameter = GetPitchParameter(form, PitchType.FASTBALL, PitchTimeDecision.GOOD);
-				TrajectorySimulator simulator2 = new TrajectorySimulator(pitchParameter.GetReleasePoint(hand), pitchParameter.GetVelocity(hand, pos), pitchParameter.GetPitchSpin(hand));
-				PitchTrajectoryPath comparison = new PitchTrajectoryPath(simulator2, location.Value, pitchParameter.pitchType);
+				TrajectorySimulator comparisonSimulator = new TrajectorySimulator(pitchParameter.GetReleasePoint(hand), pitchParameter.GetVelocity(hand, pos), pitchParameter.GetPitchSpin(hand));
+				PitchTrajectoryPath comparison = new PitchTrajectoryPath(comparisonSimulator, location.Value, pitchParameter.pitchType);
 				pitchTrajectoryPath.SetComparison(comparison);
 			}
 			return pitchTrajectoryPath;
