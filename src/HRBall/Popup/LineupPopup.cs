@@ -212,9 +212,9 @@ namespace HRBall.Popup
 		{
 			Lineup lineup = LineupDataHolder.Lineup;
 			List<Player> players = LineupDataHolder.Players;
-			List<Player> list = players.FindAll((Player p) => p.IsBatter);
+			List<Player> batters = players.FindAll((Player p) => p.IsBatter);
 			List<Player> pitchers = players.FindAll((Player p) => !p.IsBatter);
-			PlayerAbility batterAbility = PlayerAbility.Sum(list.ConvertAll((Player p) => LineupDataHolder.GetLineupAbility(p)));
+			PlayerAbility batterAbility = PlayerAbility.Sum(batters.ConvertAll((Player p) => LineupDataHolder.GetLineupAbility(p)));
 			PlayerAbility pitcherAbility = PlayerAbility.Sum(pitchers.ConvertAll((Player p) => LineupDataHolder.GetLineupAbility(p)));
 			// The grade ability averages each side per slot before adding them. For example,
 			// batter totals of 900 over 9 batter slots and pitcher totals of 300 over 3 pitcher
