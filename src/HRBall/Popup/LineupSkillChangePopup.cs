@@ -112,7 +112,7 @@ namespace HRBall.Popup
         redLabel = this.Find<UILabel>("{0}/TP/Red", root);
         blueLabel = this.Find<UILabel>("{0}/TP/Blue", root);
         // A gain or an unchanged total uses Red and a loss uses Blue, so Red shows for an increase
-        // and matches the red diff colour at line 121.
+        // and matches the red diff colour set below.
         changedLabel = currentPower <= nextPower ? redLabel : blueLabel;
       }
       Vector3 localPosition = currLabel.transform.localPosition;
