@@ -526,12 +526,11 @@ namespace HRBall.DataModel {
 
         public double GetPositionPenalty(LineupType lineupType)
         {
-            LineupType lineupType2 = lineupType;
-            if (lineupType2 == LineupType.MAIN)
+            if (lineupType == LineupType.MAIN)
             {
                 return this.mainLineupPositionPenalty;
             }
-            if (lineupType2 != LineupType.EVENT)
+            if (lineupType != LineupType.EVENT)
             {
                 // Any lineup other than MAIN or EVENT gets no penalty.
                 return 1d;
@@ -541,12 +540,11 @@ namespace HRBall.DataModel {
 
         public PlayerAbility GetAddedAbilityLineupSkill(LineupType lineupType)
         {
-            LineupType lineupType2 = lineupType;
-            if (lineupType2 == LineupType.MAIN)
+            if (lineupType == LineupType.MAIN)
             {
                 return this.addedAbilityMainLineupSkill;
             }
-            if (lineupType2 != LineupType.EVENT)
+            if (lineupType != LineupType.EVENT)
             {
                 // NONE and ALL have no lineup skill bonus, which makes CalcLineupAbility drop the
                 // facility bonus too.
@@ -562,14 +560,13 @@ namespace HRBall.DataModel {
 
         public PlayerAbility GetLineupAbility(LineupType lineupType)
         {
-            LineupType lineupType2 = lineupType;
-            if (lineupType2 == LineupType.MAIN)
+            if (lineupType == LineupType.MAIN)
             {
                 // Cached per lineup on first use; penalty or skill changes afterwards need a new
                 // Player instance.
                 return this._mainLineupAbility ?? (this._mainLineupAbility = this.CalcLineupAbility(lineupType));
             }
-            if (lineupType2 != LineupType.EVENT)
+            if (lineupType != LineupType.EVENT)
             {
                 // Only MAIN and EVENT have a lineup ability; other values return null and callers
                 // must handle it.
