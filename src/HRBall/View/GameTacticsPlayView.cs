@@ -681,7 +681,7 @@ namespace HRBall.View
 
 		private void RepositionTexts(string root, List<string> files)
 		{
-			int num = 0;
+			int totalWidth = 0;
 			for (int i = 0; i < 2; i++)
 			{
 				if (i < files.Count)
@@ -693,18 +693,18 @@ namespace HRBall.View
 					ImageTextInfo imageTextInfo = this.imageTextInfos.Find((ImageTextInfo p) => p.name == files[i]);
 					if (imageTextInfo != null)
 					{
-						num += imageTextInfo.width;
+						totalWidth += imageTextInfo.width;
 					}
 				}
 			}
 			// Integer division rounds toward zero, so an odd total width leaves the row one unit
 			// off centre.
-			int num2 = -num / 2;
+			int left = -totalWidth / 2;
 			for (int j = 0; j < 2; j++)
 			{
 				if (j < files.Count)
 				{
-					UITexture uITexture = this.Find<UITexture>("{0}/State_{1}", new object[]
+					UITexture texture = this.Find<UITexture>("{0}/State_{1}", new object[]
 					{
 						root,
 						j
@@ -714,15 +714,15 @@ namespace HRBall.View
 						root,
 						j
 					}).SetActive(true);
-					uITexture.LoadAsyncFrom("game", files[j], false);
+					texture.LoadAsyncFrom("game", files[j], false);
 					// Names missing from ImageTextInfo still load and show, but they are neither
 					// resized nor moved, and they do not advance the position.
-					ImageTextInfo imageTextInfo2 = this.imageTextInfos.Find((ImageTextInfo p) => p.name == files[j]);
-					if (imageTextInfo2 != null)
+					ImageTextInfo placedInfo = this.imageTextInfos.Find((ImageTextInfo p) => p.name == files[j]);
+					if (placedInfo != null)
 					{
-						uITexture.Size(new int?(imageTextInfo2.width), new int?(imageTextInfo2.height));
-						uITexture.transform.localPosition = new Vector3((float)(num2 + imageTextInfo2.width / 2), 0f, 0f);
-						num2 += imageTextInfo2.width;
+						texture.Size(new int?(placedInfo.width), new int?(placedInfo.height));
+						texture.transform.localPosition = new Vector3((float)(left + placedInfo.width / 2), 0f, 0f);
+						left += placedInfo.width;
 					}
 				}
 				else
@@ -1262,23 +1262,23 @@ namespace HRBall.View
 				}
 				else
 				{
-					int num;
-					int num2;
+					int myRuns;
+					int otherRuns;
 					// Runs are compared from the player's side. Runs are read from the line score
 					// instead of the score totals.
 					if (this.myTeam == HomeAway.AWAY)
 					{
-						num = this.ingameState.AwayLineScore.r;
-						num2 = this.ingameState.HomeLineScore.r;
+						myRuns = this.ingameState.AwayLineScore.r;
+						otherRuns = this.ingameState.HomeLineScore.r;
 					}
 					else
 					{
-						num = this.ingameState.HomeLineScore.r;
-						num2 = this.ingameState.AwayLineScore.r;
+						myRuns = this.ingameState.HomeLineScore.r;
+						otherRuns = this.ingameState.AwayLineScore.r;
 					}
 					// This text only applies when trailing by exactly one run with the bases
 					// empty. Otherwise the POWER_1 text is used.
-					if (num < num2 && num + 1 == num2)
+					if (myRuns < otherRuns && myRuns + 1 == otherRuns)
 					{
 						rubricText = Localization.Get("ingame_tactics_batter15");
 					}
