@@ -86,19 +86,17 @@ namespace Valvador.NGUI
 
 		private void Load ()
 		{
+			// Any earlier download is cancelled so a slow old response cannot overwrite the new
+			// texture.
+			StopCoroutine ("DownloadTexture");
+			dowloadingUrl = null;
 			if (string.IsNullOrEmpty (textureName)) {
-				StopCoroutine ("DownloadTexture");
-				dowloadingUrl = null;
                 SetTexture(null);
                 return;
 			}
 
 			var localCache = Cache ?? TextureCache.DefaultCache;
 			var tex = localCache.Get (textureName);
-			// Any earlier download is cancelled so a slow old response cannot overwrite the new
-			// texture.
-			StopCoroutine ("DownloadTexture");
-			dowloadingUrl = null;
 			if (tex != null) {
 				SetTexture (tex);
 			} else if (textureName.StartsWith ("http://") || textureName.StartsWith ("https://")) {

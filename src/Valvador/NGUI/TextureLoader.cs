@@ -94,10 +94,13 @@ namespace Valvador.NGUI
 
 		void Load()
 		{
+			// clear
+			StopCoroutine("DownloadTexture");
+			// Cleared before the branches so only the network branch marks a download as pending.
+			dowloadingUrl = null;
+
 			// clear texture
 			if (string.IsNullOrEmpty(textureName)) {
-				StopCoroutine("DownloadTexture");
-				dowloadingUrl = null;
 				SetTexture(null);
 				return;
 			}
@@ -106,11 +109,6 @@ namespace Valvador.NGUI
 
 			// find in cache
 			var cached = cache.Get(textureName);
-
-			// clear
-			StopCoroutine("DownloadTexture");
-			// Cleared before the branches so only the network branch marks a download as pending.
-			dowloadingUrl = null;
 
 			if (cached != null) {
 				// found in cache
