@@ -20,6 +20,14 @@ namespace HRBall.Tests
 			Assert.InRange(flyBall.FlightDistance, 60f, 122f);
 			Assert.False(flyBall.IsHR);
 			Assert.True(flyBall.IsOutHit);
+
+			// Off the ground and then over the fence: the fence is passed after the first landing, at the fence.
+			BattedBallPath bounceOver = Simulator.Instance.CreateBattedBallPath(bat, -44f, 130f, 38f);
+			Assert.Equal(2, bounceOver.Count);
+			Assert.False(bounceOver.IsHR);
+			Assert.True(bounceOver.OverFenceTime > bounceOver.FlightTime);
+			Vector3 atFence = bounceOver.GetPositionAtTime(bounceOver.OverFenceTime.Value);
+			Assert.Equal(bounceOver.FenceDistance, Mathf.Sqrt(atFence.x * atFence.x + atFence.z * atFence.z), 0);
 		}
 	}
 }

@@ -20,19 +20,20 @@ namespace HRBall.Simulation
 		/// </summary>
 		public BallCollision Collision => paths.Count == 0 ? BallCollision.None : paths[0].Collision;
 		/// <summary>
-		/// The value is local to the segment that produced it and is not offset by earlier
-		/// durations.
+		/// The segment's own fence time, offset by the durations of the segments before it.
 		/// </summary>
 		public float? OverFenceTime
 		{
 			get
 			{
+				float start = 0f;
 				foreach (var path in paths)
 				{
 					if (path.OverFenceTime != null)
 					{
-						return path.OverFenceTime;
+						return start + path.OverFenceTime;
 					}
+					start += path.Duration;
 				}
 
 				return null;
