@@ -75,7 +75,7 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => UIManager.Instance.FindPopup<MainSkillMaterialPopup>() != null), string.Join("\n", start.Exceptions));
 				Assert.Equal(MainSkillGrade.COPPER.ToLocalizedString(), UIManager.Instance.FindPopup<MainSkillInfoPopup>().Find<UILabel>("Grade").text);
 
-				// Refused for want of gold: the server's reason shows; then the upgrade goes through.
+				// Refused for want of gold: the server's reason shows and no gauge runs; then the upgrade goes through.
 				var popup = UIManager.Instance.FindPopup<MainSkillMaterialPopup>();
 				GameServer.Current.State["refusals"]["POST /api/player/skill/enhance"] = JsonNode.Parse("{\"cod\":400,\"msg\":\"not_enough_gold\",\"eac\":\"NONE\"}");
 				popup.Find<Components.PlayerCardList>("inventoryList").SelectPlayer(23);
@@ -84,7 +84,9 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => MessageShows("common_notEnoughGoldDesc_popup_text01")), string.Join("\n", start.Exceptions));
 				GameServer.Current.State["refusals"].AsObject().Clear();
 				IntroPlayer.Taps.Add("--tap MessagePopup.OnClickOK");
-				start.RunUntil(() => false, 4); // the gauge's animation, which runs anyway, ends by clearing the selection
+				start.RunUntil(() => false, 4);
+				Assert.Single(popup.Find<Components.PlayerCardList>("inventoryList").Selections); // no gauge ran to clear it
+				popup.Find<Components.PlayerCardList>("inventoryList").ClearSelection(); // picked again, the decision is on again
 				popup.Find<Components.PlayerCardList>("inventoryList").SelectPlayer(23);
 				IntroPlayer.Taps.Add("--tap MainSkillMaterialPopup/Frame/DecisionBtn");
 				Assert.True(start.RunUntil(() => CommonData.FindPlayer(23) == null), string.Join("\n", start.Exceptions));

@@ -30,6 +30,8 @@ namespace HRBall.Popup {
 		int remainExp;
 		int upgradeCount;
 		bool isMaxExp;
+		// Set by the upgrade reply; the gauge animation plays only for an upgrade that happened.
+		bool enhanced;
 		
 		/// <summary>
 		/// Only shown in the "selected/max" counter label; the shown code never enforces this limit
@@ -459,9 +461,10 @@ namespace HRBall.Popup {
 		//메인스킬 강화 진행
 		IEnumerator StartSkillUpgrade(int skillId, List<long> materialPlayerIds) {			
 			
-			// The animation starts only after the request finishes, even when it fails.
+			// The animation starts only after the request finishes, and only when it succeeded.
+			enhanced = false;
 			yield return StartCoroutine(PostMainSkillEnhance(skill.id, materialPlayerIds));
-			StartCoroutine("AnimationGauage");
+			if (enhanced) StartCoroutine("AnimationGauage");
 		}
 		
 		IEnumerator PostMainSkillEnhance(int skillId, List<long> materialPlayerIds) {
@@ -470,6 +473,7 @@ namespace HRBall.Popup {
 					// On success the spent material characters are removed from CommonData so they
 					// vanish from the list on the next SetInfo.
 					yield return StartCoroutine(HttpApi.Send<HttpRequest>(request, (r) => { var root = SimpleJSON.JSON.Parse(r.ResponseText);
+						enhanced = true;
 						CommonData.user.gold = root["currencies"]["gold"].AsInt;
 						CommonData.user.diamond = root["currencies"]["diamond"].AsInt;
 						
