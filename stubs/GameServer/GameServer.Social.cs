@@ -143,6 +143,14 @@ namespace GameServerStandIn
 				}
 				return Sync();
 			});
+			// A veteran's removal takes him off his list.
+			On("POST", "/api/team_facilities/delete_player", c => {
+				var veterans = Veterans(c.Value("playerId"));
+				for (int i = veterans.Count - 1; i >= 0; i--) {
+					if (veterans[i].ToString() == c.Value("playerId")) veterans.RemoveAt(i);
+				}
+				return Sync();
+			});
 			// A player sent to a friend's training centre: the friend trains him (tpi, TRAINING).
 			On("POST", "/api/team-facilities-training-center", c => {
 				var friend = Friend(c.Value("friendUserId"));

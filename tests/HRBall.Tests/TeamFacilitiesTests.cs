@@ -11,7 +11,7 @@ namespace HRBall.Tests
 {
 	/// <summary>
 	/// The own team's facilities from the program's start: a facility removed (its refund shown) and one built in an
-	/// empty slot change the slots the lobby shows next; veterans registered and changed change its count.
+	/// empty slot change the slots the lobby shows next; veterans registered, changed and removed change its count.
 	/// </summary>
 	[Collection("PlayerLoop")]
 	public class TeamFacilitiesTests
@@ -34,8 +34,7 @@ namespace HRBall.Tests
 				var remove = Popup<TFRemovePopup>(start);
 				Assert.EndsWith(" 400", remove.Find<UILabel>("Frame/Gold/Gold").text);
 				Assert.Equal("2", remove.Find<UILabel>("Item/PartsA/Label").text);
-				Click(remove, "RemoveBtn");
-				IntroPlayer.Taps.Add("--tap HRBallUIManager.MoveLinkTarget:TEAM_FACILITY");
+				Click(remove, "RemoveBtn"); // the screen loads its slots again
 				var view = Object.FindObjectOfType<TeamFacilitiesMyView>();
 				Assert.True(start.RunUntil(() => SocialTests.Shown<TeamFacilitiesMyView>() && view.Find("Scroll/Batter_1/Facility/work").activeSelf));
 
@@ -65,6 +64,22 @@ namespace HRBall.Tests
 				SocialTests.Result(veteran, PopupResults.Cancel);
 				Assert.Equal("[22,23]", GameServer.Current.State["facilities"]["vbi"].ToJsonString());
 				Assert.Equal("[00B0FFFF]([-]2[00B0FFFF]/2)", view.Find<UILabel>("Scroll/Batter/Count/Count").text);
+
+				// 22 removed; then a refused register shows the server's message and adds no veteran.
+				IntroPlayer.Taps.Add("--tap TeamFacilitiesMyView.OnClickVeteranFacilities:Batter");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<TFVeteranPopup>()));
+				Click(veteran, "VeteranList/VeteranItem_1/RegistState/RemoveBtn");
+				Assert.True(start.RunUntil(() => !veteran.Find("VeteranList/VeteranItem_1/RegistState").activeSelf));
+				GameServer.Current.State["refusals"]["POST /api/team-facilities-veteran-register"] = System.Text.Json.Nodes.JsonNode.Parse("{\"cod\":300,\"msg\":\"veteran_closed\",\"eac\":\"NONE\"}");
+				Click(veteran, "VeteranList/VeteranItem_1/UnlockState/EquipBtn");
+				Popup<TFTrainingSelectPopup>(start).Find<PlayerCardList>("inventoryList").SelectPlayer(22);
+				Click(select, "Frame/DecisionBtn");
+				Assert.True(start.RunUntil(() => SocialTests.Shown<MessagePopup>()));
+				Assert.Contains(UIManager.Instance.FindPopup<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "veteran_closed");
+				SocialTests.Result(select, PopupResults.Cancel);
+				SocialTests.Result(veteran, PopupResults.Cancel);
+				Assert.Equal("[23]", GameServer.Current.State["facilities"]["vbi"].ToJsonString());
+				Assert.Equal("[00B0FFFF]([-]1[00B0FFFF]/2)", view.Find<UILabel>("Scroll/Batter/Count/Count").text);
 				Assert.Empty(start.Exceptions);
 			}
 		}

@@ -95,7 +95,8 @@ namespace HRBall.Popup
 
         /// <summary>
         /// Loading is always cleared and the popup always closed, whether the request succeeds,
-        /// fails or the coroutine stops.
+        /// fails or the coroutine stops. A removal loads the facilities screen again; a failure
+        /// goes to the game's error handling.
         /// </summary>
         IEnumerator DeleteTeamFacilities()
         {
@@ -104,7 +105,7 @@ namespace HRBall.Popup
             {
                 using (HttpRequest request = HttpApi.DeleteTeamFacilities(slot))
                 {
-                    yield return StartCoroutine(request.Send());
+                    yield return StartCoroutine(CommonData.LoadTeamFacilities(request));
                 }
             }
             finally

@@ -245,9 +245,15 @@ namespace HRBall.Popup
 			using (var req = HttpApi.PostTeamFacilitiesVeteranRegister (playerId)) {
 				yield return req.Send ();
 				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
+				// A refused or failed request shows its error and leaves the popup open, with no result.
+				if (!req.IsSucceeded) {
+					req.ProcessError ();
+					Loading = false;
+					yield break;
+				}
 			}
 
-			// Reports the chosen player with OK and clears Loading whatever the response was; the result text is only logged.
+			// Reports the chosen player with OK and clears Loading once the server has taken it.
 			state.ResultParam = playerId;
 			OnResult (PopupResults.OK);
 			Loading = false;
@@ -258,6 +264,12 @@ namespace HRBall.Popup
 			using (var req = HttpApi.PutTeamFacilitiesVeteranChange (currentPlayerId, targetPlayerId)) {
 				yield return req.Send ();
 				Debug.Log ("ReqResult.Vet === " + req.ResponseText);
+				// A refused or failed request shows its error and leaves the popup open, with no result.
+				if (!req.IsSucceeded) {
+					req.ProcessError ();
+					Loading = false;
+					yield break;
+				}
 			}
 
 			state.ResultParam = targetPlayerId;
@@ -270,6 +282,12 @@ namespace HRBall.Popup
 			using (var req = HttpApi.Call ("PostTeamFacilitiesTrainingCenter", "playerId", playerId, "friendUserId", friendPlayerId)) {
 				yield return req.Send ();
 				Debug.Log ("ReqResult.Training === " + req.ResponseText);
+				// A refused or failed request shows its error and leaves the popup open, with no result.
+				if (!req.IsSucceeded) {
+					req.ProcessError ();
+					Loading = false;
+					yield break;
+				}
 			}
 
 			state.ResultParam = playerId;

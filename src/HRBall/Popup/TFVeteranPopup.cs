@@ -287,6 +287,11 @@ namespace HRBall.Popup
                     {
                         Debug.LogWarning("DeleteTeamFacilitiesVeteran fail." + r.State.ToString());
                     }
+                    if (r.IsSucceeded)
+                    {
+                        veteranIds.Remove(playerId);
+                        SetVeteranInfo();
+                    }
                 }
             }
             finally
@@ -302,7 +307,7 @@ namespace HRBall.Popup
         
         private void OnClickRemove(int index)
         {
-            // Only the server is told; the local id list and slots are not updated here.
+            // The local id list and slots drop the veteran once the server has removed him.
             StartCoroutine("DeleteTeamFacilitiesVeteran", veteranIds[index]);
         }
         
