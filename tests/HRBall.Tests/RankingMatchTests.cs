@@ -78,6 +78,12 @@ namespace HRBall.Tests
 				Assert.Equal(3, (int)sent["cid"]);
 				Assert.Equal(2001, (int)sent["hom"][0]);
 				Assert.Equal("HARD", sent["hsl"].ToString());
+				// A second game whose tactics the server refuses: the match shows the server's message.
+				GameServer.Current.State["refusals"]["POST /api/ranking-tactics"] = System.Text.Json.Nodes.JsonNode.Parse("{\"cod\":300,\"msg\":\"ranking_closed\",\"eac\":\"NONE\"}");
+				IntroPlayer.Taps.Add("--tap RankingView.OnClickPlay");
+				Assert.True(start.RunUntil(() => Shown<RankingReadyPopup>() != null));
+				EventDelegate.Execute(Shown<RankingReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<MessagePopup>() != null && System.Array.Exists(Shown<MessagePopup>().GetComponentsInChildren<UILabel>(true), l => l.text == "ranking_closed"), 120f), string.Join("\n", start.Exceptions));
 				Assert.True(start.Exceptions.Count == 0, string.Join("\n", start.Exceptions));
 			}
 		}

@@ -1499,7 +1499,7 @@ namespace HRBall.Game
 
         /// <summary>
         /// Uploads the tactics; a successful reply holds the plate appearances that follow them,
-        /// the tacticResponse DoPA waits for.
+        /// the tacticResponse DoPA waits for. A failed upload shows the error.
         /// </summary>
         protected IEnumerator DoSendResult()
         {
@@ -1517,6 +1517,10 @@ namespace HRBall.Game
                 if (succeeded)
                 {
                     tacticResponse = http.ResponseJson<List<PlateAppearance>>();
+                }
+                else
+                {
+                    http.ProcessError();
                 }
             }
         }
