@@ -46,6 +46,7 @@ namespace HRBall.Tests
 				EventDelegate.Execute (card (2).Find<UIButton> ("HoldBtn").onClick);
 				ShopTests.Ok (UIManager.Instance.FindPopup<AttendanceHoldPopup> ());
 				Assert.True (start.RunUntil (() => !special.Loading));
+				Assert.True (start.RunUntil (() => card (2).Find ("Hold").activeSelf, 5f)); // the list shows the hold at once
 				special.Close ();
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				Assert.True (start.RunUntil (() => special.IsActive && card (2) != null && card (2).Find ("Hold").activeSelf));

@@ -309,9 +309,9 @@ namespace HRBall.Popup
                     yield return request.Send();
                     if (request.IsSuccess == true)
                     {
-                        // The list is not rebound here, so the screen keeps showing the old state
-                        // until it is shown again.
+                        // The list is rebound so the cards show the new hold state and held player.
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();
+                        this.Find<DataHolder>("CardList/Scroll/Data").Data = this.specialAttendance.specialAttendancePlayers;
                     }
                 }
             }
