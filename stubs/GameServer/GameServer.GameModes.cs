@@ -123,6 +123,8 @@ namespace GameServerStandIn
 				return result;
 			});
 			On("POST", "/api/growth-league-tactics", c => Sync());
+			// The items set on a game before its start (GrowthLeagueReadyPopup's apply).
+			On("POST", "/api/set-ingame-item", c => Sync());
 			// The stage's end (GrowthLeagueStageEndPopup, GrowthLeagueTrainingPopup, GrowthLeagueRewardPopup): a
 			// training (the seed's reward, the league then finished), the reward picked (a player of that origin
 			// joins the user's players), the abandon (the seed's summary; the league starts over); its standings

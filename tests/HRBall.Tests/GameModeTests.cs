@@ -1,4 +1,6 @@
 using System.Reflection;
+using System.Text.Json.Nodes;
+using GameServerStandIn;
 using HRBall;
 using HRBall.Host;
 using HRBall.Popup;
@@ -78,9 +80,21 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => Shown<GrowthLeagueStageStartPopup>() != null));
 				Assert.Equal(4, CommonData.user.ball);
 				// Back to the league: the round stopped at the user's game, whose ready popup the state button opens.
+				GameServer.Current.State["growthLeagueOverview"]["its"] = JsonNode.Parse("[{\"id\":7,\"eft\":\"EXP\",\"irs\":{}}]");
 				IntroPlayer.Taps.AddRange(new[] { "--tap GrowthLeagueStageStartPopup.Close", link, "--tap GrowthLeagueSchedulePage.OnClickStateBtn" });
 				Assert.True(start.RunUntil(() => Shown<GrowthLeagueReadyPopup>() != null));
 				Assert.Equal("River Dragons", Label(Shown<GrowthLeagueReadyPopup>(), "Data/HomeTeamName"));
+				// An item picked for slot 1: a refused apply keeps the slot empty; applied again, it is set.
+				var ready = Shown<GrowthLeagueReadyPopup>();
+				GameServer.Current.State["refusals"]["POST /api/set-ingame-item"] = JsonNode.Parse("{\"cod\":300,\"msg\":\"item_closed\",\"eac\":\"NONE\"}");
+				for (int apply = 0; apply < 2; apply++) {
+					EventDelegate.Execute(ready.Find<UIButton>("Data/Item1").onClick);
+					ready.OnClickSkillItem(System.Array.Find(ready.Find("ItemPanel/Items/Scroll/Grid").GetComponentsInChildren<Valvador.Data.DataHolder>(), h => h.Data is HRBall.DataModel.IngameItem).gameObject);
+					EventDelegate.Execute(ready.Find<UIButton>("ItemPanel/Frame/ApplyBtn").onClick);
+					Assert.True(start.RunUntil(() => !ready.Loading && !ready.Find("ItemPanel").activeSelf));
+					Assert.Equal(apply == 1, ready.Find("Data/Item1/Texture").activeSelf);
+					GameServer.Current.State["refusals"].AsObject().Clear();
+				}
 				// A released build's start: the server's play result in its popup, over the lobby.
 				BuildPhaseSetting.Instance.phase = "REAL";
 				EventDelegate.Execute(Shown<GrowthLeagueReadyPopup>().Find<UIButton>("Frame/StartBtn").onClick);

@@ -206,8 +206,8 @@ namespace HRBall.Popup {
 			selectIngameItem2 = (dummyItem2 != null) ? dummyItem2.GetComponent<DataHolder>().Data as IngameItem : null;
 
 			// The committed picks are replaced only after this request coroutine finishes, so the
-			// slot icons update after the server round trip. The request result is not checked
-			// here.
+			// slot icons update after the server round trip. GetInGameItemResult puts the
+			// committed picks back in the pending ones when the request fails.
 			yield return StartCoroutine(GetInGameItemResult(GameMode.GROWTH_LEAGUE, (long) 0, param.gameId));
 
 			// A null pending pick commits an empty slot, which clears an item the player had
@@ -535,6 +535,15 @@ namespace HRBall.Popup {
 			}));
 
 			Loading = false;
+
+			// A refused or failed request (no reply) keeps the committed picks, which
+			// SetItemResult then commits again.
+			if(request == null) {
+				dummyItem1 = selectItem1;
+				dummyItem2 = selectItem2;
+				selectIngameItem1 = (selectItem1 != null) ? selectItem1.GetComponent<DataHolder>().Data as IngameItem : null;
+				selectIngameItem2 = (selectItem2 != null) ? selectItem2.GetComponent<DataHolder>().Data as IngameItem : null;
+			}
 
 			yield break;
 		}
