@@ -426,6 +426,7 @@ namespace HRBall.Popup
 				MiniGameStartParam sendParam1 = new MiniGameStartParam();
 				// An item id of 0 stands for an empty slot.
 				sendParam1.ingameItemTypeIds.Add((tmpItem1 != null) ? tmpItem1.id : 0);			
+				sendParam1.ingameItemTypeIds.Add((tmpItem2 != null) ? tmpItem2.id : 0);
 				MiniGameStartParam sendParam2 = new MiniGameStartParam();
 				sendParam2.ingameItemTypeIds.Add((tmpItem2 != null) ? tmpItem2.id : 0);
 				
@@ -442,8 +443,8 @@ namespace HRBall.Popup
 						yield return this.StartCoroutine(httpReq.Send());
 					}
 						
-					// The break ends the loop after the first request, so only sendParam1, the
-					// slot 1 item, is sent.
+					// The break ends the loop after the first request, so only sendParam1, which
+					// holds both slots' items, is sent.
 					break;
 				}
 			}
