@@ -105,10 +105,14 @@ namespace HRBall.Popup
             yield return StartCoroutine(npListener.WaitUntilDone());
             npListener.GetResult(out resultCode, out resultInfo);
 
-            // On failure the loading state is left as set and no login view is shown.
+            // On failure the loading state is cleared and no login view is shown.
             if (resultCode == (int)NPError.NPErrorCodeSucceeded)
             {
                 HRBallUIManager.Instance.GoToLogin();
+            }
+            else
+            {
+                Loading = false;
             }
         }
 
