@@ -753,8 +753,8 @@ namespace HRBall.View
                 // round posts its result; in both cases the input blocker is removed.
                 if (roundState == RoundState.Interrupt)
                 {
-                    OpenReadyPopup(true);
                     Find("Colider").SetActive(false);
+                    OpenReadyPopup(true);
                 }
                 else
                 {     
