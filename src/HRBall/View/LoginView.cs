@@ -138,14 +138,18 @@ namespace HRBall.View
                 yield return npListener.StartListener();
 
                 // On a listener error, type 1 shows an error popup and returns to "Intro". Any
-                // other type only sets cbtError. In both cases the yield break ends the coroutine,
-                // so the warning popup at the end is not reached from here.
+                // other type sets cbtError and shows the warning popup of the end here, because
+                // the yield break ends the coroutine before the end is reached.
                 if (npListener.IsError == true)
                 {
                     if (selectType == 1)
                         ShowToyError(() => UIManager.Instance.LoadLevel("Intro"), npListener.ErrorCode);
                     else
+                    {
                         cbtError = true;
+                        Loading = false;
+                        UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("warning_message_text06"), true);
+                    }
                     yield break;
                 }
 
