@@ -42,7 +42,7 @@ public static partial class HttpApi
     public static HttpRequest GetTeamFacilitiesInventory() { return Call(nameof(GetTeamFacilitiesInventory)); }
     public static HttpRequest GetTeamInfo(object teamId) { return Call(nameof(GetTeamInfo), "teamId", teamId); }
     public static HttpRequest GetTickerNotice() { return Call(nameof(GetTickerNotice)); }
-    public static HttpRequest GetTradeList(object filter, object volume) { return Call(nameof(GetTradeList), "filter", filter, "volume", volume); }
+    public static HttpRequest GetTradeList(object filter, object volume, object sort = null) { return Call(nameof(GetTradeList), "filter", filter, "volume", volume, "sort", sort); }
     public static HttpRequest GetWishPlayerList(object tradeId) { return Call(nameof(GetWishPlayerList), "tradeId", tradeId); }
     public static HttpRequest CheckAutoLineup(object lineupType) { return Call(nameof(CheckAutoLineup), "lineupType", lineupType); }
     public static HttpRequest DeleteFriend(object friendId) { return Call(nameof(DeleteFriend), "friendId", friendId); }

@@ -401,9 +401,9 @@ namespace HRBall.View
         /// </summary>
         private void RefreshMyTradeList()
         {
-            // Stops all coroutines, including any still-running load, before the countdowns for
-            // the register slots are restarted below, so each slot keeps one timer.
-            this.StopAllCoroutines();
+            // Stops the countdowns before those for the register slots are restarted below, so
+            // each slot keeps one timer; a load still running goes on to its end.
+            this.StopCoroutine("TradeRemainTimeCounting");
             for (int i = 0; i < this.maxRegisterCount; i++)
             {
                 if (this.tradeMyRegisterInfos.trades != null)
@@ -767,7 +767,7 @@ namespace HRBall.View
             Loading = true;
             try
             {
-                using (HttpRequest request = HttpApi.GetTradeList(filter, volume))
+                using (HttpRequest request = HttpApi.GetTradeList(filter, volume, sort))
                 {
                     yield return StartCoroutine(HttpApi.Send(request, (TradeListInfo res) =>
                     {
