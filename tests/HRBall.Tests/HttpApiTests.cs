@@ -100,7 +100,7 @@ namespace HRBall.Tests
 			SettingData mapped = null;
 			HttpRequest request = HttpApi.OnResponse<SettingData>(HttpApi.GetTradeList("ALL", 20), r => mapped = r);
 			Run(request.Send(), () => mapped != null);
-			Assert.Equal("GET /api/trade-list?filter=ALL&volume=20 ", seen);
+			Assert.Equal("GET /api/trade-list?filter=ALL&volume=20&sort= ", seen);
 			Assert.Equal(12, mapped.userNum);
 		}
 
