@@ -537,12 +537,10 @@ namespace HRBall.Popup {
 			Loading = false;
 
 			// A refused or failed request (no reply) keeps the committed picks, which
-			// SetItemResult then commits again.
+			// SetItemResult then commits again (its SetItemButton reads the items from them).
 			if(request == null) {
 				dummyItem1 = selectItem1;
 				dummyItem2 = selectItem2;
-				selectIngameItem1 = (selectItem1 != null) ? selectItem1.GetComponent<DataHolder>().Data as IngameItem : null;
-				selectIngameItem2 = (selectItem2 != null) ? selectItem2.GetComponent<DataHolder>().Data as IngameItem : null;
 			}
 
 			yield break;
