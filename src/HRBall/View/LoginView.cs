@@ -201,9 +201,15 @@ namespace HRBall.View
                         yield return otpAuthReq.Send();
 
                         Debug.Log("[CommonHttpClient Login Response]");
-                        // The response is parsed without checking Error. A failed request leaves
-                        // authRes without "secret" or "endPoint", and the lines below then read
-                        // empty values.
+                        // A failed ticket request ends the sign-in with the warning popup, as a
+                        // listener error does, before any secret or endpoint is stored.
+                        if (otpAuthReq.Error != null)
+                        {
+                            cbtError = true;
+                            Loading = false;
+                            UIManager.Instance.Popup<MessagePopup>().Open(Localization.Get("warning_message_text06"), true);
+                            yield break;
+                        }
                         JSONNode authRes = SimpleJSON.JSON.Parse(otpAuthReq.Text);
 
                         // Both time files are read before the secret is decrypted. The decryption
