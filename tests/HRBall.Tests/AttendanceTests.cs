@@ -34,7 +34,9 @@ namespace HRBall.Tests
 				Assert.Equal ("Ticket x3", daily.Find<UILabel> ("Reward").text);
 				daily.Close ();
 
-				// The special attendance: today's card is opened (the next player), then held.
+				// The special attendance: today's card is opened (the next player), then held. The server sends the
+				// cards up to today only; the later days stay in the list, face down.
+				GameServerStandIn.GameServer.Current.State["attendance"]["special"]["sap"].AsArray ().RemoveAt (2);
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				AttendanceSpecialPopup special = null;
 				System.Func<int, UnityEngine.GameObject> card = day => Card (special, day);
@@ -43,10 +45,12 @@ namespace HRBall.Tests
 				EventDelegate.Execute (card (2).Find<UIButton> ("ConfirmBtn").onClick);
 				card (2).Find<AttendanceSpecialCardAnimation> ("Card").FinishAnimation (); // the flip's end, as the clip calls it
 				Assert.True (start.RunUntil (() => card (2).Find ("HoldBtn").activeSelf && !card (2).Find ("Card/Back").activeSelf));
+				Assert.Equal (3, (special.Find<DataHolder> ("CardList/Scroll/Data").Data as List<SpecialAttendancePlayer>).Count);
 				EventDelegate.Execute (card (2).Find<UIButton> ("HoldBtn").onClick);
 				ShopTests.Ok (UIManager.Instance.FindPopup<AttendanceHoldPopup> ());
 				Assert.True (start.RunUntil (() => !special.Loading));
 				Assert.True (start.RunUntil (() => card (2).Find ("Hold").activeSelf, 5f)); // the list shows the hold at once
+				Assert.True (card (3).Find ("Card/Back").activeSelf);
 				special.Close ();
 				IntroPlayer.Taps.Add ("--tap LobbyView.OnClickSpecialAttendanceBtn");
 				Assert.True (start.RunUntil (() => special.IsActive && card (2) != null && card (2).Find ("Hold").activeSelf));
@@ -72,9 +76,11 @@ namespace HRBall.Tests
 				today.Find<AttendanceSpecialCardAnimation> ("Card").FinishAnimation ();
 				Assert.True (start.RunUntil (() => !special.Loading && today.Find ("ScoutBtn").activeSelf));
 				Assert.False (today.Find ("HoldBtn").activeSelf);
+				var drawn = special.Find<DataHolder> ("CardList/Scroll/Data").Data;
 				EventDelegate.Execute (today.Find<UIButton> ("ScoutBtn").onClick);
 				ShopTests.Ok (UIManager.Instance.FindPopup<AttendanceRecruitPopup> ());
 				Assert.True (start.RunUntil (() => calls.Exists (c => c.Contains ("changeChance/day/2/playerOriginId/111 -> 200")) && !special.Loading));
+				Assert.NotSame (drawn, special.Find<DataHolder> ("CardList/Scroll/Data").Data); // the list draws the server's reply
 				Assert.True (start.Exceptions.Count == 0, string.Join ("\n", start.Exceptions));
 			}
 		}

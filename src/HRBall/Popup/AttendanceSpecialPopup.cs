@@ -288,8 +288,9 @@ namespace HRBall.Popup
                     yield return request.Send();
                     if (request.IsSuccess == true)
                     {
-                        // Only the field is replaced; the card list is rebound by the caller.
+                        // The model is replaced and padded again; the card list is rebound by the caller.
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();
+                        this.InitCard();
                     }
                 }
             }
@@ -311,6 +312,7 @@ namespace HRBall.Popup
                     {
                         // The list is rebound so the cards show the new hold state and held player.
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();
+                        this.InitCard();
                         this.Find<DataHolder>("CardList/Scroll/Data").Data = this.specialAttendance.specialAttendancePlayers;
                     }
                 }
@@ -331,7 +333,10 @@ namespace HRBall.Popup
                     yield return request.Send();
                     if (request.IsSuccess == true)
                     {
+                        // The list is rebound so the cards' buttons follow the new model.
                         this.specialAttendance = request.Deserialize<SpecialAttendance>();
+                        this.InitCard();
+                        this.Find<DataHolder>("CardList/Scroll/Data").Data = this.specialAttendance.specialAttendancePlayers;
                     }
                 }
             }
