@@ -58,6 +58,8 @@ namespace GameServerStandIn
 				On("POST", "/api/league/single/game/" + id + "/end", c => SingleLeagueEnd(id));
 			}
 			On("POST", "/api/single-league-tactics", c => Sync());
+			// The items set on a game before its start (SingleLeagueReadyPopup's apply).
+			On("POST", "/api/user/ingame-item/result", c => Sync());
 			// Its standings (StandingData; a stat's order by the user's league id and the stat's number, in the reply
 			// envelope), its season rewards and a team's info, as the seed has them.
 			On("GET", "/api/single-standings", c => new JsonObject { ["standingData"] = Get("singleLeagueStanding") });

@@ -54,11 +54,37 @@ namespace HRBall.Tests
 		public void SingleLeagueShowsTheScheduleAndAGamesOutcomeFromTheServer()
 		{
 			using (var start = new ProgramStart("--tap HRBallUIManager.MoveLinkTarget:SINGLE_LEAGUE", "--tap SingleLeagueView.OnClickPlay")) {
+				var overview = GameServer.Current.State["singleLeagueOverview"];
+				overview["iis"] = JsonNode.Parse("[{\"id\":7,\"eft\":\"EXP\",\"amt\":1,\"irs\":{}}]");
+				overview["spl"] = JsonNode.Parse("[{\"pid\":12,\"lod\":\"START_1\"},{\"pid\":13,\"lod\":\"START_2\"},{\"pid\":14,\"lod\":\"START_3\"},{\"pid\":15,\"lod\":\"START_4\"},{\"pid\":16,\"lod\":\"START_5\"}]");
 				Assert.True(start.RunUntil(() => Shown<SingleLeagueReadyPopup>() != null));
 				Assert.Equal("1-0-0", Label(UIManager.Instance.CurrentView, "Record"));
 				var popup = Shown<SingleLeagueReadyPopup>();
 				Assert.Equal("River Dragons", Label(popup, "Data/HomeTeamName"));
 				Assert.Equal("100~150", Label(popup, "Data/Exp/Value"));
+				// An item picked for slot 1: a refused apply keeps the slot empty; applied again, it is set.
+				GameServer.Current.State["refusals"]["POST /api/user/ingame-item/result"] = JsonNode.Parse("{\"cod\":300,\"msg\":\"item_closed\",\"eac\":\"NONE\"}");
+				for (int apply = 0; apply < 2; apply++) {
+					EventDelegate.Execute(popup.Find<UIButton>("Data/Item1").onClick);
+					popup.OnClickSkillItem(System.Array.Find(popup.Find("ItemPanel/Items/Scroll/Grid").GetComponentsInChildren<Valvador.Data.DataHolder>(), h => h.Data is HRBall.DataModel.IngameItem).gameObject);
+					EventDelegate.Execute(popup.Find<UIButton>("ItemPanel/Frame/ApplyBtn").onClick);
+					Assert.True(start.RunUntil(() => !popup.Find("ItemPanel").activeSelf));
+					Assert.Equal(apply == 1, popup.Find("Data/Item1/Texture").activeSelf);
+					GameServer.Current.State["refusals"].AsObject().Clear();
+				}
+				// The rotation, opened again after the server's has changed: the first slot's change acts on its new pitcher.
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/RotateBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<SingleLeagueRotationPopup>() != null));
+				overview["spl"][0] = JsonNode.Parse("{\"pid\":13,\"lod\":\"START_2\"}");
+				Shown<SingleLeagueRotationPopup>().Close();
+				start.RunUntil(() => false, 2f);
+				EventDelegate.Execute(popup.Find<UIButton>("Frame/RotateBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<SingleLeagueRotationPopup>() != null));
+				EventDelegate.Execute(Shown<SingleLeagueRotationPopup>().Find<UIButton>("1/ChangeBtn").onClick);
+				Assert.True(start.RunUntil(() => Shown<LineupSubstitutionPopup>() != null));
+				Assert.Equal(13L, ((HRBall.DataModel.Player)Shown<LineupSubstitutionPopup>().Find<Valvador.Data.DataHolder>("Content/Player").Data).id);
+				Shown<LineupSubstitutionPopup>().Close();
+				Shown<SingleLeagueRotationPopup>().Close();
 
 				EventDelegate.Execute(popup.Find<UIButton>("Frame/StartBtn").onClick);
 				Assert.True(start.RunUntil(() => UIManager.Instance.CurrentView is LobbyView));

@@ -676,7 +676,7 @@ namespace HRBall.Popup
 
         /// <summary>
         /// Tells the server which boost items are in play for this game. The league id is always
-        /// sent as 0 here, and the response body is never read.
+        /// sent as 0 here, and the response body is never read; only its success is.
         /// </summary>
         private IEnumerator GetInGameItemResult(GameMode gameMode, long leagueId, long gameId)
         {
@@ -688,6 +688,14 @@ namespace HRBall.Popup
                 yield return request.Send();
 
                 Loading = false;
+
+            // A refused or failed request keeps the committed picks, which SetItemResult then
+            // commits again.
+            if (!request.IsSucceeded)
+            {
+                dummyItem1 = selectItem1;
+                dummyItem2 = selectItem2;
+            }
         }
 
         /// <summary>

@@ -33,12 +33,13 @@ namespace HRBall.Popup {
 
 		protected override void OnFirstShow() {
 			for (int j = 0; j < 5; j++) {
-				// The record is copied into a local per iteration, so each lambda keeps its own
-				// slot rather than the shared loop variable.
-				StartPitcherRotation record = startPitcherRotations[j];
+				// The slot is copied into a local per iteration, so each lambda keeps its own
+				// slot rather than the shared loop variable; its record is read at tap time, from
+				// the overview of the latest Open.
+				int slot = j;
 
 				EventDelegate.Add(Find<UIButton>("{0}/ChangeBtn", j + 1).onClick, () => {
-					OnClickChangeBtn(record);
+					OnClickChangeBtn(startPitcherRotations[slot]);
 				});
 			}
 		}
