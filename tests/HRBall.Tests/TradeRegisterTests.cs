@@ -81,6 +81,14 @@ namespace HRBall.Tests
 				// the loading popup's own hide (the shop list's reload) clears, so a popup shown again during its hide is hidden
 				// when the hide ends, and the scout's request with it.
 				Assert.True (start.RunUntil (() => shopCount () == 1 && !UIManager.Instance.FindPopup<TradeConfirmPopup> ().IsActive));
+				// The reload draws the other listing (1:30 left) in the first item: its time label counts that one down alone.
+				var limitTime = view.Find<DataScrollPanel> ("Shop/Scroll/Data").GetChild (0).Find<UILabel> ("Frame/LimitTime");
+				var shown = new List<string> ();
+				for (int frame = 0; frame < 120; frame++) {
+					UnityEngine.PlayerLoop.Step ();
+					shown.Add (limitTime.text);
+				}
+				Assert.All (shown, text => Assert.Matches ("^01:[23]", text));
 				listing = (view.Find<DataHolder> ("Shop/Scroll/Data").Data as List<Trade>)[0];
 				UIManager.Instance.Popup<TradeConfirmPopup> ().Open (TradeConfirmPopupType.Scout, listing, CommonData.players[4], CommonData.players[3]);
 				tap (UIManager.Instance.FindPopup<TradeConfirmPopup> (), "ScoutBtn");

@@ -52,6 +52,11 @@ namespace HRBall.View
         private TradeListInfo tradeListInfo = new TradeListInfo();
 
         /// <summary>
+        /// The countdown each shop item's time label shows now.
+        /// </summary>
+        private Dictionary<UILabel, TradeRemainSecond> shopCountdowns = new Dictionary<UILabel, TradeRemainSecond>();
+
+        /// <summary>
         /// Loads the shop list with no filter and no volume limit, then shows this view with the
         /// result.
         /// </summary>
@@ -254,11 +259,17 @@ namespace HRBall.View
         /// <summary>
         /// Refreshes one label every second and restarts itself by name while time remains. Because
         /// it is started by name, StopCoroutine("TradeRemainTimeCounting") and StopAllCoroutines
-        /// can end it. The chain ends once RemainSecond reaches zero.
+        /// can end it. The chain ends once RemainSecond reaches zero, or once its shop item is drawn
+        /// again.
         /// </summary>
         private IEnumerator TradeRemainTimeCounting(TradeRemainSecond tradeRemainSecond)
         {
             yield return new WaitForSeconds(1);
+
+            // A shop item drawn again since counts down its new trade: this one ends.
+            TradeRemainSecond current;
+            if (shopCountdowns.TryGetValue(tradeRemainSecond.label, out current) && current != tradeRemainSecond)
+                yield break;
 
             SetRemainSecond(tradeRemainSecond.label, tradeRemainSecond.tradeInfo.RemainSecond);
 
@@ -696,6 +707,7 @@ namespace HRBall.View
                     tradeInfo = tradeInfo
                 };
 
+                shopCountdowns[tradeRemainSecond.label] = tradeRemainSecond;
                 StartCoroutine("TradeRemainTimeCounting", tradeRemainSecond);
                 
                 // The player's own listings are marked with "My", and their collider is turned off
