@@ -77,7 +77,8 @@ namespace HRBall.Tests
 				Assert.True(start.RunUntil(() => Shown<SingleLeagueRotationPopup>() != null));
 				overview["spl"][0] = JsonNode.Parse("{\"pid\":13,\"lod\":\"START_2\"}");
 				Shown<SingleLeagueRotationPopup>().Close();
-				start.RunUntil(() => false, 2f);
+				var readyData = typeof(SingleLeagueReadyPopup).GetField("readyData", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.True(start.RunUntil(() => ((HRBall.DataModel.SingleLeagueGameOverview)readyData.GetValue(popup)).startPitcherRotations[0].playerId == 13));
 				EventDelegate.Execute(popup.Find<UIButton>("Frame/RotateBtn").onClick);
 				Assert.True(start.RunUntil(() => Shown<SingleLeagueRotationPopup>() != null));
 				EventDelegate.Execute(Shown<SingleLeagueRotationPopup>().Find<UIButton>("1/ChangeBtn").onClick);
